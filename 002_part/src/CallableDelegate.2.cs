@@ -1,0 +1,32 @@
+using System;
+using Boo.Lang;
+
+public sealed class CallableDelegate : ICallable
+{
+	private readonly Delegate target;
+
+	public CallableDelegate(Delegate target)
+	{
+		this.target = target;
+	}
+
+	public object Call(object[] args)
+	{
+		return target.DynamicInvoke(args);
+	}
+
+	/// <summary>
+	/// Equality compares the wrapped delegates, so a fresh wrapper around the same method matches
+	/// an earlier one and remove calls with a new wrapper work.
+	/// </summary>
+	public override bool Equals(object obj)
+	{
+		CallableDelegate other = obj as CallableDelegate;
+		return other != null && object.Equals(target, other.target);
+	}
+
+	public override int GetHashCode()
+	{
+		return target.GetHashCode();
+	}
+}

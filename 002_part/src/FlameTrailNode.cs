@@ -1,0 +1,23 @@
+using System;
+
+/// <summary>
+/// Groups the flame trail together with the ball wrapper and the position it follows.
+/// </summary>
+[Serializable]
+public class FlameTrailNode {
+	
+	public FlameTrail flame;
+	public STDisplay display;
+	public Pause pause;
+	public BallEntityWrapper ballWrapper;
+	public Position position;
+	
+	public FlameTrailNode(FlameTrail flame, STDisplay display, Pause pause, BallEntityWrapper ballWrapper, Position position )
+	{
+		this.flame = flame;
+		this.display = display;
+		this.pause = pause;
+		this.ballWrapper = ballWrapper;
+		this.position = position;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+
+/// <summary>
+/// Groups the pause-button heartbeat and its display.
+/// </summary>
+[Serializable]
+public class PauseButtonHeartbeatNode {
+	
+	public PauseButtonHeartbeat heartbeat;
+	public STDisplay display;
+	
+	public PauseButtonHeartbeatNode()
+	{
+		
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+
+/// <summary>
+/// Groups the practice HUD. Note that the constructor takes stDisplay before display.
+/// </summary>
+[Serializable]
+public class PracticeDisplayNode {
+	
+	public PracticeComponent practice;
+	public PracticeHud display;
+	public Pause pause;
+	public STDisplay stDisplay;
+	
+	public PracticeDisplayNode( PracticeComponent practice, STDisplay stDisplay,  PracticeHud display, Pause pause )
+	{
+		this.practice = practice;
+		this.display = display;
+		this.pause = pause;
+		this.stDisplay = stDisplay;
+	}
+	
+}
