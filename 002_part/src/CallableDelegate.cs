@@ -5,9 +5,9 @@ using Boo.Lang;
 /// Adapts a Delegate to ICallable so plain C# methods can be signal listeners.
 /// </summary>
 [Serializable]
-public class CallableDelegate : ICallable
+public sealed class CallableDelegate : ICallable
 {
-	private Delegate target;
+	private readonly Delegate target;
 
 	public CallableDelegate(Delegate target)
 	{
@@ -18,5 +18,20 @@ public class CallableDelegate : ICallable
 	{
 		// DynamicInvoke needs the argument count and types to match the delegate.
 		return this.target.DynamicInvoke(args);
+	}
+
+	/// <summary>
+	/// Equality compares the wrapped delegates, so a fresh wrapper around the same method matches
+	/// an earlier one and remove calls with a new wrapper work.
+	/// </summary>
+	public override bool Equals(object obj)
+	{
+		CallableDelegate other = obj as CallableDelegate;
+		return other != null && object.Equals(target, other.target);
+	}
+
+	public override int GetHashCode()
+	{
+		return target.GetHashCode();
 	}
 }
