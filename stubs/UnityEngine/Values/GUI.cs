@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine's immediate-mode GUI: nothing is drawn and no button is ever pressed.
+namespace UnityEngine {
+	public static class GUI {
+		public static bool Button(Rect position, string text) { return false; }
+		public static void Label(Rect position, string text) { }
+	}
+}
