@@ -1,0 +1,125 @@
+// Stand-in for the Unity engine's scene and prefab content: blank placeholder objects built by generic rules (no scene or prefab files exist).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholders
+	{
+		// A placeholder child named part, created on demand below a placeholder object.
+		internal static GameObject Child(GameObject parent, string part)
+		{
+			GameObject child = new GameObject(part, false);
+			child.placeholder = true;
+			child.transform.parentTransform = parent.transform;
+			parent.transform.children.Add(child.transform);
+			if (parent.inScene)
+				child.EnterScene();
+			return child;
+		}
+
+		// A blank prefab: a placeholder GameObject outside the scene (FindObjectOfType and GameObject.Find don't see it).
+		internal static GameObject Prefab(string name)
+		{
+			GameObject go = new GameObject(name, false);
+			go.placeholder = true;
+			return go;
+		}
+
+		static bool IsSerialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized)
+				return false;
+			if (f.IsPublic)
+				return true;
+			foreach (object a in f.GetCustomAttributes(true))
+				if (a.GetType().Name == "SerializeField")
+					return true;
+			return false;
+		}
+
+		// Serialized GameObject/Transform/Component fields of the game's own classes that are still null get a blank
+		// child named after the field (with the component type added). The new children's behaviours wake now;
+		// the caller wakes c itself afterwards, as the engine fills fields before Awake.
+		internal static void FillFields(Component c)
+		{
+			GameObject owner = c.gameObject;
+			List<Component> added = new List<Component>();
+			Assembly engine = typeof(Placeholders).Assembly;
+			for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (!IsSerialized(f))
+						continue;
+					Type ft = f.FieldType;
+					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
+					bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Transform);
+					if (!isObject && !isComponent)
+						continue;
+					if ((Object)f.GetValue(c) != null)
+						continue;
+					GameObject child = Child(owner, f.Name);
+					if (ft == typeof(GameObject))
+						f.SetValue(c, child);
+					else if (ft == typeof(Transform))
+						f.SetValue(c, child.transform);
+					else
+					{
+						Component part = child.AddComponent(ft, false);
+						f.SetValue(c, part);
+						foreach (Component p in child.components)
+							if (!(p is Transform))
+								added.Add(p);
+					}
+				}
+			foreach (Component p in added)
+				Lifecycle.Added(p);
+		}
+
+		// Adds the engine parts a primitive has (mesh filter, renderer), by name, when those types exist.
+		internal static void AddPrimitiveParts(GameObject go)
+		{
+			foreach (string part in new[] { "MeshFilter", "MeshRenderer" })
+			{
+				Type t = Lifecycle.FindType("UnityEngine." + part, typeof(Component));
+				if (t != null && !t.IsAbstract)
+					go.AddComponent(t);
+			}
+		}
+
+		// A blank asset of the type (Texture2D, AudioClip, Material, Font ...): its parameterless constructor,
+		// else its shortest constructor with default arguments.
+		internal static Object Blank(Type type, string name)
+		{
+			if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type))
+				return null;
+			Object o = null;
+			try
+			{
+				o = (Object)Activator.CreateInstance(type, true);
+			}
+			catch (MissingMethodException)
+			{
+				ConstructorInfo best = null;
+				foreach (ConstructorInfo ctor in type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (best == null || ctor.GetParameters().Length < best.GetParameters().Length)
+						best = ctor;
+				if (best == null)
+					return null;
+				ParameterInfo[] ps = best.GetParameters();
+				object[] args = new object[ps.Length];
+				for (int i = 0; i < ps.Length; i++)
+					args[i] = ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
+				o = (Object)best.Invoke(args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Lifecycle.LogException(e.InnerException ?? e);
+				return null;
+			}
+			o.name = name;
+			return o;
+		}
+	}
+}
