@@ -11,10 +11,12 @@ public static class Unibiller
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<bool> onTransactionsRestored;
+#pragma warning disable 0067 // never raised: without a store no purchase is cancelled or refunded
 	public static event Action<PurchasableItem> onPurchaseCancelled;
 	public static event Action<PurchasableItem> onPurchaseFailed;
 	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
 	public static event Action<PurchasableItem> onPurchaseRefunded;
+#pragma warning restore 0067
 
 	public static void Initialise(List<PurchasableItem> runtimeProducts)
 	{
