@@ -48,7 +48,7 @@ public class ClotheTileData : TileData
 	/// <summary>
 	/// Typed as object for duck typing; any value set is coerced to string.
 	/// </summary>
-	public virtual object id
+	public override object id
 	{
 		[Boo.Lang.DuckTyped]
 		get

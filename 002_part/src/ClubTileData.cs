@@ -15,7 +15,7 @@ public class ClubTileData : TileData
 	/// <summary>
 	/// Any value set is coerced to string before it is stored.
 	/// </summary>
-	public virtual object id
+	public override object id
 	{
 		[Boo.Lang.DuckTyped]
 		get

@@ -51,7 +51,7 @@ public class FriendTileData : TileData
 	/// The setter discards its value, so the id always stays playerId and the id assignments in the
 	/// constructors have no effect.
 	/// </summary>
-	public virtual object id
+	public override object id
 	{
 		get
 		{

@@ -150,7 +150,7 @@ public class LiveTileData : TileData
 	/// <summary>
 	/// With no event every tile shares the same id, the condensed past tile name.
 	/// </summary>
-	public virtual object id
+	public override object id
 	{
 		get
 		{

@@ -22,7 +22,7 @@ public class MainMenuTileData : TileData
 	/// <summary>
 	/// The setter casts to string, so assigning a non-string id throws InvalidCastException.
 	/// </summary>
-	public virtual object id
+	public override object id
 	{
 		get
 		{

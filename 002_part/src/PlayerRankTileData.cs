@@ -70,7 +70,7 @@ public class PlayerRankTileData : TileData
 	/// <summary>
 	/// The setter discards its value, so the id always equals playerId.
 	/// </summary>
-	public virtual object id
+	public override object id
 	{
 		get
 		{

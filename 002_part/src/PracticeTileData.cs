@@ -12,7 +12,7 @@ public class PracticeTileData : TileData
 	/// <summary>
 	/// Every practice tile reports the same fixed id, so ids cannot tell practice tiles apart.
 	/// </summary>
-	public virtual object id
+	public override object id
 	{
 		get
 		{

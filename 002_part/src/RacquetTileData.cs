@@ -29,7 +29,7 @@ public class RacquetTileData : TileData
 		this.power = power;
 		this.description = description;
 	}
-	public virtual object id
+	public override object id
 	{
 		get
 		{

@@ -37,7 +37,7 @@ public class RankTileData : TileData
 			previousRank = tournamentResult[1].rank;
 		}
 	}
-	public virtual object id
+	public override object id
 	{
 		get
 		{

@@ -29,7 +29,7 @@ public class ShoeTileData : TileData
 		this.speed = speed;
 		this.description = description;
 	}
-	public virtual object id
+	public override object id
 	{
 		get
 		{

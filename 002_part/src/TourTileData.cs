@@ -74,7 +74,7 @@ public class TourTileData : TileData
 			isCompleted = true;
 		}
 	}
-	public virtual object id
+	public override object id
 	{
 		get
 		{

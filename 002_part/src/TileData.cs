@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// The data behind one tile of a list (CenteredList, OptimizedScroller); ItemRenderer.create picks
+/// the renderer from the concrete type. Tiles that are found by id override id.
+/// </summary>
+[Serializable]
+public class TileData
+{
+	public virtual object id
+	{
+		get { return null; }
+		set { }
+	}
+}
