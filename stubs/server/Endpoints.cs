@@ -195,7 +195,7 @@ namespace StandInServer
 		static Reply auth(Request request)
 		{
 			JsonObject body = request.body;
-			if (Store.text(body, "register") == "true") return register(request);
+			if (string.Equals(Store.text(body, "register"), "true", StringComparison.OrdinalIgnoreCase)) return register(request);
 			PlayerData current = request.player ?? Store.find(Store.text(body, "playerId"));
 			string method = Store.text(body, "method") ?? "device";
 			PlayerData found;
@@ -357,7 +357,8 @@ namespace StandInServer
 
 		/// <summary>
 		/// status requested: mine "requested", theirs "respond" (both "friend" if they had asked
-		/// me); accept: both "friend"; decline, cancel or none: the link goes on both sides.
+		/// me); accept: both "friend"; decline, cancel, none or stranger: the link goes on both
+		/// sides.
 		/// </summary>
 		static Reply friendRequest(Request request)
 		{
@@ -383,6 +384,7 @@ namespace StandInServer
 				case "decline":
 				case "cancel":
 				case "none":
+				case "stranger":
 					me.friends.Remove(other.playerId);
 					other.friends.Remove(me.playerId);
 					break;
