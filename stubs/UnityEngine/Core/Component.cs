@@ -33,7 +33,6 @@ namespace UnityEngine
 		public string tag
 		{
 			get { return owner == null ? "Untagged" : owner.tag; }
-			set { owner.tag = value; }
 		}
 
 		public Renderer renderer

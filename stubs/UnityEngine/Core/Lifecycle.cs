@@ -98,7 +98,9 @@ namespace UnityEngine
 						found = t;
 				}
 			}
-			typeCache[key] = found;
+			// Not-found is not kept: the game's assembly may load later.
+			if (found != null)
+				typeCache[key] = found;
 			return found;
 		}
 
