@@ -60,6 +60,22 @@ public class ComponentsSdkTests
 	}
 
 	[Fact]
+	public void MaterialReadMakesAnOwnCopy()
+	{
+		Host.Reset();
+		MeshRenderer a = new GameObject("a").AddComponent<MeshRenderer>();
+		MeshRenderer b = new GameObject("b").AddComponent<MeshRenderer>();
+		Material common = a.sharedMaterial;
+		b.sharedMaterial = common;
+		a.material.color = new Color(0f, 0f, 1f, 1f);
+		Assert.NotSame(common, a.material);
+		Assert.Same(a.material, a.sharedMaterial);
+		Assert.Same(common, b.sharedMaterial);
+		Assert.Equal(Color.white, b.sharedMaterial.color);
+		Assert.Equal(new Color(0f, 0f, 1f, 1f), a.sharedMaterial.color);
+	}
+
+	[Fact]
 	public void AudioSourcePlaysUntilStoppedOrClipEnds()
 	{
 		Host.Reset();

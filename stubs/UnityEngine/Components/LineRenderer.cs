@@ -22,5 +22,12 @@ namespace UnityEngine
 			}
 			positions[index] = position;
 		}
+
+		// An instantiated copy gets its own vertex list.
+		internal override void ResetForCopy(GameObject newOwner)
+		{
+			base.ResetForCopy(newOwner);
+			positions = (Vector3[])positions.Clone();
+		}
 	}
 }

@@ -5,6 +5,8 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 		Material shared;
+		// True once material has given this renderer its own copy of the shared material.
+		bool ownsMaterial;
 
 		public bool enabled
 		{
@@ -12,8 +14,30 @@ namespace UnityEngine
 			set { isEnabled = value; }
 		}
 
-		// One material per renderer, made on first use; material and sharedMaterial are the same object here.
+		// As in the engine, the first read makes a copy of the shared material that only this renderer uses.
 		public Material material
+		{
+			get
+			{
+				if (!ownsMaterial)
+				{
+					Material copy = shared == null ? new Material((Shader)null) : (Material)shared.CloneShallow();
+					if (shared != null)
+						copy.name = shared.name + " (Instance)";
+					shared = copy;
+					ownsMaterial = true;
+				}
+				return shared;
+			}
+			set
+			{
+				shared = value;
+				ownsMaterial = true;
+			}
+		}
+
+		// The material shared with other renderers (made on first use when none was given).
+		public Material sharedMaterial
 		{
 			get
 			{
@@ -21,13 +45,18 @@ namespace UnityEngine
 					shared = new Material((Shader)null);
 				return shared;
 			}
-			set { shared = value; }
+			set
+			{
+				shared = value;
+				ownsMaterial = false;
+			}
 		}
 
-		public Material sharedMaterial
+		// An instantiated copy starts out sharing the original's material.
+		internal override void ResetForCopy(GameObject newOwner)
 		{
-			get { return material; }
-			set { shared = value; }
+			base.ResetForCopy(newOwner);
+			ownsMaterial = false;
 		}
 	}
 }
