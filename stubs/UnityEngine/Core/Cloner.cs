@@ -45,7 +45,6 @@ namespace UnityEngine
 			go.activeSelfFlag = src.activeSelfFlag;
 			go.placeholder = src.placeholder;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.transform.CopyLocalFrom(src.transform);

@@ -18,7 +18,6 @@ namespace UnityEngine
 		// Placeholders (blank prefabs from Resources and their copies) add a missing component on GetComponent.
 		internal bool placeholder;
 		string tagValue = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 

@@ -18,13 +18,13 @@ namespace UnityEngine
 
 		// ---- reflection ----
 
-		static Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string, bool), MethodInfo> messageCache = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		// The most-derived method of that name on the runtime type, any visibility, declared below MonoBehaviour,
 		// taking one argument when withArgument is true, else none.
 		internal static MethodInfo FindMessage(Type type, string name, bool withArgument)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + withArgument;
+			var key = (type, name, withArgument);
 			MethodInfo found;
 			if (messageCache.TryGetValue(key, out found))
 				return found;

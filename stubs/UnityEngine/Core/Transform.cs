@@ -35,12 +35,7 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		internal void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(newParent, parentTransform))
 				return;
@@ -65,7 +60,7 @@ namespace UnityEngine
 			Lifecycle.HierarchyChanged(owner);
 		}
 
-		public Transform root
+		internal Transform root
 		{
 			get
 			{
@@ -136,7 +131,7 @@ namespace UnityEngine
 			set { m_localPosition = value; }
 		}
 
-		public Quaternion localRotation
+		internal Quaternion localRotation
 		{
 			get { return m_localRotation; }
 			set { m_localRotation = value; }
@@ -183,7 +178,7 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return parentTransform == null ? m_localScale : Vector3.Scale(parentTransform.lossyScale, m_localScale); }
 		}
