@@ -16,8 +16,6 @@ namespace UnityEngine {
 		public float width { get { return m_width; } set { m_width = value; } }
 		public float height { get { return m_height; } set { m_height = value; } }
 		public Vector2 size { get { return new Vector2(m_width, m_height); } }
-		public float xMin { get { return m_x; } }
-		public float yMin { get { return m_y; } }
 		public float xMax { get { return m_x + m_width; } }
 		public float yMax { get { return m_y + m_height; } }
 		// The old edge names (Unity 4 kept them): left = xMin, right = xMax, top = yMin, bottom = yMax.
@@ -25,10 +23,6 @@ namespace UnityEngine {
 		public float right { get { return m_x + m_width; } }
 		public float top { get { return m_y; } }
 		public float bottom { get { return m_y + m_height; } }
-
-		public bool Contains(Vector2 point) {
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
 
 		public static bool operator ==(Rect a, Rect b) { return a.m_x == b.m_x && a.m_y == b.m_y && a.m_width == b.m_width && a.m_height == b.m_height; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
