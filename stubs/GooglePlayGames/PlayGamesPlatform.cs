@@ -23,6 +23,11 @@ namespace GooglePlayGames
 			}
 		}
 
+		internal static void Reset()
+		{
+			instance = null;
+		}
+
 		public ILocalUser localUser
 		{
 			get { return user; }

@@ -18,6 +18,11 @@ public class MoPubInterstitial
 		current.Add(this);
 	}
 
+	internal static void Reset()
+	{
+		current.Clear();
+	}
+
 	public static void prepareAd()
 	{
 		foreach (MoPubInterstitial ad in current.ToArray())

@@ -9,5 +9,13 @@ namespace Soomla.Profile
 		public static Action<Provider, SocialActionType, string> OnSocialActionFinished;
 		public static Action<Provider, SocialActionType, string> OnSocialActionCancelled;
 		public static Action<Provider, SocialActionType, string, string> OnSocialActionFailed;
+
+		internal static void Reset()
+		{
+			OnSocialActionStarted = null;
+			OnSocialActionFinished = null;
+			OnSocialActionCancelled = null;
+			OnSocialActionFailed = null;
+		}
 	}
 }

@@ -11,12 +11,25 @@ public static class Unibiller
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<bool> onTransactionsRestored;
-#pragma warning disable 0067 // never raised: without a store no purchase is cancelled or refunded
+#pragma warning disable 0067, 0414 // never raised: without a store no purchase is cancelled or refunded
 	public static event Action<PurchasableItem> onPurchaseCancelled;
 	public static event Action<PurchasableItem> onPurchaseFailed;
 	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
 	public static event Action<PurchasableItem> onPurchaseRefunded;
-#pragma warning restore 0067
+#pragma warning restore 0067, 0414
+
+	// Forgets the items, purchases and handlers (called by StandInState.Reset).
+	internal static void Reset()
+	{
+		items.Clear();
+		purchaseCounts.Clear();
+		onBillerReady = null;
+		onTransactionsRestored = null;
+		onPurchaseCancelled = null;
+		onPurchaseFailed = null;
+		onPurchaseCompleteEvent = null;
+		onPurchaseRefunded = null;
+	}
 
 	public static void Initialise(List<PurchasableItem> runtimeProducts)
 	{

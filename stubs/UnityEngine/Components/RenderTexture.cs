@@ -11,6 +11,11 @@ namespace UnityEngine
 			pixelHeight = height;
 		}
 
+		internal static void Reset()
+		{
+			current = null;
+		}
+
 		public static RenderTexture active
 		{
 			get { return current; }

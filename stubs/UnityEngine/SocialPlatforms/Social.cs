@@ -19,6 +19,11 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void Reset()
+		{
+			platform = null;
+		}
+
 		public static ILocalUser localUser
 		{
 			get { return Active.localUser; }
