@@ -71,7 +71,7 @@ public class ComponentsSdkTests
 		Assert.NotSame(common, a.material);
 		Assert.Same(a.material, a.sharedMaterial);
 		Assert.Same(common, b.sharedMaterial);
-		Assert.Equal(Color.white, b.sharedMaterial.color);
+		Assert.Equal(new Color(1f, 1f, 1f, 1f), b.sharedMaterial.color);
 		Assert.Equal(new Color(0f, 0f, 1f, 1f), a.sharedMaterial.color);
 	}
 

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		Color tint = Color.white;
+		Color tint = new Color(1f, 1f, 1f, 1f);
 		Shader materialShader;
 		Texture texture;
 		Vector2 textureOffset;

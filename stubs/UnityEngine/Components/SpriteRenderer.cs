@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class SpriteRenderer : Renderer
 	{
-		Color tint = Color.white;
+		Color tint = new Color(1f, 1f, 1f, 1f);
 		Sprite current;
 
 		public Color color
