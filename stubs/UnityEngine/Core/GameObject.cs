@@ -315,7 +315,7 @@ namespace UnityEngine
 				return;
 			Lifecycle.Destroying(c);
 			c.destroyed = true;
-			components.Remove(c);
+			components.RemoveAll(x => ReferenceEquals(x, c));
 		}
 
 		// ---- messages ----
@@ -399,7 +399,7 @@ namespace UnityEngine
 			if (destroyed)
 				return;
 			if (m_transform.parentTransform != null)
-				m_transform.parentTransform.children.Remove(m_transform);
+				m_transform.parentTransform.children.RemoveAll(x => ReferenceEquals(x, m_transform));
 			m_transform.parentTransform = null;
 			DestroyTree();
 		}
@@ -414,7 +414,7 @@ namespace UnityEngine
 			foreach (Component c in components)
 				c.destroyed = true;
 			destroyed = true;
-			sceneObjects.Remove(this);
+			sceneObjects.RemoveAll(x => ReferenceEquals(x, this));
 		}
 	}
 }

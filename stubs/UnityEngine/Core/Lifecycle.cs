@@ -186,7 +186,7 @@ namespace UnityEngine
 			Coroutines.invokes.RemoveAll(i => ReferenceEquals(i.owner, mb));
 			if (mb.awoken)
 				Send(mb, "OnDestroy");
-			behaviours.Remove(mb);
+			behaviours.RemoveAll(x => ReferenceEquals(x, mb));
 		}
 
 		// ---- frame ----

@@ -70,7 +70,7 @@ namespace UnityEngine
 		// Done at the end of the frame; the object still compares unequal to null until then.
 		public static void Destroy(Object obj)
 		{
-			if (!IsNull(obj) && !Lifecycle.pendingDestroy.Contains(obj))
+			if (!IsNull(obj) && !Lifecycle.pendingDestroy.Exists(x => ReferenceEquals(x, obj)))
 				Lifecycle.pendingDestroy.Add(obj);
 		}
 
@@ -95,11 +95,10 @@ namespace UnityEngine
 				return;
 			}
 			Component c = obj as Component;
-			if (c != null)
+			if (c != null && c.gameObject != null)
 			{
-				if (c is Transform)
-					return;
-				c.gameObject.RemoveComponent(c);
+				if (!(c is Transform))
+					c.gameObject.RemoveComponent(c);
 				return;
 			}
 			obj.destroyed = true;

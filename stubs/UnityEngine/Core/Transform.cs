@@ -46,7 +46,7 @@ namespace UnityEngine
 			Quaternion worldRotation = rotation;
 			Vector3 worldScale = lossyScale;
 			if (parentTransform != null)
-				parentTransform.children.Remove(this);
+				parentTransform.children.RemoveAll(x => ReferenceEquals(x, this));
 			parentTransform = newParent;
 			if (newParent != null)
 				newParent.children.Add(this);
