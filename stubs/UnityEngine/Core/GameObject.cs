@@ -18,7 +18,6 @@ namespace UnityEngine
 		// Placeholders (blank prefabs from Resources and their copies) add a missing component on GetComponent.
 		internal bool placeholder;
 		string tagValue = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -316,7 +315,7 @@ namespace UnityEngine
 				return;
 			Lifecycle.Destroying(c);
 			c.destroyed = true;
-			components.Remove(c);
+			components.RemoveAll(x => ReferenceEquals(x, c));
 		}
 
 		// ---- messages ----
@@ -400,7 +399,7 @@ namespace UnityEngine
 			if (destroyed)
 				return;
 			if (m_transform.parentTransform != null)
-				m_transform.parentTransform.children.Remove(m_transform);
+				m_transform.parentTransform.children.RemoveAll(x => ReferenceEquals(x, m_transform));
 			m_transform.parentTransform = null;
 			DestroyTree();
 		}
@@ -415,7 +414,7 @@ namespace UnityEngine
 			foreach (Component c in components)
 				c.destroyed = true;
 			destroyed = true;
-			sceneObjects.Remove(this);
+			sceneObjects.RemoveAll(x => ReferenceEquals(x, this));
 		}
 	}
 }
