@@ -12,10 +12,24 @@ namespace UnityEngine
 		static List<string> names = new List<string>();
 
 		// Level name -> { object name, component class name } for levels whose object or class is not named by the
-		// generic rule ("<name>Controller" carrying the class "<name>"). Entries go here (filled by the lead), e.g.
-		// { "SomeLevel", new[] { "SomeLevelObject", "SomeClass" } },
+		// generic rule ("<name>Controller" carrying the class "<name>").
 		internal static Dictionary<string, string[]> table = new Dictionary<string, string[]>
 		{
+			{ "StandardCourtRenderer", new[] { "StandardCourtRenderer", "StandardCourtRenderer" } },
+			{ "AnonymousLogin", new[] { "AnonymousLoginController", "AnonymousLoginController" } },
+			{ "Gartenologin", new[] { "GartenologinController", "GartenologinController" } },
+			{ "GartenoCreateAccount", new[] { "GartenoCreateAccountController", "GartenoCreateAccountController" } },
+			{ "ResetPasswordScene", new[] { "ResetPasswordSceneController", "ResetPasswordSceneController" } },
+			{ "PracticeIntroduction", new[] { "PracticeIntroductionController", "PracticeIntroductionView" } },
+			{ "PreMatch", new[] { "PreMatchController", "PreMatchView" } },
+			{ "TennisScene", new[] { "TennisSceneController", "GameView" } },
+			{ "DrawView", new[] { "DrawViewController", "DrawViewController" } },
+			{ "RankingScene", new[] { "RankingSceneController", "RankingSceneController" } },
+			{ "FriendsScene", new[] { "FriendsSceneController", "FriendsSceneController" } },
+			{ "ModeSelectionScene", new[] { "ModeSelectionSceneController", "ModeSelectionSceneController" } },
+			{ "SDKTestScene", new[] { "SDKTestSceneController", "SDKTestSceneController" } },
+			{ "ConfigurationInput", new[] { "ConfigurationInputController", "ConfigurationInputController" } },
+			{ "ChangeTourMenu", new[] { "ChangeTourMenuController", "TourSelectionMenu" } },
 		};
 
 		class Request
