@@ -4,10 +4,10 @@ using System;
 [Serializable]
 public class Matrix3d
 {
-	public double n11, n12, n13, n14;
-	public double n21, n22, n23, n24;
-	public double n31, n32, n33, n34;
-	public double n41, n42, n43, n44;
+	private readonly double n11, n12, n13, n14;
+	private readonly double n21, n22, n23, n24;
+	private readonly double n31, n32, n33, n34;
+	private readonly double n41, n42, n43, n44;
 
 	/// <summary>The sixteen entries row by row (n11, n12, n13, n14, n21, ...).</summary>
 	public Matrix3d(double n11, double n12, double n13, double n14, double n21, double n22, double n23, double n24, double n31, double n32, double n33, double n34, double n41, double n42, double n43, double n44)

@@ -80,6 +80,15 @@ public class Vector3d
 		return this;
 	}
 
+	/// <summary>Divides this vector by s and returns it.</summary>
+	public virtual Vector3d divideBy(double s)
+	{
+		x /= s;
+		y /= s;
+		z /= s;
+		return this;
+	}
+
 	public virtual double dotProduct(Vector3d v)
 	{
 		return x * v.x + y * v.y + z * v.z;
