@@ -20,12 +20,6 @@ namespace SimpleJSON
 			}
 		}
 
-		/// <summary>The value at position aIndex in key order, null when out of range.</summary>
-		public override JSONNode this[int aIndex]
-		{
-			get { return aIndex >= 0 && aIndex < m_Dict.Count ? m_Dict.GetAt(aIndex).Value : null; }
-		}
-
 		public override int Count
 		{
 			get { return m_Dict.Count; }

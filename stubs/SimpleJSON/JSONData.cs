@@ -16,7 +16,7 @@ namespace SimpleJSON
 			m_Quoted = aQuoted;
 		}
 
-		public override string Value
+		internal override string Value
 		{
 			get { return m_Data; }
 		}

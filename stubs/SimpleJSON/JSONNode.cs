@@ -26,8 +26,8 @@ namespace SimpleJSON
 			get { return 0; }
 		}
 
-		/// <summary>The text of a string, number or boolean; empty for objects and arrays.</summary>
-		public virtual string Value
+		// The text of a string, number or boolean; empty for objects and arrays.
+		internal virtual string Value
 		{
 			get { return string.Empty; }
 		}
@@ -71,16 +71,6 @@ namespace SimpleJSON
 		public static bool operator !=(JSONNode a, object b)
 		{
 			return !(a == b);
-		}
-
-		public override bool Equals(object obj)
-		{
-			return ReferenceEquals(this, obj);
-		}
-
-		public override int GetHashCode()
-		{
-			return base.GetHashCode();
 		}
 
 		internal static JSONNode Parse(string aJSON)

@@ -26,18 +26,9 @@ namespace UnityScript.Lang
 			get { return InnerList.Count; }
 		}
 
-		/// <summary>Reading past the end gives null; writing past the end grows the array with nulls, as script arrays do.</summary>
 		public virtual object this[int index]
 		{
-			get { return index >= 0 && index < InnerList.Count ? InnerList[index] : null; }
-			set
-			{
-				while (InnerList.Count <= index)
-				{
-					InnerList.Add(null);
-				}
-				InnerList[index] = value;
-			}
+			get { return InnerList[index]; }
 		}
 
 		public virtual void Add(object value)
