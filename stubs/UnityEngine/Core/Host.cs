@@ -68,6 +68,8 @@ namespace UnityEngine
 			Levels.Reset();
 			Resources.Reset();
 			Time.Reset();
+			Input.Reset();
+			StandInState.Reset();
 			Exceptions.Clear();
 			QuitRequested = false;
 		}

@@ -221,6 +221,7 @@ namespace UnityEngine
 			FlushDestroy();
 			Levels.RunPending();
 			FlushDestroy();
+			Input.EndFrame();
 		}
 
 		internal static void FlushDestroy()

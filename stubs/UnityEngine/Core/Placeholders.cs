@@ -24,8 +24,17 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name, false);
 			go.placeholder = true;
+			Type plugin;
+			if (pluginPrefabs.TryGetValue(name, out plugin))
+				go.AddComponent(plugin);
 			return go;
 		}
+
+		// Outside plug-ins' prefabs that the game loads by name carry the plug-in's stand-in component.
+		static System.Collections.Generic.Dictionary<string, Type> pluginPrefabs = new System.Collections.Generic.Dictionary<string, Type>
+		{
+			{ "Facebook", typeof(FacebookBridge) },
+		};
 
 		static bool IsSerialized(FieldInfo f)
 		{
