@@ -5,7 +5,7 @@ using Boo.Lang;
 /// Adapts a Delegate to ICallable so plain C# methods can be signal listeners.
 /// </summary>
 [Serializable]
-public sealed class CallableDelegate : ICallable
+public class CallableDelegate : ICallable
 {
 	private readonly Delegate target;
 

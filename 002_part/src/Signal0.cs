@@ -27,4 +27,45 @@ public class Signal0 : SignalBase
 		
 		this.endDispatch();
 	}
+
+	// Parameterless anonymous methods (delegate{ ... }) have no type of their own; these give them one.
+	public virtual SignalBase add(Action listener)
+	{
+		return base.add(listener);
+	}
+
+	public virtual SignalBase addOnce(Action listener)
+	{
+		return base.addOnce(listener);
+	}
+
+	public virtual SignalBase @remove(Action listener)
+	{
+		return base.remove(listener);
+	}
+
+	/// <summary>
+	/// Event-style joining: signal += listener adds it, signal -= listener removes it.
+	/// </summary>
+	public static Signal0 operator +(Signal0 signal, Delegate listener)
+	{
+		signal.add(listener);
+		return signal;
+	}
+
+	public static Signal0 operator -(Signal0 signal, Delegate listener)
+	{
+		signal.remove(listener);
+		return signal;
+	}
+
+	/// <summary>
+	/// A no-argument listener; equal to any other wrapper around the same method.
+	/// </summary>
+	public class Slot : CallableDelegate
+	{
+		public Slot(Action listener) : base(listener)
+		{
+		}
+	}
 }

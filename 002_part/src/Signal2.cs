@@ -37,4 +37,19 @@ public class Signal2 : SignalBase
 		
 		this.endDispatch();
 	}
+
+	/// <summary>
+	/// Event-style joining: signal += listener adds it, signal -= listener removes it.
+	/// </summary>
+	public static Signal2 operator +(Signal2 signal, Delegate listener)
+	{
+		signal.add(listener);
+		return signal;
+	}
+
+	public static Signal2 operator -(Signal2 signal, Delegate listener)
+	{
+		signal.remove(listener);
+		return signal;
+	}
 }

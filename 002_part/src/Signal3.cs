@@ -36,4 +36,19 @@ public class Signal3 : SignalBase
 		
 		this.endDispatch();
 	}
+
+	/// <summary>
+	/// Event-style joining: signal += listener adds it, signal -= listener removes it.
+	/// </summary>
+	public static Signal3 operator +(Signal3 signal, Delegate listener)
+	{
+		signal.add(listener);
+		return signal;
+	}
+
+	public static Signal3 operator -(Signal3 signal, Delegate listener)
+	{
+		signal.remove(listener);
+		return signal;
+	}
 }

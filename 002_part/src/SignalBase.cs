@@ -139,6 +139,25 @@ public class SignalBase
 		this._numListeners ++;
 	}
 
+	/// <summary>
+	/// Method groups and lambdas join as a CallableDelegate, whose equality lets a later remove with
+	/// the same method find the listener.
+	/// </summary>
+	public virtual SignalBase add(Delegate listener)
+	{
+		return this.add(new CallableDelegate(listener));
+	}
+
+	public virtual SignalBase addOnce(Delegate listener)
+	{
+		return this.addOnce(new CallableDelegate(listener));
+	}
+
+	public virtual SignalBase @remove(Delegate listener)
+	{
+		return listener == null ? null : this.remove(new CallableDelegate(listener));
+	}
+
 	// remove
 	
 	public virtual SignalBase @remove(ICallable listener)
