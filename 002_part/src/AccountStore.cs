@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using Boo.Lang.Runtime;
-using Mono.Data.Sqlite;
 using UnityEngine;
 /// <summary>
 /// Local SQLite store for the player account. It keeps one player row, one avatar row per gender,

@@ -3,7 +3,6 @@ using System.IO;
 using System.Data;
 using System.Collections;
 using System.Collections.Generic;
-using Mono.Data.SqliteClient;
 using UnityEngine;
 
 /// <summary>

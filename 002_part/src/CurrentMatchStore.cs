@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Mono.Data.SqliteClient;
 using UnityEngine;
 
 /// <summary>

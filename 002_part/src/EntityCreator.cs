@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Engine.Input;
 
-using Engine.Utils;
 
 [System.Serializable]
 public class EntityCreator

@@ -1,4 +1,3 @@
-using STTourModels.Tour;
 using System;
 using System.Collections;
 using UnityEngine;

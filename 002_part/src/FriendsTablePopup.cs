@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using STApi.Objects;
-using STApi;
 
 /// <summary>
 /// Friend list where follows are gathered locally and sent in one batch when the popup hides.

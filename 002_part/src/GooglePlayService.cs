@@ -1,8 +1,6 @@
 using System;
 using GooglePlayGames;
 using System.Collections.Generic;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using STLive;
 using Hash = Boo.Lang.Hash;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Data;
-using Mono.Data.SqliteClient;
 
 /// <summary>
 /// Gender is held twice, as a string and a flag; each setter rewrites the other so the two never

@@ -2,7 +2,6 @@
 
 using UnityEngine;
 
-using glost.signal;
 
 /// <summary>
 /// Practice item.

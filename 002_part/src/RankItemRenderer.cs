@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using glost.signal;
 
 /// <summary>
 /// Rank Item Renderer

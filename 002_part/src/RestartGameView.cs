@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PaddleBattles;
 
 [Serializable]
 public class RestartGameView : GameViewBase

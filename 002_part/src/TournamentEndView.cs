@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using Server = SttpService;
 
 /// <summary>
 /// Result screen for one finished tour match: points, tokens and rank, an end-of-season panel, and

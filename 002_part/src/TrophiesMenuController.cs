@@ -1,5 +1,4 @@
 using System;
-using Server = SttpService;
 
 /// <summary>
 /// Trophies menu view. Back returns to the previous view, and the friend-list fetch is deliberately

@@ -1,10 +1,5 @@
 using System;
 using UnityEngine;
-using tk2dRuntime.TileMap;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Core.Easing;
-using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// Holds the tutorial text targets that tutorial steps assign in the Inspector.
