@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Picks where a perfectly timed shot lands: HitSystem.calculateHitTarget calls
-/// setPerfectHitTarget instead of SetHitTarget when the hit had no timing or reach penalty (and
-/// the ball machine and delivery systems always do). It aims with the swipe in the same way, but
+/// setPerfectHitTarget instead of SetHitTarget when the hit had no timing or reach penalty (NetHitSystem
+/// also forces it for serves in the practice drills). It aims with the swipe in the same way, but
 /// inside GameConfig's perfect ranges, which lie within the lines and the service box, so the
 /// shot always lands in; accuracy only varies the depth and adds a little scatter.
 /// </summary>
