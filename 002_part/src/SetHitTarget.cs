@@ -60,7 +60,7 @@ public class SetHitTarget
 		{
 			// A full sideways swipe aims at the line; the scatter can carry the ball past it.
 			double width = Math.Max(-1, Math.Min(1, across * 0.8 + scatter(hitAccuracy) * 0.3));
-			double depth = hitting.dropShot ? 0.1 : 0.55 + 0.3 * Math.Max(0, along);
+			double depth = hitting.dropShot ? 0.1 : 0.5 + 0.25 * Math.Max(0, along);
 			depth = clamp01(depth + scatter(hitAccuracy) * 0.2);
 			x = width * GameConfig.shotTargetWidthMax;
 			y = forward * (GameConfig.shotTargetDepthMin + depth * (GameConfig.shotTargetDepthMax - GameConfig.shotTargetDepthMin));
