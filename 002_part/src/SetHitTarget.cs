@@ -50,8 +50,8 @@ public class SetHitTarget
 			// is on the other side.
 			double box = -player.courtSide * player.serviceSide;
 			// A swipe toward the box's sideline aims wide, toward the centre line aims down the T.
-			double aim = 0.5 + 0.4 * across * box;
-			double width = clamp01(aim + scatter(hitAccuracy) * 0.3);
+			double aim = 0.5 + 0.35 * across * box;
+			double width = clamp01(aim + scatter(hitAccuracy) * 0.25);
 			double depth = weighted(hitAccuracy);
 			x = box * (widthMin + width * (widthMax - widthMin));
 			y = forward * (depthMin + depth * (depthMax - depthMin));
@@ -59,7 +59,7 @@ public class SetHitTarget
 		else
 		{
 			// A full sideways swipe aims at the line; the scatter can carry the ball past it.
-			double width = Math.Max(-1, Math.Min(1, across * 0.8 + scatter(hitAccuracy) * 0.3));
+			double width = Math.Max(-1, Math.Min(1, across * 0.7 + scatter(hitAccuracy) * 0.3));
 			double depth = hitting.dropShot ? 0.1 : 0.5 + 0.25 * Math.Max(0, along);
 			depth = clamp01(depth + scatter(hitAccuracy) * 0.2);
 			x = width * GameConfig.shotTargetWidthMax;
