@@ -19,6 +19,9 @@ public class PluginsTests
 		GameObject go = new GameObject("sprite");
 		tk2dSprite s = go.AddComponent<tk2dSprite>();
 		Assert.NotNull(go.GetComponent<MeshRenderer>());
+		// No collection set: a blank one, which has no sprites.
+		Assert.Equal(-1, s.Collection.GetSpriteIdByName("any", -1));
+		Assert.Empty(s.Collection.inst.spriteDefinitions);
 		Assert.NotNull(s.renderer);
 		// A collection from Resources is blank: the name is kept all the same.
 		tk2dSpriteCollectionData blank = Resources.Load("SpriteCollections/None", typeof(tk2dSpriteCollectionData)) as tk2dSpriteCollectionData;

@@ -12,9 +12,16 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	Color tint = new Color(1f, 1f, 1f, 1f);
 	Vector3 spriteScale = new Vector3(1f, 1f, 1f);
 
+	// A sprite always has a collection in 2D Toolkit's prefabs; one with none set (made in code or a blank placeholder)
+	// gets a blank collection when asked.
 	public tk2dSpriteCollectionData Collection
 	{
-		get { return collection; }
+		get
+		{
+			if (collection == null)
+				collection = Resources.Load("tk2d/BlankSpriteCollection", typeof(tk2dSpriteCollectionData)) as tk2dSpriteCollectionData;
+			return collection;
+		}
 		set { collection = value; }
 	}
 
