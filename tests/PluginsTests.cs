@@ -109,12 +109,19 @@ public class PluginsTests
 		item.OnDown += () => down = true;
 		item.OnUp += () => up = true;
 		item.OnRelease += () => release = true;
-		item.Touch = new tk2dUITouch { position = new Vector2(10f, 20f) };
+		Input.touches = new Touch[0];
+		Input.mousePosition = new Vector3(10f, 20f, 0f);
+		Assert.Equal(20f, item.Touch.position.y);
+		Touch t = new Touch();
+		t.position = new Vector2(30f, 40f);
+		Input.touches = new[] { t };
+		Assert.Equal(40f, item.Touch.position.y);
+		Input.touches = new Touch[0];
+		Input.mousePosition = new Vector3(0f, 0f, 0f);
 		item.OnDown();
 		item.OnUp();
 		item.OnRelease();
 		Assert.True(down && up && release);
-		Assert.Equal(20f, item.Touch.position.y);
 		item.isHoverEnabled = true;
 		Assert.True(item.isHoverEnabled);
 	}

@@ -12,12 +12,18 @@ public class tk2dUIItem : MonoBehaviour
 
 	public bool isHoverEnabled;
 
-	tk2dUITouch touch;
-
-	// The touch that pressed the item; settable so that a host simulating a press can say where it was.
+	// The touch pressing the item, read from Input as 2D Toolkit's UI manager does: the first touch, else the mouse.
 	public tk2dUITouch Touch
 	{
-		get { return touch; }
-		set { touch = value; }
+		get
+		{
+			tk2dUITouch touch = new tk2dUITouch();
+			Touch[] touches = Input.touches;
+			if (touches != null && touches.Length > 0)
+				touch.position = touches[0].position;
+			else
+				touch.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			return touch;
+		}
 	}
 }
