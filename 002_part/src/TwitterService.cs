@@ -78,6 +78,6 @@ public class TwitterService
 		if (target)
 			target.SendMessage(methodName);
 		else
-			Debug.LogWarning("postScreenshotToTwitter: no object " + objectName + " for " + methodName);
+			Debug.Log("postScreenshotToTwitter: no object " + objectName + " for " + methodName);
 	}
 }
