@@ -23,14 +23,9 @@ public class GarteNoService : SocialService
 	private StoreManager storeManager;
 	private STPlayer conflictPlayer;
 	private uint followersFetchStarted;
-	private uint followersFetchTime;
 	private bool fetchingFollowers;
 	// The player the kept fetch time belongs to (unknown until the first fetch of this run).
 	private string followersPlayerId;
-
-	private Signal1 followersSuccess;
-	private Signal1 followersFailure;
-	private Signal1 followersStFailure;
 
 	readonly Signal0 _onPostLogin = new Signal0();
 	public virtual Signal0 onPostLogin { get { return _onPostLogin; } }
@@ -42,12 +37,6 @@ public class GarteNoService : SocialService
 		this.storeManager = storeManager;
 		id = "garteno";
 		name = "GarteNo";
-		followersSuccess = new Signal1(typeof(List<STFriend>));
-		followersFailure = new Signal1(typeof(string));
-		followersStFailure = new Signal1(typeof(object));
-		followersSuccess.add(followersReceived);
-		followersFailure.add(followersFetchFailed);
-		followersStFailure.add(followersFetchFailed);
 	}
 
 	public static new bool isSupported()
@@ -187,41 +176,57 @@ public class GarteNoService : SocialService
 	/// </summary>
 	public virtual void fetchFollowedFriends(bool force)
 	{
-		if (fetchingFollowers && !timestamp.secondsPassedSince(followersFetchTimeoutSeconds, followersFetchStarted))
+		bool samePlayer = followersPlayerId == Server.playerId;
+		if (fetchingFollowers && samePlayer && !timestamp.secondsPassedSince(followersFetchTimeoutSeconds, followersFetchStarted))
 			return;
 		fetchingFollowers = false;
 		if (!NetAvailabiltyService.isAvailable || string.IsNullOrEmpty(Server.playerId)
-			|| (!force && !timestamp.secondsPassedSince(fetchFollowersAfterSeconds, followersFetchStarted)))
+			|| (!force && samePlayer && !timestamp.secondsPassedSince(fetchFollowersAfterSeconds, followersFetchStarted)))
 		{
 			friendsListReceived();
 			return;
 		}
 		// Another player's fetch time would leave out this player's older follows.
-		if (followersPlayerId != null && followersPlayerId != Server.playerId)
+		if (followersPlayerId != null && !samePlayer)
 			resetFetchFollowersTimeStamp();
-		followersPlayerId = Server.playerId;
+		string playerId = Server.playerId;
+		followersPlayerId = playerId;
 		fetchingFollowers = true;
 		followersFetchStarted = timestamp.now();
 		// Taken before the request, so players followed while it runs come again next time.
-		followersFetchTime = followersFetchStarted;
-		Server.fetchPlayerFollowers((uint)storeManager.settingsStore.retrieve("friendsListDownloaded"), followersSuccess, followersFailure, followersStFailure);
+		uint fetchTime = followersFetchStarted;
+		// Signals per request, so a reply knows the player it was asked for.
+		Signal1 fetchSuccess = new Signal1(typeof(List<STFriend>));
+		Signal1 fetchFailure = new Signal1(typeof(string));
+		Signal1 fetchStFailure = new Signal1(typeof(object));
+		fetchSuccess.add(new Action<List<STFriend>>(delegate(List<STFriend> followers) { followersReceived(followers, playerId, fetchTime); }));
+		fetchFailure.add(new Action<object>(delegate(object error) { followersFetchFailed(error, playerId); }));
+		fetchStFailure.add(new Action<object>(delegate(object error) { followersFetchFailed(error, playerId); }));
+		Server.fetchPlayerFollowers((uint)storeManager.settingsStore.retrieve("friendsListDownloaded"), fetchSuccess, fetchFailure, fetchStFailure);
 	}
 
-	private void followersReceived(List<STFriend> followers)
+	/// <summary>
+	/// A reply for a player who is no longer the signed-in one is dropped.
+	/// </summary>
+	private void followersReceived(List<STFriend> followers, string playerId, uint fetchTime)
 	{
+		if (playerId != Server.playerId || playerId != followersPlayerId)
+			return;
 		fetchingFollowers = false;
 		if (followers != null && followers.Count > 0)
 			storeManager.accountStore.insertFollowedPlayers(followers);
-		storeManager.settingsStore.store("friendsListDownloaded", followersFetchTime);
+		storeManager.settingsStore.store("friendsListDownloaded", fetchTime);
 		friendsListReceived();
 	}
 
-	private void followersFetchFailed(object error)
+	private void followersFetchFailed(object error, string playerId)
 	{
+		Debug.Log("fetchFollowedFriends: " + error);
+		if (playerId != Server.playerId || playerId != followersPlayerId)
+			return;
 		fetchingFollowers = false;
 		// A failed fetch may be retried at once.
 		followersFetchStarted = 0;
-		Debug.Log("fetchFollowedFriends: " + error);
 		friendsListReceived();
 	}
 
