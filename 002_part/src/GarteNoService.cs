@@ -88,14 +88,6 @@ public class GarteNoService : SocialService
 	}
 
 	/// <summary>
-	/// GarteNo friends are the players followed on the server.
-	/// </summary>
-	public override void fetchFriends()
-	{
-		fetchFollowedFriends(true);
-	}
-
-	/// <summary>
 	/// The login view's sign-in was added to the current player (no other player came back): the
 	/// player is marked as a GarteNo account here, as the SocialController that would do it has
 	/// already been released by onPostLogin.
