@@ -11,6 +11,7 @@ namespace UnityEngine
 			Unibiller.Reset();
 			MoPubInterstitial.Reset();
 			Soomla.Profile.ProfileEvents.Reset();
+			tk2dSystem.Reset();
 		}
 	}
 }
