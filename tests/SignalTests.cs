@@ -175,6 +175,15 @@ public class SignalTests
 	}
 
 	[Fact]
+	public void ListenerWithoutArgumentsJoinsSignalWithOne()
+	{
+		Signal1 signal = new Signal1(typeof(int));
+		signal.add(onSignal);
+		signal.dispatch(5);
+		Assert.Equal(1, calls);
+	}
+
+	[Fact]
 	public void ListenerRemovedDuringDispatchStillLetsOthersRun()
 	{
 		Signal0 signal = new Signal0();

@@ -277,6 +277,11 @@ public class App : MonoBehaviour
 		netAvailabiltyService.checkIsNetworkReachable();
 	}
 
+	public virtual void checkInternetAvailability(Delegate externalCallback)
+	{
+		checkInternetAvailability(new CallableDelegate(externalCallback));
+	}
+
 	private void updateServerURLs()
 	{
 		PlayerAccount player = storeManager.accountStore.isLoggedIn();

@@ -16,7 +16,14 @@ public class CallableDelegate : ICallable
 
 	public object Call(object[] args)
 	{
-		// DynamicInvoke needs the argument count and types to match the delegate.
+		// DynamicInvoke needs the argument count and types to match the delegate. Arguments beyond
+		// the delegate's own are dropped, as the game's other wrappers do, so a listener without
+		// arguments can join a signal that dispatches some.
+		int count = this.target.GetType().GetMethod("Invoke").GetParameters().Length;
+		if(args != null && args.Length > count)
+		{
+			Array.Resize(ref args, count);
+		}
 		return this.target.DynamicInvoke(args);
 	}
 

@@ -68,10 +68,10 @@ public class CharacterModel : MonoBehaviour
 	public static string model7 = "CharacterGENDER7";
 
 	[NonSerialized]
-	public static readonly Signal1 modelCreated = new Signal1(typeof(CharacterModel));
+	public static Signal1 modelCreated = new Signal1(typeof(CharacterModel));
 
 	[NonSerialized]
-	public static readonly Signal1 modelCreatedMultiple = new Signal1(typeof(List<CharacterModel>));
+	public static Signal1 modelCreatedMultiple = new Signal1(typeof(List<CharacterModel>));
 
 	public virtual bool female
 	{

@@ -8,7 +8,7 @@ using System;
 [Serializable]
 public class Counter : MonoBehaviour 
 {
-	public readonly Signal0 onCountComplete = new Signal0();
+	public Signal0 onCountComplete = new Signal0();
 	
 	public tk2dTextMesh display;
 	public long countFrom;

@@ -746,7 +746,7 @@ else
         messageBus.gameComplete.add(matchComponent.gameComplete);
         
         // Both a hit and a miss count as a swing for the point state.
-        messageBus.hitBall.add(pointState.swingAtBall);
+        messageBus.hitBall.add((System.Action<bool>)pointState.swingAtBall);
         messageBus.missBall.add(pointState.swingAtBall);
                 
         messageBus.startMatch.add(matchComponent.startTheMatch);

@@ -41,7 +41,7 @@ public class FinishBossTrainingSystem : FinishBaseSystem
 			new SequenceState(9999, hideMessage, true),
 			new SequenceState(9999.3f, showScorecard, true),
 			new SequenceState(9999.5f, showBragging, true),
-			new SequenceState(10000, waitAtEnd, false)
+			new SequenceState(10000, (System.Action<FinishTrainingNode, double>)waitAtEnd, false)
 		});
 		endStatesNoBragg = new List<SequenceState>(new SequenceState[8]
 		{
@@ -52,7 +52,7 @@ public class FinishBossTrainingSystem : FinishBaseSystem
 			new SequenceState(2.9f, waitMessage, false),
 			new SequenceState(9999, hideMessage, true),
 			new SequenceState(9999.3f, showScorecard, true),
-			new SequenceState(9999.8f, waitAtEnd, false)
+			new SequenceState(9999.8f, (System.Action<FinishTrainingNode, double>)waitAtEnd, false)
 		});
 	}
 

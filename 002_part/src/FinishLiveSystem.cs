@@ -34,28 +34,28 @@ public class FinishLiveSystem : FinishBaseSystem
 		// keeps the message on screen until the player skips ahead.
 		endStatesBragg = new List<SequenceState>(new SequenceState[9]
 		{
-			new SequenceState(1.9f, new LiveStateCallable(blurCourt), continuous: false),
-			new SequenceState(2f, new LiveStateCallable(showMessage1), continuous: true),
-			new SequenceState(2.3f, new LiveStateCallable(showMessage2), continuous: true),
-			new SequenceState(2.6f, new LiveStateCallable(showMessage3), continuous: true),
-			new SequenceState(2.9f, new LiveStateCallable(waitMessage), continuous: false),
-			new SequenceState(10005.8f, new LiveStateCallable(hideMessage), continuous: true),
-			new SequenceState(10006f, new LiveStateCallable(showScorecard), continuous: true),
-			new SequenceState(10006.2f, new FinishStateCallable(showBragging), continuous: true),
-			new SequenceState(10006.7f, new FinishStateCallable(waitAtEnd), continuous: false)
+			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
+			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),
+			new SequenceState(2.3f, new CallableDelegate(showMessage2), continuous: true),
+			new SequenceState(2.6f, new CallableDelegate(showMessage3), continuous: true),
+			new SequenceState(2.9f, new CallableDelegate(waitMessage), continuous: false),
+			new SequenceState(10005.8f, new CallableDelegate(hideMessage), continuous: true),
+			new SequenceState(10006f, new CallableDelegate(showScorecard), continuous: true),
+			new SequenceState(10006.2f, new CallableDelegate(showBragging), continuous: true),
+			new SequenceState(10006.7f, new CallableDelegate(waitAtEnd), continuous: false)
 		});
 		// This is the same sequence without the bragging step, so waitAtEnd starts at 10006.2
 		// instead of 10006.7.
 		endStatesNoBragg = new List<SequenceState>(new SequenceState[8]
 		{
-			new SequenceState(1.9f, new LiveStateCallable(blurCourt), continuous: false),
-			new SequenceState(2f, new LiveStateCallable(showMessage1), continuous: true),
-			new SequenceState(2.3f, new LiveStateCallable(showMessage2), continuous: true),
-			new SequenceState(2.6f, new LiveStateCallable(showMessage3), continuous: true),
-			new SequenceState(2.9f, new LiveStateCallable(waitMessage), continuous: false),
-			new SequenceState(10005.8f, new LiveStateCallable(hideMessage), continuous: true),
-			new SequenceState(10006f, new LiveStateCallable(showScorecard), continuous: true),
-			new SequenceState(10006.2f, new FinishStateCallable(waitAtEnd), continuous: false)
+			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
+			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),
+			new SequenceState(2.3f, new CallableDelegate(showMessage2), continuous: true),
+			new SequenceState(2.6f, new CallableDelegate(showMessage3), continuous: true),
+			new SequenceState(2.9f, new CallableDelegate(waitMessage), continuous: false),
+			new SequenceState(10005.8f, new CallableDelegate(hideMessage), continuous: true),
+			new SequenceState(10006f, new CallableDelegate(showScorecard), continuous: true),
+			new SequenceState(10006.2f, new CallableDelegate(waitAtEnd), continuous: false)
 		});
 	}
 
@@ -110,7 +110,7 @@ public class FinishLiveSystem : FinishBaseSystem
 		PlayerConfig config = node.participants.player1.config;
 		// Subscribe before createAsync, in case the model arrives before a later subscription
 		// would be made.
-		CharacterModel.modelCreated.add((ICallable)new CharacterModelCallable(characterLoaded));
+		CharacterModel.modelCreated.add((ICallable)new CallableDelegate(characterLoaded));
 		if (node.finish.won)
 		{
 			finishMessage.message = StringsStore.Get("endLiveWon1");
@@ -177,7 +177,7 @@ public class FinishLiveSystem : FinishBaseSystem
 		// scheduled here.
 		if ((UnityEngine.Object)promotionBundleBase != (UnityEngine.Object)null)
 		{
-			promotionBundleBase.promotionClosed.add((ICallable)new ActionCallable(exit));
+			promotionBundleBase.promotionClosed.add((ICallable)new CallableDelegate(exit));
 		}
 	}
 
@@ -185,7 +185,7 @@ public class FinishLiveSystem : FinishBaseSystem
 	{
 		// The handler is removed so later model creations do not reassign the person or re-enable
 		// this system.
-		CharacterModel.modelCreated.remove((ICallable)new CharacterModelCallable(characterLoaded));
+		CharacterModel.modelCreated.remove((ICallable)new CallableDelegate(characterLoaded));
 		finishMessage.person = character;
 		person = finishMessage.personAlpha;
 		person.alpha = 0f;

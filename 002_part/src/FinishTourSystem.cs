@@ -34,27 +34,27 @@ public class FinishTourSystem : FinishBaseSystem
 		// message until the player skips ahead.
 		endStatesBragg = new List<SequenceState>(new SequenceState[9]
 		{
-			new SequenceState(1.9f, new TourStateCallable(blurCourt), continuous: false),
-			new SequenceState(2f, new TourStateCallable(showMessage1), continuous: true),
-			new SequenceState(2.3f, new TourStateCallable(showMessage2), continuous: true),
-			new SequenceState(2.6f, new TourStateCallable(showMessage3), continuous: true),
-			new SequenceState(2.9f, new TourStateCallable(waitMessage), continuous: false),
-			new SequenceState(10005.8f, new TourStateCallable(hideMessage), continuous: true),
-			new SequenceState(10006f, new TourStateCallable(showScorecard), continuous: true),
-			new SequenceState(10006.2f, new FinishStateCallable(showBragging), continuous: true),
-			new SequenceState(10006.7f, new FinishStateCallable(waitAtEnd), continuous: false)
+			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
+			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),
+			new SequenceState(2.3f, new CallableDelegate(showMessage2), continuous: true),
+			new SequenceState(2.6f, new CallableDelegate(showMessage3), continuous: true),
+			new SequenceState(2.9f, new CallableDelegate(waitMessage), continuous: false),
+			new SequenceState(10005.8f, new CallableDelegate(hideMessage), continuous: true),
+			new SequenceState(10006f, new CallableDelegate(showScorecard), continuous: true),
+			new SequenceState(10006.2f, new CallableDelegate(showBragging), continuous: true),
+			new SequenceState(10006.7f, new CallableDelegate(waitAtEnd), continuous: false)
 		});
 		// This is the variant without bragging. It is the one Awake selects.
 		endStatesNoBragg = new List<SequenceState>(new SequenceState[8]
 		{
-			new SequenceState(1.9f, new TourStateCallable(blurCourt), continuous: false),
-			new SequenceState(2f, new TourStateCallable(showMessage1), continuous: true),
-			new SequenceState(2.3f, new TourStateCallable(showMessage2), continuous: true),
-			new SequenceState(2.6f, new TourStateCallable(showMessage3), continuous: true),
-			new SequenceState(2.9f, new TourStateCallable(waitMessage), continuous: false),
-			new SequenceState(10005.8f, new TourStateCallable(hideMessage), continuous: true),
-			new SequenceState(10006f, new TourStateCallable(showScorecard), continuous: true),
-			new SequenceState(10006.2f, new FinishStateCallable(waitAtEnd), continuous: false)
+			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
+			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),
+			new SequenceState(2.3f, new CallableDelegate(showMessage2), continuous: true),
+			new SequenceState(2.6f, new CallableDelegate(showMessage3), continuous: true),
+			new SequenceState(2.9f, new CallableDelegate(waitMessage), continuous: false),
+			new SequenceState(10005.8f, new CallableDelegate(hideMessage), continuous: true),
+			new SequenceState(10006f, new CallableDelegate(showScorecard), continuous: true),
+			new SequenceState(10006.2f, new CallableDelegate(waitAtEnd), continuous: false)
 		});
 	}
 
@@ -105,7 +105,7 @@ public class FinishTourSystem : FinishBaseSystem
 		}
 		PlayerConfig config = node.participants.player1.config;
 		// Subscribe before createAsync, so the loaded event is not missed.
-		CharacterModel.modelCreated.add((ICallable)new CharacterModelCallable(characterLoaded));
+		CharacterModel.modelCreated.add((ICallable)new CallableDelegate(characterLoaded));
 		// A gameLevel of 5 or more uses model6 unless the match was forfeited. Otherwise the
 		// character follows the result, model4 for a win and model5 for a loss.
 		string id = ((node.config.gameLevel < 5 || node.finish.forfeit) ? ((!node.finish.won) ? CharacterModel.model5 : CharacterModel.model4) : CharacterModel.model6);
@@ -189,13 +189,13 @@ public class FinishTourSystem : FinishBaseSystem
 		// scheduled.
 		if ((UnityEngine.Object)promotionBundleBase != (UnityEngine.Object)null)
 		{
-			promotionBundleBase.promotionClosed.add((ICallable)new ActionCallable(exit));
+			promotionBundleBase.promotionClosed.add((ICallable)new CallableDelegate(exit));
 		}
 	}
 
 	private void characterLoaded(CharacterModel character)
 	{
-		CharacterModel.modelCreated.remove((ICallable)new CharacterModelCallable(characterLoaded));
+		CharacterModel.modelCreated.remove((ICallable)new CallableDelegate(characterLoaded));
 		// The trophy is set before the character is handed to the message and scorecard, so both
 		// show it.
 		character.trophy = (node as FinishTourNode).finish.trophy;

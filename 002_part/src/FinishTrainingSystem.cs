@@ -45,9 +45,9 @@ public class FinishTrainingSystem : FinishBaseSystem
 		// starts at 0.
 		endStates = new List<SequenceState>(new SequenceState[3]
 		{
-			new SequenceState(0.2f - ((!node.finish.forfeit) ? 0f : 0.2f), new TrainingStateCallable(blurCourt), continuous: false),
-			new SequenceState(0.4f - ((!node.finish.forfeit) ? 0f : 0.2f), new TrainingStateCallable(showPracticeResult), continuous: true),
-			new SequenceState(1f - ((!node.finish.forfeit) ? 0f : 0.2f), new TrainingStateCallable(waitAtEnd), continuous: false)
+			new SequenceState(0.2f - ((!node.finish.forfeit) ? 0f : 0.2f), new CallableDelegate(blurCourt), continuous: false),
+			new SequenceState(0.4f - ((!node.finish.forfeit) ? 0f : 0.2f), new CallableDelegate(showPracticeResult), continuous: true),
+			new SequenceState(1f - ((!node.finish.forfeit) ? 0f : 0.2f), new CallableDelegate((Action<FinishTrainingNode, double>)waitAtEnd), continuous: false)
 		});
 		// The result panel is created only once, even if init runs again.
 		if (!practiceResult)
@@ -58,7 +58,7 @@ public class FinishTrainingSystem : FinishBaseSystem
 			practiceResult.transform.localPosition = localPosition;
 			practiceResult.alpha = 0f;
 		}
-		CharacterModel.modelCreated.add((ICallable)new CharacterModelCallable(characterLoaded));
+		CharacterModel.modelCreated.add((ICallable)new CallableDelegate(characterLoaded));
 		if (node.finish.won)
 		{
 			CharacterModel.createAsync(node.participants.player1.config, CharacterModel.model4);
@@ -71,7 +71,7 @@ public class FinishTrainingSystem : FinishBaseSystem
 
 	private void characterLoaded(CharacterModel character)
 	{
-		CharacterModel.modelCreated.remove((ICallable)new CharacterModelCallable(characterLoaded));
+		CharacterModel.modelCreated.remove((ICallable)new CallableDelegate(characterLoaded));
 		this.character = character;
 		practiceResult.person = this.character;
 		practiceResult.alpha = 0f;
@@ -88,13 +88,13 @@ public class FinishTrainingSystem : FinishBaseSystem
 		practiceResult.alpha = (float)(time * 5.0);
 	}
 
-	protected override void waitAtEnd(FinishTrainingNode node, double time)
+	protected virtual void waitAtEnd(FinishTrainingNode node, double time)
 	{
 		practiceResult.alpha = 1f;
 		// Replay and exit are subscribed when this step runs. exit removes them using new callable
 		// instances.
-		practiceResult.replayMatch.add((ICallable)new ActionCallable(replay));
-		practiceResult.exit.add((ICallable)new ActionCallable(exit));
+		practiceResult.replayMatch.add((ICallable)new CallableDelegate(replay));
+		practiceResult.exit.add((ICallable)new CallableDelegate(exit));
 	}
 
 	protected override void replay()
@@ -102,14 +102,14 @@ public class FinishTrainingSystem : FinishBaseSystem
 		FadeTransition fadeTransition = practiceResult.gameObject.AddComponent<FadeTransition>();
 		// The replay is dispatched when the fade begins, and the fade runs from alpha 1 to 0 over
 		// 0.2 s.
-		fadeTransition.begin.addOnce((ICallable)new ActionCallable(() => messageBus.replay.dispatch()));
+		fadeTransition.begin.addOnce((ICallable)new CallableDelegate(() => messageBus.replay.dispatch()));
 		StartCoroutine_Auto(fadeTransition.transit(1f, 0f, 0.2f, false));
 	}
 
 	protected override void exit()
 	{
-		practiceResult.replayMatch.remove((ICallable)new ActionCallable(replay));
-		practiceResult.exit.remove((ICallable)new ActionCallable(exit));
+		practiceResult.replayMatch.remove((ICallable)new CallableDelegate(replay));
+		practiceResult.exit.remove((ICallable)new CallableDelegate(exit));
 		messageBus.exitMatch.dispatch();
 	}
 

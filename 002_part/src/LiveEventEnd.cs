@@ -7,10 +7,10 @@ using System;
 public class LiveEventEnd : MonoBehaviour
 {
     public tk2dSprite logo;
-    public readonly Signal0 onTwitterShare;
-    public readonly Signal0 onFacebookShare;
-    public readonly Signal0 onContinue;
-    public readonly Signal0 onReplay;
+    public Signal0 onTwitterShare;
+    public Signal0 onFacebookShare;
+    public Signal0 onContinue;
+    public Signal0 onReplay;
 
     private tk2dUIItem twitterButton;
     private tk2dUIItem facebookButton;

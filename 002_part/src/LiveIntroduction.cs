@@ -10,7 +10,7 @@ public class LiveIntroduction : MonoBehaviour
     public Counter counter;
     public Transform characterTransform;
     public tk2dSprite dailyChallengeImage;
-    readonly public Signal0 enter = new Signal0();
+    public Signal0 enter = new Signal0();
     LiveEvent data;
     MatchConfig matchConfig;
 

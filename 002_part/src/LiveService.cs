@@ -10,16 +10,16 @@ public class LiveService
 		private LiveStore liveStore;
 		private ProgressStore progressStore;
 			
-		internal readonly Signal2 _eventDataFetchSignal;
+		internal Signal2 _eventDataFetchSignal;
 		internal readonly Signal1 _eventListFetchSignal;
 		internal readonly Signal1 _eventFetchSucessSignal;
 		internal readonly Signal1 _specificEventsFetchSignal;
 		internal readonly Signal2 _eventFetchFailureSignal;
 
 		internal readonly Signal1 _resultListFetchSignal;
-		internal readonly Signal1 _resultSubmitSignal;
-		internal readonly Signal1 _resultSubmitTimeoutSignal;
-		internal readonly Signal1 _resultSubmitConflictSignal;
+		internal Signal1 _resultSubmitSignal;
+		internal Signal1 _resultSubmitTimeoutSignal;
+		internal Signal1 _resultSubmitConflictSignal;
 
 		private readonly uint fetchEventsAfterSeconds = 300; /* five mins */
 		private readonly uint updateResultsAfterSeconds = 300; /* five mins */
@@ -66,6 +66,7 @@ public class LiveService
 		
 		public virtual Signal2 onEventDataFetch { 
 				get { return _eventDataFetchSignal; }
+				set { _eventDataFetchSignal = value; }
 		}
 		
 		public virtual Signal1 onEventsFetch { 
@@ -90,14 +91,17 @@ public class LiveService
 		
 		public virtual Signal1 onResultSubmit { 
 				get { return _resultSubmitSignal; }
+				set { _resultSubmitSignal = value; }
 		}
 		
 		public virtual Signal1 onResultSubmitTimeout { 
 				get { return _resultSubmitTimeoutSignal; }
+				set { _resultSubmitTimeoutSignal = value; }
 		}
 		
 		public virtual Signal1 onResultSubmitConflict { 
 				get { return _resultSubmitConflictSignal; }
+				set { _resultSubmitConflictSignal = value; }
 		}
 
 		#region Live Data Fetching

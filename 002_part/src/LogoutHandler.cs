@@ -19,7 +19,7 @@ public class LogoutHandler : MonoBehaviour
         // Set the icon from the current state first, then follow changes; the listener is removed
         // in OnDestroy only while app is set.
         updateIcon( NetAvailabiltyService.isAvailable );
-        NetAvailabiltyService.netAvailable.add(updateIcon);
+        NetAvailabiltyService.netAvailable.add((Action<bool>)updateIcon);
     }
 
     public virtual void start() { logoutButton.OnClick += logout; }
@@ -104,7 +104,7 @@ public class LogoutHandler : MonoBehaviour
     public virtual void OnDestroy()
     {
         if ((bool)app){
-            NetAvailabiltyService.netAvailable.remove(updateIcon);
+            NetAvailabiltyService.netAvailable.remove((Action<bool>)updateIcon);
             app = null;
         }
     }

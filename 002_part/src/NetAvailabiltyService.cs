@@ -13,7 +13,7 @@ public class NetAvailabiltyService
 	public static bool isAvailable;
 	private bool pingInProgress;
 	[NonSerialized()]
-	public static readonly Signal1 netAvailable = new Signal1(typeof(bool));
+	public static Signal1 netAvailable = new Signal1(typeof(bool));
 	[NonSerialized()]
 	private static MonoBehaviour _gameObject;
 

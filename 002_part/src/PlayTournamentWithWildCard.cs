@@ -31,7 +31,7 @@ public class PlayTournamentWithWildCard : MonoBehaviour
 	{
 		PlayTournamentWithWildCard view = (PlayTournamentWithWildCard)STUtils.createObject("Components/PlayTournamentWithWildCard", typeof(PlayTournamentWithWildCard));
 		// Subscribe before createAsync so a model created immediately is not missed.
-		CharacterModel.modelCreated.add(new STMethodCallback(view.characterLoaded));
+		CharacterModel.modelCreated.add(new CallableDelegate(view.characterLoaded));
 		CharacterModel.createAsync(playerConfig, CharacterModel.model7);
 		view.title = title;
 		view.description = description;
@@ -49,7 +49,7 @@ public class PlayTournamentWithWildCard : MonoBehaviour
 	{
 		float s = 0.65f;
 		// Unsubscribes on the first model delivered, so one view receives one character.
-		CharacterModel.modelCreated.remove(new STMethodCallback(characterLoaded));
+		CharacterModel.modelCreated.remove(new CallableDelegate(characterLoaded));
 		STUtils.AddChild(characterTransform, character);
 		//Scaling down of player
 		character.transform.localScale = new Vector3(s, s, s);

@@ -12,7 +12,7 @@ public class PopUp : MonoBehaviour
 	public readonly Signal0 showBegin = new Signal0();
 	public readonly Signal0 showComplete = new Signal0();
 	public readonly Signal0 hideBegin = new Signal0();
-	public readonly Signal0 hideComplete = new Signal0();
+	public Signal0 hideComplete = new Signal0();
 	private bool shown;
 
 	/// <summary>

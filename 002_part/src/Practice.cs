@@ -77,12 +77,12 @@ public class Practice : TennisGame
 		this.bgCreator = new CourtBackgroundCreator(this.matchConfig.venue);
 		this.messageBus = new MessageBus();
 
-        this.messageBus.exitMatch.add(new CompilerGenerated.fh(exit));
-		this.messageBus.forfeitMatch.add(new CompilerGenerated.fh(forfeit));
-		this.messageBus.matchComplete.add(new CompilerGenerated.fh(finishMatch));
-		this.messageBus.partialCleanup.add(new CompilerGenerated.fh(partialCleanup));
-		this.messageBus.replay.add(new CompilerGenerated.fh(replay));
-		this.messageBus.switchControl.add(new CompilerGenerated.fr(switchUserControl));
+        this.messageBus.exitMatch.add(new CallableDelegate(exit));
+		this.messageBus.forfeitMatch.add(new CallableDelegate(forfeit));
+		this.messageBus.matchComplete.add(new CallableDelegate(finishMatch));
+		this.messageBus.partialCleanup.add(new CallableDelegate(partialCleanup));
+		this.messageBus.replay.add(new CallableDelegate(replay));
+		this.messageBus.switchControl.add(new CallableDelegate(switchUserControl));
 		double GameDisplayDepths_scoreCard;
 		GameDisplayDepths_scoreCard = GameDisplayDepths.scoreCard;
 		Vector3 __temp3Vector3;
@@ -104,7 +104,7 @@ public class Practice : TennisGame
 	public virtual void loadCourt()
 	{
 		// addOnce means only the first display-created result is forwarded as courtLoaded.
-		this.bgCreator.onDisplayCreated.addOnce(new CompilerGenerated.fi(onCourtDisplayCreated));
+		this.bgCreator.onDisplayCreated.addOnce(new CallableDelegate(onCourtDisplayCreated));
 		this.bgCreator.createDisplays();
 	}
 	public virtual void loadEngine()
@@ -297,10 +297,10 @@ public class Practice : TennisGame
 		audioSystem.SetInitialVolume(this.matchConfig.initialVolume);
 		// Pause and resume fade the sound out and in, while soundOff and soundOn mute and unmute
 		// it, so the two pairs work independently.
-		this.messageBus.pause.add(new CompilerGenerated.fh(audioSystem.fadeOutDefault));
-		this.messageBus.resume.add(new CompilerGenerated.fh(audioSystem.fadeInDefault));
-		this.messageBus.soundOff.add(new CompilerGenerated.fh(audioSystem.mute));
-		this.messageBus.soundOn.add(new CompilerGenerated.fh(audioSystem.unMute));
+		this.messageBus.pause.add(new CallableDelegate(audioSystem.fadeOutDefault));
+		this.messageBus.resume.add(new CallableDelegate(audioSystem.fadeInDefault));
+		this.messageBus.soundOff.add(new CallableDelegate(audioSystem.mute));
+		this.messageBus.soundOn.add(new CallableDelegate(audioSystem.unMute));
 		matchSystem = this.systems.AddComponent<MatchSystem>();
 		matchSystem.init(this.messageBus, this.gameEngine);
 		flameTrailSystem = this.systems.AddComponent<FlameTrailSystem>();
@@ -336,7 +336,7 @@ public class Practice : TennisGame
 		            practiceServiceReturnSystem.init(this.messageBus, this.messenger, this.gameEngine);
 		            // Replay resets the service-return drill on the same message that restarts the
 		            // match.
-		            this.messageBus.replay.add(new CompilerGenerated.fh(practiceServiceReturnSystem.reset));
+		            this.messageBus.replay.add(new CallableDelegate(practiceServiceReturnSystem.reset));
 		            var isAdvanced = false;
 		            if(GameModes.isAdvanced2(this.matchConfig.id))
 		            	isAdvanced = true;

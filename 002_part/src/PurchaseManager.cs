@@ -450,6 +450,11 @@ public class PurchaseManager
 		return storage.isFirstPurchaseMade;
 	}
 	
+	private void verifyReciptWithGarteNo(string receipt, string iappId, Delegate successCallback)
+	{
+		verifyReciptWithGarteNo(receipt, iappId, new CallableDelegate(successCallback));
+	}
+
 	/// <summary>
 	/// Listeners are added on every call, and in restore or silent mode they are not removed after
 	/// each success, so later events may reach the handlers more than once.

@@ -23,4 +23,9 @@ public class SequenceState
 		this.func = func;
 		this.continuous = continuous;
 	}
+
+	// A method group or lambda joins as a CallableDelegate.
+	public SequenceState(double time, Delegate func, bool continuous) : this(time, new CallableDelegate(func), continuous)
+	{
+	}
 }

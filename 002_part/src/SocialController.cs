@@ -190,12 +190,12 @@ public class SocialController
         conflictPopup = null;
     }
 
-    private readonly Signal<SocialService, object> _postLoginHandler = new Signal<SocialService, object>();
-    public virtual Signal<SocialService, object> onPostLogin { get { return _postLoginHandler; } }
+    private Signal<SocialService, object> _postLoginHandler = new Signal<SocialService, object>();
+    public virtual Signal<SocialService, object> onPostLogin { get { return _postLoginHandler; } set { _postLoginHandler = value; } }
 
-    private readonly Signal _start = new Signal();
-    public virtual Signal onStart { get { return _start; } }
+    private Signal _start = new Signal();
+    public virtual Signal onStart { get { return _start; } set { _start = value; } }
 
-    private readonly Signal _stop = new Signal();
-    public virtual Signal onStop { get { return _stop; } }
+    private Signal _stop = new Signal();
+    public virtual Signal onStop { get { return _stop; } set { _stop = value; } }
 }

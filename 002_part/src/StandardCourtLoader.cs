@@ -6,7 +6,7 @@ using UnityEngine;
 public class StandardCourtLoader
 {
     [NonSerialized]
-    public static readonly Signal1 onLoaded = new Signal1(typeof(StandardCourtRenderer));
+    public static Signal1 onLoaded = new Signal1(typeof(StandardCourtRenderer));
     [NonSerialized]
     private static bool inProgress;
     [NonSerialized]

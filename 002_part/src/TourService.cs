@@ -20,11 +20,11 @@ public class TourService
 
     internal readonly Signal1 _fetchTourSignal;
 
-    internal readonly Signal1 _submitResultSignal;
+    internal Signal1 _submitResultSignal;
 
-    internal readonly Signal1 _resultTimeOutSignal;
+    internal Signal1 _resultTimeOutSignal;
 
-    internal readonly Signal1 _resultConflictSignal;
+    internal Signal1 _resultConflictSignal;
 
     internal readonly Signal1 _tourSelectedSignal;
 
@@ -101,16 +101,19 @@ public class TourService
     public virtual Signal1 onResultSubmit
     {
         get { return _submitResultSignal; }
+        set { _submitResultSignal = value; }
     }
 
     public virtual Signal1 onResultSubmitTimeout
     {
         get { return _resultTimeOutSignal; }
+        set { _resultTimeOutSignal = value; }
     }
 
     public virtual Signal1 onResultSubmitConflict
     {
         get { return _resultConflictSignal; }
+        set { _resultConflictSignal = value; }
     }
     public virtual Signal1 onTourSelected
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 public class TrophyItemRenderer : ItemRenderer
 {
 
-    public readonly Signal1 selected;
+    public Signal1 selected;
     public TrophyTileData tileData;
     public tk2dUIItem uiItem;
     public BoxCollider box;
