@@ -141,7 +141,7 @@ public class AnonymousLoginController : ViewContainer
 			removeSocialControllerHandler();
 		}
 		
-		public override void removeSocialControllerHandler()
+		public virtual void removeSocialControllerHandler()
 		{
 			if(socialController != null)
 			{

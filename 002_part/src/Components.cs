@@ -227,6 +227,16 @@ public class IEntityWrapper : MonoBehaviour {
         get { return null; } 
         set {}
     }
+
+    // The entity's components, for wrappers that have them.
+    public virtual Player state { get { return null; } }
+    public virtual Hitting hitting { get { return null; } }
+    public virtual Score score { get { return null; } }
+    public virtual PlayerEvents events { get { return null; } }
+    public virtual Point3d position { get { return null; } }
+    public virtual PlayerConfig config { get { return null; } }
+    public virtual ScoreConfig scoreConfig { get { return null; } }
+    public virtual BallMachine ballMachine { get { return null; } }
 }
 
 [System.Serializable]

@@ -168,18 +168,18 @@ public class ConfigurationInputController : ViewContainer{
 	//  public methods - event handlers
 	//===========================================================
 	
-	public override void OnGotoGameButtonClick(){
+	public virtual void OnGotoGameButtonClick(){
 		waitLabel.text = "Loading......";
 	}
 
-    public override void OnTutorialButtonClick()
+    public virtual void OnTutorialButtonClick()
     {
         waitLabel.text = "Loading......";
         app.replaceView("TutorialView");
 
     }
 	
-	public override void OnVenueSelected(){
+	public virtual void OnVenueSelected(){
 
         // The selected menu text is a display name and is turned into a venue id before the
         // lookup.
@@ -188,7 +188,7 @@ public class ConfigurationInputController : ViewContainer{
         match.venue = Venues.getVenue(Venues.UItoId(font));
 	}
 
-    public override void OnOpponentSelected(tk2dUIItem obj)
+    public virtual void OnOpponentSelected(tk2dUIItem obj)
     {
         // The old highlight is cleared before the new one is set, so only one opponent is tinted.
         if (selectedOpponent != null)
@@ -206,7 +206,7 @@ public class ConfigurationInputController : ViewContainer{
         match.opponent = app.storeManager.playersStore.retrievePlayer(selectedOpponent.text);
     }
 
-    public override void OnPlayerSelected(tk2dUIItem obj)
+    public virtual void OnPlayerSelected(tk2dUIItem obj)
     {
         // Same pattern as the opponent: clear the old tint, tint the new label, then look up by
         // its text.
@@ -223,7 +223,7 @@ public class ConfigurationInputController : ViewContainer{
         match.player = app.storeManager.playersStore.retrievePlayer(selectedPlayer.text);
     }
 
-    public override void onMatchModeSelected()
+    public virtual void onMatchModeSelected()
     {
     }
 }

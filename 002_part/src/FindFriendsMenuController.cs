@@ -14,7 +14,7 @@ public class FindFriendsMenuController : ViewContainer {
         findFriend = GameObject.Find("FindFriendTab").GetComponent<tk2dUIItem>();
     }
     
-    public override void fetchFriendList()
+    public virtual void fetchFriendList()
     {
         // The request is only sent when stickTennisScript is set.
         if (stickTennisScript != null) {
@@ -30,7 +30,7 @@ public class FindFriendsMenuController : ViewContainer {
         } 
     }
     
-    public override void fetchFriendListSuccess (System.Object obj)
+    public virtual void fetchFriendListSuccess (System.Object obj)
     {
         Hashtable friends = (Hashtable)obj;
         // Each value is cast to STFriend, so a value of any other type throws
@@ -40,12 +40,12 @@ public class FindFriendsMenuController : ViewContainer {
         }
     }
     
-    public override void fetchFriendListError (String error)
+    public virtual void fetchFriendListError (String error)
     {
         Debug.LogError (error);
     }
     
-    public override void fetchFriendListFailed (STPlayer player)
+    public virtual void fetchFriendListFailed (STPlayer player)
     {
         // player.playerId is read directly, so a null player throws.
         Debug.LogError("GameCenter Login Conflict" + player.playerId);

@@ -62,6 +62,30 @@ public class FinishBaseSystem : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// For systems run without store manager or messenger, so without the social share buttons.
+	/// </summary>
+	public virtual void init(MessageBus messageBus)
+	{
+		init(null, messageBus, null);
+	}
+
+	/// <summary>
+	/// Empties the timeline, so the sequence can be built again.
+	/// </summary>
+	public virtual void dispose()
+	{
+		if (endStates != null)
+		{
+			endStates.Clear();
+		}
+	}
+
+	protected virtual void replay()
+	{
+		messageBus.replay.dispatch();
+	}
+
 	public virtual void Update()
 	{
 		// Time is scaled by the frame-rate multiplier, so step times are in those scaled seconds.

@@ -137,7 +137,7 @@ public class FriendsSceneController : ViewContainer
 	/// While a server fetch is in flight the local list is left untouched; the reply calls this
 	/// method again, so the data is reloaded once the fetch finishes.
 	/// </summary>
-	public override void fetchFollowingListDB()
+	public virtual void fetchFollowingListDB()
 	{
 		if (!this.fetchingFriendsFromServerInProgress)
 		{
@@ -168,7 +168,7 @@ public class FriendsSceneController : ViewContainer
 	/// Unhooks socialController first so a second login callback cannot re-enter. Only Facebook,
 	/// Game Center and Google Play fetch friends; any other service just drops the wait indicator.
 	/// </summary>
-	public override void postLoginhandler(SocialService selectedService, object obj)
+	public virtual void postLoginhandler(SocialService selectedService, object obj)
 	{
 		if (this.socialController != null)
 		{
@@ -263,7 +263,7 @@ public class FriendsSceneController : ViewContainer
 	/// Runs once per fetchFriends request, because it unsubscribes itself from selectedService. A
 	/// new server fetch happens only when friends were actually followed.
 	/// </summary>
-	public override void onFriendsFollowed(bool followed)
+	public virtual void onFriendsFollowed(bool followed)
 	{
 		this.start();
 		this.app.hideServerWaitIndicator();
@@ -301,7 +301,7 @@ public class FriendsSceneController : ViewContainer
 		}
 	}
 
-	public override void removeSocialControllerHandler()
+	public virtual void removeSocialControllerHandler()
 	{
 		if (this.socialController != null)
 		{
@@ -326,7 +326,7 @@ public class FriendsSceneController : ViewContainer
 		this.app.hideAsyncActivityIndicator();
 	}
 
-	public override List<PlayerRankTileData> menuItems
+	public virtual List<PlayerRankTileData> menuItems
 	{
 		get
 		{
@@ -384,7 +384,7 @@ public class FriendsSceneController : ViewContainer
 		}
 	}
 
-	public override void setMenuItems()
+	public virtual void setMenuItems()
 	{
 		this.populateMenuItems();
 		// Rebuilding the list discards any open search popup, so its next use creates it again.

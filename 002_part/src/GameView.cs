@@ -57,7 +57,7 @@ public class GameView : GameViewBase
 		this.game.getMessageBus().resume.dispatch();
 	}
 
-	protected override void handleBackButton()
+	public override void handleBackButton()
 	{
 		this.game.handleBackButton();
 	}

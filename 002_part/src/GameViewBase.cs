@@ -22,7 +22,7 @@ public class GameViewBase : ViewContainer
 		this.hideBackground();
 	}
 
-	public override string matchId
+	public virtual string matchId
 	{
 		get
 		{
@@ -38,7 +38,7 @@ public class GameViewBase : ViewContainer
 	/// <summary>
 	/// Practice matches set no post-game view; unknown modes do nothing.
 	/// </summary>
-	protected override void setPostGameView(bool won, bool forfeit, MatchConfig matchConfig)
+	protected virtual void setPostGameView(bool won, bool forfeit, MatchConfig matchConfig)
 	{
 		string gameMode = this.match.gameMode;
 		if (gameMode == "tour")
@@ -56,7 +56,7 @@ public class GameViewBase : ViewContainer
 		}
 	}
 
-	protected override void setPostTourGameView(bool won, bool forfeit, MatchConfig matchConfig)
+	protected virtual void setPostTourGameView(bool won, bool forfeit, MatchConfig matchConfig)
 	{
 		// A tour win that was not forfeited shows the tournament end view only at gameLevel 5.
 		// Every loss or forfeit shows it.
@@ -69,7 +69,7 @@ public class GameViewBase : ViewContainer
 		this.app.setOldView("TournamentEndView", param);
 	}
 
-	protected override void setPostLiveGameView(bool won, bool forfeit, MatchConfig matchConfig)
+	protected virtual void setPostLiveGameView(bool won, bool forfeit, MatchConfig matchConfig)
 	{
 		LiveEvent liveEvent = this.app.storeManager.liveStore.retrieveLiveEvent(matchConfig.id);
 		// Replays never show the live end view. A forfeit still shows it when the match is a daily
@@ -117,7 +117,7 @@ public class GameViewBase : ViewContainer
 		base.stop();
 	}
 
-	protected override void addListeners()
+	protected virtual void addListeners()
 	{
 		this.game.getMessenger().matchStarted += this.matchStarted;
 		this.game.getMessenger().exitMatch += this.exit;
@@ -133,7 +133,7 @@ public class GameViewBase : ViewContainer
 		this.game.getMessenger().courtLoaded += this.courtMayBeLoaded;
 	}
 
-	protected override void removeListeners()
+	protected virtual void removeListeners()
 	{
 		this.game.getMessenger().matchStarted -= this.matchStarted;
 		this.game.getMessenger().exitMatch -= this.exit;
@@ -187,7 +187,7 @@ public class GameViewBase : ViewContainer
 		}
 	}
 
-	protected override void saveMatch()
+	protected virtual void saveMatch()
 	{
 		this.app.storeManager.matchConfigurator.storeMatch(this.match, this.game);
 	}
@@ -206,7 +206,7 @@ public class GameViewBase : ViewContainer
 		this.courtLoaded(bgCreator);
 	}
 
-	protected override void courtLoaded(CourtBackgroundCreator bgCreator)
+	protected virtual void courtLoaded(CourtBackgroundCreator bgCreator)
 	{
 	}
 
@@ -238,7 +238,7 @@ public class GameViewBase : ViewContainer
 		}
 	}
 
-	protected override void handleBackButton()
+	public override void handleBackButton()
 	{
 		this.game.handleBackButton();
 	}
@@ -247,7 +247,7 @@ public class GameViewBase : ViewContainer
 	/// Saves only while a match is still running: playing turns false once deleteSave runs, and
 	/// nothing happens before matchStarted.
 	/// </summary>
-	public override void pauseGame()
+	public virtual void pauseGame()
 	{
 		if (this.started)
 		{
@@ -262,7 +262,7 @@ public class GameViewBase : ViewContainer
 		}
 	}
 
-	public override void resumeGame()
+	public virtual void resumeGame()
 	{
 		if (this.started && this.game != null)
 		{
@@ -274,7 +274,7 @@ public class GameViewBase : ViewContainer
 	/// Each mode logs "First_mode_played" once, guarded by a settings flag that is stored as 1.0
 	/// the first time the mode is played.
 	/// </summary>
-	protected override void logStartMatch()
+	protected virtual void logStartMatch()
 	{
 		string gameMode = this.match.gameMode;
 		if (gameMode == "practice")
@@ -343,7 +343,7 @@ public class GameViewBase : ViewContainer
 	{
 	}
 
-	public override string getGameMode()
+	public virtual string getGameMode()
 	{
 		return this.match.gameMode;
 	}
@@ -352,7 +352,7 @@ public class GameViewBase : ViewContainer
 	/// Non-boss practice uses Practice for service drills and level-2 timing drills, and
 	/// BallMachineGame for the other drills. Boss matches and every other mode use Tennis.
 	/// </summary>
-	protected override TennisGame createTennisGame(MatchConfig match)
+	protected virtual TennisGame createTennisGame(MatchConfig match)
 	{
 		TennisGame result = null;
 		if (match.gameMode == "practice" && !GameModes.isBoss(match.id))

@@ -46,7 +46,7 @@ public class GartenoCreateAccountController : ViewContainer {
 	/// Signals are rebuilt on every click so each request gets fresh handlers; stop() unhooks the
 	/// button until a reply arrives, preventing duplicate submissions.
 	/// </summary>
-	public override void onCreateAccountBtnClick() {
+	public virtual void onCreateAccountBtnClick() {
 		var email = emailInput.Text;
 		var password = passwordInput.Text;
 		successHandler = new Signal1( typeof(PlayerConfig) );
@@ -61,7 +61,7 @@ public class GartenoCreateAccountController : ViewContainer {
 		app.showServerWaitIndicator();
 	}
 	
-	public override void onCreateAccountSuccess(System.Object obj) {
+	public virtual void onCreateAccountSuccess(System.Object obj) {
 		app.hideServerWaitIndicator();
 		app.storeManager.garteNoService.onPostLogin.dispatch();
 		// Only an exact STPlayer type takes this branch; subclasses fall through to the generic
@@ -100,7 +100,7 @@ public class GartenoCreateAccountController : ViewContainer {
 		FlurryManager.logEvent("Created_GarteNo_account");
 	}
 	
-	public override void onCreateAccountError(object error) {
+	public virtual void onCreateAccountError(object error) {
 		app.hideServerWaitIndicator();
 		// Re-enables the create button that stop() removed before the request was sent.
 		start();
@@ -108,7 +108,7 @@ public class GartenoCreateAccountController : ViewContainer {
 		removeListeners();
 	}
 	
-	public override void onCreateAccountFailed(string error) {	
+	public virtual void onCreateAccountFailed(string error) {	
 		app.hideServerWaitIndicator();
 		start();
 		app.messagePopup.show(StringsStore.Get("ssAccountCreationError")+ " " + error );

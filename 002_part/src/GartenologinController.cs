@@ -60,11 +60,11 @@ public class GartenologinController : ViewContainer {
 		app.popView();
 	}	
 	
-	public override void OnCreateAccountBtnClick() {
+	public virtual void OnCreateAccountBtnClick() {
 		app.replaceView("GartenoCreateAccount");
 	}
 	
-	public override void OnForgotPasswordBtnClick() {
+	public virtual void OnForgotPasswordBtnClick() {
 		app.replaceView("ResetPasswordScene");
 	}
 
@@ -73,7 +73,7 @@ public class GartenologinController : ViewContainer {
 	/// Unlike create account, the buttons stay hooked during the request, so repeated taps can send
 	/// several logins.
 	/// </summary>
-	public override void OnLoginButtonClick() {
+	public virtual void OnLoginButtonClick() {
 		app.showServerWaitIndicator();
 		var email = emailInput.Text;
 		var password = passwordInput.Text;
@@ -89,7 +89,7 @@ public class GartenologinController : ViewContainer {
 		Server.sendStickTennisLogin(email, password, successHandler, failure, stfailure);
 	}
 	
-	public override void onLoginSuccess(System.Object obj) {
+	public virtual void onLoginSuccess(System.Object obj) {
 		app.storeManager.garteNoService.onPostLogin.dispatch();
 		app.hideServerWaitIndicator();
 		// app is refreshed from App.Instance() before use, but the two calls above still use the
@@ -123,7 +123,7 @@ public class GartenologinController : ViewContainer {
 		removeListeners();
 	}
 	
-	public override void onLoginError(string error) {
+	public virtual void onLoginError(string error) {
 		app.hideServerWaitIndicator();
 		app.messagePopup.show( error );
 		Debug.LogError(error);
@@ -131,7 +131,7 @@ public class GartenologinController : ViewContainer {
 
 	}
 
-	public override void onLoginFailed(System.Object error) {
+	public virtual void onLoginFailed(System.Object error) {
 		app.hideServerWaitIndicator();
 		string msg = null;
 		app.storeManager.garteNoService.loginEmail = emailInput.Text;

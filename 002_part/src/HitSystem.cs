@@ -47,6 +47,19 @@ public class HitSystem : MonoBehaviour
 		this.engine=engine;
 	}
 
+	// Also sets whether hits are flaming; targets are not moved here, so isAutoUpdateTarget is for
+	// subclasses that move them.
+	public virtual void  init(string eventAfterHitBall, string eventAfterMissBall, MessageBus _messageBus, Engine engine, bool flaming, bool isAutoUpdateTarget)
+	{
+		this.flaming=flaming;
+		init(eventAfterHitBall, eventAfterMissBall, _messageBus, engine);
+	}
+
+	// Hooks for systems that place the targets: back to the first one, and on to the next.
+	public virtual void  reset() {}
+
+	public virtual void  moveToNextTarget() {}
+
 	public  virtual void  Start ()
 	{
 		

@@ -17,7 +17,7 @@ public class InterstitialAdView : ViewContainer
 		this._failed = false;
 	}
 
-	public override bool isPostPurchaseId
+	public virtual bool isPostPurchaseId
 	{
 		get
 		{
@@ -25,16 +25,16 @@ public class InterstitialAdView : ViewContainer
 		}
 	}
 
-	protected override void handleBackButton()
+	public override void handleBackButton()
 	{
 	}
 
-	public override bool ready()
+	public virtual bool ready()
 	{
 		return this._ready;
 	}
 
-	public override bool failed()
+	public virtual bool failed()
 	{
 		return this._failed;
 	}
@@ -43,7 +43,7 @@ public class InterstitialAdView : ViewContainer
 	/// _ready is cleared and old ads are dropped before the new request. The unit id depends on
 	/// whether anything was bought and on the game mode; an unknown mode keeps the previous id.
 	/// </summary>
-	public override void prepareAd(string gameMode)
+	public virtual void prepareAd(string gameMode)
 	{
 		this._ready = false;
 		MoPubInterstitial.forgetCurrentAds();
@@ -126,7 +126,7 @@ public class InterstitialAdView : ViewContainer
 		MoPubInterstitial.prepareAd();
 	}
 
-	public override void stopPrepareAd()
+	public virtual void stopPrepareAd()
 	{
 		this._ready = false;
 		if (this.interstitial != null)
@@ -135,7 +135,7 @@ public class InterstitialAdView : ViewContainer
 		}
 	}
 
-	public override void interstitialLoaded()
+	public virtual void interstitialLoaded()
 	{
 		Debug.Log("interstitialLoaded True");
 		this._ready = true;
@@ -145,7 +145,7 @@ public class InterstitialAdView : ViewContainer
 	/// <summary>
 	/// _failed is never reset once set, neither by prepareAd nor elsewhere in this class.
 	/// </summary>
-	public override void interstitialFailed()
+	public virtual void interstitialFailed()
 	{
 		Debug.Log("interstitialFailed");
 		FlurryManager.logEvent(string.Format("MoPub_{0}_Interstitial_LoadFailed", (!this._isPostPurchaseId) ? "Free" : "Paid"));
@@ -187,20 +187,20 @@ public class InterstitialAdView : ViewContainer
 	/// Only logged; _ready stays true, so start still tries to show the ad and
 	/// interstitialExpiredOnShow handles it.
 	/// </summary>
-	public override void interstitialExpired()
+	public virtual void interstitialExpired()
 	{
 		Debug.Log("interstitialExpired");
 		FlurryManager.logEvent(string.Format("MoPub_{0}_Interstitial_LoadSuccess_Expired", (!this._isPostPurchaseId) ? "Free" : "Paid"));
 	}
 
-	public override void interstitialExpiredOnShow()
+	public virtual void interstitialExpiredOnShow()
 	{
 		Debug.Log("interstitialExpiredOnShow");
 		FlurryManager.logEvent(string.Format("MoPub_{0}_Interstitial_LoadSuccess_Ready_ShowFailed", (!this._isPostPurchaseId) ? "Free" : "Paid"));
 		this.continueToMenu();
 	}
 
-	public override void interstitialClosing()
+	public virtual void interstitialClosing()
 	{
 		FlurryManager.logEvent(string.Format("MoPub_{0}_Interstitial_LoadSuccess_Ready_ShowSuccess", (!this._isPostPurchaseId) ? "Free" : "Paid"));
 		this.continueToMenu();
@@ -225,7 +225,7 @@ public class InterstitialAdView : ViewContainer
 		UnityEngine.Object.Destroy(base.gameObject);
 	}
 
-	public override void initalized()
+	public virtual void initalized()
 	{
 		Debug.Log("InterstiVIEW initilazed");
 	}

@@ -48,6 +48,9 @@ public class ItemRenderer : MonoBehaviour
 
 	public virtual TileData getData() { return null; }
 
+	// Fills the tile's display from its data; subclasses do the work.
+	public virtual void prepareTile() {}
+
 	/// <summary>
 	/// Scroll length of the tile. The base returns 0.
 	/// </summary>

@@ -128,7 +128,7 @@ public class LiveEventEndView : ViewContainer
 		return matchConfig;
 	}
 	
-	public override void onResultSubmit(LiveEventResult result) {
+	public virtual void onResultSubmit(LiveEventResult result) {
 		app.hideAsyncActivityIndicator();
 		
 		liveService.onResultSubmit -= onResultSubmit;
@@ -142,7 +142,7 @@ public class LiveEventEndView : ViewContainer
 			displayResult(liveEvent, liveEventResult, matchConfig);
 	}
 
-	public override void onResultSubmitConflict(LiveEventResult result) {
+	public virtual void onResultSubmitConflict(LiveEventResult result) {
 		app.hideAsyncActivityIndicator();
 		
 		liveService.onResultSubmit -= onResultSubmit;
@@ -152,7 +152,7 @@ public class LiveEventEndView : ViewContainer
 		displayResult(liveEvent, result, matchConfig);
 	}
 	
-	public override void onResultSubmitTimeout(LiveEventResult result) {
+	public virtual void onResultSubmitTimeout(LiveEventResult result) {
 		app.hideAsyncActivityIndicator();
 		
 		liveService.onResultSubmit -= onResultSubmit;
@@ -334,7 +334,7 @@ public class LiveEventEndView : ViewContainer
 		liveEventPanel.showNormalView(isReplay());
 	}
 
-	public override void screenshotPostedToFB()
+	public virtual void screenshotPostedToFB()
 	{
 		showNormalView();		
 		string eventName = "FB_share_match";
@@ -342,7 +342,7 @@ public class LiveEventEndView : ViewContainer
 		FlurryManager.logEvent(eventName, eventData);
 	}
 		
-	public override void screenshotPostedToTwitter()
+	public virtual void screenshotPostedToTwitter()
 	{
 		showNormalView();		
 		string eventName = "Twitter_share_match";

@@ -40,7 +40,7 @@ public class LiveItemRenderer : ItemRenderer {
 			this.selected = new Signal1(typeof(LiveItemRenderer));
 		}
 		
-		public override bool syncing {
+		public virtual bool syncing {
 			get { return this._syncing;	}
 			set { 
 				this._syncing = value;
@@ -148,9 +148,9 @@ public class LiveItemRenderer : ItemRenderer {
 		/// Reconnecting works the same way as selecting: listeners get the tile and decide what to
 		/// do.
 		/// </summary>
-		public override void syncAllData(){ selected.dispatch(this); }
+		public virtual void syncAllData(){ selected.dispatch(this); }
 		
-		public override void OnValidate() {}
+		public virtual void OnValidate() {}
 		
 		private void preparePastCondensedTile(){
 			syncButton.gameObject.SetActive(false);
@@ -304,7 +304,7 @@ public class LiveItemRenderer : ItemRenderer {
 			NetAvailabiltyService.netAvailable += this.checkOfflineTileRequired;
 		}
 		
-		internal override void checkOfflineTileRequired(bool netAvailable)
+		internal virtual void checkOfflineTileRequired(bool netAvailable)
 		{
 			if(netAvailable)
 			{
@@ -314,29 +314,29 @@ public class LiveItemRenderer : ItemRenderer {
 			}
 		}
 
-        internal override void setViewResultButton()
+        internal virtual void setViewResultButton()
         {
             this.buttonGraphic.SetSprite("button_green_big_up");
             buttonText.Text = StringsStore.Get("viewResult");
         }
-        internal override void setPlayAgainButton()
+        internal virtual void setPlayAgainButton()
         {
             this.buttonGraphic.SetSprite("button_green_big_up");
             buttonText.Text = StringsStore.Get("replay");
         }
 		
-		internal override void setViewAllButton()
+		internal virtual void setViewAllButton()
         {
             this.buttonGraphic.SetSprite("button_green_big_up");
             buttonText.Text = StringsStore.Get("viewAll");
         }
 
-        internal override void setPlayNowButton(){
+        internal virtual void setPlayNowButton(){
             this.buttonGraphic.SetSprite("button_green_big_up");
             buttonText.Text = StringsStore.Get("playNow");
         }
 		
-		internal override void setConnectButton(){
+		internal virtual void setConnectButton(){
             this.buttonGraphic.SetSprite("button_green_big_up");
             buttonText.Text = StringsStore.Get("connectTileTitle");
         }
@@ -349,7 +349,7 @@ public class LiveItemRenderer : ItemRenderer {
 		}
 		
 		#region syncing functions
-		public override void syncResults(){
+		public virtual void syncResults(){
 			// Only one submission at a time. The spinner shows while syncing is true.
 			if(syncing)	return;
 			syncing = true;
@@ -362,7 +362,7 @@ public class LiveItemRenderer : ItemRenderer {
 			liveService.submitResult(tileData.eventResult, tileData.@event.isDaily, tileData.@event.isToken);
 		}
 		
-		public override void resultSubmit(LiveEventResult result){
+		public virtual void resultSubmit(LiveEventResult result){
 			// A null result ends the sync without changing the tile.
 			if(result == null){
 				liveService.onResultSubmit -= this.resultSubmit;
@@ -386,7 +386,7 @@ public class LiveItemRenderer : ItemRenderer {
 			}
 		}
 	
-		public override void resultSubmitConflict(LiveEventResult result){
+		public virtual void resultSubmitConflict(LiveEventResult result){
 			if(tileData.@event.matchId != result.matchId) return;
 			
 			// On a conflict the server's result replaces the local one and the tile is redrawn.
@@ -404,7 +404,7 @@ public class LiveItemRenderer : ItemRenderer {
 		/// On a timeout the syncing flag is cleared so the player can retry, and the result is
 		/// kept.
 		/// </summary>
-		public override void resultSubmitTimeout(LiveEventResult result){
+		public virtual void resultSubmitTimeout(LiveEventResult result){
 			if(tileData.@event.matchId != result.matchId) return;
 			
 			syncing = false;

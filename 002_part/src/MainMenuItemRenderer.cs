@@ -87,7 +87,7 @@ public class MainMenuItemRenderer : ItemRenderer {
 		public override TileData getData() { return this.tileData; }
 		private void OnTileClick(){ selected.dispatch(this.tileData); }
 		
-		public override void onTourUpdated(bool pointsIncreased) {
+		public virtual void onTourUpdated(bool pointsIncreased) {
 			this.notification.SetActive(true);
 			if(pointsIncreased)
 				this.notificationArrow.SetSprite("00_wt_up");

@@ -12,7 +12,7 @@ public class ModeSelectionSceneController : ViewContainer
 	{
 	}
 
-	protected override void handleBackButton()
+	public override void handleBackButton()
 	{
 	}
 
@@ -45,27 +45,27 @@ public class ModeSelectionSceneController : ViewContainer
 		base.stop();
 	}
 
-	public override void showSdkTest()
+	public virtual void showSdkTest()
 	{
 		app.replaceView("SDKTestScene");
 	}
 
-	public override void showLogin()
+	public virtual void showLogin()
 	{
         app.replaceView("Login");
 	}
 
-    public override void showGameConfig()
+    public virtual void showGameConfig()
 	{
 		app.replaceView("ConfigurationInput");
 	}
 	
-    public override void showMainMenu()
+    public virtual void showMainMenu()
     {
         app.replaceView("MainMenu");
     }
 
-    public override void showVerticalScollerMenu()
+    public virtual void showVerticalScollerMenu()
     {
         app.replaceView("ClubMenu");
     }

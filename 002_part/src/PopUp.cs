@@ -159,6 +159,14 @@ public class PopUp : MonoBehaviour
 		backgroundTouched.dispatch();
 	}
 
+	// Hooks for subclasses: stop unhooks their buttons, onPopupHidden follows a hide, dispose
+	// releases what they hold.
+	public virtual void stop() {}
+
+	public virtual void onPopupHidden() {}
+
+	public virtual void dispose() {}
+
 	public virtual void OnDestroy() {
 		showBegin.removeAll();
 		showComplete.removeAll();

@@ -147,7 +147,7 @@ public class PracticeEntityCreator : EntityCreator
         return gameObject;
     }
 
-    public override UnityEngine.GameObject createScorecard (MatchConfig config, STDisplay pauseButtonDisplay, PauseButtonHeartbeat pauseButtonHeartbeat)
+    public virtual UnityEngine.GameObject createScorecard (MatchConfig config, STDisplay pauseButtonDisplay, PauseButtonHeartbeat pauseButtonHeartbeat)
     {
         var gameObject = new UnityEngine.GameObject();
         gameObject.name = "scorecard";

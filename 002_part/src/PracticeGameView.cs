@@ -175,7 +175,7 @@ public class PracticeGameView : GameViewBase
     {
     }
 
-     protected override void handleBackButton()
+     public override void handleBackButton()
     {
         game.handleBackButton();
     }

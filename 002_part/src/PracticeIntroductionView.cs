@@ -27,7 +27,7 @@ public class PracticeIntroductionView : ViewContainer
     /// Boss drills go through the PreMatch screen. Other drills go straight to the game view for
     /// the config.
     /// </summary>
-    public override void showPreMatch()
+    public virtual void showPreMatch()
     {
         if (GameModes.isBoss(matchConfig.id))
         {

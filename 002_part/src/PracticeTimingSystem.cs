@@ -16,7 +16,7 @@ public class PracticeTimingSystem : MonoBehaviour
 
     public List<PracticeTimingNode> nodeList;
    
-    public override void init(MessageBus messageBus, Messenger messenger, Engine engine)
+    public virtual void init(MessageBus messageBus, Messenger messenger, Engine engine)
     {
         this.messageBus = messageBus;
         this.messenger = messenger;

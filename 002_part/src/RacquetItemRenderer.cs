@@ -64,7 +64,7 @@ public class RacquetItemRenderer : ItemRenderer
         }
     }
 
-    public override void clearPrice()
+    public virtual void clearPrice()
     {
         price.text = string.Empty;
     }

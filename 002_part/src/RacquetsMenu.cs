@@ -45,7 +45,7 @@ public class RacquetsMenu : ViewContainer {
 		base.stop();
 	}
 	
-	public override void displayRacquetInfo(RacquetItemRenderer oldRenderer, RacquetItemRenderer newRenderer) {
+	public virtual void displayRacquetInfo(RacquetItemRenderer oldRenderer, RacquetItemRenderer newRenderer) {
 		var data = (RacquetTileData)newRenderer.getData();
 		display.setData(data);
 	}
@@ -70,7 +70,7 @@ public class RacquetsMenu : ViewContainer {
 		this.app.popView();	
 	}  
 
-	public override List<RacquetTileData> menuItems {
+	public virtual List<RacquetTileData> menuItems {
 		get {
 			// Built once per view and cached; dispose clears it, so a replaced view rebuilds from
 			// the stores.
@@ -186,12 +186,12 @@ public class RacquetsMenu : ViewContainer {
 		}
 	}
 	
-	public override void onRestorePurchasesButtonPress() {
+	public virtual void onRestorePurchasesButtonPress() {
 		this.app.storeManager.purchaseStore.onPurchasesRestored += onPurchasesRestoredCallBack;
 		this.app.storeManager.purchaseStore.restorePurchases("racquets");
 	}
 	
-	public override void buyButtonPressed() {
+	public virtual void buyButtonPressed() {
 		// Racquet already in use: nothing to do.
 		if(display.data.bought && display.data.inUse) return;
 		if(display.data.bought) {

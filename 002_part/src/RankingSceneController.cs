@@ -88,13 +88,13 @@ public class RankingSceneController : ViewContainer
 			}
 		}
 
-		public override void fetchFriendList()
+		public virtual void fetchFriendList()
 		{
 			this.app.storeManager.rankingService.onFriendsListFetched += this.onFriendsListFetched;
 			this.app.storeManager.rankingService.fetchFriendList();
 		}
 
-		public override void onFriendsListFetched(STPlayerLocalizedRank playerRank)
+		public virtual void onFriendsListFetched(STPlayerLocalizedRank playerRank)
 		{
 			this.app.storeManager.rankingService.onFriendsListFetched -= this.onFriendsListFetched;
 			if(playerRank != null) {
@@ -107,7 +107,7 @@ public class RankingSceneController : ViewContainer
 			this.app.hideAsyncActivityIndicator();
 		}
 
-		public override void fetchFriendListDB()
+		public virtual void fetchFriendListDB()
 		{
 			playerLocalizedRank = this.app.storeManager.playerLocalizedRankStore.retrievePlayerRanking();
 			this.populatePlayerRanks(playerLocalizedRank.world.players, playerLocalizedRank.world.week);
@@ -155,7 +155,7 @@ public class RankingSceneController : ViewContainer
 			RankItemRenderer.onDetailClicked -= createGraphPopUp;
 		}
 	
-		public override List<RankTileData> menuItems
+		public virtual List<RankTileData> menuItems
 		{
 			get { return _menuItems; }
 			set { _menuItems = value; }
@@ -172,7 +172,7 @@ public class RankingSceneController : ViewContainer
 			}
 		}
 
-		public override void setMenuItems()
+		public virtual void setMenuItems()
 		{
 			if(_menuItems == null) _menuItems = new List<RankTileData>();
 			_menuItems.Clear();

@@ -32,7 +32,7 @@ public class RenderSystem : MonoBehaviour
         nodeList = new List<RenderNode>();
     }
 
-    public override void init (Engine engine)
+    public virtual void init (Engine engine)
     {
         this.engine = engine;
     }

@@ -39,7 +39,7 @@ public class ResetPasswordSceneController : ViewContainer
         app.replaceView("Gartenologin");
     }
 
-    public override void resetPasswordClicked()
+    public virtual void resetPasswordClicked()
     {
         // Unhooks the button first so a second tap cannot send another request while this one is
         // pending.
@@ -64,12 +64,12 @@ public class ResetPasswordSceneController : ViewContainer
         if (stFailure != null) stFailure.remove(emailSentError);
     }
 
-    public override void backToGarteNoSignIn()
+    public virtual void backToGarteNoSignIn()
     {
         app.popView();
     }
 
-    public override void emailSent(bool sent)
+    public virtual void emailSent(bool sent)
     {
         // Only the first outcome builds a popup; later callbacks for the same screen skip straight
         // to removing listeners.
@@ -88,7 +88,7 @@ public class ResetPasswordSceneController : ViewContainer
         removeListeners();
     }
 
-    public override void emailSentError(String error)
+    public virtual void emailSentError(String error)
     {
         emailSent(false);
     }

@@ -32,7 +32,7 @@ public class RunningSystem : MonoBehaviour
         nodeList = new List<RunningNode>();
     }
 
-    public override void init (Engine engine)
+    public virtual void init (Engine engine)
     {
         this.engine = engine;
     }

@@ -47,32 +47,32 @@ public class SDKTestSceneController : ViewContainer
 		app.replaceView("ModeSelectionScene");
 	}
 
-	public override void showFacebook()
+	public virtual void showFacebook()
 	{
 		app.replaceView("FB");
 	}
 
-	public override void showGameCenter()
+	public virtual void showGameCenter()
 	{
 		app.replaceView("GameCenterTest");
 	}
 
-	public override void showGooglePlay()
+	public virtual void showGooglePlay()
 	{
 		app.replaceView("GPGSTest");
 	}
 
-	public override void showBurstly()
+	public virtual void showBurstly()
 	{
 		app.replaceView("BurstlyTest");
 	}
 
-	public override void showFlurry()
+	public virtual void showFlurry()
 	{
 		app.replaceView("FlurryTest");
 	}
 	
-	public override void showApsalar()
+	public virtual void showApsalar()
 	{
 		app.replaceView("ApsalarTest");
 	}

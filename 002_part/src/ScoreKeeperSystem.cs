@@ -15,7 +15,7 @@ public class ScoreKeeperSystem : MonoBehaviour
     private Engine engine;
     public List<MatchNode> nodeList;
     
-    public override void init(MessageBus messageBus, Messenger messenger, Engine engine)
+    public virtual void init(MessageBus messageBus, Messenger messenger, Engine engine)
     {
         this.messageBus = messageBus;
         this.messenger = messenger;

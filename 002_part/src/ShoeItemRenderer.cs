@@ -47,7 +47,7 @@ public class ShoeItemRenderer : ItemRenderer
         reaction.Text = tileData.reaction.ToString();
     }
 
-    public override void clearPrice()
+    public virtual void clearPrice()
     {
         price.text = string.Empty;
     }

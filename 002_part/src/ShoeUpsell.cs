@@ -29,7 +29,7 @@ public class ShoeUpsell : UpsellBase
     setData((ShoeTileData) tileData);
   }
 
-  public override void setData(ShoeTileData data)
+  public virtual void setData(ShoeTileData data)
   {
     lowColor.color = data.color1;
     highColor.color = data.color2;

@@ -52,7 +52,7 @@ public class ShoesMenu : ViewContainer
         base.stop();
     }
 
-    public override void displayShoeInfo(ShoeItemRenderer oldRenderer, ShoeItemRenderer newRenderer)
+    public virtual void displayShoeInfo(ShoeItemRenderer oldRenderer, ShoeItemRenderer newRenderer)
     {
         ShoeTileData data = (ShoeTileData)newRenderer.getData();
         display.setData(data);
@@ -96,7 +96,7 @@ public class ShoesMenu : ViewContainer
         }
     }
 
-    public override void onRestorePurchasesButtonPress()
+    public virtual void onRestorePurchasesButtonPress()
     {
         app.storeManager.purchaseStore.onPurchasesRestored.add(onPurchasesRestoredCallBack);
         app.storeManager.purchaseStore.restorePurchases("shoes");
@@ -106,7 +106,7 @@ public class ShoesMenu : ViewContainer
     /// Built once and cached; dispose clears it, so a rebuilt view re-reads shoes, gender and
     /// purchase state.
     /// </summary>
-    public override List<ShoeTileData> menuItems
+    public virtual List<ShoeTileData> menuItems
     {
         get
         {

@@ -19,7 +19,7 @@ public class Splash : ViewContainer
 
     private bool isNetAvailabilityChecked = false;
 
-    public override tk2dUIProgressBar progressBar
+    public virtual tk2dUIProgressBar progressBar
     {
         get
         {
@@ -39,7 +39,7 @@ public class Splash : ViewContainer
         }
     }
 
-    public override object loadProgress
+    public virtual object loadProgress
     {
         set { progressBar.Value = (float)value; }
     }
@@ -65,7 +65,7 @@ public class Splash : ViewContainer
         checkClose();
     }
 
-    public override IEnumerator showSplash()
+    public virtual IEnumerator showSplash()
     {
         app.log("Splash.showSplash()");
         loadProgress = 0.1f;
@@ -86,7 +86,7 @@ public class Splash : ViewContainer
     /// Both showSplash's first part and appStarted must have happened, in any order; whichever is
     /// later triggers post-splash setup.
     /// </summary>
-    public override void checkPrepare()
+    public virtual void checkPrepare()
     {
         if (part1Complete && appIsStarted)
         {
@@ -95,13 +95,13 @@ public class Splash : ViewContainer
         }
     }
 
-    public override void appStarted()
+    public virtual void appStarted()
     {
         appIsStarted = true;
         checkPrepare();
     }
 
-    public override void appReady()
+    public virtual void appReady()
     {
         appIsReady = true;
         checkClose();
@@ -111,7 +111,7 @@ public class Splash : ViewContainer
     /// Closes only after part two, app ready and the network check, all three in any order.
     /// Progress stops at 0.4 here.
     /// </summary>
-    public override void checkClose()
+    public virtual void checkClose()
     {
         if (part2Complete && appIsReady && isNetAvailabilityChecked)
         {

@@ -13,7 +13,7 @@ public class StateTransitionSystem : MonoBehaviour
         this.nodeList = new List<StateTransitionNode>();
     }
     
-    public override void init(Engine engine)
+    public virtual void init(Engine engine)
     {
         this.engine = engine;
     }

@@ -33,7 +33,7 @@ public class TourItemRenderer : ItemRenderer
     /// Setting this property also updates the button label and the spinner, so assign the property
     /// rather than _syncing.
     /// </summary>
-    public override bool syncing
+    public virtual bool syncing
     {
         get { return _syncing; }
         set
@@ -257,7 +257,7 @@ public class TourItemRenderer : ItemRenderer
         return tileData;
     }
 
-    public override void syncResults()
+    public virtual void syncResults()
     {
         if (syncing) return;
         syncing = true;
@@ -269,7 +269,7 @@ public class TourItemRenderer : ItemRenderer
         tourService.submitResult(tileData.result);
     }
 
-    public override void resultSubmit(TournamentResult success)
+    public virtual void resultSubmit(TournamentResult success)
     {
         tourService.onResultSubmit.remove(this.resultSubmit);
         tourService.onResultSubmitConflict.remove(this.resultSubmitConflict);
@@ -284,7 +284,7 @@ public class TourItemRenderer : ItemRenderer
         }
     }
 
-    public override void resultSubmitConflict(TournamentResult result)
+    public virtual void resultSubmitConflict(TournamentResult result)
     {
         tourService.onResultSubmit.remove(this.resultSubmit);
         tourService.onResultSubmitConflict.remove(this.resultSubmitConflict);
@@ -296,7 +296,7 @@ public class TourItemRenderer : ItemRenderer
         prepareTile();
     }
 
-    public override void resultSubmitTimeout(string tourId)
+    public virtual void resultSubmitTimeout(string tourId)
     {
         tourService.onResultSubmit.remove(this.resultSubmit);
         tourService.onResultSubmitConflict.remove(this.resultSubmitConflict);

@@ -85,7 +85,7 @@ public class TourSelectionMenu : ViewContainer
 
     private bool isSwitchTour => Application.loadedLevelName == "ChangeTourMenu";
 
-    public override STAvatar getNeutralFemaleConfig()
+    public virtual STAvatar getNeutralFemaleConfig()
     {
         STAvatar avatar = new STAvatar();
         avatar.clothes = "M_F_standard";
@@ -101,7 +101,7 @@ public class TourSelectionMenu : ViewContainer
         return avatar;
     }
 
-    public override STAvatar getNeutralMaleConfig()
+    public virtual STAvatar getNeutralMaleConfig()
     {
         STAvatar avatar = new STAvatar();
         avatar.clothes = "M_F_standard";
@@ -199,21 +199,21 @@ public class TourSelectionMenu : ViewContainer
 
     public override void handleBackButton() => app.popView();
 
-    public override void OnMenButtonClick()
+    public virtual void OnMenButtonClick()
     {
         btnClicked = true;
         selectedFemale = false;
         OnGenderSelected();
     }
 
-    public override void OnWomenBtnClick()
+    public virtual void OnWomenBtnClick()
     {
         btnClicked = true;
         selectedFemale = true;
         OnGenderSelected();
     }
 
-    public override void OnGenderSelected()
+    public virtual void OnGenderSelected()
     {
         // Picking the tour the current avatar already belongs to changes nothing and just leaves
         // the screen.
@@ -235,7 +235,7 @@ public class TourSelectionMenu : ViewContainer
         }
     }
 
-    public override void GenerateAnonymousButtonAccount()
+    public virtual void GenerateAnonymousButtonAccount()
     {
         successHandler = (Signal1)new Signal1(typeof(PlayerConfig)).add(
             onCreateAccountSuccess
@@ -250,7 +250,7 @@ public class TourSelectionMenu : ViewContainer
         );
     }
 
-    public override void onCreateAccountSuccess(object obj)
+    public virtual void onCreateAccountSuccess(object obj)
     {
         TourSelectionMenu menu = this;
         app.hideServerWaitIndicator();
@@ -261,7 +261,7 @@ public class TourSelectionMenu : ViewContainer
         menu.removeListeners();
     }
 
-    public override void onCreateAccountError(object error)
+    public virtual void onCreateAccountError(object error)
     {
         TourSelectionMenu menu = this;
         app.hideServerWaitIndicator();
@@ -270,7 +270,7 @@ public class TourSelectionMenu : ViewContainer
         menu.removeListeners();
     }
 
-    public override void onCreateAccountFailed(STPlayer player)
+    public virtual void onCreateAccountFailed(STPlayer player)
     {
         TourSelectionMenu menu = this;
         app.hideServerWaitIndicator();
@@ -288,13 +288,13 @@ public class TourSelectionMenu : ViewContainer
             stfailure.remove(onCreateAccountFailed);
     }
 
-    public override void updateTourOnServer()
+    public virtual void updateTourOnServer()
     {
         app.storeManager.tourService.onTourSelected.add(tourUpdatedOnServer);
         app.storeManager.tourService.selectTour(selectedFemale);
     }
 
-    public override void tourUpdatedOnServer(bool updated)
+    public virtual void tourUpdatedOnServer(bool updated)
     {
         TourSelectionMenu menu = this;
         app.storeManager.tourService.onTourSelected.remove(tourUpdatedOnServer);
@@ -337,7 +337,7 @@ public class TourSelectionMenu : ViewContainer
         }
     }
 
-    public override void saveAvatarAndContinue(STAvatar stAvatar)
+    public virtual void saveAvatarAndContinue(STAvatar stAvatar)
     {
         TourSelectionMenu menu = this;
         // When switching tour, a null avatar triggers another fetch while this handler stays
@@ -389,7 +389,7 @@ public class TourSelectionMenu : ViewContainer
         updateTourOnServer();
     }
 
-    public override void OnExistingUserBtnClick()
+    public virtual void OnExistingUserBtnClick()
     {
         btnClicked = true;
         // Guards against double taps pushing the login view twice.

@@ -405,7 +405,7 @@ public class TournamentEndView : ViewContainer
 		setButtonClicks(true);
 	}
 	
-	public override void screenshotPostedToFB()
+	public virtual void screenshotPostedToFB()
 	{
 		showNormalView();
 		var eventName = "FB_share_match";
@@ -416,7 +416,7 @@ public class TournamentEndView : ViewContainer
 		FlurryManager.logEvent(eventName, flurryParams);
 	}
 	
-	public override void screenshotPostedToTwitter()
+	public virtual void screenshotPostedToTwitter()
 	{
 		showNormalView();
 		var eventName = "Twitter_share_match";

@@ -24,7 +24,7 @@ public class TrophiesMenuController : ViewContainer
 		base.stop();
 	}
 	
-	public override void fetchFriendList()
+	public virtual void fetchFriendList()
 	{
 		
 	}

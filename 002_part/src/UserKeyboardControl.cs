@@ -25,7 +25,7 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 		this.attach ();
 	}
 
-	public override object isAttached {
+	public virtual object isAttached {
 		[Boo.Lang.DuckTypedAttribute]
 		get {
 			return (this.attached);
@@ -35,7 +35,7 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 	/// <summary>
 	/// Clears key state while attaching so a press from before attachment is not treated as a hit.
 	/// </summary>
-	public override void attach ()
+	public virtual void attach ()
 	{
 		this.leftDown = false;
 		this.rightDown = false;
@@ -52,12 +52,12 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 		}
 	}
 
-	public override void detach ()
+	public virtual void detach ()
 	{
 		this.attached = false;
 	}
 
-	public override void reset ()
+	public virtual void reset ()
 	{
 		this.leftDown = false;
 		this.rightDown = false;
@@ -65,7 +65,7 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 		this.downDown = false;
 	}
 
-	public override void ballIsHittable ()
+	public virtual void ballIsHittable ()
 	{
 	}
 
@@ -92,7 +92,7 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 		}
 	}
 
-	public override bool tossBall ()
+	public virtual bool tossBall ()
 	{
 		return (this.isHit ());
 	}
@@ -100,7 +100,7 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 	/// <summary>
 	/// Any recorded direction counts as a hit, so tossing and hitting share the same trigger.
 	/// </summary>
-	public override bool isHit ()
+	public virtual bool isHit ()
 	{
 		bool result;
 		result = this.leftDown;
@@ -116,12 +116,12 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 		return result;
 	}
 
-	public override bool wouldHit ()
+	public virtual bool wouldHit ()
 	{
 		return (this.isHit ());
 	}
 
-	public override bool wouldToss ()
+	public virtual bool wouldToss ()
 	{
 		return (this.isHit ());
 	}
@@ -130,7 +130,7 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 	/// Each axis is either -100, 0 or +100. Opposite keys cancel out, for example left and right
 	/// together give x = 0.
 	/// </summary>
-	public override UnityEngine.Vector2 swipeDirection ()
+	public virtual UnityEngine.Vector2 swipeDirection ()
 	{
 		this.swipePoint.x = 0;
 		if ((bool)this.leftDown) {

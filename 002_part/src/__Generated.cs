@@ -203,7 +203,7 @@ public partial class STAvatar : CommonPlayerConfig
 	/// Copying through the property setters re-runs the store lookups, so the target gets its
 	/// colours recomputed from the names rather than copied.
 	/// </summary>
-	public override void copyTo(STAvatar avatar)
+	public virtual void copyTo(STAvatar avatar)
 	{
 		base.copyTo((CommonPlayerConfig)avatar);
 		avatar.shoes = shoes;
