@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Reflection;
 using Boo.Lang.Runtime;
 using LitJson;
 using UnityEngine;
@@ -19,14 +20,73 @@ public class EngineDecoder
 	public EngineDecoder(CodecManager codecManager)
 	{
 		this.codecManager = codecManager;
+		reset();
 	}
 
 	public virtual void reset()
 	{
+		componentMap = new UnityScript.Lang.Array();
+		encodedComponentMap = new UnityScript.Lang.Array();
 	}
 
+	/// <summary>
+	/// Builds a new entity under the engine for each item of the "entities" array, named as stored,
+	/// with a component of each stored "type"; the components are filled once every entity exists.
+	/// Items without a type (null placeholders, NullCodec entries) are skipped.
+	/// </summary>
 	public virtual void decodeEngine(object encodedData, Engine engine)
 	{
+		string text = encodedData as string;
+		text = text.Replace("\\\"", "\"");
+		encodedJson = JsonMapper.ToObject(text);
+		JsonData entities = encodedJson["entities"];
+		for (int i = 0; i < entities.Count; i++)
+		{
+			engine.addEntity(decodeEntity(entities[i]));
+		}
+		for (int i = 0; i < componentMap.length; i++)
+		{
+			codecManager.decodeIntoComponent((Component)componentMap[i], (JsonData)encodedComponentMap[i]);
+		}
+		// The engine keeps a snapshot of its children; setting the parent again takes in the new ones.
+		engine.entityParent = engine.entityParent;
+	}
+
+	private Transform decodeEntity(JsonData encodedEntity)
+	{
+		GameObject entity = new GameObject(encodedEntity["name"].GetString());
+		JsonData components = encodedEntity["components"];
+		for (int i = 0; i < components.Count; i++)
+		{
+			JsonData encodedComponent = components[i];
+			Type type = (encodedComponent == null || !encodedComponent.Contains("type")) ? null : findType(encodedComponent["type"].GetString());
+			if (type == null || !typeof(Component).IsAssignableFrom(type))
+			{
+				continue;
+			}
+			// A component already there (the Transform, or one added by RequireComponent) is used once.
+			Component component = entity.GetComponent(type);
+			if (!component || ((IList)componentMap).Contains(component))
+			{
+				component = entity.AddComponent(type);
+			}
+			if (component)
+			{
+				componentMap.Add(component);
+				encodedComponentMap.Add(encodedComponent);
+			}
+		}
+		return entity.transform;
+	}
+
+	private static Type findType(string name)
+	{
+		Type type = Type.GetType(name);
+		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+		{
+			type = type ?? assembly.GetType(name);
+		}
+		return type;
 	}
 
 	/// <summary>

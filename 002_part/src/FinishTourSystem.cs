@@ -6,6 +6,7 @@ using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript;
 using UnityScript.Lang;
+using RoundResult = TourProgress.Round;
 
 /// <summary>
 /// Drives the end-of-match screens for tournament matches. It follows the same timeline as the live

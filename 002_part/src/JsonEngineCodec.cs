@@ -56,8 +56,16 @@ public class JsonEngineCodec : IEngineCodec
 		return obj;
 	}
 
+	/// <summary>
+	/// The GameObject is the engine's entity parent: the decoded entities become its children, and the
+	/// engine over them is what decodeComplete is fired with.
+	/// </summary>
 	public virtual void decodeEngine(object encodedData, GameObject engine)
 	{
+		Engine decodedEngine = new Engine(engine.transform);
+		decoder.reset();
+		decoder.decodeEngine(encodedData, decodedEngine);
+		decodeCompleteSignal.dispatch(decodedEngine);
 	}
 
 	public virtual void decodeOverEngine(object encodedData, Engine engine)
