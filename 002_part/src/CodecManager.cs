@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Boo.Lang.Runtime;
 using LitJson;
 using UnityEngine;
@@ -96,15 +97,29 @@ public class CodecManager
 	{
 		if (!(((object)encoded == null) || !encoded.Contains("type")))
 		{
-			// The "type" string must resolve through Type.GetType, which needs an
-			// assembly-qualified name outside mscorlib and the calling assembly. An unresolved
-			// name reaches the dictionary as a null key, and the lookup throws.
-			IObjectCodec codecForType = getCodecForType(Type.GetType(encoded["type"].GetString()));
+			// The "type" string is looked up in every loaded assembly; a name found nowhere has no
+			// codec, and the property is left as it is.
+			Type type = findType(encoded["type"].GetString());
+			IObjectCodec codecForType = (type == null) ? null : getCodecForType(type);
 			if (codecForType != null)
 			{
 				codecForType.decodeIntoProperty(parent, propertyName, encoded, this);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The type of the full name an encoder wrote (Type.ToString()), from whichever loaded assembly
+	/// has it; null when none has.
+	/// </summary>
+	public static Type findType(string name)
+	{
+		Type type = Type.GetType(name);
+		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+		{
+			type = type ?? assembly.GetType(name);
+		}
+		return type;
 	}
 
 	/// <summary>

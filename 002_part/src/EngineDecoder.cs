@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Reflection;
 using Boo.Lang.Runtime;
 using LitJson;
 using UnityEngine;
@@ -59,7 +58,7 @@ public class EngineDecoder
 		for (int i = 0; i < components.Count; i++)
 		{
 			JsonData encodedComponent = components[i];
-			Type type = (encodedComponent == null || !encodedComponent.Contains("type")) ? null : findType(encodedComponent["type"].GetString());
+			Type type = (encodedComponent == null || !encodedComponent.Contains("type")) ? null : CodecManager.findType(encodedComponent["type"].GetString());
 			if (type == null || !typeof(Component).IsAssignableFrom(type))
 			{
 				continue;
@@ -77,16 +76,6 @@ public class EngineDecoder
 			}
 		}
 		return entity.transform;
-	}
-
-	private static Type findType(string name)
-	{
-		Type type = Type.GetType(name);
-		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-		{
-			type = type ?? assembly.GetType(name);
-		}
-		return type;
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// Writes the object as a {type, value} pair and leaves the value itself to LitJson's writer, so

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using LitJson;
 
 /// <summary>
 /// Writes public fields as an array of single-key objects, each value encoded in turn through the
