@@ -12,7 +12,7 @@ public class PopUp : MonoBehaviour
 	public readonly Signal0 showBegin = new Signal0();
 	public readonly Signal0 showComplete = new Signal0();
 	public readonly Signal0 hideBegin = new Signal0();
-	public readonly Signal0 hideComplete = new Signal0();
+	public Signal0 hideComplete = new Signal0();
 	private bool shown;
 
 	/// <summary>
@@ -158,6 +158,14 @@ public class PopUp : MonoBehaviour
 	private void handleTouchOnBackground() {
 		backgroundTouched.dispatch();
 	}
+
+	// Hooks for subclasses: stop unhooks their buttons, onPopupHidden follows a hide, dispose
+	// releases what they hold.
+	public virtual void stop() {}
+
+	public virtual void onPopupHidden() {}
+
+	public virtual void dispose() {}
 
 	public virtual void OnDestroy() {
 		showBegin.removeAll();
