@@ -779,7 +779,7 @@ public abstract class Server
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONArray, Signal1>(parseFetchPlayerFollowersResponse));
 		((SignalBase)json.jsonRequestFailed).add(new Callback2<string, Signal1>(parseFetchPlayerFollowersError));
-		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<string, Signal1>(parseFetchPlayerFollowersStFailure));
+		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseFetchPlayerFollowersStFailure));
 		json.getRequest((int)since <= 0 ? fetchFollowedPlayersUrl : string.Format("{0}?since={1}", (object)fetchFollowedPlayersUrl, (object)since));
 	}
 	
@@ -1663,9 +1663,9 @@ public abstract class Server
 		if (failure != null) failure.dispatch((object)error);
 	}
 	
-	public static void parseFetchPlayerFollowersStFailure(string error, Signal1 failure)
+	public static void parseFetchPlayerFollowersStFailure(SimpleJSON.JSONClass error, Signal1 failure)
 	{
-		if (failure != null) failure.dispatch((object)error);
+		if (failure != null) failure.dispatch((object)(string)error["error"]);
 	}
 	
 	public static void parseFollowAPlayerResponse(SimpleJSON.JSONArray json, Signal1 success)
