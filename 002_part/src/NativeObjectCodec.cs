@@ -32,8 +32,9 @@ public class NativeObjectCodec : IObjectCodec
 
     public virtual void decodeIntoProperty(object parent, string property, LitJson.JsonData @object, CodecManager codecManager){
 
-		// Sets a public field by name from the "value" entry; a missing field makes GetField
-		// return null and the call throws.
-		parent.GetType().GetField(property).SetValue(parent, @object["value"].GetObject());
+		// Sets a public field by name from the "value" entry, converted to the field's type (JSON
+		// reads a uint back as an int); a missing field makes GetField return null and the call throws.
+		FieldInfo field = parent.GetType().GetField(property);
+		field.SetValue(parent, Convert.ChangeType(@object["value"].GetObject(), field.FieldType));
     }
 }
