@@ -33,7 +33,7 @@ public class Counter : MonoBehaviour
 		}
 	}
 	
-	public static Counter create(uint startTime, uint endTime, float timeStep)
+	public static Counter create(uint startTime, uint endTime = 0, float timeStep = 1)
 	{
 		Counter display = new GameObject("Counter").AddComponent<Counter>();
 		display.reset(startTime,endTime,timeStep);
@@ -113,7 +113,7 @@ public class Counter : MonoBehaviour
 		updateString();
 	}
 	
-	public virtual void reset(uint startTime, uint endTime, float timeStep)
+	public virtual void reset(uint startTime, uint endTime = 0, float timeStep = 1)
 	{
 		countFrom = startTime;
 		countTo = endTime;		

@@ -405,14 +405,14 @@ public class PromotionBundleBase : UnityEngine.MonoBehaviour
 			((UnityEngine.Component)this.maleClothe).gameObject.SetActive(!isFemale);
 			if (isFemale)
 			{
-				((UnityEngine.Component)((UnityEngine.Component)this.femaleClothe.FindChild("dress")).GetComponent<tk2dSprite>()).color = clothes.kitColour;
-				((UnityEngine.Component)((UnityEngine.Component)this.femaleClothe.FindChild("dressDetail")).GetComponent<tk2dSprite>()).color = clothes.kitSecondaryColour;
+				(((UnityEngine.Component)this.femaleClothe.FindChild("dress")).GetComponent<tk2dSprite>()).color = clothes.kitColour;
+				(((UnityEngine.Component)this.femaleClothe.FindChild("dressDetail")).GetComponent<tk2dSprite>()).color = clothes.kitSecondaryColour;
 			}
 			else
 			{
-				((UnityEngine.Component)((UnityEngine.Component)this.maleClothe.FindChild("shirt")).GetComponent<tk2dSprite>()).color = clothes.kitColour;
-				((UnityEngine.Component)((UnityEngine.Component)this.maleClothe.FindChild("shirtDetail")).GetComponent<tk2dSprite>()).color = clothes.kitSecondaryColour;
-				((UnityEngine.Component)((UnityEngine.Component)this.maleClothe.FindChild("shorts")).GetComponent<tk2dSprite>()).color = clothes.kitSecondaryColour;
+				(((UnityEngine.Component)this.maleClothe.FindChild("shirt")).GetComponent<tk2dSprite>()).color = clothes.kitColour;
+				(((UnityEngine.Component)this.maleClothe.FindChild("shirtDetail")).GetComponent<tk2dSprite>()).color = clothes.kitSecondaryColour;
+				(((UnityEngine.Component)this.maleClothe.FindChild("shorts")).GetComponent<tk2dSprite>()).color = clothes.kitSecondaryColour;
 			}
 		}
 		this.racquetTitleLabel.text = this.addColorToString(Boo.Lang.Runtime.RuntimeServices.op_Addition(StringsStore.Get("racquet"), ":"));

@@ -29,10 +29,10 @@ public class RacquetDisplayPanel : UnityEngine.MonoBehaviour{
         this.accuracyValue.text = data.accuracy.ToString();
         // Stats are assumed to be on a 0 to 10 scale, so 7 fills the bar to 0.7. Larger values
         // overfill it.
-        this.accuracyBar.Value = data.accuracy / 10.0f;
+        this.accuracyBar.Value = (float)data.accuracy / 10.0f;
         this.powerLabel.text = StringsStore.Get("power");
         this.powerValue.text = data.power.ToString();
-        this.powerBar.Value = data.power / 10.0f;
+        this.powerBar.Value = (float)data.power / 10.0f;
         // Three states: bought and in use (disabled), bought (select), not bought (buy with the
         // store's localized price).
         if( data.bought ) {

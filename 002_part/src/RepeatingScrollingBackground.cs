@@ -23,8 +23,8 @@ public class RepeatingScrollingBackground : MonoBehaviour
   {
     // Converts scroll distance to UV units, one screen width per full texture repeat. For example,
     // with a native width of 20 units, scrolling 10 units gives u = 0.5.
-    float u = xUnits / (ScreenSize.nativeWidth / ScreenSize.ppm);
-    float v = yUnits / (ScreenSize.nativeHeight / ScreenSize.ppm);
+    float u = xUnits / (float)(ScreenSize.nativeWidth / ScreenSize.ppm);
+    float v = yUnits / (float)(ScreenSize.nativeHeight / ScreenSize.ppm);
     // Writing to sharedMaterial changes every renderer that uses this material, not just this one.
     gameObject.renderer.sharedMaterial.mainTextureOffset = new Vector2
     (

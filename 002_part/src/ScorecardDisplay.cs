@@ -223,7 +223,7 @@ public class ScorecardDisplay : MonoBehaviour
 		p1first.text 		= 	p1Config.serve1Total <= 0 ? "-" : (Mathf.Round( 100 * p1Config.serve1In / p1Config.serve1Total ) + " %");
 		p1ace.text 			= 	p1Config.aces.ToString();
 		// Rounds to one decimal place, for example 123.46 becomes 123.5 mph.
-		p1fastest.text 		= 	(Mathf.Round( p1Score.fastestServe * 10 ) / 10) + " mph";
+		p1fastest.text 		= 	(Mathf.Round( (float)p1Score.fastestServe * 10 ) / 10) + " mph";
 		p1winner.text 		= 	p1Config.winners.ToString();
 		// Total points won counts this player's serve points won plus the opponent's serve points
 		// lost.
@@ -234,7 +234,7 @@ public class ScorecardDisplay : MonoBehaviour
 		
 		p2first.text 		= 	p2Config.serve1Total <= 0 ? "-" : (Mathf.Round( 100 * p2Config.serve1In / p2Config.serve1Total )  + " %");
 		p2ace.text 			= 	p2Config.aces.ToString();
-		p2fastest.text 		= 	(Mathf.Round( p2Score.fastestServe * 10 ) / 10)  + " mph";
+		p2fastest.text 		= 	(Mathf.Round( (float)p2Score.fastestServe * 10 ) / 10)  + " mph";
 		p2winner.text 		= 	p2Config.winners.ToString();
 		p2total.text 		= 	( p2Config.serveWon + p1Config.serveLost).ToString();
 		p2breakpoints.text 	= 	p1Config.breakpointsLost + "/" + p1Config.breakpointsExposed;

@@ -25,10 +25,10 @@ public class ShoeDisplayPanel : UnityEngine.MonoBehaviour{
         this.description.text = data.description;
         this.reactionLabel.text = StringsStore.Get("reaction");
         this.reactionValue.text = data.reaction.ToString();
-        this.reactionBar.Value = data.reaction / 10.0f;
+        this.reactionBar.Value = (float)data.reaction / 10.0f;
         this.speedLabel.text = StringsStore.Get("speed");
         this.speedValue.text = data.speed.ToString();
-        this.speedBar.Value = data.speed / 10.0f;
+        this.speedBar.Value = (float)data.speed / 10.0f;
         if( data.bought ) {
             if( data.inUse ) {
                 this.buyButtonGraphic.SetSprite( "170_inuse" ); // MAGICKNUMBER

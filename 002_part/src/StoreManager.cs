@@ -127,9 +127,9 @@ public class StoreManager
         playersStore = new PlayersStore(settingsStore);
         configStore = new ConfigStore(this);
         accountStore = new AccountStore(this);
-        purchaseStore = new PurchaseManager(this);
+        this.purchaseStore = new PurchaseManager(this);
         // GAManager holds its own reference, which dispose clears alongside the field.
-        GAManager.purchaseManager = purchaseStore;
+        GAManager.purchaseManager = this.purchaseStore;
         playerLocalizedRankStore = new PlayerLocalizedRankStore(this);
         playerTourRankStore = new PlayerTourRankStore(this);
         eventsStore = new EventsStore(accountStore);
@@ -167,7 +167,7 @@ public class StoreManager
     {
         // Training resumes only for a logged-in account; accountStore must already be set or this
         // throws.
-        if (accountStore.isLoggedIn() && trainingService != null)
+        if (accountStore.isLoggedIn() != null && trainingService != null)
         {
             trainingService.returnFromBackground();
         }

@@ -450,7 +450,7 @@ public class TourService
 
                 if(playerStat[0].playerId == "user")
                 {
-                    PlayerConfig accountDetails = accountStore.retrievePlayer();
+                    PlayerAccount accountDetails = accountStore.retrievePlayer();
                     playerStat[0].playerName = accountDetails.displayName;
                 } 
                 // When the tour store has no player for the id, the name set above is kept. This

@@ -6,8 +6,10 @@ public partial class UpdateShadowColor : MonoBehaviour
 {
 	public float ShadowOpacity;
 
+	public ShadowColors ShadowColor;
+
 	[System.Serializable]
-	private enum ShadowColors
+	public enum ShadowColors
 	{
 		DARK_BLUE,		
 		BLACK,

@@ -175,11 +175,11 @@ public class ViewContainer : MonoBehaviour
 			object type;
 			if (num3 == 1)
 			{
-				type = UpsellBase.UpsellType.unlockAnyCourt;
+				type = UpsellBase.UpsellType.Racquet;
 			}
 			else
 			{
-				type = UpsellBase.UpsellType.unlockAllChars;
+				type = UpsellBase.UpsellType.Shoe;
 			}
 			UpsellBase.create((UpsellBase.UpsellType)type);
 		}
