@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
+using Hash = Boo.Lang.Hash;
 
 [Serializable]
 public class LiveService

@@ -68,7 +68,7 @@ public class LiveTileData : TileData
 	/// Works out the tile state from the event, its result and the current time; both null gives
 	/// the condensed past tile.
 	/// </summary>
-	public virtual void updateState()
+	public override void updateState()
 	{
 		uint now = timestamp.now();
 		if (@event == null && eventResult == null)

@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// The data behind one tile of a list (CenteredList, OptimizedScroller); ItemRenderer.create picks
-/// the renderer from the concrete type. Tiles that are found by id override id.
+/// the renderer from the concrete type. Tiles that are found by id override id; tiles whose state
+/// follows their data override updateState.
 /// </summary>
 [Serializable]
 public class TileData
@@ -11,5 +12,9 @@ public class TileData
 	{
 		get { return null; }
 		set { }
+	}
+
+	public virtual void updateState()
+	{
 	}
 }

@@ -46,7 +46,7 @@ public class TourTileData : TileData
 	/// A stored result wins over the draw; a draw with no next match for you, such as after a loss,
 	/// ends as closed and completed.
 	/// </summary>
-	public virtual void updateState()
+	public override void updateState()
 	{
 		if (result != null)
 		{
