@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The engine's part for scene 0: brings up the first scene's objects as the game expects them and
@@ -29,11 +30,11 @@ public static class Scene0
 	public static string RunUntilFirstView(int maxFrames, Action<string> print)
 	{
 		string first = null;
-		string shown = null;
+		shown = null;
 		for (int frame = 0; frame < maxFrames && first == null; frame++)
 		{
 			Host.Step();
-			shown = ViewShown(shown, print);
+			ViewShown(print);
 			if (shown != null && shown != "Splash" && !Object.FindObjectOfType<Splash>()) first = shown;
 		}
 		return first;
@@ -44,21 +45,23 @@ public static class Scene0
 	/// </summary>
 	public static void Run(int frames, Action<string> print)
 	{
-		string shown = null;
 		for (int frame = 0; frame < frames && !Host.QuitRequested; frame++)
 		{
 			Host.Step();
-			shown = ViewShown(shown, print);
+			ViewShown(print);
 		}
 	}
 
-	static string ViewShown(string shown, Action<string> print)
+	// The view last shown: the app's current view once its container is enabled.
+	static string shown;
+
+	static void ViewShown(Action<string> print)
 	{
 		App app = Object.FindObjectOfType<App>();
 		ViewContainer view = app ? app.currentView : null;
-		if (!view || !view.enabled) return shown;
+		if (!view || !view.enabled) return;
 		string name = view.gameObject.name.Replace("Controller", "");
 		if (name != shown) print(name);
-		return name;
+		shown = name;
 	}
 }

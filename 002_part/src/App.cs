@@ -708,7 +708,7 @@ public class App : MonoBehaviour
 			splash.loadProgress = Mathf.Lerp(0.7f, 1,counter/expectedDuration);
 			yield return null;
 		}
-		splash.loadProgress = 1;
+		splash.loadProgress = 1f;
 		yield return null;
 	}
 

@@ -373,7 +373,7 @@ namespace UnityEngine
 						return found.gameObject;
 				}
 			}
-			return null;
+			return Levels.bringingUp ? Placeholders.SceneObject(path) : null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

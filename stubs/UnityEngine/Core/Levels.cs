@@ -8,6 +8,8 @@ namespace UnityEngine
 	{
 		internal static string loadedLevelName = "";
 		internal static int loadedLevel;
+		// True while a level's components wake: the named objects they look up are the level's own (placeholders).
+		internal static bool bringingUp;
 		// Level names in the order first loaded; a name's position is its level index.
 		static List<string> names = new List<string>();
 
@@ -113,8 +115,16 @@ namespace UnityEngine
 			GameObject controller = new GameObject(objectName);
 			Component c = controller.AddComponent(type, false);
 			Placeholders.FillFields(c);
-			foreach (Component part in controller.components.ToArray())
-				Lifecycle.Added(part);
+			bringingUp = true;
+			try
+			{
+				foreach (Component part in controller.components.ToArray())
+					Lifecycle.Added(part);
+			}
+			finally
+			{
+				bringingUp = false;
+			}
 		}
 
 		internal static void Reset()

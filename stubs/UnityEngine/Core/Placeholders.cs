@@ -19,6 +19,18 @@ namespace UnityEngine
 			return child;
 		}
 
+		// A named object a level's components look up while the level comes up: a placeholder in the scene, with the
+		// children of an "a/b/c" path.
+		internal static GameObject SceneObject(string path)
+		{
+			string[] parts = path.Split('/');
+			GameObject go = new GameObject(parts[0]);
+			go.placeholder = true;
+			for (int i = 1; i < parts.Length; i++)
+				go = Child(go, parts[i]);
+			return go;
+		}
+
 		// A blank prefab: a placeholder GameObject outside the scene (FindObjectOfType and GameObject.Find don't see it).
 		internal static GameObject Prefab(string name)
 		{
