@@ -41,6 +41,12 @@ namespace UnityEngine
 		{
 			WWW www = new WWW(url);
 			www.bundle = new AssetBundle();
+			// A bundle packed in the app (jar:) is art, and no art ships here: it loads as a blank bundle.
+			if (url.StartsWith("jar:", StringComparison.OrdinalIgnoreCase))
+			{
+				www.errorText = null;
+				www.done = true;
+			}
 			return www;
 		}
 
