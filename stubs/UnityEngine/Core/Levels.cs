@@ -18,6 +18,7 @@ namespace UnityEngine
 			{ "StandardCourtRenderer", new[] { "StandardCourtRenderer", "StandardCourtRenderer" } },
 			{ "AnonymousLogin", new[] { "AnonymousLoginController", "AnonymousLoginController" } },
 			{ "Gartenologin", new[] { "GartenologinController", "GartenologinController" } },
+			{ "Login", new[] { "LoginController", "AnonymousLoginController" } },
 			{ "GartenoCreateAccount", new[] { "GartenoCreateAccountController", "GartenoCreateAccountController" } },
 			{ "ResetPasswordScene", new[] { "ResetPasswordSceneController", "ResetPasswordSceneController" } },
 			{ "PracticeIntroduction", new[] { "PracticeIntroductionController", "PracticeIntroductionView" } },
