@@ -138,8 +138,8 @@ public class ClotheItemRenderer : ItemRenderer
 	/// </summary>
 	private void showBuyConfigurations()
 	{
-		price.text = App.Instance().storeManager.purchaseStore.getLocalizedProductPriceWithoutCountryName(tileData.id);
-		buyButtonText.text = StringsStore.Get("buy")+" "+App.Instance().storeManager.purchaseStore.getLocalizedProductPriceWithoutCountryName(tileData.id);
+		price.text = App.Instance().storeManager.purchaseStore.getLocalizedProductPriceWithoutCountryName(tileData._id);
+		buyButtonText.text = StringsStore.Get("buy")+" "+App.Instance().storeManager.purchaseStore.getLocalizedProductPriceWithoutCountryName(tileData._id);
 		buyButton.gameObject.SetActive(true);
 
 		selectButton.gameObject.SetActive(false);

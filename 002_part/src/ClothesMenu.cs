@@ -32,6 +32,15 @@ public class ClothesMenu : ViewContainer
 
 		menu = new CenteredList(scroller);
 		menu.setData(menuItems.ToArray());
+		// A bought tile shows itself unselected, so the avatar's kit is marked in use once the tiles exist.
+		for (int i = 0; i < menu.itemRenderers.Count; i++)
+		{
+			ClotheItemRenderer itemRenderer = (ClotheItemRenderer)menu.itemRenderers[i];
+			if (itemRenderer.tileData._id.Equals(avatar.clothes))
+			{
+				itemRenderer.selectItem();
+			}
+		}
 
 		restorePurchasesButton = (tk2dUIItem)STUtils.FindComponentIfObjectNotNull("RestorePurchasesButton", typeof(tk2dUIItem));
 	}
@@ -114,11 +123,10 @@ public class ClothesMenu : ViewContainer
 				for (int i = 0; i < clothes.Count; i++)
 				{
 					ClotheTileData data = new ClotheTileData(clothes[i]);
-					// The avatar's kit is marked both bought and in use.
+					// The avatar's kit counts as bought even when no purchase is recorded for it.
 					if (data._id.Equals(avatar.clothes))
 					{
 						data.bought = true;
-						data.inUse = true;
 					}
 					else if (app.storeManager.purchaseStore.isPurchased(data._id))
 					{
