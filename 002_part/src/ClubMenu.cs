@@ -61,7 +61,7 @@ public class ClubMenu : ViewContainer
 
 	public override void handleBackButton()
 	{
-		app.replaceView("MainMenu");
+		app.popView();
 	}
 
 	private void setMenuData()
