@@ -267,9 +267,9 @@ public class TourService
             return;
 
         JsonRequest submitResultRequest = new JsonRequest();
-        submitResultRequest.success.add((success) => submitResultSuccess(tourResult, submitResultRequest));
-        submitResultRequest.failure.add((error) => submitResultError(error, tourResult.seasonId, tourResult.tournamentId, submitResultRequest));
-        submitResultRequest.stFailure.add((error) => submitResultFailure(error, tourResult.seasonId, tourResult.tournamentId, submitResultRequest));
+        submitResultRequest.success.add((object success) => submitResultSuccess(tourResult, submitResultRequest));
+        submitResultRequest.failure.add((string error) => submitResultError(error, tourResult.seasonId, tourResult.tournamentId, submitResultRequest));
+        submitResultRequest.stFailure.add((JSONClass error) => submitResultFailure(error, tourResult.seasonId, tourResult.tournamentId, submitResultRequest));
         
         submitResultIds.Add(pickleId);
 
