@@ -184,6 +184,25 @@ public class SignalTests
 	}
 
 	[Fact]
+	public void NumberReachesListenerAsItsParameterType()
+	{
+		Signal1 signal = new Signal1(typeof(float));
+		float got = 0;
+		signal.add((float value) => got = value);
+		signal.dispatch(2.5);
+		Assert.Equal(2.5f, got);
+	}
+
+	[Fact]
+	public void ListenerExceptionIsNotWrapped()
+	{
+		Signal0 signal = new Signal0();
+		signal.add(() => { throw new System.InvalidOperationException("boom"); });
+		System.InvalidOperationException e = Assert.Throws<System.InvalidOperationException>(() => signal.dispatch());
+		Assert.Equal("boom", e.Message);
+	}
+
+	[Fact]
 	public void ListenerRemovedDuringDispatchStillLetsOthersRun()
 	{
 		Signal0 signal = new Signal0();

@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using Boo.Lang;
 
 /// <summary>
@@ -19,12 +21,32 @@ public class CallableDelegate : ICallable
 		// DynamicInvoke needs the argument count and types to match the delegate. Arguments beyond
 		// the delegate's own are dropped, as the game's other wrappers do, so a listener without
 		// arguments can join a signal that dispatches some.
-		int count = this.target.GetType().GetMethod("Invoke").GetParameters().Length;
-		if(args != null && args.Length > count)
+		ParameterInfo[] parameters = this.target.GetType().GetMethod("Invoke").GetParameters();
+		if(args != null && args.Length > parameters.Length)
 		{
-			Array.Resize(ref args, count);
+			Array.Resize(ref args, parameters.Length);
 		}
-		return this.target.DynamicInvoke(args);
+		// Numbers are converted to the listener's parameter type (a double dispatched to a float
+		// parameter, say), as the duck-typed UnityScript callers expect.
+		for(int i = 0; args != null && i < args.Length; i++)
+		{
+			Type type = parameters[i].ParameterType;
+			if(args[i] != null && type.IsPrimitive && args[i].GetType() != type && args[i] is IConvertible)
+			{
+				args = (object[])args.Clone();
+				args[i] = Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
+			}
+		}
+		try
+		{
+			return this.target.DynamicInvoke(args);
+		}
+		catch(TargetInvocationException e)
+		{
+			// The listener's own exception goes on, as with a direct call, not reflection's wrapper.
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			throw;
+		}
 	}
 
 	/// <summary>
