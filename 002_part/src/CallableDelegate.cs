@@ -31,7 +31,7 @@ public class CallableDelegate : ICallable
 		for(int i = 0; args != null && i < args.Length; i++)
 		{
 			Type type = parameters[i].ParameterType;
-			if(args[i] != null && type.IsPrimitive && args[i].GetType() != type && args[i] is IConvertible)
+			if(args[i] != null && type.IsPrimitive && args[i].GetType().IsPrimitive && args[i].GetType() != type)
 			{
 				args = (object[])args.Clone();
 				args[i] = Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
