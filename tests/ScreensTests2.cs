@@ -112,24 +112,29 @@ public class ScreensTests2
 	public void ChangeAppearanceSceneChangesSkinAndNameAndSavesThem()
 	{
 		App app = boot();
-		// A skin control: two dots in a ring, with the children the dots look up.
-		GameObject control = sceneObject("SkinControl", null);
-		control.SetActive(false);
-		CustomizeAppearanceControl skin = control.AddComponent<CustomizeAppearanceControl>();
-		skin.nextbutton = sceneObject("Next", control).AddComponent<tk2dUIItem>();
-		skin.prevButton = sceneObject("Prev", control).AddComponent<tk2dUIItem>();
-		CustomizeAppearanceDot[] dots = new CustomizeAppearanceDot[2];
-		for (int i = 0; i < dots.Length; i++)
+		// The appearance controls: each two dots in a ring, with the children the dots look up.
+		CustomizeAppearanceControl skin = null;
+		foreach (string name in new[] { "HeadControl", "SkinControl", "HairColourControl" })
 		{
-			GameObject dot = sceneObject("Dot" + i, control);
-			sceneObject("Selected", dot);
-			sceneObject("Dot", dot).AddComponent<tk2dSprite>();
-			dots[i] = dot.AddComponent<CustomizeAppearanceDot>();
+			GameObject control = sceneObject(name, null);
+			control.SetActive(false);
+			CustomizeAppearanceControl ring = control.AddComponent<CustomizeAppearanceControl>();
+			ring.nextbutton = sceneObject("Next", control).AddComponent<tk2dUIItem>();
+			ring.prevButton = sceneObject("Prev", control).AddComponent<tk2dUIItem>();
+			CustomizeAppearanceDot[] dots = new CustomizeAppearanceDot[2];
+			for (int i = 0; i < dots.Length; i++)
+			{
+				GameObject dot = sceneObject("Dot" + i, control);
+				sceneObject("Selected", dot);
+				sceneObject("Dot", dot).AddComponent<tk2dSprite>();
+				dots[i] = dot.AddComponent<CustomizeAppearanceDot>();
+			}
+			dots[0].next = dots[0].prev = dots[1];
+			dots[1].next = dots[1].prev = dots[0];
+			ring.firstDot = dots[0];
+			control.SetActive(true);
+			if (name == "SkinControl") skin = ring;
 		}
-		dots[0].next = dots[0].prev = dots[1];
-		dots[1].next = dots[1].prev = dots[0];
-		skin.firstDot = dots[0];
-		control.SetActive(true);
 
 		app.pushView("ChangeAppearanceScene");
 		ChangeAppearanceScene scene = started<ChangeAppearanceScene>("ChangeAppearanceScene", "ChangeAppearanceSceneController");
