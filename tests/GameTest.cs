@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -33,5 +36,33 @@ public static class GameTest
 		Host.PersistentDataPath = data;
 		Server.clearUrls();
 		EncryptionHelper.SetPlayerId(string.Empty);
+	}
+
+	static string serverUrl;
+
+	/// <summary>
+	/// The game's server stand-in, started once in this process on a free port of 127.0.0.1 and serving
+	/// the built data as its downloads; the engine's requests go to it from now on.
+	/// </summary>
+	public static void Online()
+	{
+		if (serverUrl == null)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string downloads = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "db");
+			Thread server = new Thread(() => StandInServer.Program.Main(new[] { "--port", port.ToString(), "--downloads", downloads }));
+			server.IsBackground = true;
+			server.Start();
+			serverUrl = "http://127.0.0.1:" + port;
+			for (int i = 0; i < 100; i++)
+			{
+				try { new WebClient().DownloadString(serverUrl + "/ping"); break; }
+				catch (WebException) { Thread.Sleep(50); }
+			}
+		}
+		Host.ServerUrl = serverUrl;
 	}
 }
