@@ -60,10 +60,10 @@ public class MainMenuItemRenderer : ItemRenderer {
 					message.text = StringsStore.Get("practiceMessage");
                     ProgressStore.TrainingLevel trainingIcon = tileData.trainingLevel;
                     // A bar lights only for a level strictly above its threshold. Example:
-                    // Intermediate lights bar1 only, and bar3 needs a level above Advance.
-                    if (trainingIcon > ProgressStore.TrainingLevel.Novice) { bar1.SetSprite("240_bar_on");}
-                    if (trainingIcon > ProgressStore.TrainingLevel.Intermediate) { bar2.SetSprite("240_bar_on");}
-                    if (trainingIcon > ProgressStore.TrainingLevel.Advance) { bar3.SetSprite("240_bar_on"); }	
+                    // Moderate lights bar1 only, and bar3 needs a level above Master.
+                    if (trainingIcon > ProgressStore.TrainingLevel.Basic) { bar1.SetSprite("240_bar_on");}
+                    if (trainingIcon > ProgressStore.TrainingLevel.Moderate) { bar2.SetSprite("240_bar_on");}
+                    if (trainingIcon > ProgressStore.TrainingLevel.Master) { bar3.SetSprite("240_bar_on"); }	
 					break;
 				case "menuTour":
 					message.text = StringsStore.Get("tourMessage");
