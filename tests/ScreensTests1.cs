@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The MainMenu, TourMenu and LiveMenu views through App on the stand-in engine: each is switched to by
+// name, fills its list from the stores in prepare/start, and a click on a tile leads where its renderer says.
+[Collection("Engine")]
+public class ScreensTests1
+{
+	private static App boot()
+	{
+		Host.Reset();
+		Host.ServerUrl = null;
+		Host.PersistentDataPath = Directory.CreateTempSubdirectory("screens1-").FullName;
+		App app = App.Instance();
+		app.init();
+		app.storeManager.accountStore.insertDefaultPlayerIfEmpty();
+		app.storeManager.accountStore.switchAvatar(false);
+		return app;
+	}
+
+	// Switches to the view and runs frames until its controller has started.
+	private static T show<T>(App app, string view, object data) where T : ViewContainer
+	{
+		app.pushView(view, data);
+		T container = null;
+		for (int i = 0; i < 120 && (container == null || !container.enabled); i++)
+		{
+			Host.Step();
+			GameObject controller = GameObject.Find(view + "Controller");
+			container = controller != null ? controller.GetComponent<T>() : null;
+		}
+		Assert.NotNull(container);
+		Assert.True(container.enabled, view + " started");
+		return container;
+	}
+
+	private static void waitForLevel(string view)
+	{
+		for (int i = 0; i < 120 && Application.loadedLevelName != view; i++)
+			Host.Step();
+		Assert.Equal(view, Application.loadedLevelName);
+	}
+
+	private static CenteredList list(ViewContainer view)
+	{
+		return (CenteredList)view.GetType().GetField("menu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+	}
+
+	[Fact]
+	public void MainMenuShowsTheModesAndItsLiveTileOpensTheLiveMenu()
+	{
+		App app = boot();
+		MainMenu mainMenu = show<MainMenu>(app, "MainMenu", null);
+
+		CenteredList menu = list(mainMenu);
+		List<string> ids = new List<string>();
+		foreach (ItemRenderer renderer in menu.itemRenderers)
+			ids.Add((string)renderer.getData().id);
+		Assert.Equal(new[] { MenuNames.practice, MenuNames.tour, MenuNames.live }, ids.GetRange(0, 3).ToArray());
+
+		MainMenuItemRenderer live = (MainMenuItemRenderer)menu.itemRenderers[2];
+		live.uiItem.OnClick();
+		waitForLevel("LiveMenu");
+	}
+
+	[Fact]
+	public void TourMenuListsTheToursAndAnOpenTourLeadsToItsIntroduction()
+	{
+		App app = boot();
+		TourMenu tourMenu = show<TourMenu>(app, "TourMenu", null);
+
+		CenteredList menu = list(tourMenu);
+		Assert.True(menu.itemRenderers.Count > 1);
+		TourItemRenderer first = (TourItemRenderer)menu.itemRenderers[0];
+		Assert.Equal(TourTileData.State.Open, ((TourTileData)first.getData()).state);
+		Assert.Equal(TourTileData.State.Closed, ((TourTileData)menu.itemRenderers[1].getData()).state);
+
+		first.buttonUIItem.OnClick();
+		waitForLevel("TourIntroductionView");
+		Assert.Same(((TourTileData)first.getData()).tour, ((Hashtable)app.getCurrentViewData())["tour"]);
+	}
+
+	[Fact]
+	public void LiveMenuListsTheStoredEventsAndPlayNowLeadsToTheIntroduction()
+	{
+		App app = boot();
+		LiveEvent liveEvent = new LiveEvent();
+		liveEvent.matchId = "level1";
+		liveEvent.title = "Level 1";
+		liveEvent.eventType = "level";
+		liveEvent.description = string.Empty;
+		liveEvent.splashImage = string.Empty;
+		liveEvent.scoreDescription = string.Empty;
+		liveEvent.venue = new VenueParams();
+		liveEvent.venue.ambient = new string[0];
+		liveEvent.gameType = new GameType();
+		liveEvent.opponent = app.storeManager.tourStore.retrieveTours()[0].players[0] as PlayerConfig;
+		app.storeManager.liveStore.storeLiveEvents(new List<LiveEvent> { liveEvent });
+
+		LiveMenu liveMenu = show<LiveMenu>(app, "LiveMenu", null);
+
+		CenteredList menu = list(liveMenu);
+		LiveItemRenderer eventTile = null;
+		foreach (ItemRenderer renderer in menu.itemRenderers)
+			if (Equals(renderer.getData().id, "level1"))
+				eventTile = (LiveItemRenderer)renderer;
+		Assert.NotNull(eventTile);
+		Assert.Equal(LiveTileData.State.LevelOpen, eventTile.tileData.state);
+		Assert.Equal("PastCondensedTile", menu.itemRenderers[menu.itemRenderers.Count - 1].getData().id);
+
+		eventTile.button.OnClick();
+		waitForLevel("LiveIntroductionView");
+		Assert.Equal("level1", ((LiveEvent)((Hashtable)app.getCurrentViewData())["liveEvent"]).matchId);
+	}
+}
