@@ -10,6 +10,9 @@ namespace UnityEngine
 		internal static int loadedLevel;
 		// True while a level's components wake: the named objects they look up are the level's own (placeholders).
 		internal static bool bringingUp;
+		// The level's components not yet enabled when the level came up (a view that disables itself in Awake): their
+		// first OnEnable still brings the level up, so the named objects they look up then are the level's own too.
+		internal static HashSet<MonoBehaviour> firstShow = new HashSet<MonoBehaviour>(ReferenceEqualityComparer.Instance);
 		// Level names in the order first loaded; a name's position is its level index.
 		static List<string> names = new List<string>();
 
@@ -81,6 +84,7 @@ namespace UnityEngine
 				foreach (GameObject go in GameObject.sceneObjects.ToArray())
 					if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad)
 						go.DestroyGameObject();
+				firstShow.Clear();
 				survivors = new List<MonoBehaviour>(Lifecycle.behaviours);
 				loadedLevelName = r.name;
 				loadedLevel = IndexOf(r.name);
@@ -126,12 +130,16 @@ namespace UnityEngine
 			{
 				bringingUp = false;
 			}
+			foreach (Component part in controller.components)
+				if (part is MonoBehaviour mb && mb.awoken && !mb.live)
+					firstShow.Add(mb);
 		}
 
 		internal static void Reset()
 		{
 			pending.Clear();
 			names.Clear();
+			firstShow.Clear();
 			loadedLevelName = "";
 			loadedLevel = 0;
 		}

@@ -141,7 +141,16 @@ namespace UnityEngine
 			if (shouldBeLive && !mb.live)
 			{
 				mb.live = true;
-				Send(mb, "OnEnable");
+				bool comingUp = Levels.bringingUp;
+				Levels.bringingUp = comingUp || Levels.firstShow.Remove(mb);
+				try
+				{
+					Send(mb, "OnEnable");
+				}
+				finally
+				{
+					Levels.bringingUp = comingUp;
+				}
 			}
 			else if (!shouldBeLive && mb.live)
 			{
