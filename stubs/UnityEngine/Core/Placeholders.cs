@@ -61,7 +61,7 @@ namespace UnityEngine
 		}
 
 		// Serialized GameObject/Transform/Component fields of the game's own classes that are still null get a blank
-		// child named after the field (with the component type added). The new children's behaviours wake now;
+		// child named after the field (with the component type added); serialized plain class fields get an instance. The new children's behaviours wake now;
 		// the caller wakes c itself afterwards, as the engine fills fields before Awake.
 		internal static void FillFields(Component c)
 		{
@@ -77,7 +77,11 @@ namespace UnityEngine
 					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
 					bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Transform);
 					if (!isObject && !isComponent)
+					{
+						if (f.GetValue(c) == null && IsSerializedClass(ft))
+							f.SetValue(c, NewSerialized(ft, 1));
 						continue;
+					}
 					if ((Object)f.GetValue(c) != null)
 						continue;
 					GameObject child = Child(owner, f.Name);
@@ -96,6 +100,34 @@ namespace UnityEngine
 				}
 			foreach (Component p in added)
 				Lifecycle.Added(p);
+		}
+
+		// A plain [Serializable] class of the game or a library (not an engine object, string, array, generic or system type):
+		// the serializer gives such a field a new instance rather than null.
+		static bool IsSerializedClass(Type t)
+		{
+			return t.IsClass && t.IsSerializable && !t.IsAbstract && !t.IsArray && !t.IsGenericType && t != typeof(string)
+				&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
+				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+		}
+
+		// A new instance whose own null serialized class fields are filled the same way, down to the serializer's depth limit.
+		static object NewSerialized(Type t, int depth)
+		{
+			object o;
+			try
+			{
+				o = Activator.CreateInstance(t, true);
+			}
+			catch (TargetInvocationException)
+			{
+				return null;
+			}
+			if (depth < 7)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (IsSerialized(f) && f.GetValue(o) == null && IsSerializedClass(f.FieldType))
+						f.SetValue(o, NewSerialized(f.FieldType, depth + 1));
+			return o;
 		}
 
 		// Adds the engine parts a primitive has (mesh filter, renderer), by name, when those types exist.
