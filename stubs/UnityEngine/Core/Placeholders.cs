@@ -61,9 +61,17 @@ namespace UnityEngine
 		}
 
 		// Serialized GameObject/Transform/Component fields of the game's own classes that are still null get a blank
-		// child named after the field (with the component type added); serialized plain class fields get an instance. The new children's behaviours wake now;
-		// the caller wakes c itself afterwards, as the engine fills fields before Awake.
+		// child named after the field (with the component type added, its own fields filled the same way, as a
+		// prefab's parts come wired); null serialized arrays become empty, as the engine never leaves them null.
+		// The new children's behaviours wake now; the caller wakes c itself afterwards, as the engine fills fields
+		// before Awake.
 		internal static void FillFields(Component c)
+		{
+			FillFields(c, 0);
+		}
+
+		// depth bounds the filling of parts within parts (a class holding a field of its own type).
+		static void FillFields(Component c, int depth)
 		{
 			GameObject owner = c.gameObject;
 			List<Component> added = new List<Component>();
@@ -74,6 +82,12 @@ namespace UnityEngine
 					if (!IsSerialized(f))
 						continue;
 					Type ft = f.FieldType;
+					if (ft.IsArray)
+					{
+						if (f.GetValue(c) == null)
+							f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+						continue;
+					}
 					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
 					bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Transform);
 					if (!isObject && !isComponent)
@@ -93,6 +107,8 @@ namespace UnityEngine
 					{
 						Component part = child.AddComponent(ft, false);
 						f.SetValue(c, part);
+						if (part != null && depth < 4)
+							FillFields(part, depth + 1);
 						foreach (Component p in child.components)
 							if (!(p is Transform))
 								added.Add(p);
