@@ -88,6 +88,13 @@ namespace UnityEngine
 				survivors = new List<MonoBehaviour>(Lifecycle.behaviours);
 				loadedLevelName = r.name;
 				loadedLevel = IndexOf(r.name);
+				// A scene comes with the engine's default "Main Camera" (the first scene's camera is gone by now).
+				if (GameObject.Find("Main Camera") == null)
+				{
+					GameObject camera = Placeholders.SceneObject("Main Camera");
+					camera.tag = "MainCamera";
+					camera.AddComponent(typeof(Camera));
+				}
 			}
 			BringUp(r.name);
 			r.operation.progress = 1f;
