@@ -10,6 +10,9 @@ namespace UnityEngine
 		internal static int loadedLevel;
 		// True while a level's components wake: the named objects they look up are the level's own (placeholders).
 		internal static bool bringingUp;
+		// The level's components not yet enabled when the level came up (a view that disables itself in Awake): their
+		// first OnEnable still brings the level up, so the named objects they look up then are the level's own too.
+		internal static HashSet<MonoBehaviour> firstShow = new HashSet<MonoBehaviour>(ReferenceEqualityComparer.Instance);
 		// Level names in the order first loaded; a name's position is its level index.
 		static List<string> names = new List<string>();
 
@@ -81,9 +84,17 @@ namespace UnityEngine
 				foreach (GameObject go in GameObject.sceneObjects.ToArray())
 					if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad)
 						go.DestroyGameObject();
+				firstShow.Clear();
 				survivors = new List<MonoBehaviour>(Lifecycle.behaviours);
 				loadedLevelName = r.name;
 				loadedLevel = IndexOf(r.name);
+				// A scene comes with the engine's default "Main Camera" (the first scene's camera is gone by now).
+				if (GameObject.Find("Main Camera") == null)
+				{
+					GameObject camera = Placeholders.SceneObject("Main Camera");
+					camera.tag = "MainCamera";
+					camera.AddComponent(typeof(Camera));
+				}
 			}
 			BringUp(r.name);
 			r.operation.progress = 1f;
@@ -126,12 +137,16 @@ namespace UnityEngine
 			{
 				bringingUp = false;
 			}
+			foreach (Component part in controller.components)
+				if (part is MonoBehaviour mb && mb.awoken && !mb.live)
+					firstShow.Add(mb);
 		}
 
 		internal static void Reset()
 		{
 			pending.Clear();
 			names.Clear();
+			firstShow.Clear();
 			loadedLevelName = "";
 			loadedLevel = 0;
 		}
