@@ -1,0 +1,93 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>
+/// Training (drills and boss matches), the pre-match screen, and restarting a stored match, through the
+/// game's own views and stores on the stand-in engine.
+/// </summary>
+[Collection("Engine")]
+public class TrainingJobTests
+{
+	readonly ITestOutputHelper output;
+	public TrainingJobTests(ITestOutputHelper output) { this.output = output; }
+
+	// A fresh engine and app with a male avatar who has done the tutorial.
+	static App boot()
+	{
+		GameTest.NewDataFolder();
+		App app = App.Instance();
+		app.init();
+		app.storeManager.accountStore.switchAvatar(false);
+		app.storeManager.accountStore.playerAccount.playerId = "training";
+		return app;
+	}
+
+	// Steps frames until the level is loaded and its view container started.
+	static T started<T>(string level) where T : ViewContainer
+	{
+		for (int i = 0; i < 900; i++)
+		{
+			Host.Step();
+			T view = UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+			if (Application.loadedLevelName == level && view != null && view.enabled)
+				return view;
+		}
+		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName);
+	}
+
+	static List<T> all<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
+	}
+
+	// The match a game view runs (GameViewBase keeps it to itself).
+	static TennisGame gameOf(GameViewBase view)
+	{
+		return (TennisGame)typeof(GameViewBase).GetField("game", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+	}
+
+	// The practice menu's tile for the match id, clicked.
+	static void clickTile(string matchId)
+	{
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == matchId);
+		tile.transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
+	}
+
+	[Fact]
+	public void ADrillFromThePracticeMenuIsPlayedAndItsResultStored()
+	{
+		App app = boot();
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		clickTile("practiceM1");
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		PracticeGameView view = started<PracticeGameView>("PracticeGameView");
+		TennisGame game = gameOf(view);
+		Assert.IsType<BallMachineGame>(game);
+		MatchConfig match = (MatchConfig)app.getCurrentViewData();
+		Assert.IsType<PracticeTiming>(match.practiceComponent);
+
+		// The tip fades and the drill starts; the drill's systems end it once the required score is timed.
+		Host.Step(150);
+		match.practiceComponent.currentScore = match.practiceComponent.requiredScore;
+		match.practiceComponent.remainingAttempts = match.practiceComponent.maxAttempts - 7;
+		game.getMessageBus().matchComplete.dispatch();
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
+		Assert.NotNull(best);
+		Assert.True(best.complete);
+		Assert.Equal(7, best.attempts);
+		Host.Exceptions.Clear();
+		for (int i = 0; i < 900 && Application.loadedLevelName == "PracticeGameView"; i++) Host.Step();
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		output.WriteLine(Application.loadedLevelName);
+	}
+}
