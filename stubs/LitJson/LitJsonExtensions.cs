@@ -31,9 +31,15 @@ public static class LitJsonExtensions
 		writer.Write(value);
 	}
 
-	/// <summary>Writes any value: null, numbers, strings and booleans as themselves, anything else the way JsonMapper.ToJson writes it.</summary>
+	/// <summary>Writes any value: null, numbers, strings and booleans as themselves, anything else the way JsonMapper.ToJson writes it.
+	/// A NaN or infinite number, which JSON has no literal for, is written as its invariant string ("NaN"), which reads back as the number.</summary>
 	public static void Write(this JsonWriter writer, object value)
 	{
+		if ((value is double && !double.IsFinite((double)value)) || (value is float && !float.IsFinite((float)value)))
+		{
+			writer.Write(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+			return;
+		}
 		JsonMapper.ToJson(value, writer);
 	}
 
