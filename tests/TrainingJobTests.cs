@@ -20,11 +20,16 @@ public class TrainingJobTests
 	// A fresh engine and app with a male avatar who has done the tutorial.
 	static App boot()
 	{
-		GameTest.NewDataFolder();
+		return boot(GameTest.NewDataFolder());
+	}
+
+	static App boot(string data)
+	{
 		App app = App.Instance();
 		app.init();
 		app.storeManager.accountStore.switchAvatar(false);
 		app.storeManager.accountStore.playerAccount.playerId = "training";
+		app.storeManager.settingsStore.store("tutorialCompleted", 1);
 		return app;
 	}
 
@@ -89,5 +94,54 @@ public class TrainingJobTests
 		for (int i = 0; i < 900 && Application.loadedLevelName == "PracticeGameView"; i++) Host.Step();
 		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
 		output.WriteLine(Application.loadedLevelName);
+	}
+
+	// The boss tile (its drills done) through its introduction to the PreMatch screen.
+	static PreMatchView bossPreMatch(App app)
+	{
+		foreach (string id in new[] { "practiceM1", "practiceM2", "practiceM3", "practiceM13", "practiceM14", "practiceM15" })
+			app.storeManager.progressStore.storePractice(new BestResultPractice { matchId = id, attempts = 5, complete = true });
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		clickTile("club2");
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		return started<PreMatchView>("PreMatch");
+	}
+
+	[Fact]
+	public void ABossFromThePracticeMenuGoesThroughPreMatchToTheMatch()
+	{
+		App app = boot();
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		output.WriteLine(preMatch.playerName.text + " v " + preMatch.opponentName.text + " " + preMatch.sets.Text + " " + preMatch.playButtonText.Text);
+		preMatch.playButton.OnClick();
+		GameView game = started<GameView>("TennisScene");
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+	}
+
+	[Fact]
+	public void AnInterruptedMatchIsRestartedOnTheNextLaunch()
+	{
+		string data = GameTest.NewDataFolder();
+		App app = boot(data);
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		preMatch.playButton.OnClick();
+		GameView view = started<GameView>("TennisScene");
+		Host.Step(30);
+		CurrentMatchData stored = app.storeManager.currentMatchStore.retrieve();
+		Assert.NotNull(stored);
+		Assert.Equal("club2", stored.matchId);
+		System.IO.File.WriteAllText("/tmp/jd/state.json", stored.matchEngineState);
+
+		GameTest.Restart(data);
+		Scene0.Create();
+		string first = Scene0.RunUntilFirstView(3000, v => output.WriteLine("view " + v));
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		output.WriteLine("splash " + UnityEngine.Object.FindObjectOfType(typeof(Splash)));
+		Assert.Equal("RestartGameView", first);
 	}
 }
