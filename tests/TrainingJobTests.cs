@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -135,13 +137,43 @@ public class TrainingJobTests
 		CurrentMatchData stored = app.storeManager.currentMatchStore.retrieve();
 		Assert.NotNull(stored);
 		Assert.Equal("club2", stored.matchId);
-		System.IO.File.WriteAllText("/tmp/jd/state.json", stored.matchEngineState);
 
 		GameTest.Restart(data);
 		Scene0.Create();
 		string first = Scene0.RunUntilFirstView(3000, v => output.WriteLine("view " + v));
 		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		output.WriteLine("splash " + UnityEngine.Object.FindObjectOfType(typeof(Splash)));
 		Assert.Equal("RestartGameView", first);
+		RestartGameView restarted = (RestartGameView)UnityEngine.Object.FindObjectOfType(typeof(RestartGameView));
+		Assert.Equal("club2", restarted.matchId);
+		// The restored engine holds the stored entities with their stored state (JsonEngineCodec.decodeOverEngine),
+		// and the restarted match waits paused.
+		app = App.Instance();
+		JsonEngineCodec codec = (JsonEngineCodec)typeof(MatchConfigurator).GetField("engineCodec", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(app.storeManager.matchConfigurator);
+		JsonElement[] before = entities(stored.matchEngineState), after = entities((string)codec.encodeEngine(gameOf(restarted).getEngine()));
+		Assert.Equal(before.Select(e => e.GetProperty("name").GetString()), after.Select(e => e.GetProperty("name").GetString()));
+		Assert.Equal(15, before.Length);
+		for (int i = 0; i < before.Length; i++)
+		{
+			Assert.Equal(component(before[i], "Position"), component(after[i], "Position"));
+			Assert.Equal(component(before[i], "Player"), component(after[i], "Player"));
+			Assert.Equal(component(before[i], "Ball"), component(after[i], "Ball"));
+			if (component(after[i], "Pause") != null)
+				Assert.Contains("\"paused\":{\"type\":\"System.Boolean\",\"value\":true}", component(after[i], "Pause"));
+		}
+	}
+
+	// The entities of an encoded engine ({"entities":[{"name", "components"}]}).
+	static JsonElement[] entities(string encoded)
+	{
+		return JsonDocument.Parse(encoded).RootElement.GetProperty("entities").EnumerateArray().ToArray();
+	}
+
+	// An encoded entity's component of the type, as JSON text, or null.
+	static string component(JsonElement entity, string type)
+	{
+		foreach (JsonElement c in entity.GetProperty("components").EnumerateArray())
+			if (c.ValueKind == JsonValueKind.Object && c.TryGetProperty("type", out JsonElement t) && t.GetString() == type)
+				return c.GetRawText();
+		return null;
 	}
 }
