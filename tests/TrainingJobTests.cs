@@ -92,10 +92,16 @@ public class TrainingJobTests
 		Assert.NotNull(best);
 		Assert.True(best.complete);
 		Assert.Equal(7, best.attempts);
-		Host.Exceptions.Clear();
-		for (int i = 0; i < 900 && Application.loadedLevelName == "PracticeGameView"; i++) Host.Step();
+		// The result panel comes up; its continue button leaves the drill for the practice menu.
+		Host.Step(60);
+		PracticeResult result = all<PracticeResult>().Single();
 		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		output.WriteLine(Application.loadedLevelName);
+		Host.Exceptions.Clear();
+		result.continueButton.OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
+		Assert.True(tile.tileData.isCompleted);
 	}
 
 	// The boss tile (its drills done) through its introduction to the PreMatch screen.
