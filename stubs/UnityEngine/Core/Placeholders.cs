@@ -61,9 +61,16 @@ namespace UnityEngine
 		}
 
 		// Serialized GameObject/Transform/Component fields of the game's own classes that are still null get a blank
-		// child named after the field (with the component type added). The new children's behaviours wake now;
-		// the caller wakes c itself afterwards, as the engine fills fields before Awake.
+		// child named after the field (with the component type added, its own fields filled in turn). As the engine's
+		// serializer does, a null serialized array or list becomes empty and a null field of a [Serializable] plain
+		// class gets a new instance. The new children's behaviours wake now; the caller wakes c itself afterwards, as
+		// the engine fills fields before Awake.
 		internal static void FillFields(Component c)
+		{
+			FillFields(c, 0);
+		}
+
+		static void FillFields(Component c, int depth)
 		{
 			GameObject owner = c.gameObject;
 			List<Component> added = new List<Component>();
@@ -74,6 +81,11 @@ namespace UnityEngine
 					if (!IsSerialized(f))
 						continue;
 					Type ft = f.FieldType;
+					if (f.GetValue(c) == null && SerializedValue(ft, out object value))
+					{
+						f.SetValue(c, value);
+						continue;
+					}
 					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
 					bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Transform);
 					if (!isObject && !isComponent)
@@ -89,6 +101,8 @@ namespace UnityEngine
 					{
 						Component part = child.AddComponent(ft, false);
 						f.SetValue(c, part);
+						if (depth < 3)
+							FillFields(part, depth + 1);
 						foreach (Component p in child.components)
 							if (!(p is Transform))
 								added.Add(p);
@@ -96,6 +110,30 @@ namespace UnityEngine
 				}
 			foreach (Component p in added)
 				Lifecycle.Added(p);
+		}
+
+		// What the engine's serializer gives a serialized field that holds no object: an empty array or list, or a new
+		// instance of a [Serializable] plain class (not an engine object, string, delegate, collection or system type).
+		static bool SerializedValue(Type ft, out object value)
+		{
+			value = null;
+			if (ft.IsArray && ft.GetArrayRank() == 1)
+				value = Array.CreateInstance(ft.GetElementType(), 0);
+			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+				value = Activator.CreateInstance(ft);
+			else if (ft.IsClass && !ft.IsAbstract && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+				&& !typeof(System.Collections.IEnumerable).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
+			{
+				try
+				{
+					value = Activator.CreateInstance(ft);
+				}
+				catch (TargetInvocationException e)
+				{
+					Lifecycle.LogException(e.InnerException ?? e);
+				}
+			}
+			return value != null;
 		}
 
 		// Adds the engine parts a primitive has (mesh filter, renderer), by name, when those types exist.
