@@ -1,0 +1,185 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>
+/// Training (drills and boss matches), the pre-match screen, and restarting a stored match, through the
+/// game's own views and stores on the stand-in engine.
+/// </summary>
+[Collection("Engine")]
+public class TrainingJobTests
+{
+	readonly ITestOutputHelper output;
+	public TrainingJobTests(ITestOutputHelper output) { this.output = output; }
+
+	// A fresh engine and app with a male avatar who has done the tutorial.
+	static App boot()
+	{
+		return boot(GameTest.NewDataFolder());
+	}
+
+	static App boot(string data)
+	{
+		App app = App.Instance();
+		app.init();
+		app.storeManager.accountStore.switchAvatar(false);
+		app.storeManager.accountStore.playerAccount.playerId = "training";
+		app.storeManager.settingsStore.store("tutorialCompleted", 1);
+		return app;
+	}
+
+	// Steps frames until the level is loaded and its view container started.
+	static T started<T>(string level) where T : ViewContainer
+	{
+		for (int i = 0; i < 900; i++)
+		{
+			Host.Step();
+			T view = UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+			if (Application.loadedLevelName == level && view != null && view.enabled)
+				return view;
+		}
+		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName);
+	}
+
+	static List<T> all<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
+	}
+
+	// The match a game view runs (GameViewBase keeps it to itself).
+	static TennisGame gameOf(GameViewBase view)
+	{
+		return (TennisGame)typeof(GameViewBase).GetField("game", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+	}
+
+	// The practice menu's tile for the match id, clicked.
+	static void clickTile(string matchId)
+	{
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == matchId);
+		tile.transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
+	}
+
+	[Fact]
+	public void ADrillFromThePracticeMenuIsPlayedAndItsResultStored()
+	{
+		App app = boot();
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		clickTile("practiceM1");
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		PracticeGameView view = started<PracticeGameView>("PracticeGameView");
+		TennisGame game = gameOf(view);
+		Assert.IsType<BallMachineGame>(game);
+		MatchConfig match = (MatchConfig)app.getCurrentViewData();
+		Assert.IsType<PracticeTiming>(match.practiceComponent);
+
+		// The tip fades and the drill starts; the drill's systems end it once the required score is timed.
+		Host.Step(150);
+		match.practiceComponent.currentScore = match.practiceComponent.requiredScore;
+		match.practiceComponent.remainingAttempts = match.practiceComponent.maxAttempts - 7;
+		game.getMessageBus().matchComplete.dispatch();
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
+		Assert.NotNull(best);
+		Assert.True(best.complete);
+		Assert.Equal(7, best.attempts);
+		// The result panel comes up; its continue button leaves the drill for the practice menu.
+		Host.Step(60);
+		PracticeResult result = all<PracticeResult>().Single();
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		Host.Exceptions.Clear();
+		result.continueButton.OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
+		Assert.True(tile.tileData.isCompleted);
+	}
+
+	// The boss tile (its drills done) through its introduction to the PreMatch screen.
+	static PreMatchView bossPreMatch(App app)
+	{
+		foreach (string id in new[] { "practiceM1", "practiceM2", "practiceM3", "practiceM13", "practiceM14", "practiceM15" })
+			app.storeManager.progressStore.storePractice(new BestResultPractice { matchId = id, attempts = 5, complete = true });
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		clickTile("club2");
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		return started<PreMatchView>("PreMatch");
+	}
+
+	[Fact]
+	public void ABossFromThePracticeMenuGoesThroughPreMatchToTheMatch()
+	{
+		App app = boot();
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		output.WriteLine(preMatch.playerName.text + " v " + preMatch.opponentName.text + " " + preMatch.sets.Text + " " + preMatch.playButtonText.Text);
+		preMatch.playButton.OnClick();
+		GameView game = started<GameView>("TennisScene");
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+	}
+
+	[Fact]
+	public void AnInterruptedMatchIsRestartedOnTheNextLaunch()
+	{
+		string data = GameTest.NewDataFolder();
+		App app = boot(data);
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		preMatch.playButton.OnClick();
+		GameView view = started<GameView>("TennisScene");
+		Host.Step(30);
+		CurrentMatchData stored = app.storeManager.currentMatchStore.retrieve();
+		Assert.NotNull(stored);
+		Assert.Equal("club2", stored.matchId);
+
+		GameTest.Restart(data);
+		Scene0.Create();
+		string first = Scene0.RunUntilFirstView(3000, v => output.WriteLine("view " + v));
+		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		Assert.Equal("RestartGameView", first);
+		RestartGameView restarted = (RestartGameView)UnityEngine.Object.FindObjectOfType(typeof(RestartGameView));
+		Assert.Equal("club2", restarted.matchId);
+		// The restored engine holds the stored entities with their stored state (JsonEngineCodec.decodeOverEngine),
+		// and the restarted match waits paused.
+		app = App.Instance();
+		JsonEngineCodec codec = (JsonEngineCodec)typeof(MatchConfigurator).GetField("engineCodec", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(app.storeManager.matchConfigurator);
+		JsonElement[] before = entities(stored.matchEngineState), after = entities((string)codec.encodeEngine(gameOf(restarted).getEngine()));
+		Assert.Equal(before.Select(e => e.GetProperty("name").GetString()), after.Select(e => e.GetProperty("name").GetString()));
+		Assert.Equal(15, before.Length);
+		for (int i = 0; i < before.Length; i++)
+		{
+			Assert.Equal(component(before[i], "Position"), component(after[i], "Position"));
+			Assert.Equal(component(before[i], "Player"), component(after[i], "Player"));
+			Assert.Equal(component(before[i], "Ball"), component(after[i], "Ball"));
+			if (component(after[i], "Pause") != null)
+				Assert.Contains("\"paused\":{\"type\":\"System.Boolean\",\"value\":true}", component(after[i], "Pause"));
+		}
+	}
+
+	// The entities of an encoded engine ({"entities":[{"name", "components"}]}).
+	static JsonElement[] entities(string encoded)
+	{
+		return JsonDocument.Parse(encoded).RootElement.GetProperty("entities").EnumerateArray().ToArray();
+	}
+
+	// An encoded entity's component of the type, as JSON text, or null.
+	static string component(JsonElement entity, string type)
+	{
+		foreach (JsonElement c in entity.GetProperty("components").EnumerateArray())
+			if (c.ValueKind == JsonValueKind.Object && c.TryGetProperty("type", out JsonElement t) && t.GetString() == type)
+				return c.GetRawText();
+		return null;
+	}
+}
