@@ -307,9 +307,14 @@ namespace StandInServer
 			return ok(request.player.avatar.DeepClone());
 		}
 
+		/// <summary>
+		/// The avatar is kept for its sex too, so each tour (men's, women's) keeps its own look.
+		/// </summary>
 		static Reply saveAvatar(Request request)
 		{
 			request.player.avatar = copy(request.body, "playerId");
+			string sex = Store.text(request.player.avatar, "sex");
+			if (sex != null) request.player.avatars[sex] = copy(request.player.avatar);
 			return success();
 		}
 
@@ -649,6 +654,18 @@ namespace StandInServer
 			string tourId = Store.text(request.body, "tourId");
 			if (string.IsNullOrEmpty(tourId)) return error(400, "tourId is needed.");
 			request.player.tourId = tourId;
+			// The tour's own avatar becomes the current one; a tour with none yet starts from the
+			// current look with the tour's sex (the game fetches the avatar after a switch until it
+			// gets one).
+			string sex = tourId == "womensTour" ? "female" : "male";
+			JsonObject kept;
+			if (request.player.avatars.TryGetValue(sex, out kept)) request.player.avatar = copy(kept);
+			else if (request.player.avatar != null)
+			{
+				request.player.avatar = copy(request.player.avatar);
+				request.player.avatar["sex"] = sex;
+				request.player.avatars[sex] = copy(request.player.avatar);
+			}
 			return success();
 		}
 

@@ -29,6 +29,7 @@ namespace StandInServer
 		public int tokens;
 		public int wildcards;
 		public JsonObject avatar;
+		public Dictionary<string, JsonObject> avatars = new Dictionary<string, JsonObject>();
 		public JsonObject progress;
 		public Dictionary<string, long> following = new Dictionary<string, long>();
 		public Dictionary<string, string> friends = new Dictionary<string, string>();
