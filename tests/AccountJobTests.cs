@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The account jobs (J2 first run and tour change, J24 offline sync) and the account, request and
+/// purchase points of issues 6 and 7, through the game's own code on the stand-in engine.
+/// </summary>
+[Collection("Engine")]
+public class AccountJobTests
+{
+	// Like a fresh process: the game's static network signal keeps no listener of an earlier run.
+	static void freshNetwork()
+	{
+		NetAvailabiltyService.netAvailable.removeAll();
+		NetAvailabiltyService.isAvailable = false;
+	}
+
+	static App newApp()
+	{
+		App app = App.Instance();
+		app.init();
+		return app;
+	}
+
+	// Steps frames (giving the HTTP replies time to come) until done() or maxFrames.
+	static bool runUntil(Func<bool> done, int maxFrames = 1500)
+	{
+		for (int frame = 0; frame < maxFrames; frame++)
+		{
+			if (done()) return true;
+			Host.Step();
+			Thread.Sleep(2);
+		}
+		return done();
+	}
+
+	static string view()
+	{
+		App app = UnityEngine.Object.FindObjectOfType<App>();
+		ViewContainer container = app ? app.currentView : null;
+		return container && container.enabled ? container.gameObject.name.Replace("Controller", "") : null;
+	}
+
+	static PlayerData serverPlayerOfThisDevice()
+	{
+		lock (Store.sync) return Store.findBy(p => p.deviceId == SystemInfo.deviceUniqueIdentifier);
+	}
+
+	static List<string> column(string db, string query, string name)
+	{
+		SqliteDatabase database = new SqliteDatabase();
+		database.Open(STCommon.connectionString + db);
+		DataTable table = database.ExecuteQuery(query);
+		database.Close();
+		return table.Rows.Select(row => Convert.ToString(row[name])).ToList();
+	}
+
+	[Fact]
+	public void J2_FirstRunChoosesTheMensTourOnAnAnonymousDeviceAccountAndLaterChangesToTheWomensTour()
+	{
+		freshNetwork();
+		GameTest.NewDataFolder();
+		GameTest.Online();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, v => { }));
+		App app = App.Instance();
+
+		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		Assert.True(runUntil(() => view() == "TutorialView"));
+		PlayerData server = serverPlayerOfThisDevice();
+		PlayerAccount account = app.storeManager.accountStore.retrievePlayer();
+		Assert.Equal("mensTour", server.tourId);
+		Assert.Equal(server.playerId, account.playerId);
+		Assert.True(account.isAnonymous);
+		Assert.False(account.avatar.female);
+
+		// The main menu's settings lead to the change-tour scene.
+		app.pushView("ChangeTourMenu");
+		Assert.True(runUntil(() => view() == "ChangeTourMenu"));
+		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
+		Assert.True(runUntil(() => view() == "TutorialView"));
+		Assert.Equal("womensTour", server.tourId);
+		Assert.Equal("female", Store.text(server.avatar, "sex"));
+		Assert.True(app.storeManager.accountStore.retrievePlayer().avatar.female);
+		Assert.False(app.storeManager.accountStore.retrievePlayer().switchTourSyncRequired);
+	}
+
+	[Fact]
+	public void J24_WhatWasMarkedForSyncOfflineIsSentWhenTheNetworkIsBack()
+	{
+		freshNetwork();
+		string data = GameTest.NewDataFolder();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, v => { }));
+		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
+		Assert.True(runUntil(() => view() == "TutorialView"));
+		PlayerAccount offline = App.Instance().storeManager.accountStore.retrievePlayer();
+		Assert.True(offline.syncRequired && offline.switchTourSyncRequired && offline.avatar.syncRequired);
+		Assert.Null(serverPlayerOfThisDevice());
+
+		// The next launch has the network.
+		GameTest.Restart(data);
+		freshNetwork();
+		GameTest.Online();
+		Scene0.Create();
+		Assert.Equal("TutorialView", Scene0.RunUntilFirstView(3000, v => { }));
+		AccountStore accounts = App.Instance().storeManager.accountStore;
+		Assert.True(runUntil(() => serverPlayerOfThisDevice() != null && serverPlayerOfThisDevice().avatar != null && !accounts.retrievePlayer().avatar.syncRequired));
+		PlayerData server = serverPlayerOfThisDevice();
+		PlayerAccount synced = accounts.retrievePlayer();
+		Assert.Equal(server.playerId, synced.playerId);
+		Assert.Equal("womensTour", server.tourId);
+		Assert.Equal("female", Store.text(server.avatar, "sex"));
+		Assert.False(synced.syncRequired || synced.switchTourSyncRequired);
+	}
+
+	[Fact]
+	public void Issue6_JsonRequestParsesTheReplyAndSignalsAnErrorStatus()
+	{
+		freshNetwork();
+		GameTest.NewDataFolder();
+		GameTest.Online();
+		object parsed = null, stFailed = null, failed = null;
+		JsonRequest request = new JsonRequest();
+		request.jsonRequestComplete.add(new Action<SimpleJSON.JSONNode, Signal1>((json, signal) => parsed = json));
+		request.getRequest("/api/tennistour/player/splashUpdates");
+		Assert.True(runUntil(() => parsed != null, 500));
+		Assert.IsType<SimpleJSON.JSONArray>(((SimpleJSON.JSONNode)parsed)["updates"]);
+
+		// An error status with a JSON body is the server's own error; one without is a failure.
+		JsonRequest unknown = new JsonRequest();
+		unknown.jsonRequestSTFailed.add(new Action<SimpleJSON.JSONNode, Signal1>((json, signal) => stFailed = json));
+		unknown.getRequest("/api/tennistour/player/no-such-player/avatar");
+		JsonRequest missing = new JsonRequest();
+		missing.jsonRequestFailed.add(new Action<string, Signal1>((error, signal) => failed = error));
+		missing.getRequest("/no-such-file.json");
+		Assert.True(runUntil(() => stFailed != null && failed != null, 500));
+		Assert.Equal("unknownPlayer", (string)((SimpleJSON.JSONNode)stFailed)["error"]);
+		Assert.StartsWith("404", (string)failed);
+	}
+
+	[Fact]
+	public void Issue6_APurchaseRowIsStoredEncryptedAndReadBack()
+	{
+		freshNetwork();
+		string data = GameTest.NewDataFolder();
+		App app = newApp();
+		string racquet = (string)AppConfig.IAPIds["sI135"];
+		((PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore()).purchase(racquet);
+		Assert.DoesNotContain(column("data.db", "SELECT id FROM data", "id").Concat(column("data.db", "SELECT value FROM data", "value")), text => text.Contains("racquet"));
+
+		GameTest.Restart(data);
+		Assert.True(newApp().storeManager.purchaseStore.isPurchased("sI135"));
+	}
+
+	[Fact]
+	public void Issue6_ThePlayerIdIsStoredEncryptedAndReadBackPlain()
+	{
+		freshNetwork();
+		string data = GameTest.NewDataFolder();
+		STPlayer player = new STPlayer();
+		player.playerId = "1001";
+		player.displayName = "Player1001";
+		newApp().storeManager.accountStore.savePlayer(player);
+		List<string> stored = column("account.db", "SELECT playerId FROM player", "playerId");
+		Assert.Single(stored);
+		Assert.NotEqual("1001", stored[0]);
+
+		GameTest.Restart(data);
+		Assert.Equal("1001", newApp().storeManager.accountStore.retrievePlayer().playerId);
+	}
+
+	[Fact]
+	public void Issue7_ADeviceLoginCreatesTheAccountFromTheServersReply()
+	{
+		freshNetwork();
+		GameTest.NewDataFolder();
+		GameTest.Online();
+		App app = newApp();
+		app.storeManager.accountStore.insertDefaultPlayerIfEmpty();
+		app.storeManager.offlineSyncService.syncAllData();
+		Assert.True(runUntil(() => serverPlayerOfThisDevice() != null && !string.IsNullOrEmpty(app.storeManager.accountStore.retrievePlayer().playerId), 500));
+		PlayerData server = serverPlayerOfThisDevice();
+		PlayerAccount account = app.storeManager.accountStore.retrievePlayer();
+		Assert.Equal(server.playerId, account.playerId);
+		Assert.Equal(server.displayName, account.displayName);
+		Assert.False(account.syncRequired);
+		Assert.Equal(server.playerId, Server.playerId);
+	}
+
+	[Fact]
+	public void Issue7_AFailedPurchaseLeavesThePlayerUnpaid()
+	{
+		freshNetwork();
+		GameTest.NewDataFolder();
+		GameTest.Online();
+		App app = newApp();
+		Assert.True(runUntil(() => NetAvailabiltyService.isAvailable, 500));
+		PurchaseManager purchases = app.storeManager.purchaseStore;
+		List<object> outcomes = new List<object>();
+		purchases.onItemPurchased.add(new Action<PurchaseManager.PurchaseState, string>((state, id) => outcomes.Add(state)));
+		purchases.onPurchasesRestored.add(new Action<bool>(restored => outcomes.Add(restored)));
+		purchases.purchaseItem("sI135");
+		purchases.restorePurchases("test");
+		Assert.Equal(2, outcomes.Count);
+		Assert.NotEqual((object)PurchaseManager.PurchaseState.Success, outcomes[0]);
+		Assert.False(purchases.isPurchased("sI135"));
+		Assert.False(purchases.hasPurchasedAnything());
+		Assert.NotEqual("Paid", purchases.userSegment);
+	}
+
+	[Fact]
+	public void Issue7_WithoutNetworkTheGameTakesItsOfflinePath()
+	{
+		freshNetwork();
+		GameTest.NewDataFolder();
+		List<bool> reported = new List<bool>();
+		NetAvailabiltyService.netAvailable.add(new Action<bool>(available => reported.Add(available)));
+		App app = newApp();
+		Assert.Equal(new[] { false }, reported);
+		app.storeManager.accountStore.insertDefaultPlayerIfEmpty();
+		bool? synced = null;
+		app.storeManager.offlineSyncService.allDataSynced.addOnce(new Action<bool>(result => synced = result));
+		app.storeManager.offlineSyncService.syncAllData();
+		Assert.True(runUntil(() => synced != null, 10));
+		Assert.False(synced);
+		Assert.True(app.storeManager.accountStore.isAnonymousOfflineLogin());
+		Assert.NotNull(app.storeManager.accountStore.isLoggedIn());
+	}
+}
