@@ -1734,7 +1734,7 @@ public abstract class Server
 	
 	public static void parseFetchAvatarStFailure(SimpleJSON.JSONClass error, Signal1 failure)
 	{
-		if (failure != null) failure.dispatch((object)error["error"]);
+		if (failure != null) failure.dispatch((object)(string)error["error"]);
 	}
 	
 	/// <summary>
