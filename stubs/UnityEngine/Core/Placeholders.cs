@@ -61,7 +61,7 @@ namespace UnityEngine
 		}
 
 		// Serialized GameObject/Transform/Component fields of the game's own classes that are still null get a blank
-		// child named after the field (with the component type added). The new children's behaviours wake now;
+		// child named after the field (with the component type added), unless the game makes that component itself. The new children's behaviours wake now;
 		// the caller wakes c itself afterwards, as the engine fills fields before Awake.
 		internal static void FillFields(Component c)
 		{
@@ -77,6 +77,8 @@ namespace UnityEngine
 					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
 					bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Transform);
 					if (!isObject && !isComponent)
+						continue;
+					if (isComponent && MadeByFactory(ft))
 						continue;
 					if ((Object)f.GetValue(c) != null)
 						continue;
@@ -96,6 +98,16 @@ namespace UnityEngine
 				}
 			foreach (Component p in added)
 				Lifecycle.Added(p);
+		}
+
+		// A component the game builds itself at run time (its class has a static create... method returning it, from a
+		// prefab) is not part of a scene: such a field stays null until the game creates the object.
+		static bool MadeByFactory(Type type)
+		{
+			foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+				if (m.Name.StartsWith("create", StringComparison.OrdinalIgnoreCase) && m.ReturnType == type)
+					return true;
+			return false;
 		}
 
 		// Adds the engine parts a primitive has (mesh filter, renderer), by name, when those types exist.
