@@ -84,9 +84,9 @@ public class SettingsStore  {
         store("liveEventResultsFetchTimeStamp", 0);
         store("tourEventsFetchTimeStamp", 0);
         store("trophiesFetchTimeStamp", 0);
-        store("mainMenuPosition", (double)Defaults.settings["mainMenuPosition"]);
-        store("PracticeMenuPosition", (double)Defaults.settings["PracticeMenuPosition"]);
-        store("clubMenuPosition", (double)Defaults.settings["clubMenuPosition"]);
+        store("mainMenuPosition", Convert.ToDouble(Defaults.settings["mainMenuPosition"]));
+        store("PracticeMenuPosition", Convert.ToDouble(Defaults.settings["PracticeMenuPosition"]));
+        store("clubMenuPosition", Convert.ToDouble(Defaults.settings["clubMenuPosition"]));
         store("liveMenuPosiiton", 0);
         store("tourRanksFetchTimeStamp", 0);
         store("tourPointsUpdated", 0);
