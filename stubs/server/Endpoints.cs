@@ -189,8 +189,10 @@ namespace StandInServer
 		/// <summary>
 		/// Every sign-in (methods device, garteno, facebook, google, gamecenter; register true turns
 		/// it into a registration). The key of the method finds the player; a new device or social
-		/// id gets a new player, or is linked to the player of the URL when there is one. A found
-		/// player other than the URL's is answered as it is, and the game then switches ids.
+		/// id gets a new player, or is linked to the player of the URL when there is one. An e-mail
+		/// or social identity that belongs to another player than the URL's (or the body's playerId)
+		/// is a conflict: 409 with that player as "conflict", which the game offers to sign in as.
+		/// A device id of another player is answered with that player as it is.
 		/// </summary>
 		static Reply auth(Request request)
 		{
@@ -206,6 +208,7 @@ namespace StandInServer
 					string login = Store.text(body, "login");
 					found = Store.findBy(p => p.login != null && string.Equals(p.login, login, StringComparison.OrdinalIgnoreCase));
 					if (found == null || found.passwordHash != Store.hash(Store.text(body, "password"))) return error(401, "Invalid login or password.");
+					if (current != null && found != current) return error(409, "signinConflict", record(found));
 					return ok(record(found));
 				case "device":
 					key = Store.text(body, "deviceId");
@@ -227,6 +230,7 @@ namespace StandInServer
 					return error(400, "Unknown sign-in method.");
 			}
 			if (string.IsNullOrEmpty(key)) return error(400, "Missing id for sign-in method " + method + ".");
+			if (method != "device" && found != null && current != null && found != current) return error(409, "signinConflict", record(found));
 			PlayerData player = found ?? current ?? Store.create();
 			string name = Store.text(body, "displayName");
 			if (!string.IsNullOrEmpty(name) && player.displayName == "Player" + player.playerId) player.displayName = name;
