@@ -36,6 +36,17 @@ public class CallableDelegate : ICallable
 				args = (object[])args.Clone();
 				args[i] = Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
 			}
+			// A value whose type has an implicit conversion to the parameter's (a JSON node to a
+			// string, say) is converted by it, as the UnityScript runtime does.
+			else if(args[i] != null && !type.IsInstanceOfType(args[i]))
+			{
+				MethodInfo implicitOperator = implicitConversion(args[i].GetType(), type);
+				if(implicitOperator != null)
+				{
+					args = (object[])args.Clone();
+					args[i] = implicitOperator.Invoke(null, new object[] { args[i] });
+				}
+			}
 		}
 		try
 		{
@@ -47,6 +58,21 @@ public class CallableDelegate : ICallable
 			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 			throw;
 		}
+	}
+
+	private static MethodInfo implicitConversion(Type from, Type to)
+	{
+		for(Type type = from; type != null; type = type.BaseType)
+		{
+			foreach(MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			{
+				if(method.Name == "op_Implicit" && method.ReturnType == to && method.GetParameters()[0].ParameterType.IsAssignableFrom(from))
+				{
+					return method;
+				}
+			}
+		}
+		return null;
 	}
 
 	/// <summary>
