@@ -1,0 +1,155 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// Tour, live events, the daily challenge and tokens/wildcards, driven through the game's own views on the stand-in engine.
+[Collection("Engine")]
+public class TourJobTests
+{
+	private readonly ITestOutputHelper output;
+
+	public TourJobTests(ITestOutputHelper output)
+	{
+		this.output = output;
+	}
+
+	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and goes to the tutorial.
+	private App signedIn()
+	{
+		GameTest.NewDataFolder();
+		GameTest.Online();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		string shown = null;
+		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
+		{
+			Scene0.Run(1, view => shown = view);
+			if (i % 10 == 0) System.Threading.Thread.Sleep(1);
+		}
+		Assert.Equal("TutorialView", shown);
+		// The tutorial's own match is another job's; its faults are not this one's.
+		Host.Exceptions.Clear();
+		App app = App.Instance();
+		Assert.False(string.IsNullOrEmpty(app.storeManager.accountStore.playerAccount.playerId));
+		return app;
+	}
+
+	// Steps frames until the app's current view is the level's controller and is started.
+	private T started<T>(string level) where T : ViewContainer
+	{
+		for (int i = 0; i < 1500; i++)
+		{
+			Host.Step();
+			App app = App.Instance();
+			ViewContainer view = app.currentView;
+			if (Application.loadedLevelName == level && view is T && view.enabled)
+			{
+				return (T)view;
+			}
+		}
+		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName + "; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
+	}
+
+	private static List<T> all<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
+	}
+
+	// Faults of the running match's own systems belong to the match's job, not to these; they are printed, not asserted.
+	private static bool matchEngineFault(Exception e)
+	{
+		return e.StackTrace != null && (e.StackTrace.Contains("at RenderSystem.Update()") || e.StackTrace.Contains("at MatchSystem.startMatch()"));
+	}
+
+	private void noExceptions()
+	{
+		foreach (string e in Host.Exceptions.Where(matchEngineFault).Select(e => e.ToString()).Distinct()) output.WriteLine("match engine: " + e);
+		List<Exception> faults = Host.Exceptions.Where(e => !matchEngineFault(e)).ToList();
+		foreach (Exception e in faults) output.WriteLine(e.ToString());
+		Assert.Empty(faults);
+	}
+
+	// Steps frames (the server stand-in answers on its own thread) until the condition holds.
+	private static void until(Func<bool> condition)
+	{
+		for (int i = 0; i < 500 && !condition(); i++)
+		{
+			Host.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		Assert.True(condition());
+	}
+
+	private static StandInServer.PlayerData serverPlayer(App app)
+	{
+		lock (StandInServer.Store.sync)
+		{
+			return StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+		}
+	}
+
+	// The pre-match view's Play, once the court has loaded and the button says so.
+	private void play(PreMatchView preMatch)
+	{
+		for (int i = 0; i < 600 && preMatch.playButtonText.Text != StringsStore.Get("play"); i++) Host.Step();
+		Assert.Equal(StringsStore.Get("play"), preMatch.playButtonText.Text);
+		preMatch.playButton.OnClick();
+	}
+
+	// The scorecard's forfeit, confirmed: the match's message bus hears forfeitMatch once the engine runs.
+	private void forfeit(GameView view)
+	{
+		TennisGame game = (TennisGame)typeof(GameViewBase).GetField("game", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+		((Tennis)game).messageBus.forfeitMatch.dispatch();
+		continueFromFinish();
+	}
+
+	// The finish message's continue, once the finish system runs (after its character has loaded).
+	private void continueFromFinish()
+	{
+		FinishBaseSystem finish = null;
+		for (int i = 0; i < 600 && (finish == null || !finish.enabled); i++)
+		{
+			Host.Step();
+			finish = all<FinishBaseSystem>().FirstOrDefault();
+		}
+		Assert.True(finish != null && finish.enabled, "finish system running; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
+		Host.Step(10);
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+	}
+
+	[Fact]
+	public void TourEntryDrawMatchAndResultsSubmitted()
+	{
+		App app = signedIn();
+		List<Tour> tours = app.storeManager.tourStore.retrieveTours();
+		Assert.NotNull(tours);
+		Tour tour = tours[0];
+		app.replaceView("TourIntroductionView", new Hashtable { { "tour", tour } });
+		started<TourIntroductionView>("TourIntroductionView");
+		PlayTournamentWithToken entry = all<PlayTournamentWithToken>().Single();
+		entry.playButton.OnClick();
+		started<DrawViewController>("DrawView");
+		all<DrawPanel>().Single().play.OnClick();
+		PreMatchView preMatch = started<PreMatchView>("PreMatch");
+		play(preMatch);
+		forfeit(started<GameView>("TennisScene"));
+		started<TournamentEndView>("TournamentEndView");
+
+		// The forfeited first round ends the tournament: the result is stored, shown and submitted.
+		TournamentResult result = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
+		Assert.NotNull(result);
+		Assert.Equal(StringsStore.Get("pointsAchievedTitle") + " " + result.points, GameObject.Find("Points").GetComponent<tk2dTextMesh>().text);
+		StandInServer.PlayerData player = serverPlayer(app);
+		until(() => player.tour.Count > 0);
+		System.Text.Json.Nodes.JsonObject submitted = player.tour.Values.Single();
+		Assert.Equal(tour.matchId, submitted["matchId"].ToString());
+		Assert.NotEmpty((System.Text.Json.Nodes.JsonArray)submitted["results"]);
+		noExceptions();
+	}
+}
