@@ -46,6 +46,7 @@ public class SqliteDatabase
 			using (SqliteCommand command = connection.CreateCommand())
 			{
 				command.CommandText = query;
+				BindUnboundAsNull(command, query);
 				using (SqliteDataReader reader = command.ExecuteReader())
 				{
 					bool read = false;
@@ -91,6 +92,37 @@ public class SqliteDatabase
 			connection.Close();
 			connection.Dispose();
 			connection = null;
+		}
+	}
+
+	// SQLite binds a parameter left without a value as NULL (a name still in the text after the game has put its values in,
+	// such as a second use of one name); Microsoft.Data.Sqlite would refuse the statement, so each name (:a, @a, $a) outside
+	// quotes gets NULL.
+	private static void BindUnboundAsNull(SqliteCommand command, string query)
+	{
+		for (int i = 0; i < query.Length; i++)
+		{
+			char c = query[i];
+			if (c == '\'' || c == '"')
+			{
+				int end = query.IndexOf(c, i + 1);
+				i = end < 0 ? query.Length : end;
+				continue;
+			}
+			if ((c == ':' || c == '@' || c == '$') && i + 1 < query.Length && (char.IsLetter(query[i + 1]) || query[i + 1] == '_'))
+			{
+				int start = i;
+				i++;
+				while (i + 1 < query.Length && (char.IsLetterOrDigit(query[i + 1]) || query[i + 1] == '_'))
+				{
+					i++;
+				}
+				string name = query.Substring(start, i - start + 1);
+				if (!command.Parameters.Contains(name))
+				{
+					command.Parameters.AddWithValue(name, DBNull.Value);
+				}
+			}
 		}
 	}
 
