@@ -109,6 +109,31 @@ public class TourJobTests
 		continueFromFinish();
 	}
 
+	// The score the match's score keeper leaves when the player takes a points or games match
+	// (as the game's own win path fills it), then the match bus's matchComplete.
+	private void win(GameView view)
+	{
+		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		Tennis game = (Tennis)typeof(GameViewBase).GetField("game", flags).GetValue(view);
+		GameObject player = (GameObject)typeof(Tennis).GetField("player", flags).GetValue(game);
+		GameObject opponent = (GameObject)typeof(Tennis).GetField("opponent", flags).GetValue(game);
+		MatchConfig match = (MatchConfig)typeof(GameViewBase).GetField("match", flags).GetValue(view);
+		Score score = player.GetComponent<Score>();
+		Score opponentScore = opponent.GetComponent<Score>();
+		player.GetComponent<ScoreConfig>().set1 = 1;
+		opponent.GetComponent<ScoreConfig>().set1 = 0;
+		score.sets = 1;
+		opponentScore.sets = 0;
+		bool games = match.gameType.scoreType == "games";
+		score.games = games ? match.gameType.gameLength / 2 : 0;
+		score.points = games ? match.gameType.gameLength * 2 : match.gameType.gameLength;
+		score.totalGames = score.games;
+		score.totalPoints = score.points;
+		score.won = true;
+		game.messageBus.matchComplete.dispatch();
+		continueFromFinish();
+	}
+
 	// The finish message's continue, once the finish system runs (after its character has loaded).
 	private void continueFromFinish()
 	{
@@ -130,7 +155,7 @@ public class TourJobTests
 		List<Tour> tours = app.storeManager.tourStore.retrieveTours();
 		Assert.NotNull(tours);
 		Tour tour = tours[0];
-		app.replaceView("TourIntroductionView", new Hashtable { { "tour", tour } });
+		app.pushView("TourIntroductionView", new Hashtable { { "tour", tour } });
 		started<TourIntroductionView>("TourIntroductionView");
 		PlayTournamentWithToken entry = all<PlayTournamentWithToken>().Single();
 		entry.playButton.OnClick();
@@ -150,6 +175,46 @@ public class TourJobTests
 		System.Text.Json.Nodes.JsonObject submitted = player.tour.Values.Single();
 		Assert.Equal(tour.matchId, submitted["matchId"].ToString());
 		Assert.NotEmpty((System.Text.Json.Nodes.JsonArray)submitted["results"]);
+		noExceptions();
+	}
+
+	// What the live menu does: fetch the events and results, then hand an event and its match to the intro.
+	private LiveEvent fetchLiveEvent(App app, string matchId)
+	{
+		List<LiveEvent> events = null;
+		app.storeManager.liveService.onEventDataFetch.addOnce(new Action<List<LiveEvent>, List<LiveEventResult>>((e, r) => events = e));
+		app.storeManager.liveService.fetchLiveEventData(true);
+		until(() => events != null);
+		Assert.Equal(3, events.Count);
+		return events.Single(e => e.matchId == matchId);
+	}
+
+	private void enterLiveEvent(App app, LiveEvent liveEvent)
+	{
+		MatchConfig match = app.storeManager.liveStore.retrieveMatch(liveEvent.matchId);
+		app.pushView("LiveIntroductionView", new Hashtable { { "liveEvent", liveEvent }, { "matchConfig", match } });
+		app.startMatch(match);
+		started<LiveIntroductionView>("LiveIntroductionView");
+		all<LiveIntroduction>().Single().continueButton.OnClick();
+		play(started<PreMatchView>("PreMatch"));
+	}
+
+	[Fact]
+	public void LiveEventFetchedPlayedAndResultSubmitted()
+	{
+		App app = signedIn();
+		LiveEvent liveEvent = fetchLiveEvent(app, "levels1");
+		enterLiveEvent(app, liveEvent);
+		win(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+
+		LiveEventResult result = app.storeManager.progressStore.retrieveLiveEventResult("levels1");
+		Assert.NotNull(result);
+		Assert.True(result.hasWon);
+		StandInServer.PlayerData player = serverPlayer(app);
+		until(() => player.live.ContainsKey("levels1"));
+		Assert.Equal("final", player.live["levels1"]["state"].ToString());
+		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
 		noExceptions();
 	}
 }

@@ -63,6 +63,8 @@ namespace UnityEngine
 		// Serialized GameObject/Transform/Component fields of the game's own classes that are still null get a blank
 		// child named after the field (with the component type added). The new children's behaviours wake now;
 		// the caller wakes c itself afterwards, as the engine fills fields before Awake.
+		static List<Type> filling = new List<Type>();
+
 		internal static void FillFields(Component c)
 		{
 			GameObject owner = c.gameObject;
@@ -89,6 +91,20 @@ namespace UnityEngine
 					{
 						Component part = child.AddComponent(ft, false);
 						f.SetValue(c, part);
+						// A part of the game's own classes has its own fields wired too (as a scene object's
+						// are), unless its type is already being filled further up.
+						if (!filling.Contains(ft))
+						{
+							filling.Add(c.GetType());
+							try
+							{
+								FillFields(part);
+							}
+							finally
+							{
+								filling.Remove(c.GetType());
+							}
+						}
 						foreach (Component p in child.components)
 							if (!(p is Transform))
 								added.Add(p);
