@@ -217,4 +217,63 @@ public class TourJobTests
 		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
 		noExceptions();
 	}
+
+	[Fact]
+	public void DailyChallengeShowsItsEndViewEvenWhenForfeited()
+	{
+		App app = signedIn();
+		LiveEvent daily = fetchLiveEvent(app, "daily1");
+		Assert.True(daily.isDaily);
+		enterLiveEvent(app, daily);
+		forfeit(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+
+		Assert.True(app.storeManager.progressStore.retrieveLiveEventResult("daily1").isForfeited);
+		Assert.Equal(daily.title, all<LiveEventEnd>().Single().eventTitle.text);
+		StandInServer.PlayerData player = serverPlayer(app);
+		until(() => player.live.ContainsKey("daily1"));
+		Assert.Equal("forfeited", player.live["daily1"]["state"].ToString());
+		noExceptions();
+	}
+
+	[Fact]
+	public void TokensEarnedInATokenEventPayATournamentEntryAndAreSynced()
+	{
+		App app = signedIn();
+		PurchaseStoreEncryptedDb purchases = (PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore();
+		StandInServer.PlayerData player = serverPlayer(app);
+		Assert.Equal(0.0, purchases.retrieveSetting("TokensForTournament"));
+
+		// A won token event earns its tokens, which are synced to the server.
+		LiveEvent tokenEvent = fetchLiveEvent(app, "token1");
+		enterLiveEvent(app, tokenEvent);
+		win(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+		Assert.Equal(2.0, purchases.retrieveSetting("TokensForTournament"));
+		until(() => player.tokens == 2);
+		until(() => !app.storeManager.tokenService.isSyncRequired);
+
+		// The third tournament costs two tokens: the entry spends them and records the entry.
+		Tour tour = app.storeManager.tourStore.retrieveTours().Single(t => t.matchId == "3");
+		app.pushView("TourIntroductionView", new Hashtable { { "tour", tour } });
+		started<TourIntroductionView>("TourIntroductionView");
+		all<PlayTournamentWithToken>().Single().playButton.OnClick();
+		started<DrawViewController>("DrawView");
+		Assert.Equal(0.0, purchases.retrieveSetting("TokensForTournament"));
+		TourRecord record = purchases.retrieveTourRecord();
+		Assert.Equal("3", record.tournamentId);
+		Assert.Equal((int)TourRecord.TourConsumable.TOKENS, record.consumed);
+		until(() => player.tokens == 0);
+
+		// With no tokens and no wildcards the second tournament offers a wildcard purchase; billing answers unpaid, so none is added.
+		Tour second = app.storeManager.tourStore.retrieveTours().Single(t => t.matchId == "2");
+		app.pushView("TourIntroductionView", new Hashtable { { "tour", second } });
+		started<TourIntroductionView>("TourIntroductionView");
+		Assert.Empty(all<PlayTournamentWithToken>());
+		all<NotEnoughTokens>().Single().buyButton.OnClick();
+		Host.Step(30);
+		Assert.Equal(0.0, purchases.retrieveSetting("WildCardsForTournament"));
+		Assert.Equal("TourIntroductionView", Application.loadedLevelName);
+		noExceptions();
+	}
 }
