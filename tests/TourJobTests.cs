@@ -63,7 +63,7 @@ public class TourJobTests
 	// Faults of the running match's own systems belong to the match's job, not to these; they are printed, not asserted.
 	private static bool matchEngineFault(Exception e)
 	{
-		return e.StackTrace != null && (e.StackTrace.Contains("at RenderSystem.Update()") || e.StackTrace.Contains("at MatchSystem.startMatch()"));
+		return e.StackTrace != null && e.StackTrace.Contains("at RenderSystem.Update()");
 	}
 
 	private void noExceptions()
