@@ -60,18 +60,10 @@ public class TourJobTests
 		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
 	}
 
-	// Faults of the running match's own systems belong to the match's job, not to these; they are printed, not asserted.
-	private static bool matchEngineFault(Exception e)
-	{
-		return e.StackTrace != null && e.StackTrace.Contains("at RenderSystem.Update()");
-	}
-
 	private void noExceptions()
 	{
-		foreach (string e in Host.Exceptions.Where(matchEngineFault).Select(e => e.ToString()).Distinct()) output.WriteLine("match engine: " + e);
-		List<Exception> faults = Host.Exceptions.Where(e => !matchEngineFault(e)).ToList();
-		foreach (Exception e in faults) output.WriteLine(e.ToString());
-		Assert.Empty(faults);
+		foreach (Exception e in Host.Exceptions) output.WriteLine(e.ToString());
+		Assert.Empty(Host.Exceptions);
 	}
 
 	// Steps frames (the server stand-in answers on its own thread) until the condition holds.

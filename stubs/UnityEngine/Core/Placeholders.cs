@@ -76,6 +76,14 @@ namespace UnityEngine
 					if (!IsSerialized(f))
 						continue;
 					Type ft = f.FieldType;
+					// A serializable plain class is never null in scene or prefab content: the engine's
+					// deserializer makes a default instance of it.
+					if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(ft) && ft.IsClass && !ft.IsAbstract && ft != typeof(string)
+						&& !ft.IsArray && !ft.IsGenericType && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						f.SetValue(c, Activator.CreateInstance(ft));
+						continue;
+					}
 					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
 					bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Transform);
 					if (!isObject && !isComponent)
