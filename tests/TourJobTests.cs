@@ -1,0 +1,271 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// Tour, live events, the daily challenge and tokens/wildcards, driven through the game's own views on the stand-in engine.
+[Collection("Engine")]
+public class TourJobTests
+{
+	private readonly ITestOutputHelper output;
+
+	public TourJobTests(ITestOutputHelper output)
+	{
+		this.output = output;
+	}
+
+	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and goes to the tutorial.
+	private App signedIn()
+	{
+		GameTest.NewDataFolder();
+		GameTest.Online();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		string shown = null;
+		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
+		{
+			Scene0.Run(1, view => shown = view);
+			if (i % 10 == 0) System.Threading.Thread.Sleep(1);
+		}
+		Assert.Equal("TutorialView", shown);
+		// The tutorial's own match is another job's; its faults are not this one's.
+		Host.Exceptions.Clear();
+		App app = App.Instance();
+		Assert.False(string.IsNullOrEmpty(app.storeManager.accountStore.playerAccount.playerId));
+		return app;
+	}
+
+	// Steps frames until the app's current view is the level's controller and is started.
+	private T started<T>(string level) where T : ViewContainer
+	{
+		for (int i = 0; i < 1500; i++)
+		{
+			Host.Step();
+			App app = App.Instance();
+			ViewContainer view = app.currentView;
+			if (Application.loadedLevelName == level && view is T && view.enabled)
+			{
+				return (T)view;
+			}
+		}
+		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName + "; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
+	}
+
+	private static List<T> all<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
+	}
+
+	private void noExceptions()
+	{
+		foreach (Exception e in Host.Exceptions) output.WriteLine(e.ToString());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Steps frames (the server stand-in answers on its own thread) until the condition holds.
+	private static void until(Func<bool> condition)
+	{
+		for (int i = 0; i < 500 && !condition(); i++)
+		{
+			Host.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		Assert.True(condition());
+	}
+
+	private static StandInServer.PlayerData serverPlayer(App app)
+	{
+		lock (StandInServer.Store.sync)
+		{
+			return StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+		}
+	}
+
+	// The pre-match view's Play, once the court has loaded and the button says so.
+	private void play(PreMatchView preMatch)
+	{
+		for (int i = 0; i < 600 && preMatch.playButtonText.Text != StringsStore.Get("play"); i++) Host.Step();
+		Assert.Equal(StringsStore.Get("play"), preMatch.playButtonText.Text);
+		preMatch.playButton.OnClick();
+	}
+
+	// The scorecard's forfeit, confirmed: the match's message bus hears forfeitMatch once the engine runs.
+	private void forfeit(GameView view)
+	{
+		TennisGame game = (TennisGame)typeof(GameViewBase).GetField("game", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+		((Tennis)game).messageBus.forfeitMatch.dispatch();
+		continueFromFinish();
+	}
+
+	// The score the match's score keeper leaves when the player takes a points or games match
+	// (as the game's own win path fills it), then the match bus's matchComplete.
+	private void win(GameView view)
+	{
+		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		Tennis game = (Tennis)typeof(GameViewBase).GetField("game", flags).GetValue(view);
+		GameObject player = (GameObject)typeof(Tennis).GetField("player", flags).GetValue(game);
+		GameObject opponent = (GameObject)typeof(Tennis).GetField("opponent", flags).GetValue(game);
+		MatchConfig match = (MatchConfig)typeof(GameViewBase).GetField("match", flags).GetValue(view);
+		Score score = player.GetComponent<Score>();
+		Score opponentScore = opponent.GetComponent<Score>();
+		player.GetComponent<ScoreConfig>().set1 = 1;
+		opponent.GetComponent<ScoreConfig>().set1 = 0;
+		score.sets = 1;
+		opponentScore.sets = 0;
+		bool games = match.gameType.scoreType == "games";
+		score.games = games ? match.gameType.gameLength / 2 : 0;
+		score.points = games ? match.gameType.gameLength * 2 : match.gameType.gameLength;
+		score.totalGames = score.games;
+		score.totalPoints = score.points;
+		score.won = true;
+		game.messageBus.matchComplete.dispatch();
+		continueFromFinish();
+	}
+
+	// The finish message's continue, once the finish system runs (after its character has loaded).
+	private void continueFromFinish()
+	{
+		FinishBaseSystem finish = null;
+		for (int i = 0; i < 600 && (finish == null || !finish.enabled); i++)
+		{
+			Host.Step();
+			finish = all<FinishBaseSystem>().FirstOrDefault();
+		}
+		Assert.True(finish != null && finish.enabled, "finish system running; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
+		Host.Step(10);
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+	}
+
+	[Fact]
+	public void TourEntryDrawMatchAndResultsSubmitted()
+	{
+		App app = signedIn();
+		List<Tour> tours = app.storeManager.tourStore.retrieveTours();
+		Assert.NotNull(tours);
+		Tour tour = tours[0];
+		app.pushView("TourIntroductionView", new Hashtable { { "tour", tour } });
+		started<TourIntroductionView>("TourIntroductionView");
+		PlayTournamentWithToken entry = all<PlayTournamentWithToken>().Single();
+		entry.playButton.OnClick();
+		started<DrawViewController>("DrawView");
+		all<DrawPanel>().Single().play.OnClick();
+		PreMatchView preMatch = started<PreMatchView>("PreMatch");
+		play(preMatch);
+		forfeit(started<GameView>("TennisScene"));
+		started<TournamentEndView>("TournamentEndView");
+
+		// The forfeited first round ends the tournament: the result is stored, shown and submitted.
+		TournamentResult result = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
+		Assert.NotNull(result);
+		Assert.Equal(StringsStore.Get("pointsAchievedTitle") + " " + result.points, GameObject.Find("Points").GetComponent<tk2dTextMesh>().text);
+		StandInServer.PlayerData player = serverPlayer(app);
+		until(() => player.tour.Count > 0);
+		System.Text.Json.Nodes.JsonObject submitted = player.tour.Values.Single();
+		Assert.Equal(tour.matchId, submitted["matchId"].ToString());
+		Assert.NotEmpty((System.Text.Json.Nodes.JsonArray)submitted["results"]);
+		noExceptions();
+	}
+
+	// What the live menu does: fetch the events and results, then hand an event and its match to the intro.
+	private LiveEvent fetchLiveEvent(App app, string matchId)
+	{
+		List<LiveEvent> events = null;
+		app.storeManager.liveService.onEventDataFetch.addOnce(new Action<List<LiveEvent>, List<LiveEventResult>>((e, r) => events = e));
+		app.storeManager.liveService.fetchLiveEventData(true);
+		until(() => events != null);
+		Assert.Equal(3, events.Count);
+		return events.Single(e => e.matchId == matchId);
+	}
+
+	private void enterLiveEvent(App app, LiveEvent liveEvent)
+	{
+		MatchConfig match = app.storeManager.liveStore.retrieveMatch(liveEvent.matchId);
+		app.pushView("LiveIntroductionView", new Hashtable { { "liveEvent", liveEvent }, { "matchConfig", match } });
+		app.startMatch(match);
+		started<LiveIntroductionView>("LiveIntroductionView");
+		all<LiveIntroduction>().Single().continueButton.OnClick();
+		play(started<PreMatchView>("PreMatch"));
+	}
+
+	[Fact]
+	public void LiveEventFetchedPlayedAndResultSubmitted()
+	{
+		App app = signedIn();
+		LiveEvent liveEvent = fetchLiveEvent(app, "levels1");
+		enterLiveEvent(app, liveEvent);
+		win(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+
+		LiveEventResult result = app.storeManager.progressStore.retrieveLiveEventResult("levels1");
+		Assert.NotNull(result);
+		Assert.True(result.hasWon);
+		StandInServer.PlayerData player = serverPlayer(app);
+		until(() => player.live.ContainsKey("levels1"));
+		Assert.Equal("final", player.live["levels1"]["state"].ToString());
+		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
+		noExceptions();
+	}
+
+	[Fact]
+	public void DailyChallengeShowsItsEndViewEvenWhenForfeited()
+	{
+		App app = signedIn();
+		LiveEvent daily = fetchLiveEvent(app, "daily1");
+		Assert.True(daily.isDaily);
+		enterLiveEvent(app, daily);
+		forfeit(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+
+		Assert.True(app.storeManager.progressStore.retrieveLiveEventResult("daily1").isForfeited);
+		Assert.Equal(daily.title, all<LiveEventEnd>().Single().eventTitle.text);
+		StandInServer.PlayerData player = serverPlayer(app);
+		until(() => player.live.ContainsKey("daily1"));
+		Assert.Equal("forfeited", player.live["daily1"]["state"].ToString());
+		noExceptions();
+	}
+
+	[Fact]
+	public void TokensEarnedInATokenEventPayATournamentEntryAndAreSynced()
+	{
+		App app = signedIn();
+		PurchaseStoreEncryptedDb purchases = (PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore();
+		StandInServer.PlayerData player = serverPlayer(app);
+		Assert.Equal(0.0, purchases.retrieveSetting("TokensForTournament"));
+
+		// A won token event earns its tokens, which are synced to the server.
+		LiveEvent tokenEvent = fetchLiveEvent(app, "token1");
+		enterLiveEvent(app, tokenEvent);
+		win(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+		Assert.Equal(2.0, purchases.retrieveSetting("TokensForTournament"));
+		until(() => player.tokens == 2);
+		until(() => !app.storeManager.tokenService.isSyncRequired);
+
+		// The third tournament costs two tokens: the entry spends them and records the entry.
+		Tour tour = app.storeManager.tourStore.retrieveTours().Single(t => t.matchId == "3");
+		app.pushView("TourIntroductionView", new Hashtable { { "tour", tour } });
+		started<TourIntroductionView>("TourIntroductionView");
+		all<PlayTournamentWithToken>().Single().playButton.OnClick();
+		started<DrawViewController>("DrawView");
+		Assert.Equal(0.0, purchases.retrieveSetting("TokensForTournament"));
+		TourRecord record = purchases.retrieveTourRecord();
+		Assert.Equal("3", record.tournamentId);
+		Assert.Equal((int)TourRecord.TourConsumable.TOKENS, record.consumed);
+		until(() => player.tokens == 0);
+
+		// With no tokens and no wildcards the second tournament offers a wildcard purchase; billing answers unpaid, so none is added.
+		Tour second = app.storeManager.tourStore.retrieveTours().Single(t => t.matchId == "2");
+		app.pushView("TourIntroductionView", new Hashtable { { "tour", second } });
+		started<TourIntroductionView>("TourIntroductionView");
+		Assert.Empty(all<PlayTournamentWithToken>());
+		all<NotEnoughTokens>().Single().buyButton.OnClick();
+		Host.Step(30);
+		Assert.Equal(0.0, purchases.retrieveSetting("WildCardsForTournament"));
+		Assert.Equal("TourIntroductionView", Application.loadedLevelName);
+		noExceptions();
+	}
+}
