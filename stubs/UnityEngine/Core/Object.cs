@@ -133,7 +133,9 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			Object[] found = FindObjectsOfType(type, true);
-			return found.Length > 0 ? found[0] : null;
+			if (found.Length > 0)
+				return found[0];
+			return Levels.bringingUp ? Placeholders.SceneComponent(type) : null;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object

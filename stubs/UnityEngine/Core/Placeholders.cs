@@ -31,6 +31,19 @@ namespace UnityEngine
 			return go;
 		}
 
+		// A component of the game's own a level's components look up by type while the level comes up: the level's
+		// own, on a placeholder object named after the type. A class keeping a static instance of itself (a singleton)
+		// is not scene content: it makes its own object when none is found.
+		internal static Component SceneComponent(Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.Assembly == typeof(Placeholders).Assembly)
+				return null;
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (f.FieldType == type)
+					return null;
+			return SceneObject(type.Name).GetComponent(type);
+		}
+
 		// A blank prefab: a placeholder GameObject outside the scene (FindObjectOfType and GameObject.Find don't see it).
 		internal static GameObject Prefab(string name)
 		{
