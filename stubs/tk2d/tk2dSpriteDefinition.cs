@@ -4,5 +4,6 @@ using System;
 [Serializable]
 public class tk2dSpriteDefinition
 {
-	public string name;
+	// Serialized strings are never null in the engine: a blank sprite's name is empty.
+	public string name = "";
 }
