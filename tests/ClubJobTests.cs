@@ -1,0 +1,153 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The club's jobs (gear store, promotions and upsells, trophy cabinet, friends, rankings, settings, avatar on the
+// server), driven through the game's own views on the stand-in engine.
+[Collection("Engine")]
+public class ClubJobTests
+{
+	private readonly ITestOutputHelper output;
+
+	public ClubJobTests(ITestOutputHelper output)
+	{
+		this.output = output;
+	}
+
+	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and
+	// goes to the tutorial.
+	private App signedIn()
+	{
+		GameTest.NewDataFolder();
+		GameTest.Online();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		string shown = null;
+		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
+		{
+			Scene0.Run(1, view => shown = view);
+			if (i % 10 == 0) System.Threading.Thread.Sleep(1);
+		}
+		Assert.Equal("TutorialView", shown);
+		// The tutorial's own match is another job's.
+		Host.Exceptions.Clear();
+		App app = App.Instance();
+		Assert.False(string.IsNullOrEmpty(app.storeManager.accountStore.playerAccount.playerId));
+		until(() => NetAvailabiltyService.isAvailable);
+		return app;
+	}
+
+	// Steps frames until the app's current view is the level's controller and is started.
+	private T started<T>(string level) where T : ViewContainer
+	{
+		for (int i = 0; i < 1500; i++)
+		{
+			Host.Step();
+			ViewContainer view = App.Instance().currentView;
+			if (Application.loadedLevelName == level && view is T && view.enabled)
+			{
+				return (T)view;
+			}
+		}
+		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName + "; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
+	}
+
+	private static List<T> all<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
+	}
+
+	private void noExceptions()
+	{
+		foreach (Exception e in Host.Exceptions) output.WriteLine(e.ToString());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Steps frames (the server stand-in answers on its own thread) until the condition holds.
+	private static void until(Func<bool> condition)
+	{
+		for (int i = 0; i < 500 && !condition(); i++)
+		{
+			Host.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		Assert.True(condition());
+	}
+
+	private static T server<T>(App app, Func<StandInServer.PlayerData, T> read)
+	{
+		lock (StandInServer.Store.sync)
+		{
+			return read(StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId));
+		}
+	}
+
+	private static string serverAvatar(App app, string key)
+	{
+		return server(app, p => StandInServer.Store.text(p.avatar, key));
+	}
+
+	// The club view's tile of a section, clicked.
+	private void openFromClub(App app, string section)
+	{
+		app.pushView("ClubMenu");
+		started<ClubMenu>("ClubMenu");
+		all<ClubItemRenderer>().First(t => (string)t.tileData.id == section).uiItem.OnClick();
+	}
+
+	// A swipe of the view's list to the item at index.
+	private static void swipeTo(int index)
+	{
+		GameObject.Find("Scroller").GetComponent<tk2dUIScrollableArea>().ScrollInstantlyToItemAt(index);
+	}
+
+	[Fact]
+	public void RacquetsAreBoughtUnpaidRestoredToNothingAndABoughtOneIsEquippedAndPosted()
+	{
+		App app = signedIn();
+		openFromClub(app, MenuNames.racquet);
+		RacquetsMenu menu = started<RacquetsMenu>("RacquetsMenu");
+		RacquetDisplayPanel display = all<RacquetDisplayPanel>().Single();
+		List<RacquetItemRenderer> tiles = all<RacquetItemRenderer>();
+		Assert.Equal(app.storeManager.configStore.retrieveAllRacquets().Count, tiles.Count);
+		string worn = app.storeManager.accountStore.retrievePlayerAvatar().racquet;
+		Assert.Equal(worn, tiles.Single(t => t.tileData.inUse).tileData._id);
+
+		// Buying: billing answers unpaid, the racquet stays unbought and the player is told.
+		int index = tiles.FindIndex(t => !t.tileData.bought);
+		swipeTo(index);
+		RacquetTileData wanted = tiles[index].tileData;
+		Assert.Same(wanted, display.data);
+		menu.buyButtonPressed();
+		Host.Step(5);
+		Assert.False(wanted.bought);
+		Assert.False(app.storeManager.purchaseStore.isPurchased(wanted._id));
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text);
+
+		// Even a purchase the store reports complete stays unpaid: the server stand-in finds its receipt not valid.
+		Unibiller.CompletePurchaseForTest((string)AppConfig.IAPIds[wanted._id]);
+		Host.Step(30);
+		Assert.False(app.storeManager.purchaseStore.isPurchased(wanted._id));
+
+		// Restoring finds nothing: the view comes back with the same racquets unbought.
+		menu.restorePurchasesButton.OnClick();
+		menu = started<RacquetsMenu>("RacquetsMenu");
+		Assert.False(all<RacquetItemRenderer>().Single(t => t.tileData._id == wanted._id).tileData.bought);
+
+		// A racquet owned (as after a purchase) is selected: the avatar wears it, locally and on the server.
+		tiles = all<RacquetItemRenderer>();
+		swipeTo(index);
+		display = all<RacquetDisplayPanel>().Single();
+		display.data.bought = true;
+		menu.buyButtonPressed();
+		Assert.Equal(wanted._id, app.storeManager.accountStore.retrievePlayerAvatar().racquet);
+		until(() => serverAvatar(app, "racquet") == wanted._id);
+		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired);
+		noExceptions();
+	}
+}
