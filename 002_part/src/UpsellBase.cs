@@ -109,7 +109,7 @@ public class UpsellBase : MonoBehaviour
 	
 	private void onStoreButtonPressed()
 	{
-		app.pushView("ShoesMenu");
+		app.pushView("ShoesMenu", new Hashtable{{"Game Mode", getFlurrySourceView()}, {"gaMode", getGameAnalyticsSourceView()}});
 	}
 	
 	private void onBuyButtonPressed()
