@@ -127,7 +127,7 @@ public class ClubJobTests
 		Host.Step(5);
 		Assert.False(wanted.bought);
 		Assert.False(app.storeManager.purchaseStore.isPurchased(wanted._id));
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
 
 		// Even a purchase the store reports complete stays unpaid: the server stand-in finds its receipt not valid.
 		Unibiller.CompletePurchaseForTest((string)AppConfig.IAPIds[wanted._id]);
@@ -149,5 +149,54 @@ public class ClubJobTests
 		until(() => serverAvatar(app, "racquet") == wanted._id);
 		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired);
 		noExceptions();
+	}
+
+	[Fact]
+	public void UpsellAndPromotionBundleAreShownAndBuyingStaysUnpaid()
+	{
+		App app = signedIn();
+		// Two matches lost: the training menu offers a racquet or shoes the player doesn't own.
+		app.storeManager.settingsStore.store("matchLoseCount", 2);
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		UpsellBase upsell = all<UpsellBase>().Single();
+		Assert.False(string.IsNullOrEmpty(upsell.title.text));
+		upsell.buyButton.OnClick();
+		Host.Step(5);
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
+		// Its store button opens the shoe shop, where buying stays unpaid as well.
+		upsell.storeButton.OnClick();
+		started<ShoesMenu>("ShoesMenu");
+		swipeTo(1);
+		ShoeDisplayPanel display = all<ShoeDisplayPanel>().Single();
+		display.buyButton.OnClick();
+		Host.Step(5);
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
+
+		// Training reaches Pro: its OK offers the pro pack bundle; buying it stays unpaid and closing it leads to the tour.
+		// The bundle's prefab holds the saving label it looks up by path.
+		GameObject offer = new GameObject("SpecialOffer");
+		GameObject text = new GameObject("text");
+		text.transform.parent = offer.transform;
+		GameObject save = new GameObject("save");
+		save.transform.parent = text.transform;
+		save.AddComponent<tk2dTextMesh>();
+		PracticeLevelProgress progress = PracticeLevelProgress.create(ProgressStore.TrainingLevel.Pro);
+		progress.transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
+		PromotionBundleBase bundle = all<PromotionBundleBase>().Single();
+		Assert.IsType<PropackBundle>(bundle);
+		Assert.StartsWith(StringsStore.Get("buy"), bundle.buyButtonText.text);
+		bundle.buyButton.OnClick();
+		Host.Step(5);
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
+		Assert.False(app.storeManager.purchaseStore.isPurchased(PromotionBundleBase.racquetId(PromotionBundleBase.PromotionName.Propack)));
+		bundle.closeButton.OnClick();
+		started<TourMenu>("TourMenu");
+		noExceptions();
+	}
+
+	private static string popupMessage(App app)
+	{
+		return app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text;
 	}
 }
