@@ -1,8 +1,29 @@
+using System.Globalization;
+using UnityEngine;
+
 /// <summary>
-/// Language-code overrides for testing translations ("fr", "de" ...): when not empty, the strings
-/// store picks the first of these it has instead of the device's language. Empty in normal use.
+/// The device's preferred languages as ISO codes ("es", "fr" ...), which the strings store matches
+/// against the languages it has. The engine only tells the system language by its English name
+/// (SystemLanguage.Spanish), whose first two letters are not always the code, so it is turned
+/// into its ISO code here; an unknown language gives an empty list.
 /// </summary>
 public static class TLanguages
 {
-	public static UnityScript.Lang.Array SystemLanguage = new UnityScript.Lang.Array();
+	public static UnityScript.Lang.Array SystemLanguage
+	{
+		get
+		{
+			UnityScript.Lang.Array codes = new UnityScript.Lang.Array();
+			string name = Application.systemLanguage.ToString();
+			foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.NeutralCultures))
+			{
+				if (culture.EnglishName == name)
+				{
+					codes.Add(culture.TwoLetterISOLanguageName);
+					break;
+				}
+			}
+			return codes;
+		}
+	}
 }
