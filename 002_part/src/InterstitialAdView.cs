@@ -10,9 +10,8 @@ public class InterstitialAdView : ViewContainer
 	private string id;
 	private bool _isPostPurchaseId;
 
-	public InterstitialAdView(App app, StoreManager storeManager)
+	public InterstitialAdView()
 	{
-		this.app = app;
 		base.enabled = false;
 		this._failed = false;
 	}
