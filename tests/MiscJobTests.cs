@@ -24,6 +24,60 @@ public class MiscJobTests
 		return errors.ToString();
 	}
 
+	// Runs action with the console's standard output captured (Flurry/GA lines, Debug.Log), and returns that output.
+	static string outputOf(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return output.ToString();
+	}
+
+	// The server stand-in's downloads folder (see GameTest.Online): a file put there is served with its write time
+	// as Last-Modified.
+	static string download(string name)
+	{
+		return Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "db", name);
+	}
+
+	static void publish(string name, string text, DateTime modified)
+	{
+		File.WriteAllText(download(name), text);
+		File.SetLastWriteTimeUtc(download(name), modified);
+	}
+
+	// A launch through scene 0 with the server stand-in reachable, up to the first view.
+	static App launchOnline(string data)
+	{
+		GameTest.Restart(data);
+		GameTest.Online();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		return App.Instance();
+	}
+
+	static MatchConfig tourMatch(int level)
+	{
+		MatchConfig match = new MatchConfig();
+		match.id = "1";
+		match.gameMode = "tour";
+		match.gameLevel = level;
+		return match;
+	}
+
+	// A match view pushed over the menu and ended the way GameViewBase.exit ends it; returns the view shown then.
+	static string playAndEnd(App app, bool won, MatchConfig match)
+	{
+		app.pushView("ModeSelectionScene");
+		Scene0.Run(200, view => { });
+		app.endMatch(won, false, match);
+		string shown = null;
+		Scene0.Run(200, view => shown = view);
+		return shown;
+	}
+
 	[Fact]
 	public void StoresOpenWithoutErrorsAndReadTheBundledData()
 	{
@@ -78,5 +132,43 @@ public class MiscJobTests
 			Assert.Equal(deuce, StringsStore.Get("overlayDeuce"));
 		}
 		finally { Host.Language = SystemLanguage.English; }
+	}
+
+	// J26: a tour win at level 5 brings up the rating prompt over the menu; a loss does not; rating sets ratingComplete.
+	[Fact]
+	public void RatingPromptAfterATourWinAtLevelFive()
+	{
+		publish("rating.json", "[{\"store\":\"google\",\"versions\":{\"1.0.0\":\"on\"}}]", DateTime.UtcNow.AddHours(-1));
+		try
+		{
+			App app = launchOnline(GameTest.NewDataFolder());
+			Assert.Equal("TourSelectionMenu", playAndEnd(app, false, tourMatch(5)));
+			Assert.Null(Object.FindObjectOfType<RateGame>());
+			Assert.Equal("TourSelectionMenu", playAndEnd(app, true, tourMatch(5)));
+			RateGame prompt = Object.FindObjectOfType<RateGame>();
+			Assert.NotNull(prompt);
+			Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("timesRatingShown"));
+			string output = outputOf(() => prompt.transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick());
+			Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("ratingComplete"));
+			Assert.Contains("Application.OpenURL: market://", output);
+			Assert.Empty(Host.Exceptions);
+		}
+		finally { File.Delete(download("rating.json")); }
+	}
+
+	// J30 (and J31's Flurry lines): the interstitial is prepared for the second match, never loads, and the match ends back on
+	// the menu without an ad.
+	[Fact]
+	public void InterstitialNeverLoadsAndTheMatchEndsWithoutAnAd()
+	{
+		App app = launchOnline(GameTest.NewDataFolder());
+		app.storeManager.settingsStore.store("matchesPlayed", 1);
+		string output = outputOf(() => app.startMatch(tourMatch(1)));
+		Assert.Contains("Flurry event: MoPub_Free_Interstitial_LoadFailed", output);
+		Assert.NotNull(GameObject.Find("InterstitialAdViewController"));
+		Assert.Equal("TourSelectionMenu", playAndEnd(app, true, tourMatch(1)));
+		Assert.Null(GameObject.Find("InterstitialAdViewController"));
+		Assert.Equal(2.0, app.storeManager.settingsStore.retrieve("matchesPlayed"));
+		Assert.Empty(Host.Exceptions);
 	}
 }
