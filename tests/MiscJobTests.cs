@@ -171,4 +171,55 @@ public class MiscJobTests
 		Assert.Equal(2.0, app.storeManager.settingsStore.retrieve("matchesPlayed"));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	// J28: a fresh install online fetches players.db, its language db, the tours and the min versions from the server
+	// stand-in's downloads; a mode whose min version is above the app's is gated.
+	[Fact]
+	public void ContentIsDownloadedAndModesAreGatedByMinVersion()
+	{
+		publish("minVersions.json", "[{\"store\":\"apple\",\"minVersion\":{\"tour\":\"0.1\"}},{\"store\":\"google\",\"minVersion\":{\"training\":\"1.0.0\",\"tour\":\"1.2\",\"challenges\":\"0.9.5\"}}]", DateTime.UtcNow.AddHours(-1));
+		try
+		{
+			string data = GameTest.NewDataFolder();
+			App app = launchOnline(data);
+			SettingsStore settings = app.storeManager.settingsStore;
+			Assert.True(settings.retrieve("playersDownloaded") > 0);
+			Assert.True(settings.retrieve("languageDownloadeden") > 0);
+			Assert.False(File.Exists(Path.Combine(data, "db", "temp.players.db")));
+			Assert.True(app.storeManager.minVersionStore.isPracticeModeEnabled);
+			Assert.False(app.storeManager.minVersionStore.isTourModeEnabled);
+			Assert.True(app.storeManager.minVersionStore.isLiveModeEnabled);
+
+			GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+			File.Delete(Path.Combine(data, "db", "mensTour.json"));
+			TourStore tours = app.storeManager.tourStore;
+			tours.clearCache();
+			Assert.Null(tours.retrieveTours());
+			Scene0.Run(100, view => { });
+			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
+		}
+		finally { File.Delete(download("minVersions.json")); }
+	}
+
+	// J28: the rating config is fetched with If-Modified-Since: an unchanged file keeps what was stored, a newer one replaces it.
+	[Fact]
+	public void DownloadsAskIfModifiedSinceTheLastOne()
+	{
+		try
+		{
+			string data = GameTest.NewDataFolder();
+			publish("rating.json", "[{\"store\":\"google\",\"versions\":{\"1.0.0\":\"on\"}}]", DateTime.UtcNow.AddHours(-1));
+			App app = launchOnline(data);
+			Assert.True(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+			double hourAgo = timestamp.forDate(DateTime.UtcNow.AddHours(-1));
+			app.storeManager.settingsStore.store("ratingsDownloaded", hourAgo);
+			publish("rating.json", "[{\"store\":\"google\",\"versions\":{\"1.0.0\":\"off\"}}]", DateTime.UtcNow.AddHours(-2));
+			app = launchOnline(data);
+			Assert.True(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+			Assert.True(app.storeManager.settingsStore.retrieve("ratingsDownloaded") > hourAgo);
+			File.SetLastWriteTimeUtc(download("rating.json"), DateTime.UtcNow);
+			Assert.False(launchOnline(data).storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+		}
+		finally { File.Delete(download("rating.json")); }
+	}
 }
