@@ -36,7 +36,6 @@ public class CallableDelegate : ICallable
 				args = (object[])args.Clone();
 				args[i] = Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
 			}
-<<<<<<< HEAD
 			// A value whose type has an implicit conversion to the parameter's (a JSON node to a
 			// string, say) is converted by it, as the UnityScript runtime does.
 			else if(args[i] != null && !type.IsInstanceOfType(args[i]))
@@ -46,17 +45,6 @@ public class CallableDelegate : ICallable
 				{
 					args = (object[])args.Clone();
 					args[i] = implicitOperator.Invoke(null, new object[] { args[i] });
-=======
-			// A value whose type declares an implicit conversion to the parameter type (a JSON node
-			// dispatched to a string parameter) is converted by it, as UnityScript does.
-			else if(args[i] != null && !type.IsInstanceOfType(args[i]))
-			{
-				MethodInfo op = Array.Find(args[i].GetType().GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy), m => m.Name == "op_Implicit" && m.ReturnType == type && m.GetParameters()[0].ParameterType.IsInstanceOfType(args[i]));
-				if(op != null)
-				{
-					args = (object[])args.Clone();
-					args[i] = op.Invoke(null, new object[] { args[i] });
->>>>>>> j-club
 				}
 			}
 		}
