@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,16 @@ public static class GameTest
 		Host.PersistentDataPath = data;
 		Server.clearUrls();
 		EncryptionHelper.SetPlayerId(string.Empty);
+		// A relaunch starts with the game's static signals empty: listeners of the objects just destroyed go.
+		foreach (Type type in typeof(App).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				SignalBase signal = typeof(SignalBase).IsAssignableFrom(field.FieldType) ? field.GetValue(null) as SignalBase : null;
+				if (signal != null) signal.removeAll();
+			}
+		}
 	}
 
 	static string serverUrl;

@@ -13,9 +13,7 @@ public class ScreensTests1
 {
 	private static App boot()
 	{
-		Host.Reset();
-		Host.ServerUrl = null;
-		Host.PersistentDataPath = Directory.CreateTempSubdirectory("screens1-").FullName;
+		GameTest.NewDataFolder();
 		App app = App.Instance();
 		app.init();
 		app.storeManager.accountStore.insertDefaultPlayerIfEmpty();

@@ -13,8 +13,7 @@ public class ScreensTests2
 	// A fresh engine and app with a male avatar; the player gets an id so the stores see it as logged in.
 	private static App boot()
 	{
-		Host.Reset();
-		Host.PersistentDataPath = Directory.CreateTempSubdirectory("screens2-").FullName;
+		GameTest.NewDataFolder();
 		App app = App.Instance();
 		app.init();
 		app.storeManager.accountStore.switchAvatar(false);
