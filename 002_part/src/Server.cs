@@ -999,7 +999,7 @@ public abstract class Server
 		}
 	}
 	
-	public static void parseUpdateDisplayNameFailure(SimpleJSON.JSONClass error, Signal1 failure)
+	public static void parseUpdateDisplayNameFailure(string error, Signal1 failure)
 	{
 		if (failure != null) failure.dispatch((object)error);
 	}
@@ -1575,7 +1575,7 @@ public abstract class Server
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseUpdateDisplayNameResponse));
-		((SignalBase)json.jsonRequestFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseUpdateDisplayNameFailure));
+		((SignalBase)json.jsonRequestFailed).add(new Callback2<string, Signal1>(parseUpdateDisplayNameFailure));
 		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseUpdateDisplayNameStFailure));
 		json.postRequest(updateDisplayNameUrl, data);
 	}
