@@ -46,6 +46,7 @@ public class ListenerNodePool
 	internal virtual void cache(ListenerNode node)
 	{
 		node.listener = null;
+		node.once = false;
 		node.previous = this.cacheTail;
 		this.cacheTail = node;
 	}
