@@ -99,6 +99,12 @@ public class AccountJobTests
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, v => { }));
 		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
 		Assert.True(runUntil(() => view() == "TutorialView"));
+		// A drill won offline is stored as the practice score handler stores it, marked for sync.
+		BestResultPractice best = new BestResultPractice();
+		best.matchId = GameModes.timingNoviceFemale;
+		best.attempts = 1;
+		best.complete = true;
+		App.Instance().storeManager.progressStore.storePractice(best);
 		PlayerAccount offline = App.Instance().storeManager.accountStore.retrievePlayer();
 		Assert.True(offline.syncRequired && offline.switchTourSyncRequired && offline.avatar.syncRequired);
 		Assert.Null(serverPlayerOfThisDevice());
@@ -117,6 +123,40 @@ public class AccountJobTests
 		Assert.Equal("womensTour", server.tourId);
 		Assert.Equal("female", Store.text(server.avatar, "sex"));
 		Assert.False(synced.syncRequired || synced.switchTourSyncRequired);
+		Assert.True(runUntil(() => server.training.ContainsKey(GameModes.timingNoviceFemale), 500));
+	}
+
+	[Fact]
+	public void J24_ANameChangedOfflineFailsTheSyncWithoutBlockingItAndIsSentOnline()
+	{
+		freshNetwork();
+		GameTest.Online();
+		PlayerData server;
+		lock (Store.sync) server = Store.create();
+		GameTest.NewDataFolder();
+		App app = newApp();
+		STPlayer player = new STPlayer();
+		player.playerId = server.playerId;
+		player.displayName = server.displayName;
+		player.avatar = STAvatar.parseJSON((SimpleJSON.JSONClass)SimpleJSON.JSON.Parse("{\"sex\":\"male\",\"handed\":\"right\",\"backhandHands\":2,\"hairStyle\":\"short\",\"headGear\":\"none\",\"skinColour\":\"F4B475\",\"hairColour\":\"A47235\",\"hatColour\":\"FFFFFF\",\"kitColour\":\"FFFFFF\",\"kitSecondaryColour\":\"BC4251\",\"shoes\":\"stickBasic\",\"racquet\":\"standard\",\"clothing\":\"M_F_standard\"}"));
+		player.avatar.syncRequired = false;
+		app.signInCompletedSuccessfully(player, false);
+		// The appearance view's rename, offline.
+		app.storeManager.accountStore.updatePlayerDisplayName("Renamed");
+		app.storeManager.accountStore.markDisplayNameSyncingRequired(true);
+		app.storeManager.avatarService.postDisplayName("Renamed");
+		List<bool> results = new List<bool>();
+		app.storeManager.offlineSyncService.allDataSynced.add(new Action<bool>(result => results.Add(result)));
+		app.storeManager.offlineSyncService.syncAllData();
+		Assert.True(runUntil(() => results.Count > 0, 10));
+		Assert.False(results[0]);
+		Assert.True(app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
+
+		GameTest.Online();
+		app.storeManager.offlineSyncService.syncAllData();
+		Assert.True(runUntil(() => results.Contains(true), 500));
+		Assert.Equal("Renamed", server.displayName);
+		Assert.False(app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
 	}
 
 	[Fact]
