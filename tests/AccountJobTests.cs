@@ -79,7 +79,7 @@ public class AccountJobTests
 		Assert.True(account.isAnonymous);
 		Assert.False(account.avatar.female);
 
-		// The main menu's settings lead to the change-tour scene.
+		// The main menu pushes the change-tour scene from its settings popup, as done here.
 		app.pushView("ChangeTourMenu");
 		Assert.True(runUntil(() => view() == "ChangeTourMenu"));
 		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
