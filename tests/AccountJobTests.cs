@@ -249,6 +249,11 @@ public class AccountJobTests
 		purchases.restorePurchases("test");
 		Assert.Equal(2, outcomes.Count);
 		Assert.NotEqual((object)PurchaseManager.PurchaseState.Success, outcomes[0]);
+		// Even a purchase the store completes stays unpaid: the server refuses its receipt and the
+		// retry prompt comes up.
+		Unibiller.CompletePurchaseForTest((string)AppConfig.IAPIds["sI135"]);
+		Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<OkContinue>() != null, 500));
+		Assert.Equal(2, outcomes.Count);
 		Assert.False(purchases.isPurchased("sI135"));
 		Assert.False(purchases.hasPurchasedAnything());
 		Assert.NotEqual("Paid", purchases.userSegment);
