@@ -152,13 +152,21 @@ public class TourJobTests
 		PlayTournamentWithToken entry = all<PlayTournamentWithToken>().Single();
 		entry.playButton.OnClick();
 		started<DrawViewController>("DrawView");
+		// The promotion offered after a first won round is the promotions job's; this player has seen it.
+		app.storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
 		all<DrawPanel>().Single().play.OnClick();
-		PreMatchView preMatch = started<PreMatchView>("PreMatch");
-		play(preMatch);
+		play(started<PreMatchView>("PreMatch"));
+		win(started<GameView>("TennisScene"));
+
+		// A won first round goes back to the draw, stored with the player in the next round.
+		started<DrawViewController>("DrawView");
+		Assert.Equal(TourProgress.Round.R2, app.storeManager.tourStore.retrieveDrawStatus(tour).currentRound);
+		all<DrawPanel>().Single().play.OnClick();
+		play(started<PreMatchView>("PreMatch"));
 		forfeit(started<GameView>("TennisScene"));
 		started<TournamentEndView>("TournamentEndView");
 
-		// The forfeited first round ends the tournament: the result is stored, shown and submitted.
+		// The forfeited second round ends the tournament: the result is stored, shown and submitted.
 		TournamentResult result = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
 		Assert.NotNull(result);
 		Assert.Equal(StringsStore.Get("pointsAchievedTitle") + " " + result.points, GameObject.Find("Points").GetComponent<tk2dTextMesh>().text);
