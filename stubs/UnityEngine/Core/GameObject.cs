@@ -110,7 +110,19 @@ namespace UnityEngine
 			Component.constructing = this;
 			try
 			{
-				Component c = (Component)Activator.CreateInstance(type, true);
+				Component c;
+				if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					c = (Component)Activator.CreateInstance(type, true);
+				else
+				{
+					// A class with only constructors that take arguments: the engine runs none of its own,
+					// only the nearest base's parameterless one.
+					c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+					Type b = type.BaseType;
+					while (b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+						b = b.BaseType;
+					b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
+				}
 				c.owner = this;
 				return c;
 			}
