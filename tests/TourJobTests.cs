@@ -18,9 +18,11 @@ public class TourJobTests
 	}
 
 	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and goes to the tutorial.
+	private string data;
+
 	private App signedIn()
 	{
-		GameTest.NewDataFolder();
+		data = GameTest.NewDataFolder();
 		GameTest.Online();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
@@ -281,5 +283,34 @@ public class TourJobTests
 		Assert.Equal(0.0, purchases.retrieveSetting("WildCardsForTournament"));
 		Assert.Equal("TourIntroductionView", Application.loadedLevelName);
 		noExceptions();
+	}
+
+	[Fact]
+	public void TokensEarnedWithoutTheServerAreSyncedOnTheNextLaunch()
+	{
+		App app = signedIn();
+		LiveEvent tokenEvent = fetchLiveEvent(app, "token1");
+		StandInServer.PlayerData player = serverPlayer(app);
+
+		// The server goes out of reach: the won event's tokens are kept, marked for a later sync.
+		Host.ServerUrl = null;
+		enterLiveEvent(app, tokenEvent);
+		win(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+		Assert.Equal(2.0, ((PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore()).retrieveSetting("TokensForTournament"));
+		Assert.True(app.storeManager.tokenService.isSyncRequired);
+		Assert.Equal(0, player.tokens);
+		noExceptions();
+
+		GameTest.Restart(data);
+		GameTest.Online();
+		Scene0.Create();
+		// The second launch signs in as the player of the first (its purchase rows re-keyed to the server's id) and syncs.
+		string first = Scene0.RunUntilFirstView(3000, view => { });
+		Assert.Equal("TutorialView", first);
+		Host.Exceptions.Clear();
+		Assert.Equal(2.0, ((PurchaseStoreEncryptedDb)App.Instance().storeManager.purchaseStore.getPurchaseStore()).retrieveSetting("TokensForTournament"));
+		until(() => player.tokens == 2);
+		until(() => !App.Instance().storeManager.tokenService.isSyncRequired);
 	}
 }
