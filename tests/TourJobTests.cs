@@ -177,6 +177,15 @@ public class TourJobTests
 		System.Text.Json.Nodes.JsonObject submitted = player.tour.Values.Single();
 		Assert.Equal(tour.matchId, submitted["matchId"].ToString());
 		Assert.NotEmpty((System.Text.Json.Nodes.JsonArray)submitted["results"]);
+
+		// The server's tournament list (what a menu fetches) gives the same result back to the progress store.
+		bool fetched = false;
+		app.storeManager.tourService.onTournamentResultsFetched.add(new Action(() => fetched = true));
+		app.storeManager.tourService.fetchTournamentResults();
+		until(() => fetched);
+		TournamentResult again = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
+		Assert.Equal(result.points, again.points);
+		Assert.Equal(result.result, again.result);
 		noExceptions();
 	}
 
