@@ -227,8 +227,10 @@ public class TourJobTests
 		Assert.Equal("final", player.live["levels1"]["state"].ToString());
 		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
 
-		// A levels event offers a replay, which goes back to the event's intro.
 		LiveEventEnd panel = all<LiveEventEnd>().Single();
+		until(() => panel.messageTitle.text == StringsStore.Get("liveWinLevelTitle"));
+
+		// A levels event offers a replay, which goes back to the event's intro.
 		Assert.True(panel.replayButtonSet.activeSelf);
 		panel.replayButtonSet.transform.Find("ButtonsYTransform/ReplayButton").GetComponent<tk2dUIItem>().OnClick();
 		started<LiveIntroductionView>("LiveIntroductionView");
