@@ -17,9 +17,10 @@ public class TourJobTests
 		this.output = output;
 	}
 
-	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and goes to the tutorial.
+	// The data folder of the install signedIn made.
 	private string data;
 
+	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and goes to the tutorial.
 	private App signedIn()
 	{
 		data = GameTest.NewDataFolder();
