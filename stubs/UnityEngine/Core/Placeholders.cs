@@ -76,10 +76,11 @@ namespace UnityEngine
 					if (!IsSerialized(f))
 						continue;
 					Type ft = f.FieldType;
-					// A serializable plain class is never null in scene or prefab content: the engine's
-					// deserializer makes a default instance of it.
-					if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(ft) && ft.IsClass && !ft.IsAbstract && ft != typeof(string)
-						&& !ft.IsArray && !ft.IsGenericType && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					// A serializable plain class (not a runtime library's) is never null in scene or prefab
+					// content: the engine's deserializer makes a default instance of it.
+					if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(ft) && ft.IsClass && !ft.IsAbstract && !ft.IsArray && !ft.IsGenericType
+						&& ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null
+						&& !(ft.Namespace != null && (ft.Namespace.StartsWith("System") || ft.Namespace.StartsWith("Boo") || ft.Namespace.StartsWith("UnityScript"))))
 					{
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
