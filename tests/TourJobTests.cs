@@ -17,10 +17,13 @@ public class TourJobTests
 		this.output = output;
 	}
 
+	// The data folder of the install signedIn made.
+	private string data;
+
 	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and goes to the tutorial.
 	private App signedIn()
 	{
-		GameTest.NewDataFolder();
+		data = GameTest.NewDataFolder();
 		GameTest.Online();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
@@ -152,13 +155,21 @@ public class TourJobTests
 		PlayTournamentWithToken entry = all<PlayTournamentWithToken>().Single();
 		entry.playButton.OnClick();
 		started<DrawViewController>("DrawView");
+		// The promotion offered after a first won round is the promotions job's; this player has seen it.
+		app.storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
 		all<DrawPanel>().Single().play.OnClick();
-		PreMatchView preMatch = started<PreMatchView>("PreMatch");
-		play(preMatch);
+		play(started<PreMatchView>("PreMatch"));
+		win(started<GameView>("TennisScene"));
+
+		// A won first round goes back to the draw, stored with the player in the next round.
+		started<DrawViewController>("DrawView");
+		Assert.Equal(TourProgress.Round.R2, app.storeManager.tourStore.retrieveDrawStatus(tour).currentRound);
+		all<DrawPanel>().Single().play.OnClick();
+		play(started<PreMatchView>("PreMatch"));
 		forfeit(started<GameView>("TennisScene"));
 		started<TournamentEndView>("TournamentEndView");
 
-		// The forfeited first round ends the tournament: the result is stored, shown and submitted.
+		// The forfeited second round ends the tournament: the result is stored, shown and submitted.
 		TournamentResult result = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
 		Assert.NotNull(result);
 		Assert.Equal(StringsStore.Get("pointsAchievedTitle") + " " + result.points, GameObject.Find("Points").GetComponent<tk2dTextMesh>().text);
@@ -167,6 +178,15 @@ public class TourJobTests
 		System.Text.Json.Nodes.JsonObject submitted = player.tour.Values.Single();
 		Assert.Equal(tour.matchId, submitted["matchId"].ToString());
 		Assert.NotEmpty((System.Text.Json.Nodes.JsonArray)submitted["results"]);
+
+		// The server's tournament list (what a menu fetches) gives the same result back to the progress store.
+		bool fetched = false;
+		app.storeManager.tourService.onTournamentResultsFetched.add(new Action(() => fetched = true));
+		app.storeManager.tourService.fetchTournamentResults();
+		until(() => fetched);
+		TournamentResult again = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
+		Assert.Equal(result.points, again.points);
+		Assert.Equal(result.result, again.result);
 		noExceptions();
 	}
 
@@ -207,6 +227,14 @@ public class TourJobTests
 		until(() => player.live.ContainsKey("levels1"));
 		Assert.Equal("final", player.live["levels1"]["state"].ToString());
 		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
+
+		LiveEventEnd panel = all<LiveEventEnd>().Single();
+		until(() => panel.messageTitle.text == StringsStore.Get("liveWinLevelTitle"));
+
+		// A levels event offers a replay, which goes back to the event's intro.
+		Assert.True(panel.replayButtonSet.activeSelf);
+		panel.replayButtonSet.transform.Find("ButtonsYTransform/ReplayButton").GetComponent<tk2dUIItem>().OnClick();
+		started<LiveIntroductionView>("LiveIntroductionView");
 		noExceptions();
 	}
 
@@ -267,5 +295,34 @@ public class TourJobTests
 		Assert.Equal(0.0, purchases.retrieveSetting("WildCardsForTournament"));
 		Assert.Equal("TourIntroductionView", Application.loadedLevelName);
 		noExceptions();
+	}
+
+	[Fact]
+	public void TokensEarnedWithoutTheServerAreSyncedOnTheNextLaunch()
+	{
+		App app = signedIn();
+		LiveEvent tokenEvent = fetchLiveEvent(app, "token1");
+		StandInServer.PlayerData player = serverPlayer(app);
+
+		// The server goes out of reach: the won event's tokens are kept, marked for a later sync.
+		Host.ServerUrl = null;
+		enterLiveEvent(app, tokenEvent);
+		win(started<GameView>("TennisScene"));
+		started<LiveEventEndView>("LiveEventEndView");
+		Assert.Equal(2.0, ((PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore()).retrieveSetting("TokensForTournament"));
+		Assert.True(app.storeManager.tokenService.isSyncRequired);
+		Assert.Equal(0, player.tokens);
+		noExceptions();
+
+		GameTest.Restart(data);
+		GameTest.Online();
+		Scene0.Create();
+		// The second launch signs in as the player of the first (its purchase rows re-keyed to the server's id) and syncs.
+		string first = Scene0.RunUntilFirstView(3000, view => { });
+		Assert.Equal("TutorialView", first);
+		Host.Exceptions.Clear();
+		Assert.Equal(2.0, ((PurchaseStoreEncryptedDb)App.Instance().storeManager.purchaseStore.getPurchaseStore()).retrieveSetting("TokensForTournament"));
+		until(() => player.tokens == 2);
+		until(() => !App.Instance().storeManager.tokenService.isSyncRequired);
 	}
 }
