@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// Training (drills and boss matches), the pre-match screen, and restarting a stored match, through the
@@ -16,9 +15,6 @@ using Xunit.Abstractions;
 [Collection("Engine")]
 public class TrainingJobTests
 {
-	readonly ITestOutputHelper output;
-	public TrainingJobTests(ITestOutputHelper output) { this.output = output; }
-
 	// A fresh engine and app with a male avatar who has done the tutorial.
 	static App boot()
 	{
@@ -81,25 +77,22 @@ public class TrainingJobTests
 		MatchConfig match = (MatchConfig)app.getCurrentViewData();
 		Assert.IsType<PracticeTiming>(match.practiceComponent);
 
-		// The tip fades and the drill starts; the drill's systems end it once the required score is timed.
+		// The tip fades and the drill starts. The drill ends as PracticeTimingSystem ends it once the required
+		// score is timed (the balls themselves aren't played here: the drill's systems run on blank prefabs).
 		Host.Step(150);
 		match.practiceComponent.currentScore = match.practiceComponent.requiredScore;
 		match.practiceComponent.remainingAttempts = match.practiceComponent.maxAttempts - 7;
 		game.getMessageBus().matchComplete.dispatch();
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
 
 		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
 		Assert.NotNull(best);
 		Assert.True(best.complete);
 		Assert.Equal(7, best.attempts);
+
 		// The result panel comes up; its continue button leaves the drill for the practice menu.
 		Host.Step(60);
-		PracticeResult result = all<PracticeResult>().Single();
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		Host.Exceptions.Clear();
-		result.continueButton.OnClick();
+		all<PracticeResult>().Single().continueButton.OnClick();
 		started<PracticeMenu>("PracticeMenu");
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
 		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
 		Assert.True(tile.tileData.isCompleted);
 	}
@@ -118,16 +111,30 @@ public class TrainingJobTests
 	}
 
 	[Fact]
-	public void ABossFromThePracticeMenuGoesThroughPreMatchToTheMatch()
+	public void PreMatchLoadsTheCourtChecksGearAndPlaysTheBoss()
 	{
 		App app = boot();
 		PreMatchView preMatch = bossPreMatch(app);
+		MatchConfig boss = (MatchConfig)((Hashtable)app.getCurrentViewData())["matchConfig"];
+		Assert.Equal(typeof(FinishBossTrainingSystem), boss.finishSystem);
+		Assert.IsType<PostBossPracticeScoreHandler>(boss.postMatchScoreHandler);
 		Host.Step(30);
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		output.WriteLine(preMatch.playerName.text + " v " + preMatch.opponentName.text + " " + preMatch.sets.Text + " " + preMatch.playButtonText.Text);
+		// Play is offered once the court has loaded.
+		Assert.Equal(StringsStore.Get("play"), preMatch.playButtonText.Text);
+		Assert.Equal(app.storeManager.accountStore.playerAccount.toPlayerConfig().shortName, preMatch.playerName.text);
+		Assert.Equal(boss.opponent.shortName, preMatch.opponentName.text);
+
+		// The gear check: the racquet button opens the racquet store, and back returns to the pre-match screen.
+		preMatch.changeRacquetButton.OnClick();
+		RacquetsMenu racquets = started<RacquetsMenu>("RacquetsMenu");
+		racquets.handleBackButton();
+		preMatch = started<PreMatchView>("PreMatch");
+		Host.Step(30);
+
 		preMatch.playButton.OnClick();
-		GameView game = started<GameView>("TennisScene");
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		GameView view = started<GameView>("TennisScene");
+		Assert.IsType<Tennis>(gameOf(view));
+		Assert.Equal("club2", view.matchId);
 	}
 
 	[Fact]
@@ -146,9 +153,7 @@ public class TrainingJobTests
 
 		GameTest.Restart(data);
 		Scene0.Create();
-		string first = Scene0.RunUntilFirstView(3000, v => output.WriteLine("view " + v));
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		Assert.Equal("RestartGameView", first);
+		Assert.Equal("RestartGameView", Scene0.RunUntilFirstView(3000, v => { }));
 		RestartGameView restarted = (RestartGameView)UnityEngine.Object.FindObjectOfType(typeof(RestartGameView));
 		Assert.Equal("club2", restarted.matchId);
 		// The restored engine holds the stored entities with their stored state (JsonEngineCodec.decodeOverEngine),
