@@ -187,4 +187,35 @@ public class TrainingJobTests
 				return c.GetRawText();
 		return null;
 	}
+
+	[Fact]
+	public void ABossWonFromPreMatchStoresItsStarsAndReturnsToThePracticeMenu()
+	{
+		App app = boot();
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		preMatch.playButton.OnClick();
+		GameView view = started<GameView>("TennisScene");
+		Host.Step(60);
+
+		// The player takes the one set 6-0; the match ends as ScoreKeeperSystem ends it.
+		Score player = all<Score>().Single(s => s.gameObject.name == "player");
+		player.sets = 1;
+		player.games = 6;
+		player.totalGames = 6;
+		gameOf(view).getMessageBus().matchComplete.dispatch();
+		Host.Step(120);
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice("club2");
+		Assert.Equal(3, best.stars);
+		Assert.True(best.complete);
+
+		// The finish message's continue shows the level progress; its OK leaves for the practice menu.
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		Host.Step(120);
+		all<PracticeLevelProgress>().Single().okClicked();
+		started<PracticeMenu>("PracticeMenu");
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "club2");
+		Assert.Equal(3, tile.tileData.stars);
+		Assert.True(tile.tileData.isCompleted);
+	}
 }
