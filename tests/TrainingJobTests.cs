@@ -171,6 +171,14 @@ public class TrainingJobTests
 			if (component(after[i], "Pause") != null)
 				Assert.Contains("\"paused\":{\"type\":\"System.Boolean\",\"value\":true}", component(after[i], "Pause"));
 		}
+
+		// Lost once restarted, the match leaves for the menu it was started from, and the stored match is gone.
+		all<Score>().Single(s => s.gameObject.name == "opponent").sets = 1;
+		gameOf(restarted).getMessageBus().matchComplete.dispatch();
+		Host.Step(120);
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		Assert.False(app.storeManager.matchConfigurator.hasStoredMatch());
 	}
 
 	// The entities of an encoded engine ({"entities":[{"name", "components"}]}).
