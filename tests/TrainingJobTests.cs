@@ -77,9 +77,12 @@ public class TrainingJobTests
 		MatchConfig match = (MatchConfig)app.getCurrentViewData();
 		Assert.IsType<PracticeTiming>(match.practiceComponent);
 
-		// The tip fades and the drill starts. The drill ends as PracticeTimingSystem ends it once the required
-		// score is timed (the balls themselves aren't played here: the drill's systems run on blank prefabs).
+		// The tip fades and the drill starts.
 		Host.Step(150);
+		// The ball machine delivers; each ball the player doesn't hit uses up an attempt.
+		Assert.True(match.practiceComponent.remainingAttempts < match.practiceComponent.maxAttempts);
+		// The drill ends as PracticeTimingSystem ends it once the required score is timed (the player's hits
+		// aren't played here).
 		match.practiceComponent.currentScore = match.practiceComponent.requiredScore;
 		match.practiceComponent.remainingAttempts = match.practiceComponent.maxAttempts - 7;
 		game.getMessageBus().matchComplete.dispatch();
@@ -168,6 +171,8 @@ public class TrainingJobTests
 			Assert.Equal(component(before[i], "Position"), component(after[i], "Position"));
 			Assert.Equal(component(before[i], "Player"), component(after[i], "Player"));
 			Assert.Equal(component(before[i], "Ball"), component(after[i], "Ball"));
+			// The AI's hit offset is NaN until it plans a shot.
+			Assert.Equal(component(before[i], "HitAi"), component(after[i], "HitAi"));
 			if (component(after[i], "Pause") != null)
 				Assert.Contains("\"paused\":{\"type\":\"System.Boolean\",\"value\":true}", component(after[i], "Pause"));
 		}
