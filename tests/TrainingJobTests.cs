@@ -177,6 +177,11 @@ public class TrainingJobTests
 				Assert.Contains("\"paused\":{\"type\":\"System.Boolean\",\"value\":true}", component(after[i], "Pause"));
 		}
 
+		// The player's tap on the pause button resumes the match.
+		GameObject.Find("pausebutton").GetComponent<STDisplay>().displayObject.GetComponent<tk2dUIItem>().OnClick();
+		Host.Step(60);
+		Assert.All(all<Pause>(), p => Assert.False(p.paused));
+
 		// Lost once restarted, the match leaves for the menu it was started from, and the stored match is gone.
 		all<Score>().Single(s => s.gameObject.name == "opponent").sets = 1;
 		gameOf(restarted).getMessageBus().matchComplete.dispatch();
