@@ -63,7 +63,7 @@ public class TrainingJobTests
 	}
 
 	[Fact]
-	public void ADrillFromThePracticeMenuIsPlayedAndItsResultStored()
+	public void ADrillFromThePracticeMenuIsPlayedOutAndItsResultStored()
 	{
 		App app = boot();
 		app.pushView("PracticeMenu");
@@ -77,27 +77,24 @@ public class TrainingJobTests
 		MatchConfig match = (MatchConfig)app.getCurrentViewData();
 		Assert.IsType<PracticeTiming>(match.practiceComponent);
 
-		// The tip fades and the drill starts.
-		Host.Step(150);
-		// The ball machine delivers; each ball the player doesn't hit uses up an attempt.
-		Assert.True(match.practiceComponent.remainingAttempts < match.practiceComponent.maxAttempts);
-		// The drill ends as PracticeTimingSystem ends it once the required score is timed (the player's hits
-		// aren't played here).
-		match.practiceComponent.currentScore = match.practiceComponent.requiredScore;
-		match.practiceComponent.remainingAttempts = match.practiceComponent.maxAttempts - 7;
-		game.getMessageBus().matchComplete.dispatch();
-
+		// The tip fades and the drill starts: the ball machine delivers its balls, and as the player hits none the
+		// drill runs out of attempts and ends failed.
+		for (int i = 0; i < 3000 && all<PracticeResult>().Count == 0; i++)
+			Host.Step();
+		Assert.Equal(0, match.practiceComponent.remainingAttempts);
 		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
 		Assert.NotNull(best);
-		Assert.True(best.complete);
-		Assert.Equal(7, best.attempts);
+		Assert.False(best.complete);
+		Assert.Equal(match.practiceComponent.maxAttempts, best.attempts);
 
-		// The result panel comes up; its continue button leaves the drill for the practice menu.
+		// The result panel's continue button leaves the drill for the practice menu, where the drill stays open
+		// and not done.
 		Host.Step(60);
 		all<PracticeResult>().Single().continueButton.OnClick();
 		started<PracticeMenu>("PracticeMenu");
 		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
-		Assert.True(tile.tileData.isCompleted);
+		Assert.False(tile.tileData.isLocked);
+		Assert.False(tile.tileData.isCompleted);
 	}
 
 	// The boss tile (its drills done) through its introduction to the PreMatch screen.
