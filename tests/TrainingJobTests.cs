@@ -227,7 +227,7 @@ public class TrainingJobTests
 		// The finish message's continue shows the level progress; its OK leaves for the practice menu.
 		all<FinishMessage>().Single().continueToMatchExit.OnClick();
 		Host.Step(120);
-		all<PracticeLevelProgress>().Single().okClicked();
+		all<PracticeLevelProgress>().Single().transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
 		started<PracticeMenu>("PracticeMenu");
 		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "club2");
 		Assert.Equal(3, tile.tileData.stars);
