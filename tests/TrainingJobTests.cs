@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// Training (drills and boss matches), the pre-match screen, and restarting a stored match, through the
@@ -16,9 +15,6 @@ using Xunit.Abstractions;
 [Collection("Engine")]
 public class TrainingJobTests
 {
-	readonly ITestOutputHelper output;
-	public TrainingJobTests(ITestOutputHelper output) { this.output = output; }
-
 	// A fresh engine and app with a male avatar who has done the tutorial.
 	static App boot()
 	{
@@ -67,7 +63,7 @@ public class TrainingJobTests
 	}
 
 	[Fact]
-	public void ADrillFromThePracticeMenuIsPlayedAndItsResultStored()
+	public void ADrillFromThePracticeMenuIsPlayedOutAndItsResultStored()
 	{
 		App app = boot();
 		app.pushView("PracticeMenu");
@@ -81,27 +77,24 @@ public class TrainingJobTests
 		MatchConfig match = (MatchConfig)app.getCurrentViewData();
 		Assert.IsType<PracticeTiming>(match.practiceComponent);
 
-		// The tip fades and the drill starts; the drill's systems end it once the required score is timed.
-		Host.Step(150);
-		match.practiceComponent.currentScore = match.practiceComponent.requiredScore;
-		match.practiceComponent.remainingAttempts = match.practiceComponent.maxAttempts - 7;
-		game.getMessageBus().matchComplete.dispatch();
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-
+		// The tip fades and the drill starts: the ball machine delivers its balls, and as the player hits none the
+		// drill runs out of attempts and ends failed.
+		for (int i = 0; i < 3000 && all<PracticeResult>().Count == 0; i++)
+			Host.Step();
+		Assert.Equal(0, match.practiceComponent.remainingAttempts);
 		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
 		Assert.NotNull(best);
-		Assert.True(best.complete);
-		Assert.Equal(7, best.attempts);
-		// The result panel comes up; its continue button leaves the drill for the practice menu.
+		Assert.False(best.complete);
+		Assert.Equal(match.practiceComponent.maxAttempts, best.attempts);
+
+		// The result panel's continue button leaves the drill for the practice menu, where the drill stays open
+		// and not done.
 		Host.Step(60);
-		PracticeResult result = all<PracticeResult>().Single();
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		Host.Exceptions.Clear();
-		result.continueButton.OnClick();
+		all<PracticeResult>().Single().continueButton.OnClick();
 		started<PracticeMenu>("PracticeMenu");
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
 		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
-		Assert.True(tile.tileData.isCompleted);
+		Assert.False(tile.tileData.isLocked);
+		Assert.False(tile.tileData.isCompleted);
 	}
 
 	// The boss tile (its drills done) through its introduction to the PreMatch screen.
@@ -118,16 +111,30 @@ public class TrainingJobTests
 	}
 
 	[Fact]
-	public void ABossFromThePracticeMenuGoesThroughPreMatchToTheMatch()
+	public void PreMatchLoadsTheCourtChecksGearAndPlaysTheBoss()
 	{
 		App app = boot();
 		PreMatchView preMatch = bossPreMatch(app);
+		MatchConfig boss = (MatchConfig)((Hashtable)app.getCurrentViewData())["matchConfig"];
+		Assert.Equal(typeof(FinishBossTrainingSystem), boss.finishSystem);
+		Assert.IsType<PostBossPracticeScoreHandler>(boss.postMatchScoreHandler);
 		Host.Step(30);
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		output.WriteLine(preMatch.playerName.text + " v " + preMatch.opponentName.text + " " + preMatch.sets.Text + " " + preMatch.playButtonText.Text);
+		// Play is offered once the court has loaded.
+		Assert.Equal(StringsStore.Get("play"), preMatch.playButtonText.Text);
+		Assert.Equal(app.storeManager.accountStore.playerAccount.toPlayerConfig().shortName, preMatch.playerName.text);
+		Assert.Equal(boss.opponent.shortName, preMatch.opponentName.text);
+
+		// The gear check: the racquet button opens the racquet store, and back returns to the pre-match screen.
+		preMatch.changeRacquetButton.OnClick();
+		RacquetsMenu racquets = started<RacquetsMenu>("RacquetsMenu");
+		racquets.handleBackButton();
+		preMatch = started<PreMatchView>("PreMatch");
+		Host.Step(30);
+
 		preMatch.playButton.OnClick();
-		GameView game = started<GameView>("TennisScene");
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
+		GameView view = started<GameView>("TennisScene");
+		Assert.IsType<Tennis>(gameOf(view));
+		Assert.Equal("club2", view.matchId);
 	}
 
 	[Fact]
@@ -146,9 +153,7 @@ public class TrainingJobTests
 
 		GameTest.Restart(data);
 		Scene0.Create();
-		string first = Scene0.RunUntilFirstView(3000, v => output.WriteLine("view " + v));
-		foreach (var e in Host.Exceptions.Select(e => e.ToString()).Distinct().Take(10)) output.WriteLine(e);
-		Assert.Equal("RestartGameView", first);
+		Assert.Equal("RestartGameView", Scene0.RunUntilFirstView(3000, v => { }));
 		RestartGameView restarted = (RestartGameView)UnityEngine.Object.FindObjectOfType(typeof(RestartGameView));
 		Assert.Equal("club2", restarted.matchId);
 		// The restored engine holds the stored entities with their stored state (JsonEngineCodec.decodeOverEngine),
@@ -163,9 +168,24 @@ public class TrainingJobTests
 			Assert.Equal(component(before[i], "Position"), component(after[i], "Position"));
 			Assert.Equal(component(before[i], "Player"), component(after[i], "Player"));
 			Assert.Equal(component(before[i], "Ball"), component(after[i], "Ball"));
+			// The AI's hit offset is NaN until it plans a shot.
+			Assert.Equal(component(before[i], "HitAi"), component(after[i], "HitAi"));
 			if (component(after[i], "Pause") != null)
 				Assert.Contains("\"paused\":{\"type\":\"System.Boolean\",\"value\":true}", component(after[i], "Pause"));
 		}
+
+		// The player's tap on the pause button resumes the match.
+		GameObject.Find("pausebutton").GetComponent<STDisplay>().displayObject.GetComponent<tk2dUIItem>().OnClick();
+		Host.Step(60);
+		Assert.All(all<Pause>(), p => Assert.False(p.paused));
+
+		// Lost once restarted, the match leaves for the menu it was started from, and the stored match is gone.
+		all<Score>().Single(s => s.gameObject.name == "opponent").sets = 1;
+		gameOf(restarted).getMessageBus().matchComplete.dispatch();
+		Host.Step(120);
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		Assert.False(app.storeManager.matchConfigurator.hasStoredMatch());
 	}
 
 	// The entities of an encoded engine ({"entities":[{"name", "components"}]}).
@@ -181,5 +201,36 @@ public class TrainingJobTests
 			if (c.ValueKind == JsonValueKind.Object && c.TryGetProperty("type", out JsonElement t) && t.GetString() == type)
 				return c.GetRawText();
 		return null;
+	}
+
+	[Fact]
+	public void ABossWonFromPreMatchStoresItsStarsAndReturnsToThePracticeMenu()
+	{
+		App app = boot();
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		preMatch.playButton.OnClick();
+		GameView view = started<GameView>("TennisScene");
+		Host.Step(60);
+
+		// The player takes the one set 6-0; the match ends as ScoreKeeperSystem ends it.
+		Score player = all<Score>().Single(s => s.gameObject.name == "player");
+		player.sets = 1;
+		player.games = 6;
+		player.totalGames = 6;
+		gameOf(view).getMessageBus().matchComplete.dispatch();
+		Host.Step(120);
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice("club2");
+		Assert.Equal(3, best.stars);
+		Assert.True(best.complete);
+
+		// The finish message's continue shows the level progress; its OK leaves for the practice menu.
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		Host.Step(120);
+		all<PracticeLevelProgress>().Single().transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "club2");
+		Assert.Equal(3, tile.tileData.stars);
+		Assert.True(tile.tileData.isCompleted);
 	}
 }
