@@ -14,28 +14,28 @@ public class Practice : TennisGame
 	private App app;
 	private UserControl hitControl;
 	private tk2dCamera root;
-	private GameObject net;
-	private GameObject court;
-	private GameObject ball;
-	private GameObject bounce;
-	private GameObject flame;
-	private GameObject player;
-	private GameObject opponent;
-	private GameObject match;
-	private GameObject pracometer;
-	private GameObject scoreDisplay;
-	private GameObject pauseButton;
-	private GameObject pauseHeartBeat;
-	private GameObject scordCardEntity;
-	private GameObject systems;
-	private CourtBackgroundCreator bgCreator;
-	private PracticeEntityCreator entityCreator;
-	private GameObject entityGroup;
+	protected GameObject net;
+	protected GameObject court;
+	protected GameObject ball;
+	protected GameObject bounce;
+	protected GameObject flame;
+	protected GameObject player;
+	protected GameObject opponent;
+	protected GameObject match;
+	protected GameObject pracometer;
+	protected GameObject scoreDisplay;
+	protected GameObject pauseButton;
+	protected GameObject pauseHeartBeat;
+	protected GameObject scordCardEntity;
+	protected GameObject systems;
+	protected CourtBackgroundCreator bgCreator;
+	protected PracticeEntityCreator entityCreator;
+	protected GameObject entityGroup;
 	public Messenger messenger;
-	private MatchConfig matchConfig;
-	private ScorecardSystem scorecard;
+	protected MatchConfig matchConfig;
+	protected ScorecardSystem scorecard;
 	private bool playing;
-	private CourtBlurSystem courtBlurSystem;
+	protected CourtBlurSystem courtBlurSystem;
 	private int matchStartTime;
 	public Practice() {
 		this.messenger = new Messenger();
@@ -148,7 +148,7 @@ public class Practice : TennisGame
 		this.messageBus.resume.dispatch();
 		this.messenger.matchStarted.dispatch();
 	}
-	private void createEntities(MatchConfig matchConfig)
+	protected virtual void createEntities(MatchConfig matchConfig)
 	{
 		Practice practice;
 		practice = this;
@@ -241,7 +241,7 @@ public class Practice : TennisGame
 		// done with them.
 		this.setVisibleObjectsFortip(false);
 	}
-	private UserControl setUserControl(int type, GameObject go)
+	protected UserControl setUserControl(int type, GameObject go)
 	{
 		 // Mouse and trackpad share the mouse control; any unknown type falls back to touch.
 		 if (type == UserControlOptions.mouse)
@@ -257,7 +257,7 @@ public class Practice : TennisGame
 	private void switchUserControl(int type)
 	{
 	}
-	private void createSystems()
+	protected virtual void createSystems()
 	{
 		NetHitSystem netHitSystem;
 		BallPhysicsSystem ballPhysicsSystem;
@@ -505,9 +505,11 @@ public class Practice : TennisGame
 			UnityEngine.Object.Destroy(soundObj);
 		}
 
-		this.entityCreator.disposeAll();
+		if (this.entityCreator != null)
+			this.entityCreator.disposeAll();
 		// hitControl is set only for a user-controlled player.
-		this.hitControl.detach();
+		if (this.hitControl != null)
+			this.hitControl.detach();
 	}
 	public virtual void handleBackButton()
 	{
