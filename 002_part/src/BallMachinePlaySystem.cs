@@ -75,7 +75,7 @@ public class BallMachinePlaySystem : MonoBehaviour
     }
   }
 
-  private void resetEvents(MatchNode node)
+  public static void resetEvents(MatchNode node)
   {
     node.participants.player1.events.pointWon = false;
     node.participants.player1.events.pointLost = false;
@@ -113,7 +113,7 @@ public class BallMachinePlaySystem : MonoBehaviour
     }
   }
 
-  private void updateCompleteState(MatchNode node, double time)
+  public static void updateCompleteState(MatchNode node, double time)
   {
     node.point.pointCompleteCountdown -= time;
     if (node.point.pointCompleteCountdown <= 0)

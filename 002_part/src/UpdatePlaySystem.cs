@@ -17,7 +17,8 @@ public class UpdatePlaySystem : MonoBehaviour
 {
 	/// <summary>
 	/// Codes held in PointState.pointCompleteState while a judged point runs down; 0 means no
-	/// point is waiting to complete. The same codes as BallMachinePlaySystem.
+	/// point is waiting to complete. The same codes as BallMachinePlaySystem, whose
+	/// updateCompleteState turns them into the flags.
 	/// </summary>
 	public const int processServeLost = 1;
 	public const int processServeNetCord = 2;
@@ -84,30 +85,12 @@ public class UpdatePlaySystem : MonoBehaviour
 			// Event flags last one frame; they are cleared before anything this frame can set them,
 			// so the systems that run after this one in the frame, and those that run before it in
 			// the next frame, both see them once.
-			resetEvents(this.node);
+			BallMachinePlaySystem.resetEvents(this.node);
 			updateMatch(this.node, i);
-			// The countdown stops while paused, so the outcome is held back until play resumes.
-			if (this.node.point.pointCompleteState != 0 && !this.node.pause.paused) updateCompleteState(this.node, time);
+			// The countdown stops while paused, so the outcome is held back until play resumes. The
+			// flags and their countdown are the same as the ball machine's.
+			if (this.node.point.pointCompleteState != 0 && !this.node.pause.paused) BallMachinePlaySystem.updateCompleteState(this.node, time);
 		}
-	}
-
-	private void resetEvents(MatchNode node)
-	{
-		node.participants.player1.events.pointWon = false;
-		node.participants.player1.events.pointLost = false;
-		node.participants.player1.events.pointFinished = false;
-		node.participants.player1.events.resetRunTargetHitting = false;
-
-		node.participants.player2.events.pointWon = false;
-		node.participants.player2.events.pointLost = false;
-		node.participants.player2.events.pointFinished = false;
-		node.participants.player2.events.resetRunTargetHitting = false;
-
-		node.events.serveOut = false;
-		node.events.serveNetCord = false;
-		node.events.serveNoSwing = false;
-		node.events.pointWonServer = false;
-		node.events.pointWonReceiver = false;
 	}
 
 	/// <summary>
@@ -300,42 +283,6 @@ public class UpdatePlaySystem : MonoBehaviour
 	private static bool isLongServe(Point3d location, Player server)
 	{
 		return -location.y * server.courtSide > GameSize.ballServiceBoxLength;
-	}
-
-	private void updateCompleteState(MatchNode node, double time)
-	{
-		node.point.pointCompleteCountdown -= time;
-		if (node.point.pointCompleteCountdown <= 0)
-		{
-			int state = node.point.pointCompleteState;
-			// Cleared before the event fires so the outcome is raised exactly once.
-			node.point.pointCompleteState = 0;
-
-			if (state == UpdatePlaySystem.processServeLost) node.events.serveOut = true;
-			else if (state == UpdatePlaySystem.processServeNetCord) node.events.serveNetCord = true;
-			else if (state == UpdatePlaySystem.processServeNoSwing) node.events.serveNoSwing = true;
-			else if (state == UpdatePlaySystem.pointWonServer) node.events.pointWonServer = true;
-			else if (state == UpdatePlaySystem.pointWonReceiver) node.events.pointWonReceiver = true;
-		}
-		else if (!node.point.pointCompleteAnimated && (node.point.pointCompleteCountdown <= 0.5f))
-		{
-			node.point.pointCompleteAnimated = true;
-			node.participants.server.events.pointFinished = true;
-			node.participants.receiver.events.pointFinished = true;
-			if (node.point.winner)
-			{
-				if (node.point.pointCompleteState == UpdatePlaySystem.pointWonServer)
-				{
-					node.participants.server.events.pointWon = true;
-					node.participants.receiver.events.pointLost = true;
-				}
-				else
-				{
-					node.participants.server.events.pointLost = true;
-					node.participants.receiver.events.pointWon = true;
-				}
-			}
-		}
 	}
 
 	private void delay(MatchNode node, int _event)
