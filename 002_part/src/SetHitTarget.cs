@@ -19,17 +19,7 @@ public class SetHitTarget
 	/// </summary>
 	public static void setHitTarget(Player player, int hitAccuracy, Vector2 swipeDirection, Hitting hitting)
 	{
-		// y of the target is on the other half: the hitter's court side is the sign of its own half.
-		double forward = -player.courtSide;
-		double across = 0;
-		double along = 1;
-		double length = Math.Sqrt((double)swipeDirection.x * swipeDirection.x + (double)swipeDirection.y * swipeDirection.y);
-		// No swipe at all aims straight down the middle.
-		if (length > 0)
-		{
-			across = swipeDirection.x / length;
-			along = swipeDirection.y * forward / length;
-		}
+		aim(player, swipeDirection, out double forward, out double across, out double along);
 
 		double x;
 		double y;
@@ -66,6 +56,25 @@ public class SetHitTarget
 			y = forward * (GameConfig.shotTargetDepthMin + depth * (GameConfig.shotTargetDepthMax - GameConfig.shotTargetDepthMin));
 		}
 		hitting.target.reset(x, y, 0);
+	}
+
+	/// <summary>
+	/// The swipe as aims, also for SetPerfectHitTarget: forward is the sign of y on the other half,
+	/// across the swipe's share across the court (-1..1), along its share toward the far baseline.
+	/// </summary>
+	public static void aim(Player player, Vector2 swipeDirection, out double forward, out double across, out double along)
+	{
+		// y of the target is on the other half: the hitter's court side is the sign of its own half.
+		forward = -player.courtSide;
+		across = 0;
+		along = 1;
+		double length = Math.Sqrt((double)swipeDirection.x * swipeDirection.x + (double)swipeDirection.y * swipeDirection.y);
+		// No swipe at all aims straight down the middle.
+		if (length > 0)
+		{
+			across = swipeDirection.x / length;
+			along = swipeDirection.y * forward / length;
+		}
 	}
 
 	/// <summary>

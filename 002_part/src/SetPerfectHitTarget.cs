@@ -13,15 +13,7 @@ public class SetPerfectHitTarget
 {
 	public static void setPerfectHitTarget(Player player, int hitAccuracy, Vector2 swipeDirection, Hitting hitting)
 	{
-		double forward = -player.courtSide;
-		double across = 0;
-		double along = 1;
-		double length = Math.Sqrt((double)swipeDirection.x * swipeDirection.x + (double)swipeDirection.y * swipeDirection.y);
-		if (length > 0)
-		{
-			across = swipeDirection.x / length;
-			along = swipeDirection.y * forward / length;
-		}
+		SetHitTarget.aim(player, swipeDirection, out double forward, out double across, out double along);
 
 		double x;
 		double y;
