@@ -195,6 +195,41 @@ public class ClubJobTests
 		noExceptions();
 	}
 
+	[Fact]
+	public void TrophiesWonOnTheServerAreFetchedIntoTheCabinet()
+	{
+		App app = signedIn();
+		// Two trophies the server holds for the player (won in live events).
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		lock (StandInServer.Store.sync)
+		{
+			StandInServer.PlayerData player = StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+			foreach (string title in new[] { "Spring Cup", "Autumn Cup" })
+			{
+				System.Text.Json.Nodes.JsonObject trophy = new System.Text.Json.Nodes.JsonObject();
+				trophy["title"] = title;
+				trophy["description"] = "Won";
+				trophy["time"] = now - (title == "Spring Cup" ? 60 : 0);
+				trophy["gameMode"] = "live";
+				trophy["image"] = "cup";
+				player.trophies.Add(trophy);
+			}
+		}
+		// As on signing in: the trophies are fetched into the account store.
+		app.storeManager.trophyService.fetchTrophies(true);
+		until(() => (app.storeManager.accountStore.retrieveTrophies() ?? new List<STTrophy>()).Count == 2);
+		Assert.Equal(new[] { "Autumn Cup", "Spring Cup" }, app.storeManager.accountStore.retrieveTrophies().Select(t => t.title));
+		Assert.Equal(2.0, app.storeManager.settingsStore.retrieve("livetrophiesCount"));
+
+		openFromClub(app, MenuNames.trophy);
+		TrophyCabinet cabinet = started<TrophyCabinet>("TrophyCabinet");
+		Assert.Equal("2", cabinet.trophiesCount.text);
+		Assert.Equal(string.Empty, cabinet.emptyCabinetMessage.text);
+		List<TrophyItemRenderer> tiles = all<TrophyItemRenderer>();
+		Assert.Equal(2, tiles.Count);
+		noExceptions();
+	}
+
 	private static string popupMessage(App app)
 	{
 		return app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text;
