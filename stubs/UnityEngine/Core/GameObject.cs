@@ -187,7 +187,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		// A placeholder gets the asked component added when it has none (concrete component types only).
+		// A placeholder gets the asked component added when it has none (concrete component types only). While it
+		// wakes, the named objects it looks up are its blank prefab's content, as for a level's components.
 		Component FindOrAddOnPlaceholder(Type type)
 		{
 			Component c = FindComponent(type);
@@ -196,8 +197,17 @@ namespace UnityEngine
 				c = AddComponent(type, false);
 				if (c != null)
 				{
-					Placeholders.FillFields(c);
-					Lifecycle.Added(c);
+					bool bringingUp = Levels.bringingUp;
+					Levels.bringingUp = true;
+					try
+					{
+						Placeholders.FillFields(c);
+						Lifecycle.Added(c);
+					}
+					finally
+					{
+						Levels.bringingUp = bringingUp;
+					}
 				}
 			}
 			return c;
