@@ -46,6 +46,7 @@ public class SqliteDatabase
 			using (SqliteCommand command = connection.CreateCommand())
 			{
 				command.CommandText = query;
+				BindLeftParametersAsNull(command, query);
 				using (SqliteDataReader reader = command.ExecuteReader())
 				{
 					bool read = false;
@@ -82,6 +83,51 @@ public class SqliteDatabase
 			throw new global::SqliteException(e.Message, e);
 		}
 		return table;
+	}
+
+	// The helper takes finished SQL text and binds nothing: a parameter name left in the text (:name, @name, $name) is NULL, as SQLite
+	// leaves an unbound parameter. Quoted text and comments are skipped.
+	private static void BindLeftParametersAsNull(SqliteCommand command, string query)
+	{
+		int i = 0;
+		while (i < query.Length)
+		{
+			char c = query[i];
+			if (c == '\'' || c == '"' || c == '`' || c == '[')
+			{
+				char end = c == '[' ? ']' : c;
+				int close = query.IndexOf(end, i + 1);
+				i = close < 0 ? query.Length : close + 1;
+			}
+			else if (c == '-' && i + 1 < query.Length && query[i + 1] == '-')
+			{
+				int close = query.IndexOf('\n', i);
+				i = close < 0 ? query.Length : close + 1;
+			}
+			else if (c == '/' && i + 1 < query.Length && query[i + 1] == '*')
+			{
+				int close = query.IndexOf("*/", i + 2, StringComparison.Ordinal);
+				i = close < 0 ? query.Length : close + 2;
+			}
+			else if ((c == ':' || c == '@' || c == '$') && i + 1 < query.Length && (char.IsLetter(query[i + 1]) || query[i + 1] == '_'))
+			{
+				int start = i;
+				i++;
+				while (i < query.Length && (char.IsLetterOrDigit(query[i]) || query[i] == '_'))
+				{
+					i++;
+				}
+				string name = query.Substring(start, i - start);
+				if (!command.Parameters.Contains(name))
+				{
+					command.Parameters.AddWithValue(name, DBNull.Value);
+				}
+			}
+			else
+			{
+				i++;
+			}
+		}
 	}
 
 	public virtual void Close()
