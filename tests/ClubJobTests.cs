@@ -230,6 +230,41 @@ public class ClubJobTests
 		noExceptions();
 	}
 
+	[Fact]
+	public void FriendsSearchFindsAPlayerOnTheServerAndFollowingReachesIt()
+	{
+		App app = signedIn();
+		// Another player on the server stand-in; this one has a GarteNo account, which the search needs.
+		string otherId;
+		lock (StandInServer.Store.sync)
+		{
+			StandInServer.PlayerData other = StandInServer.Store.create();
+			other.displayName = "Rafaela";
+			otherId = other.playerId;
+		}
+		app.storeManager.accountStore.updatePlayerGarteNoStatus(true);
+
+		openFromClub(app, MenuNames.friend);
+		FriendsSceneController friends = started<FriendsSceneController>("FriendsScene");
+		friends.garteNoButton.OnClick();
+		SearchFriendsPopup search = all<SearchFriendsPopup>().Single();
+		Host.Step(10);
+		GameObject.Find("EmailInput").GetComponent<tk2dUITextInput>().Text = "rafa";
+		search.searchButtonClicked.OnClick();
+		until(() => all<FriendItemRenderer>().Count == 1);
+		FriendItemRenderer found = all<FriendItemRenderer>().Single();
+		Assert.Equal(otherId, found.tileData.playerId);
+
+		// Follow, then back: the follow is sent as the results close, and the friends list shows the player.
+		found.followButton.OnClick();
+		Assert.Equal(StringsStore.Get("following"), found.followText.Text);
+		friends.handleBackButton();
+		until(() => server(app, p => p.following.ContainsKey(otherId)));
+		until(() => all<PlayerRankItemRenderer>().Count == 1);
+		Assert.Equal(otherId, app.storeManager.accountStore.loadFollowedPlayers().Single().player.playerId);
+		noExceptions();
+	}
+
 	private static string popupMessage(App app)
 	{
 		return app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text;
