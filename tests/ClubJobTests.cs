@@ -265,6 +265,53 @@ public class ClubJobTests
 		noExceptions();
 	}
 
+	[Fact]
+	public void RankingsShowTheTourResultsFetchedFromTheServer()
+	{
+		App app = signedIn();
+		// A tournament the player finished, as the server stand-in keeps it: the player third behind two tour players.
+		lock (StandInServer.Store.sync)
+		{
+			StandInServer.PlayerData player = StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+			System.Text.Json.Nodes.JsonArray results = new System.Text.Json.Nodes.JsonArray();
+			string[] ids = { "m01", "m02", "user" };
+			for (int i = 0; i < ids.Length; i++)
+			{
+				System.Text.Json.Nodes.JsonObject row = new System.Text.Json.Nodes.JsonObject();
+				row["player"] = ids[i];
+				row["rank"] = i + 1;
+				row["seedId"] = i + 1;
+				row["round"] = 3 - i;
+				row["total"] = 300 - 100 * i;
+				row["cumulative"] = 300 - 100 * i;
+				results.Add(row);
+			}
+			System.Text.Json.Nodes.JsonObject tournament = new System.Text.Json.Nodes.JsonObject();
+			tournament["playerId"] = player.playerId;
+			tournament["matchId"] = 1;
+			tournament["season"] = DateTime.UtcNow.Year;
+			tournament["tourId"] = player.tourId;
+			tournament["results"] = results;
+			player.tour[DateTime.UtcNow.Year + "_1"] = tournament;
+		}
+		// As on signing in: the tour results are fetched into the progress store.
+		bool fetched = false;
+		app.storeManager.tourService.onTournamentResultsFetched.add(new Action(() => fetched = true));
+		app.storeManager.tourService.fetchTournamentResults();
+		until(() => fetched);
+
+		openFromClub(app, MenuNames.ranking);
+		started<RankingSceneController>("RankingScene");
+		List<RankItemRenderer> rows = all<RankItemRenderer>();
+		Assert.Equal(3, rows.Count);
+		Assert.Equal(new[] { "m01", "m02", "user" }, rows.OrderBy(r => r.tileData.rankInt).Select(r => r.tileData.playerId));
+		RankItemRenderer mine = rows.Single(r => r.tileData.playerId == "user");
+		Assert.Equal("3", mine.rank.text);
+		Assert.Equal("100", mine.points.text);
+		Assert.Equal(app.storeManager.accountStore.retrievePlayer().displayName, mine.displayName.text);
+		noExceptions();
+	}
+
 	private static string popupMessage(App app)
 	{
 		return app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text;
