@@ -52,8 +52,22 @@ namespace UnityEngine
 			Type plugin;
 			if (pluginPrefabs.TryGetValue(name, out plugin))
 				go.AddComponent(plugin);
+			string controller;
+			if (gamePrefabs.TryGetValue(name, out controller))
+			{
+				Type type = Lifecycle.FindType(controller, typeof(MonoBehaviour));
+				if (type != null && !type.IsAbstract)
+					FillFields(go.AddComponent(type, false));
+			}
 			return go;
 		}
+
+		// The game's prefabs whose controller the game never adds itself (it only instantiates the prefab): prefab
+		// name -> component class, brought up with its fields filled, as the levels table does for levels.
+		static System.Collections.Generic.Dictionary<string, string> gamePrefabs = new System.Collections.Generic.Dictionary<string, string>
+		{
+			{ "AboutPopup", "AboutUsMenu" },
+		};
 
 		// Outside plug-ins' prefabs that the game loads by name carry the plug-in's stand-in component.
 		static System.Collections.Generic.Dictionary<string, Type> pluginPrefabs = new System.Collections.Generic.Dictionary<string, Type>
