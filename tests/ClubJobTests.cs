@@ -312,6 +312,42 @@ public class ClubJobTests
 		noExceptions();
 	}
 
+	[Fact]
+	public void SettingsPopupOpensAboutAndChangeTour()
+	{
+		App app = signedIn();
+		app.pushView("MainMenu");
+		MainMenu menu = started<MainMenu>("MainMenu");
+		openSettings(menu);
+		SettingPopupController popup = all<SettingPopupController>().Single();
+		// About: the about view comes up with the disclaimer and credits, and the popup closes.
+		popup.aboutUsButton.OnClick();
+		Host.Step(2);
+		AboutUsMenu about = all<AboutUsMenu>().Single();
+		Assert.True(about.prepared);
+		Assert.Equal(StringsStore.Get("disclaimerMessageFull"), about.disclaimerText.text);
+		Assert.Equal(StringsStore.Get("aboutUsDescription1"), about.creditsText.text);
+		Assert.Empty(all<SettingPopupController>());
+
+		// Change tour, from a new popup: the tour selection view in its change-tour form.
+		openSettings(menu);
+		all<SettingPopupController>().Single().changeTourButton.OnClick();
+		TourSelectionMenu change = started<TourSelectionMenu>("ChangeTourMenu");
+		noExceptions();
+	}
+
+	// The main menu's settings button; the popup's buttons, which it looks up by name in its prefab, come and go with it.
+	private static void openSettings(MainMenu menu)
+	{
+		foreach (string name in new[] { "ChangeTourButton", "AboutButton", "LogInButton", "BackGroundCollider" })
+		{
+			GameObject old = GameObject.Find(name);
+			if (old != null) UnityEngine.Object.DestroyImmediate(old);
+			new GameObject(name).AddComponent<tk2dUIItem>();
+		}
+		menu.settingsButton.OnClick();
+	}
+
 	private static string popupMessage(App app)
 	{
 		return app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text;
