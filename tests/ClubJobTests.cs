@@ -336,6 +336,72 @@ public class ClubJobTests
 		noExceptions();
 	}
 
+	[Fact]
+	public void AvatarSavedInTheAppearanceViewReachesTheServerAndComesBack()
+	{
+		App app = signedIn();
+		CustomizeAppearanceControl skin = appearanceControls();
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu").settingsButton.OnClick();
+		ChangeAppearanceScene scene = started<ChangeAppearanceScene>("ChangeAppearanceScene");
+		skin.nextbutton.OnClick();
+		scene.nameInput.Text = "Serena";
+		scene.handleBackButton();
+		started<PracticeMenu>("PracticeMenu");
+		until(() => server(app, p => p.displayName) == "Serena");
+		until(() => serverAvatar(app, "skinColour") == CharacterConfig.skinColor2);
+		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired && !app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
+
+		// Fetched back (as a sign-in on another device does), the avatar is the one saved.
+		STAvatar fetched = null;
+		app.storeManager.avatarService.onAvatarFetched.add(new Action<STAvatar>(a => fetched = a));
+		app.storeManager.avatarService.fetchAvatar();
+		until(() => fetched != null);
+		STAvatar saved = app.storeManager.accountStore.retrievePlayerAvatar();
+		Assert.Equal(STCommon.HexToRGB(CharacterConfig.skinColor2), fetched.skinColour);
+		Assert.Equal(saved.racquet, fetched.racquet);
+		Assert.Equal(saved.hairStyle, fetched.hairStyle);
+		Assert.Equal(saved.female, fetched.female);
+		noExceptions();
+	}
+
+	// The appearance view's three controls, scene content kept over the level load: each a ring of two dots with the
+	// children the dots look up. Returns the skin control.
+	private static CustomizeAppearanceControl appearanceControls()
+	{
+		CustomizeAppearanceControl skin = null;
+		foreach (string name in new[] { "HeadControl", "SkinControl", "HairColourControl" })
+		{
+			GameObject control = new GameObject(name);
+			UnityEngine.Object.DontDestroyOnLoad(control);
+			control.SetActive(false);
+			CustomizeAppearanceControl ring = control.AddComponent<CustomizeAppearanceControl>();
+			ring.nextbutton = child("Next", control).AddComponent<tk2dUIItem>();
+			ring.prevButton = child("Prev", control).AddComponent<tk2dUIItem>();
+			CustomizeAppearanceDot[] dots = new CustomizeAppearanceDot[2];
+			for (int i = 0; i < dots.Length; i++)
+			{
+				GameObject dot = child("Dot" + i, control);
+				child("Selected", dot);
+				child("Dot", dot).AddComponent<tk2dSprite>();
+				dots[i] = dot.AddComponent<CustomizeAppearanceDot>();
+			}
+			dots[0].next = dots[0].prev = dots[1];
+			dots[1].next = dots[1].prev = dots[0];
+			ring.firstDot = dots[0];
+			control.SetActive(true);
+			if (name == "SkinControl") skin = ring;
+		}
+		return skin;
+	}
+
+	private static GameObject child(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
 	// The main menu's settings button; the popup's buttons, which it looks up by name in its prefab, come and go with it.
 	private static void openSettings(MainMenu menu)
 	{
