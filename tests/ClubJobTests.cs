@@ -22,6 +22,10 @@ public class ClubJobTests
 	// goes to the tutorial.
 	private App signedIn()
 	{
+		// An app of an earlier test in this process leaves its listeners on the static reachability signal; the
+		// service's own teardown (OnDestroy) drops them, as quitting the app does.
+		NetAvailabiltyService.netAvailable.removeAll();
+		NetAvailabiltyService.isAvailable = false;
 		GameTest.NewDataFolder();
 		GameTest.Online();
 		Scene0.Create();
