@@ -111,7 +111,7 @@ public class ClubJobTests
 	}
 
 	[Fact]
-	public void RacquetsAreBoughtUnpaidRestoredToNothingAndABoughtOneIsEquippedAndPosted()
+	public void RacquetsAndShoesAreBoughtUnpaidRestoredToNothingAndOwnedOnesEquippedAndPosted()
 	{
 		App app = signedIn();
 		openFromClub(app, MenuNames.racquet);
@@ -152,6 +152,20 @@ public class ClubJobTests
 		Assert.Equal(wanted._id, app.storeManager.accountStore.retrievePlayerAvatar().racquet);
 		until(() => serverAvatar(app, "racquet") == wanted._id);
 		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired);
+
+		// The shoe shop, back in the club: its buy button selects an owned pair the same way.
+		menu.handleBackButton();
+		started<ClubMenu>("ClubMenu");
+		all<ClubItemRenderer>().First(t => (string)t.tileData.id == MenuNames.shoe).uiItem.OnClick();
+		started<ShoesMenu>("ShoesMenu");
+		List<ShoeItemRenderer> shoes = all<ShoeItemRenderer>();
+		Assert.Equal(app.storeManager.accountStore.retrievePlayerAvatar().shoes, shoes.Single(t => t.tileData.inUse).tileData._id);
+		index = shoes.FindIndex(t => !t.tileData.bought);
+		swipeTo(index);
+		shoes[index].tileData.bought = true;
+		all<ShoeDisplayPanel>().Single().buyButton.OnClick();
+		Assert.Equal(shoes[index].tileData._id, app.storeManager.accountStore.retrievePlayerAvatar().shoes);
+		until(() => serverAvatar(app, "shoes") == shoes[index].tileData._id);
 		noExceptions();
 	}
 
