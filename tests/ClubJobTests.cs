@@ -420,6 +420,42 @@ public class ClubJobTests
 		return go;
 	}
 
+	[Fact]
+	public void SoundToggledOnTheMatchScorecardIsStoredInSettings()
+	{
+		NetAvailabiltyService.netAvailable.removeAll();
+		NetAvailabiltyService.isAvailable = false;
+		GameTest.NewDataFolder();
+		App app = App.Instance();
+		app.init();
+		app.storeManager.accountStore.switchAvatar(false);
+		app.storeManager.accountStore.playerAccount.playerId = "sound";
+		app.storeManager.settingsStore.store("tutorialCompleted", 1);
+		// The first drill, from the training menu.
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1").transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		started<PracticeGameView>("PracticeGameView");
+		Host.Step(30);
+		Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("soundVolume"));
+
+		// The scorecard's sound button turns the sound off, the other one on again; each choice is stored.
+		Scorecard card = all<Scorecard>().Single();
+		card.soundOnBtn.OnClick();
+		Host.Step(2);
+		Assert.Equal(0.0, app.storeManager.settingsStore.retrieve("soundVolume"));
+		Assert.True(card.soundOffBtn.gameObject.activeSelf);
+		card.soundOffBtn.OnClick();
+		Host.Step(2);
+		Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("soundVolume"));
+		// The drill's own systems are the match job's; faults on the sound path are this one's.
+		List<Exception> faults = Host.Exceptions.Where(e => e.StackTrace != null && (e.StackTrace.Contains("Scorecard") || e.StackTrace.Contains("GameViewBase") || e.StackTrace.Contains("SettingsStore"))).ToList();
+		foreach (Exception e in faults) output.WriteLine(e.ToString());
+		Assert.Empty(faults);
+	}
+
 	// The main menu's settings button; the popup's buttons, which it looks up by name in its prefab, come and go with it.
 	private static void openSettings(MainMenu menu)
 	{
