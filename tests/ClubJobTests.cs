@@ -245,6 +245,12 @@ public class ClubJobTests
 		Assert.Equal(string.Empty, cabinet.emptyCabinetMessage.text);
 		List<TrophyItemRenderer> tiles = all<TrophyItemRenderer>();
 		Assert.Equal(2, tiles.Count);
+		// A trophy tile opens the detail panel with its title.
+		TrophyItemRenderer spring = tiles.Single(t => t.tileData.trophy.title == "Spring Cup");
+		spring.uiItem.OnClick();
+		Host.Step(20);
+		Assert.True(cabinet.trophyDetailPanel.gameObject.activeSelf);
+		Assert.Equal("Spring Cup", cabinet.trophyDetailPanel.trophyEvent.text);
 		noExceptions();
 	}
 
