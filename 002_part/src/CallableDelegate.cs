@@ -36,15 +36,15 @@ public class CallableDelegate : ICallable
 				args = (object[])args.Clone();
 				args[i] = Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
 			}
-			// A value whose type declares an implicit conversion to the parameter type (a JSON node
-			// dispatched to a string parameter) is converted by it, as UnityScript does.
+			// A value whose type has an implicit conversion to the parameter's (a JSON node to a
+			// string, say) is converted by it, as the UnityScript runtime does.
 			else if(args[i] != null && !type.IsInstanceOfType(args[i]))
 			{
-				MethodInfo op = Array.Find(args[i].GetType().GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy), m => m.Name == "op_Implicit" && m.ReturnType == type && m.GetParameters()[0].ParameterType.IsInstanceOfType(args[i]));
-				if(op != null)
+				MethodInfo implicitOperator = implicitConversion(args[i].GetType(), type);
+				if(implicitOperator != null)
 				{
 					args = (object[])args.Clone();
-					args[i] = op.Invoke(null, new object[] { args[i] });
+					args[i] = implicitOperator.Invoke(null, new object[] { args[i] });
 				}
 			}
 		}
@@ -58,6 +58,21 @@ public class CallableDelegate : ICallable
 			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 			throw;
 		}
+	}
+
+	private static MethodInfo implicitConversion(Type from, Type to)
+	{
+		for(Type type = from; type != null; type = type.BaseType)
+		{
+			foreach(MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			{
+				if(method.Name == "op_Implicit" && method.ReturnType == to && method.GetParameters()[0].ParameterType.IsAssignableFrom(from))
+				{
+					return method;
+				}
+			}
+		}
+		return null;
 	}
 
 	/// <summary>

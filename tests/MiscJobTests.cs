@@ -1,0 +1,225 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Background/foreground, push, rating, strings, downloads, achievements, ads, sharing, developer views,
+/// the bundled data read through the game's stores, and App/ViewContainer lifetimes.
+/// </summary>
+[Collection("Engine")]
+public class MiscJobTests
+{
+	// Runs action with Debug.LogError's output (standard error) captured, and returns that output.
+	static string errorsOf(Action action)
+	{
+		TextWriter old = Console.Error;
+		StringWriter errors = new StringWriter();
+		Console.SetError(errors);
+		try { action(); }
+		finally { Console.SetError(old); }
+		return errors.ToString();
+	}
+
+	// Runs action with the console's standard output captured (Flurry/GA lines, Debug.Log), and returns that output.
+	static string outputOf(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return output.ToString();
+	}
+
+	// The server stand-in's downloads folder (see GameTest.Online): a file put there is served with its write time
+	// as Last-Modified.
+	static string download(string name)
+	{
+		return Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "db", name);
+	}
+
+	static void publish(string name, string text, DateTime modified)
+	{
+		File.WriteAllText(download(name), text);
+		File.SetLastWriteTimeUtc(download(name), modified);
+	}
+
+	// A launch through scene 0 with the server stand-in reachable, up to the first view.
+	static App launchOnline(string data)
+	{
+		GameTest.Restart(data);
+		GameTest.Online();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		return App.Instance();
+	}
+
+	static MatchConfig tourMatch(int level)
+	{
+		MatchConfig match = new MatchConfig();
+		match.id = "1";
+		match.gameMode = "tour";
+		match.gameLevel = level;
+		return match;
+	}
+
+	// A match view pushed over the menu and ended the way GameViewBase.exit ends it; returns the view shown then.
+	static string playAndEnd(App app, bool won, MatchConfig match)
+	{
+		app.pushView("ModeSelectionScene");
+		Scene0.Run(200, view => { });
+		app.endMatch(won, false, match);
+		string shown = null;
+		Scene0.Run(200, view => shown = view);
+		return shown;
+	}
+
+	[Fact]
+	public void StoresOpenWithoutErrorsAndReadTheBundledData()
+	{
+		GameTest.NewDataFolder();
+		App app = null;
+		string errors = errorsOf(() => { app = App.Instance(); app.init(); });
+		Assert.DoesNotContain("Error:", errors);
+		StoreManager stores = app.storeManager;
+		stores.accountStore.insertDefaultPlayerIfEmpty();
+		stores.accountStore.switchAvatar(false);
+		MatchConfig drill = stores.playersStore.retrieveMatch("practiceM1");
+		Assert.NotNull(drill.opponent);
+		Assert.Equal(1.0, stores.configStore.retrieveRacquet("standard").powerFactor);
+		Assert.Equal("Deuce", StringsStore.Get("overlayDeuce"));
+		List<Tour> tours = stores.tourStore.retrieveTours();
+		Assert.Equal("1", tours[0].matchId);
+		Assert.Equal(63, tours[0].players.Count);
+	}
+
+	[Fact]
+	public void AppIsKeptAcrossALevelLoadAndAViewStartsOnlyWhenEnabled()
+	{
+		GameTest.NewDataFolder();
+		App app = App.Instance();
+		Assert.Same(app, App.Instance());
+		Application.LoadLevel("ModeSelectionScene");
+		Host.Step();
+		Assert.True(app);
+		Assert.Same(app, App.Instance());
+		Assert.Single(Object.FindObjectsOfType(typeof(App)));
+		ViewContainer view = GameObject.Find("ModeSelectionSceneController").GetComponent<ViewContainer>();
+		tk2dUIItem config = GameObject.Find("GameConfig").GetComponent<tk2dUIItem>();
+		Assert.True(view.prepared);
+		Assert.False(view.enabled);
+		Assert.Null(config.OnClick);
+		view.enabled = true;
+		Assert.NotNull(config.OnClick);
+	}
+
+	// J27: the strings come from the device language's database, English when the game has none for it.
+	[Theory]
+	[InlineData(SystemLanguage.Spanish, "Iguales")]
+	[InlineData(SystemLanguage.French, "\u00c9galit\u00e9")]
+	[InlineData(SystemLanguage.German, "Deuce")]
+	public void StringsFollowTheDeviceLanguage(SystemLanguage language, string deuce)
+	{
+		GameTest.NewDataFolder();
+		Host.Language = language;
+		try
+		{
+			App.Instance().init();
+			Assert.Equal(deuce, StringsStore.Get("overlayDeuce"));
+		}
+		finally { Host.Language = SystemLanguage.English; }
+	}
+
+	// J26: a tour win at level 5 brings up the rating prompt over the menu; a loss does not; rating sets ratingComplete.
+	[Fact]
+	public void RatingPromptAfterATourWinAtLevelFive()
+	{
+		publish("rating.json", "[{\"store\":\"google\",\"versions\":{\"1.0.0\":\"on\"}}]", DateTime.UtcNow.AddHours(-1));
+		try
+		{
+			App app = launchOnline(GameTest.NewDataFolder());
+			Assert.Equal("TourSelectionMenu", playAndEnd(app, false, tourMatch(5)));
+			Assert.Null(Object.FindObjectOfType<RateGame>());
+			Assert.Equal("TourSelectionMenu", playAndEnd(app, true, tourMatch(5)));
+			RateGame prompt = Object.FindObjectOfType<RateGame>();
+			Assert.NotNull(prompt);
+			Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("timesRatingShown"));
+			string output = outputOf(() => prompt.transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick());
+			Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("ratingComplete"));
+			Assert.Contains("Application.OpenURL: market://", output);
+			Assert.Empty(Host.Exceptions);
+		}
+		finally { File.Delete(download("rating.json")); }
+	}
+
+	// J30 (and J31's Flurry lines): the interstitial is prepared for the second match, never loads, and the match ends back on
+	// the menu without an ad.
+	[Fact]
+	public void InterstitialNeverLoadsAndTheMatchEndsWithoutAnAd()
+	{
+		App app = launchOnline(GameTest.NewDataFolder());
+		app.storeManager.settingsStore.store("matchesPlayed", 1);
+		string output = outputOf(() => app.startMatch(tourMatch(1)));
+		Assert.Contains("Flurry event: MoPub_Free_Interstitial_LoadFailed", output);
+		Assert.NotNull(GameObject.Find("InterstitialAdViewController"));
+		Assert.Equal("TourSelectionMenu", playAndEnd(app, true, tourMatch(1)));
+		Assert.Null(GameObject.Find("InterstitialAdViewController"));
+		Assert.Equal(2.0, app.storeManager.settingsStore.retrieve("matchesPlayed"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// J28: a fresh install online fetches players.db, its language db, the tours and the min versions from the server
+	// stand-in's downloads; a mode whose min version is above the app's is gated.
+	[Fact]
+	public void ContentIsDownloadedAndModesAreGatedByMinVersion()
+	{
+		publish("minVersions.json", "[{\"store\":\"apple\",\"minVersion\":{\"tour\":\"0.1\"}},{\"store\":\"google\",\"minVersion\":{\"training\":\"1.0.0\",\"tour\":\"1.2\",\"challenges\":\"0.9.5\"}}]", DateTime.UtcNow.AddHours(-1));
+		try
+		{
+			string data = GameTest.NewDataFolder();
+			App app = launchOnline(data);
+			SettingsStore settings = app.storeManager.settingsStore;
+			Assert.True(settings.retrieve("playersDownloaded") > 0);
+			Assert.True(settings.retrieve("languageDownloadeden") > 0);
+			Assert.False(File.Exists(Path.Combine(data, "db", "temp.players.db")));
+			Assert.True(app.storeManager.minVersionStore.isPracticeModeEnabled);
+			Assert.False(app.storeManager.minVersionStore.isTourModeEnabled);
+			Assert.True(app.storeManager.minVersionStore.isLiveModeEnabled);
+
+			GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+			File.Delete(Path.Combine(data, "db", "mensTour.json"));
+			TourStore tours = app.storeManager.tourStore;
+			tours.clearCache();
+			Assert.Null(tours.retrieveTours());
+			Scene0.Run(100, view => { });
+			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
+		}
+		finally { File.Delete(download("minVersions.json")); }
+	}
+
+	// J28: the rating config is fetched with If-Modified-Since: an unchanged file keeps what was stored, a newer one replaces it.
+	[Fact]
+	public void DownloadsAskIfModifiedSinceTheLastOne()
+	{
+		try
+		{
+			string data = GameTest.NewDataFolder();
+			publish("rating.json", "[{\"store\":\"google\",\"versions\":{\"1.0.0\":\"on\"}}]", DateTime.UtcNow.AddHours(-1));
+			App app = launchOnline(data);
+			Assert.True(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+			double hourAgo = timestamp.forDate(DateTime.UtcNow.AddHours(-1));
+			app.storeManager.settingsStore.store("ratingsDownloaded", hourAgo);
+			publish("rating.json", "[{\"store\":\"google\",\"versions\":{\"1.0.0\":\"off\"}}]", DateTime.UtcNow.AddHours(-2));
+			app = launchOnline(data);
+			Assert.True(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+			Assert.True(app.storeManager.settingsStore.retrieve("ratingsDownloaded") > hourAgo);
+			File.SetLastWriteTimeUtc(download("rating.json"), DateTime.UtcNow);
+			Assert.False(launchOnline(data).storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+		}
+		finally { File.Delete(download("rating.json")); }
+	}
+}

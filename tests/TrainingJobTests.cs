@@ -1,0 +1,236 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Training (drills and boss matches), the pre-match screen, and restarting a stored match, through the
+/// game's own views and stores on the stand-in engine.
+/// </summary>
+[Collection("Engine")]
+public class TrainingJobTests
+{
+	// A fresh engine and app with a male avatar who has done the tutorial.
+	static App boot()
+	{
+		return boot(GameTest.NewDataFolder());
+	}
+
+	static App boot(string data)
+	{
+		App app = App.Instance();
+		app.init();
+		app.storeManager.accountStore.switchAvatar(false);
+		app.storeManager.accountStore.playerAccount.playerId = "training";
+		app.storeManager.settingsStore.store("tutorialCompleted", 1);
+		return app;
+	}
+
+	// Steps frames until the level is loaded and its view container started.
+	static T started<T>(string level) where T : ViewContainer
+	{
+		for (int i = 0; i < 900; i++)
+		{
+			Host.Step();
+			T view = UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+			if (Application.loadedLevelName == level && view != null && view.enabled)
+				return view;
+		}
+		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName);
+	}
+
+	static List<T> all<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
+	}
+
+	// The match a game view runs (GameViewBase keeps it to itself).
+	static TennisGame gameOf(GameViewBase view)
+	{
+		return (TennisGame)typeof(GameViewBase).GetField("game", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+	}
+
+	// The practice menu's tile for the match id, clicked.
+	static void clickTile(string matchId)
+	{
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == matchId);
+		tile.transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
+	}
+
+	[Fact]
+	public void ADrillFromThePracticeMenuIsPlayedOutAndItsResultStored()
+	{
+		App app = boot();
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		clickTile("practiceM1");
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		PracticeGameView view = started<PracticeGameView>("PracticeGameView");
+		TennisGame game = gameOf(view);
+		Assert.IsType<BallMachineGame>(game);
+		MatchConfig match = (MatchConfig)app.getCurrentViewData();
+		Assert.IsType<PracticeTiming>(match.practiceComponent);
+
+		// The tip fades and the drill starts: the ball machine delivers its balls, and as the player hits none the
+		// drill runs out of attempts and ends failed.
+		for (int i = 0; i < 3000 && all<PracticeResult>().Count == 0; i++)
+			Host.Step();
+		Assert.Equal(0, match.practiceComponent.remainingAttempts);
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
+		Assert.NotNull(best);
+		Assert.False(best.complete);
+		Assert.Equal(match.practiceComponent.maxAttempts, best.attempts);
+
+		// The result panel's continue button leaves the drill for the practice menu, where the drill stays open
+		// and not done.
+		Host.Step(60);
+		all<PracticeResult>().Single().continueButton.OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
+		Assert.False(tile.tileData.isLocked);
+		Assert.False(tile.tileData.isCompleted);
+	}
+
+	// The boss tile (its drills done) through its introduction to the PreMatch screen.
+	static PreMatchView bossPreMatch(App app)
+	{
+		foreach (string id in new[] { "practiceM1", "practiceM2", "practiceM3", "practiceM13", "practiceM14", "practiceM15" })
+			app.storeManager.progressStore.storePractice(new BestResultPractice { matchId = id, attempts = 5, complete = true });
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		clickTile("club2");
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		return started<PreMatchView>("PreMatch");
+	}
+
+	[Fact]
+	public void PreMatchLoadsTheCourtChecksGearAndPlaysTheBoss()
+	{
+		App app = boot();
+		PreMatchView preMatch = bossPreMatch(app);
+		MatchConfig boss = (MatchConfig)((Hashtable)app.getCurrentViewData())["matchConfig"];
+		Assert.Equal(typeof(FinishBossTrainingSystem), boss.finishSystem);
+		Assert.IsType<PostBossPracticeScoreHandler>(boss.postMatchScoreHandler);
+		Host.Step(30);
+		// Play is offered once the court has loaded.
+		Assert.Equal(StringsStore.Get("play"), preMatch.playButtonText.Text);
+		Assert.Equal(app.storeManager.accountStore.playerAccount.toPlayerConfig().shortName, preMatch.playerName.text);
+		Assert.Equal(boss.opponent.shortName, preMatch.opponentName.text);
+
+		// The gear check: the racquet button opens the racquet store, and back returns to the pre-match screen.
+		preMatch.changeRacquetButton.OnClick();
+		RacquetsMenu racquets = started<RacquetsMenu>("RacquetsMenu");
+		racquets.handleBackButton();
+		preMatch = started<PreMatchView>("PreMatch");
+		Host.Step(30);
+
+		preMatch.playButton.OnClick();
+		GameView view = started<GameView>("TennisScene");
+		Assert.IsType<Tennis>(gameOf(view));
+		Assert.Equal("club2", view.matchId);
+	}
+
+	[Fact]
+	public void AnInterruptedMatchIsRestartedOnTheNextLaunch()
+	{
+		string data = GameTest.NewDataFolder();
+		App app = boot(data);
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		preMatch.playButton.OnClick();
+		GameView view = started<GameView>("TennisScene");
+		Host.Step(30);
+		CurrentMatchData stored = app.storeManager.currentMatchStore.retrieve();
+		Assert.NotNull(stored);
+		Assert.Equal("club2", stored.matchId);
+
+		GameTest.Restart(data);
+		Scene0.Create();
+		Assert.Equal("RestartGameView", Scene0.RunUntilFirstView(3000, v => { }));
+		RestartGameView restarted = (RestartGameView)UnityEngine.Object.FindObjectOfType(typeof(RestartGameView));
+		Assert.Equal("club2", restarted.matchId);
+		// The restored engine holds the stored entities with their stored state (JsonEngineCodec.decodeOverEngine),
+		// and the restarted match waits paused.
+		app = App.Instance();
+		JsonEngineCodec codec = (JsonEngineCodec)typeof(MatchConfigurator).GetField("engineCodec", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(app.storeManager.matchConfigurator);
+		JsonElement[] before = entities(stored.matchEngineState), after = entities((string)codec.encodeEngine(gameOf(restarted).getEngine()));
+		Assert.Equal(before.Select(e => e.GetProperty("name").GetString()), after.Select(e => e.GetProperty("name").GetString()));
+		Assert.Equal(15, before.Length);
+		for (int i = 0; i < before.Length; i++)
+		{
+			Assert.Equal(component(before[i], "Position"), component(after[i], "Position"));
+			Assert.Equal(component(before[i], "Player"), component(after[i], "Player"));
+			Assert.Equal(component(before[i], "Ball"), component(after[i], "Ball"));
+			// The AI's hit offset is NaN until it plans a shot.
+			Assert.Equal(component(before[i], "HitAi"), component(after[i], "HitAi"));
+			if (component(after[i], "Pause") != null)
+				Assert.Contains("\"paused\":{\"type\":\"System.Boolean\",\"value\":true}", component(after[i], "Pause"));
+		}
+
+		// The player's tap on the pause button resumes the match.
+		GameObject.Find("pausebutton").GetComponent<STDisplay>().displayObject.GetComponent<tk2dUIItem>().OnClick();
+		Host.Step(60);
+		Assert.All(all<Pause>(), p => Assert.False(p.paused));
+
+		// Lost once restarted, the match leaves for the menu it was started from, and the stored match is gone.
+		all<Score>().Single(s => s.gameObject.name == "opponent").sets = 1;
+		gameOf(restarted).getMessageBus().matchComplete.dispatch();
+		Host.Step(120);
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		Assert.False(app.storeManager.matchConfigurator.hasStoredMatch());
+	}
+
+	// The entities of an encoded engine ({"entities":[{"name", "components"}]}).
+	static JsonElement[] entities(string encoded)
+	{
+		return JsonDocument.Parse(encoded).RootElement.GetProperty("entities").EnumerateArray().ToArray();
+	}
+
+	// An encoded entity's component of the type, as JSON text, or null.
+	static string component(JsonElement entity, string type)
+	{
+		foreach (JsonElement c in entity.GetProperty("components").EnumerateArray())
+			if (c.ValueKind == JsonValueKind.Object && c.TryGetProperty("type", out JsonElement t) && t.GetString() == type)
+				return c.GetRawText();
+		return null;
+	}
+
+	[Fact]
+	public void ABossWonFromPreMatchStoresItsStarsAndReturnsToThePracticeMenu()
+	{
+		App app = boot();
+		PreMatchView preMatch = bossPreMatch(app);
+		Host.Step(30);
+		preMatch.playButton.OnClick();
+		GameView view = started<GameView>("TennisScene");
+		Host.Step(60);
+
+		// The player takes the one set 6-0; the match ends as ScoreKeeperSystem ends it.
+		Score player = all<Score>().Single(s => s.gameObject.name == "player");
+		player.sets = 1;
+		player.games = 6;
+		player.totalGames = 6;
+		gameOf(view).getMessageBus().matchComplete.dispatch();
+		Host.Step(120);
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice("club2");
+		Assert.Equal(3, best.stars);
+		Assert.True(best.complete);
+
+		// The finish message's continue shows the level progress; its OK leaves for the practice menu.
+		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		Host.Step(120);
+		all<PracticeLevelProgress>().Single().transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
+		started<PracticeMenu>("PracticeMenu");
+		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "club2");
+		Assert.Equal(3, tile.tileData.stars);
+		Assert.True(tile.tileData.isCompleted);
+	}
+}
