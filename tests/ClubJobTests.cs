@@ -22,9 +22,7 @@ public class ClubJobTests
 	// goes to the tutorial.
 	private App signedIn()
 	{
-		// An app of an earlier test in this process leaves its listeners on the static reachability signal; the
-		// service's own teardown (OnDestroy) drops them, as quitting the app does.
-		NetAvailabiltyService.netAvailable.removeAll();
+		// A new process has not found the network yet; an earlier test's app left the static flag set.
 		NetAvailabiltyService.isAvailable = false;
 		GameTest.NewDataFolder();
 		GameTest.Online();
@@ -429,7 +427,6 @@ public class ClubJobTests
 	[Fact]
 	public void SoundToggledOnTheMatchScorecardIsStoredInSettings()
 	{
-		NetAvailabiltyService.netAvailable.removeAll();
 		NetAvailabiltyService.isAvailable = false;
 		GameTest.NewDataFolder();
 		App app = App.Instance();
