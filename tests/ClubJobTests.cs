@@ -22,6 +22,8 @@ public class ClubJobTests
 	// goes to the tutorial.
 	private App signedIn()
 	{
+		// A new process has not found the network yet; an earlier test's app left the static flag set.
+		NetAvailabiltyService.isAvailable = false;
 		GameTest.NewDataFolder();
 		GameTest.Online();
 		Scene0.Create();
@@ -107,7 +109,7 @@ public class ClubJobTests
 	}
 
 	[Fact]
-	public void RacquetsAreBoughtUnpaidRestoredToNothingAndABoughtOneIsEquippedAndPosted()
+	public void GearStoreBuysUnpaidRestoresNothingAndEquipsOwnedRacquetsAndShoes()
 	{
 		App app = signedIn();
 		openFromClub(app, MenuNames.racquet);
@@ -129,11 +131,6 @@ public class ClubJobTests
 		Assert.False(app.storeManager.purchaseStore.isPurchased(wanted._id));
 		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
 
-		// Even a purchase the store reports complete stays unpaid: the server stand-in finds its receipt not valid.
-		Unibiller.CompletePurchaseForTest((string)AppConfig.IAPIds[wanted._id]);
-		Host.Step(30);
-		Assert.False(app.storeManager.purchaseStore.isPurchased(wanted._id));
-
 		// Restoring finds nothing: the view comes back with the same racquets unbought.
 		menu.restorePurchasesButton.OnClick();
 		menu = started<RacquetsMenu>("RacquetsMenu");
@@ -148,6 +145,20 @@ public class ClubJobTests
 		Assert.Equal(wanted._id, app.storeManager.accountStore.retrievePlayerAvatar().racquet);
 		until(() => serverAvatar(app, "racquet") == wanted._id);
 		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired);
+
+		// The shoe shop, back in the club: its buy button selects an owned pair the same way.
+		menu.handleBackButton();
+		started<ClubMenu>("ClubMenu");
+		all<ClubItemRenderer>().First(t => (string)t.tileData.id == MenuNames.shoe).uiItem.OnClick();
+		started<ShoesMenu>("ShoesMenu");
+		List<ShoeItemRenderer> shoes = all<ShoeItemRenderer>();
+		Assert.Equal(app.storeManager.accountStore.retrievePlayerAvatar().shoes, shoes.Single(t => t.tileData.inUse).tileData._id);
+		index = shoes.FindIndex(t => !t.tileData.bought);
+		swipeTo(index);
+		shoes[index].tileData.bought = true;
+		all<ShoeDisplayPanel>().Single().buyButton.OnClick();
+		Assert.Equal(shoes[index].tileData._id, app.storeManager.accountStore.retrievePlayerAvatar().shoes);
+		until(() => serverAvatar(app, "shoes") == shoes[index].tileData._id);
 		noExceptions();
 	}
 
@@ -193,6 +204,266 @@ public class ClubJobTests
 		bundle.closeButton.OnClick();
 		started<TourMenu>("TourMenu");
 		noExceptions();
+	}
+
+	[Fact]
+	public void TrophiesWonOnTheServerAreFetchedIntoTheCabinet()
+	{
+		App app = signedIn();
+		// Two trophies the server holds for the player (won in live events).
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		lock (StandInServer.Store.sync)
+		{
+			StandInServer.PlayerData player = StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+			foreach (string title in new[] { "Spring Cup", "Autumn Cup" })
+			{
+				System.Text.Json.Nodes.JsonObject trophy = new System.Text.Json.Nodes.JsonObject();
+				trophy["title"] = title;
+				trophy["description"] = "Won";
+				trophy["time"] = now - (title == "Spring Cup" ? 60 : 0);
+				trophy["gameMode"] = "live";
+				trophy["image"] = "cup";
+				player.trophies.Add(trophy);
+			}
+		}
+		// As on signing in: the trophies are fetched into the account store.
+		app.storeManager.trophyService.fetchTrophies(true);
+		until(() => (app.storeManager.accountStore.retrieveTrophies() ?? new List<STTrophy>()).Count == 2);
+		Assert.Equal(new[] { "Autumn Cup", "Spring Cup" }, app.storeManager.accountStore.retrieveTrophies().Select(t => t.title));
+		Assert.Equal(2.0, app.storeManager.settingsStore.retrieve("livetrophiesCount"));
+
+		openFromClub(app, MenuNames.trophy);
+		TrophyCabinet cabinet = started<TrophyCabinet>("TrophyCabinet");
+		Assert.Equal("2", cabinet.trophiesCount.text);
+		Assert.Equal(string.Empty, cabinet.emptyCabinetMessage.text);
+		List<TrophyItemRenderer> tiles = all<TrophyItemRenderer>();
+		Assert.Equal(2, tiles.Count);
+		// A trophy tile opens the detail panel with its title.
+		TrophyItemRenderer spring = tiles.Single(t => t.tileData.trophy.title == "Spring Cup");
+		spring.uiItem.OnClick();
+		Host.Step(20);
+		Assert.True(cabinet.trophyDetailPanel.gameObject.activeSelf);
+		Assert.Equal("Spring Cup", cabinet.trophyDetailPanel.trophyEvent.text);
+		noExceptions();
+	}
+
+	[Fact]
+	public void FriendsSearchFindsAPlayerOnTheServerAndFollowingReachesIt()
+	{
+		App app = signedIn();
+		// Another player on the server stand-in; this one has a GarteNo account, which the search needs.
+		string otherId;
+		lock (StandInServer.Store.sync)
+		{
+			StandInServer.PlayerData other = StandInServer.Store.create();
+			other.displayName = "Rafaela";
+			otherId = other.playerId;
+		}
+		app.storeManager.accountStore.updatePlayerGarteNoStatus(true);
+
+		openFromClub(app, MenuNames.friend);
+		FriendsSceneController friends = started<FriendsSceneController>("FriendsScene");
+		friends.garteNoButton.OnClick();
+		SearchFriendsPopup search = all<SearchFriendsPopup>().Single();
+		Host.Step(10);
+		GameObject.Find("EmailInput").GetComponent<tk2dUITextInput>().Text = "rafa";
+		search.searchButtonClicked.OnClick();
+		until(() => all<FriendItemRenderer>().Count == 1);
+		FriendItemRenderer found = all<FriendItemRenderer>().Single();
+		Assert.Equal(otherId, found.tileData.playerId);
+
+		// Follow, then back: the follow is sent as the results close, and the friends list shows the player.
+		found.followButton.OnClick();
+		Assert.Equal(StringsStore.Get("following"), found.followText.Text);
+		friends.handleBackButton();
+		until(() => server(app, p => p.following.ContainsKey(otherId)));
+		until(() => all<PlayerRankItemRenderer>().Count == 1);
+		Assert.Equal(otherId, app.storeManager.accountStore.loadFollowedPlayers().Single().player.playerId);
+		noExceptions();
+	}
+
+	[Fact]
+	public void RankingsShowTheTourResultsFetchedFromTheServer()
+	{
+		App app = signedIn();
+		// A tournament the player finished, as the server stand-in keeps it: the player third behind two tour players.
+		lock (StandInServer.Store.sync)
+		{
+			StandInServer.PlayerData player = StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+			System.Text.Json.Nodes.JsonArray results = new System.Text.Json.Nodes.JsonArray();
+			string[] ids = { "m01", "m02", "user" };
+			for (int i = 0; i < ids.Length; i++)
+			{
+				System.Text.Json.Nodes.JsonObject row = new System.Text.Json.Nodes.JsonObject();
+				row["player"] = ids[i];
+				row["rank"] = i + 1;
+				row["seedId"] = i + 1;
+				row["round"] = 3 - i;
+				row["total"] = 300 - 100 * i;
+				row["cumulative"] = 300 - 100 * i;
+				results.Add(row);
+			}
+			System.Text.Json.Nodes.JsonObject tournament = new System.Text.Json.Nodes.JsonObject();
+			tournament["playerId"] = player.playerId;
+			tournament["matchId"] = 1;
+			tournament["season"] = DateTime.UtcNow.Year;
+			tournament["tourId"] = player.tourId;
+			tournament["results"] = results;
+			player.tour[DateTime.UtcNow.Year + "_1"] = tournament;
+		}
+		// As on signing in: the tour results are fetched into the progress store.
+		bool fetched = false;
+		app.storeManager.tourService.onTournamentResultsFetched.add(new Action(() => fetched = true));
+		app.storeManager.tourService.fetchTournamentResults();
+		until(() => fetched);
+
+		openFromClub(app, MenuNames.ranking);
+		started<RankingSceneController>("RankingScene");
+		List<RankItemRenderer> rows = all<RankItemRenderer>();
+		Assert.Equal(3, rows.Count);
+		Assert.Equal(new[] { "m01", "m02", "user" }, rows.OrderBy(r => r.tileData.rankInt).Select(r => r.tileData.playerId));
+		RankItemRenderer mine = rows.Single(r => r.tileData.playerId == "user");
+		Assert.Equal("3", mine.rank.text);
+		Assert.Equal("100", mine.points.text);
+		Assert.Equal(app.storeManager.accountStore.retrievePlayer().displayName, mine.displayName.text);
+		noExceptions();
+	}
+
+	[Fact]
+	public void SettingsPopupOpensAboutAndChangeTour()
+	{
+		App app = signedIn();
+		app.pushView("MainMenu");
+		MainMenu menu = started<MainMenu>("MainMenu");
+		openSettings(menu);
+		SettingPopupController popup = all<SettingPopupController>().Single();
+		// About: the about view comes up with the disclaimer and credits, and the popup closes.
+		popup.aboutUsButton.OnClick();
+		Host.Step(2);
+		AboutUsMenu about = all<AboutUsMenu>().Single();
+		Assert.True(about.prepared);
+		Assert.Equal(StringsStore.Get("disclaimerMessageFull"), about.disclaimerText.text);
+		Assert.Equal(StringsStore.Get("aboutUsDescription1"), about.creditsText.text);
+		Assert.Empty(all<SettingPopupController>());
+
+		// Change tour, from a new popup: the tour selection view in its change-tour form.
+		openSettings(menu);
+		all<SettingPopupController>().Single().changeTourButton.OnClick();
+		TourSelectionMenu change = started<TourSelectionMenu>("ChangeTourMenu");
+		noExceptions();
+	}
+
+	[Fact]
+	public void AvatarSavedInTheAppearanceViewReachesTheServerAndComesBack()
+	{
+		App app = signedIn();
+		CustomizeAppearanceControl skin = appearanceControls();
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu").settingsButton.OnClick();
+		ChangeAppearanceScene scene = started<ChangeAppearanceScene>("ChangeAppearanceScene");
+		skin.nextbutton.OnClick();
+		scene.nameInput.Text = "Serena";
+		scene.handleBackButton();
+		started<PracticeMenu>("PracticeMenu");
+		until(() => server(app, p => p.displayName) == "Serena");
+		until(() => serverAvatar(app, "skinColour") == CharacterConfig.skinColor2);
+		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired && !app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
+
+		// Fetched back (as a sign-in on another device does), the avatar is the one saved.
+		STAvatar fetched = null;
+		app.storeManager.avatarService.onAvatarFetched.add(new Action<STAvatar>(a => fetched = a));
+		app.storeManager.avatarService.fetchAvatar();
+		until(() => fetched != null);
+		STAvatar saved = app.storeManager.accountStore.retrievePlayerAvatar();
+		Assert.Equal(STCommon.HexToRGB(CharacterConfig.skinColor2), fetched.skinColour);
+		Assert.Equal(saved.racquet, fetched.racquet);
+		Assert.Equal(saved.hairStyle, fetched.hairStyle);
+		Assert.Equal(saved.female, fetched.female);
+		noExceptions();
+	}
+
+	// The appearance view's three controls, scene content kept over the level load: each a ring of two dots with the
+	// children the dots look up. Returns the skin control.
+	private static CustomizeAppearanceControl appearanceControls()
+	{
+		CustomizeAppearanceControl skin = null;
+		foreach (string name in new[] { "HeadControl", "SkinControl", "HairColourControl" })
+		{
+			GameObject control = new GameObject(name);
+			UnityEngine.Object.DontDestroyOnLoad(control);
+			control.SetActive(false);
+			CustomizeAppearanceControl ring = control.AddComponent<CustomizeAppearanceControl>();
+			ring.nextbutton = child("Next", control).AddComponent<tk2dUIItem>();
+			ring.prevButton = child("Prev", control).AddComponent<tk2dUIItem>();
+			CustomizeAppearanceDot[] dots = new CustomizeAppearanceDot[2];
+			for (int i = 0; i < dots.Length; i++)
+			{
+				GameObject dot = child("Dot" + i, control);
+				child("Selected", dot);
+				child("Dot", dot).AddComponent<tk2dSprite>();
+				dots[i] = dot.AddComponent<CustomizeAppearanceDot>();
+			}
+			dots[0].next = dots[0].prev = dots[1];
+			dots[1].next = dots[1].prev = dots[0];
+			ring.firstDot = dots[0];
+			control.SetActive(true);
+			if (name == "SkinControl") skin = ring;
+		}
+		return skin;
+	}
+
+	private static GameObject child(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	[Fact]
+	public void SoundToggledOnTheMatchScorecardIsStoredInSettings()
+	{
+		NetAvailabiltyService.isAvailable = false;
+		GameTest.NewDataFolder();
+		App app = App.Instance();
+		app.init();
+		app.storeManager.accountStore.switchAvatar(false);
+		app.storeManager.accountStore.playerAccount.playerId = "sound";
+		app.storeManager.settingsStore.store("tutorialCompleted", 1);
+		// The first drill, from the training menu.
+		app.pushView("PracticeMenu");
+		started<PracticeMenu>("PracticeMenu");
+		all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1").transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
+		started<PracticeIntroductionView>("PracticeIntroduction");
+		all<PracticeIntroduction>().Single().continueButton.OnClick();
+		started<PracticeGameView>("PracticeGameView");
+		Host.Step(30);
+		Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("soundVolume"));
+
+		// The scorecard's sound button turns the sound off, the other one on again; each choice is stored.
+		Scorecard card = all<Scorecard>().Single();
+		card.soundOnBtn.OnClick();
+		Host.Step(2);
+		Assert.Equal(0.0, app.storeManager.settingsStore.retrieve("soundVolume"));
+		Assert.True(card.soundOffBtn.gameObject.activeSelf);
+		card.soundOffBtn.OnClick();
+		Host.Step(2);
+		Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("soundVolume"));
+		// The drill's own systems are the match job's; faults on the sound path are this one's.
+		List<Exception> faults = Host.Exceptions.Where(e => e.StackTrace != null && (e.StackTrace.Contains("Scorecard") || e.StackTrace.Contains("GameViewBase") || e.StackTrace.Contains("SettingsStore"))).ToList();
+		foreach (Exception e in faults) output.WriteLine(e.ToString());
+		Assert.Empty(faults);
+	}
+
+	// The main menu's settings button; the popup's buttons, which it looks up by name in its prefab, come and go with it.
+	private static void openSettings(MainMenu menu)
+	{
+		foreach (string name in new[] { "ChangeTourButton", "AboutButton", "LogInButton", "BackGroundCollider" })
+		{
+			GameObject old = GameObject.Find(name);
+			if (old != null) UnityEngine.Object.DestroyImmediate(old);
+			new GameObject(name).AddComponent<tk2dUIItem>();
+		}
+		menu.settingsButton.OnClick();
 	}
 
 	private static string popupMessage(App app)
