@@ -25,13 +25,14 @@ public static class EncryptionHelper
 	}
 
 	/// <summary>
-	/// A new id while another is set raises PlayerIdChanged first, so the rows keyed by the old id can be re-keyed.
+	/// A new id raises PlayerIdChanged first, so the rows keyed by the old id (the empty one of an anonymous player
+	/// too) can be re-keyed; rows left under another key fail to decrypt at the next start.
 	/// </summary>
 	public static void CheckAndSetPlayerId(string id)
 	{
 		id = id ?? string.Empty;
 		if (id == playerId) return;
-		if (playerId.Length > 0 && PlayerIdChanged != null) PlayerIdChanged(id);
+		if (PlayerIdChanged != null) PlayerIdChanged(id);
 		playerId = id;
 	}
 
