@@ -1087,7 +1087,7 @@ public class App : MonoBehaviour
 		Server.clearUrls();
 		if(siginInAsPlayer == null)
 		{
-			if (Application.loadedLevelName == "0Splash")
+			if (Application.loadedLevelName == "Splash")
 			{
 				Hashtable tourCareerHashView = new Hashtable();
 				tourCareerHashView["view"] = "TourSelectionMenu";
