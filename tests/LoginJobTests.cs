@@ -1,0 +1,290 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The account jobs from the start program's scene 0 against the server stand-in: the GarteNo e-mail
+/// account (J3), social sign-in and its conflicts (J4), sign out and forced logout (J5). Clicks are the
+/// views' own tk2dUIItem handlers; the social stand-ins sign in the GAME_SOCIAL_USER identity.
+/// </summary>
+[Collection("Engine")]
+public class LoginJobTests
+{
+	const string SocialUser = "GAME_SOCIAL_USER";
+
+	// The view the app shows: its container is enabled.
+	static string view()
+	{
+		App app = Object.FindObjectOfType<App>();
+		ViewContainer container = app ? app.currentView : null;
+		return container && container.enabled ? container.gameObject.name.Replace("Controller", "") : null;
+	}
+
+	static PlayerAccount player()
+	{
+		return App.Instance().storeManager.accountStore.retrievePlayer();
+	}
+
+	// Steps frames (the server answers on its own thread) until the condition holds.
+	static void runUntil(Func<bool> done, string what)
+	{
+		for (int frame = 0; frame < 3000; frame++)
+		{
+			if (done()) return;
+			Host.Step();
+			Thread.Sleep(1);
+		}
+		throw new Exception("not reached: " + what + " (view " + view() + ")");
+	}
+
+	static void runUntilView(string name)
+	{
+		runUntil(() => view() == name && !Object.FindObjectOfType<Splash>(), name);
+	}
+
+	// The view shown anew (its level loaded again) after the current one.
+	static void runUntilNewView(string name)
+	{
+		ViewContainer current = App.Instance().currentView;
+		runUntil(() => view() == name && App.Instance().currentView != current, "new " + name);
+	}
+
+	static void run(int frames)
+	{
+		for (int frame = 0; frame < frames; frame++)
+		{
+			Host.Step();
+			Thread.Sleep(1);
+		}
+	}
+
+	// Launches the app on the data folder (a new install when null) with the server stand-in; returns the folder.
+	static string launch(string data, string firstView)
+	{
+		if (data == null) data = GameTest.NewDataFolder();
+		else GameTest.Restart(data);
+		GameTest.Online();
+		Scene0.Create();
+		runUntilView(firstView);
+		return data;
+	}
+
+	static void click(string name)
+	{
+		GameObject.Find(name).GetComponent<tk2dUIItem>().OnClick();
+	}
+
+	static void type(string input, string text)
+	{
+		GameObject.Find(input).GetComponent<tk2dUITextInput>().Text = text;
+	}
+
+	// An OkContinue popup once its buttons listen (after its show).
+	static OkContinue popup()
+	{
+		OkContinue found = null;
+		runUntil(() => (found = Object.FindObjectOfType<OkContinue>()) && found.transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick != null, "popup");
+		return found;
+	}
+
+	static string text(Component popup, string child)
+	{
+		return popup.transform.Find(child).GetComponent<tk2dTextMesh>().text;
+	}
+
+	// From tour selection: existing user, GarteNo, create account.
+	static void createEmailAccount(string email, string password)
+	{
+		click("ExistingUserButton");
+		runUntilView("AnonymousLogin");
+		click("GarteNoButton");
+		runUntilView("Gartenologin");
+		click("CreateAccountButton");
+		runUntilView("GartenoCreateAccount");
+		type("EmailInput", email);
+		type("PasswordInput", password);
+		click("CreateAccountButton");
+		runUntilView("TourSelectionMenu");
+	}
+
+	[Fact]
+	public void EmailAccountIsCreatedThenItsPasswordResetAndSignedInOnAnotherDevice()
+	{
+		launch(null, "TourSelectionMenu");
+		createEmailAccount("ann@example.org", "secret");
+		string annId = player().playerId;
+		Assert.False(string.IsNullOrEmpty(annId));
+		Assert.True(player().isGarteNoAccount);
+		Assert.False(player().isAnonymous);
+
+		launch(null, "TourSelectionMenu");
+		click("ExistingUserButton");
+		runUntilView("AnonymousLogin");
+		click("GarteNoButton");
+		runUntilView("Gartenologin");
+		click("ForgotPasswordButton");
+		runUntilView("ResetPasswordScene");
+		type("EmailInput", "ann@example.org");
+		click("ResetPasswordButton");
+		ResetPasswordConfirmation sent = null;
+		runUntil(() => (sent = Object.FindObjectOfType<ResetPasswordConfirmation>()) && sent.okButton.OnClick != null, "reset confirmation");
+		Assert.NotEqual(StringsStore.Get("tryAgainError"), sent.message.text);
+		sent.okButton.OnClick();
+		runUntilView("AnonymousLogin");
+
+		click("GarteNoButton");
+		runUntilView("Gartenologin");
+		type("EmailInput", "ann@example.org");
+		type("PasswordInput", "wrong");
+		click("SignInButton");
+		runUntil(() => text(App.Instance().messagePopup, "Message") == "Invalid login or password.", "wrong password message");
+		Assert.Equal("Gartenologin", view());
+		Assert.True(string.IsNullOrEmpty(player().playerId));
+
+		type("PasswordInput", "secret");
+		click("SignInButton");
+		runUntil(() => player().playerId == annId, "signed in");
+		runUntilView("TourSelectionMenu");
+		Assert.True(player().isGarteNoAccount);
+		Assert.Equal(annId, Server.playerId);
+	}
+
+	[Fact]
+	public void FacebookIdentityOfAnotherPlayerIsAConflictWhoseOkSignsInAsThatPlayer()
+	{
+		try
+		{
+			Environment.SetEnvironmentVariable(SocialUser, null);
+			launch(null, "TourSelectionMenu");
+			Environment.SetEnvironmentVariable(SocialUser, "fb7:Fay Bee");
+			click("ExistingUserButton");
+			runUntilView("AnonymousLogin");
+			click("FacebookButton");
+			runUntilView("TourSelectionMenu");
+			string fayId = player().playerId;
+			Assert.False(string.IsNullOrEmpty(fayId));
+			Assert.False(player().isAnonymous);
+
+			// A guest on another device, who signs in from the logout button's anonymous path.
+			Environment.SetEnvironmentVariable(SocialUser, null);
+			launch(null, "TourSelectionMenu");
+			click("MenButton");
+			runUntilView("TutorialView");
+			string guestId = player().playerId;
+			Assert.True(player().isAnonymous);
+			Assert.False(string.IsNullOrEmpty(guestId));
+			Assert.NotEqual(fayId, guestId);
+			App.Instance().signOut();
+			runUntilView("AnonymousLogin");
+
+			Environment.SetEnvironmentVariable(SocialUser, "fb7:Fay Bee");
+			click("FacebookButton");
+			OkContinue conflict = popup();
+			Assert.Equal(StringsStore.Get("signinConflictMessage"), text(conflict, "Title"));
+			Assert.Equal(guestId, player().playerId);
+			conflict.transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick();
+			runUntil(() => player().playerId == fayId, "signed in as the other player");
+			runUntilView("TourSelectionMenu");
+			Assert.Equal(fayId, Server.playerId);
+			Assert.False(player().isAnonymous);
+			Assert.Null(player().avatar);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable(SocialUser, null);
+		}
+	}
+
+	[Fact]
+	public void GoogleSignInIsCheckedAtTheNextStartAndAnotherIdentityOffersLogout()
+	{
+		try
+		{
+			Environment.SetEnvironmentVariable(SocialUser, null);
+			string data = launch(null, "TourSelectionMenu");
+			Environment.SetEnvironmentVariable(SocialUser, "g42:Gus Gee");
+			click("ExistingUserButton");
+			runUntilView("AnonymousLogin");
+			click("GooglePlusButton");
+			runUntilView("TourSelectionMenu");
+			string gusId = player().playerId;
+			Assert.False(player().isAnonymous);
+			Assert.Equal("g42", App.Instance().storeManager.settingsStore.retrieveString("gpgLoginId"));
+
+			launch(data, "TourSelectionMenu");
+			runUntil(() => App.Instance().storeManager.googlePlayService.isLoggedIn(), "auto-login");
+			run(30);
+			Assert.Null(Object.FindObjectOfType<OkContinue>());
+			Assert.Null(Object.FindObjectOfType<ForceLogoutPopup>());
+			Assert.Equal(gusId, player().playerId);
+
+			Environment.SetEnvironmentVariable(SocialUser, "g99:Other");
+			launch(data, "TourSelectionMenu");
+			OkContinue conflict = popup();
+			Assert.Equal(string.Format(StringsStore.Get("autoLoginConflictTitle"), "Google Plus"), text(conflict, "Title"));
+			conflict.transform.Find("CancelButton").GetComponent<tk2dUIItem>().OnClick();
+			runUntilNewView("TourSelectionMenu");
+			Assert.True(player().isAnonymous);
+			Assert.Equal(string.Empty, Server.playerId);
+			Assert.True(string.IsNullOrEmpty(App.Instance().storeManager.settingsStore.retrieveString("gpgLoginId")));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable(SocialUser, null);
+		}
+	}
+
+	[Fact]
+	public void SignOutFlushesTheAccountBackToTourSelection()
+	{
+		launch(null, "TourSelectionMenu");
+		createEmailAccount("sam@example.org", "pw");
+		Assert.False(string.IsNullOrEmpty(Server.playerId));
+
+		App.Instance().signOut();
+		runUntilNewView("TourSelectionMenu");
+		Assert.True(player().isAnonymous);
+		Assert.False(player().isGarteNoAccount);
+		Assert.Equal(string.Empty, Server.playerId);
+		Assert.True(GameObject.Find("ExistingUserButton").activeSelf);
+	}
+
+	[Fact]
+	public void SavedDataThatDoesNotDecryptForcesALogoutAtStart()
+	{
+		string data = launch(null, "TourSelectionMenu");
+		createEmailAccount("fred@example.org", "pw");
+		string fredId = player().playerId;
+
+		// The next start keeps the signed-in player.
+		launch(data, "TourSelectionMenu");
+		Assert.Null(Object.FindObjectOfType<ForceLogoutPopup>());
+		Assert.Equal(fredId, player().playerId);
+
+		// A purchase row written under another player's key, as in saved data copied from another install.
+		GameTest.Restart(data);
+		EncryptionHelper.SetPlayerId("another-player");
+		using (Microsoft.Data.Sqlite.SqliteConnection db = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(data, "db", "data.db")))
+		{
+			db.Open();
+			Microsoft.Data.Sqlite.SqliteCommand insert = db.CreateCommand();
+			insert.CommandText = "REPLACE INTO data (id, value) VALUES ($id, $value)";
+			insert.Parameters.AddWithValue("$id", EncryptionHelper.EncryptString("purchased"));
+			insert.Parameters.AddWithValue("$value", EncryptionHelper.EncryptString("3"));
+			insert.ExecuteNonQuery();
+		}
+		Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+		EncryptionHelper.SetPlayerId(string.Empty);
+		GameTest.Online();
+		Scene0.Create();
+		ForceLogoutPopup forced = null;
+		runUntil(() => (forced = Object.FindObjectOfType<ForceLogoutPopup>()) != null, "force logout popup");
+		forced.okButton.OnUp();
+		runUntilView("TourSelectionMenu");
+		Assert.True(string.IsNullOrEmpty(player().playerId));
+		Assert.Equal(string.Empty, Server.playerId);
+	}
+}
