@@ -37,7 +37,7 @@ public class LoginJobTests
 			Host.Step();
 			Thread.Sleep(1);
 		}
-		throw new Exception("not reached: " + what + " (view " + view() + ")");
+		throw new Exception("not reached: " + what + " (view " + view() + ") " + string.Join(" | ", Host.Exceptions));
 	}
 
 	static void runUntilView(string name)
@@ -66,6 +66,9 @@ public class LoginJobTests
 	{
 		if (data == null) data = GameTest.NewDataFolder();
 		else GameTest.Restart(data);
+		// A launch is a new process: the game's static reachability signal keeps no listener of an earlier app.
+		NetAvailabiltyService.netAvailable.removeAll();
+		NetAvailabiltyService.isAvailable = false;
 		GameTest.Online();
 		Scene0.Create();
 		runUntilView(firstView);
@@ -278,6 +281,8 @@ public class LoginJobTests
 		}
 		Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
 		EncryptionHelper.SetPlayerId(string.Empty);
+		NetAvailabiltyService.netAvailable.removeAll();
+		NetAvailabiltyService.isAvailable = false;
 		GameTest.Online();
 		Scene0.Create();
 		ForceLogoutPopup forced = null;
