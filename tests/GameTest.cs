@@ -37,6 +37,7 @@ public static class GameTest
 		Host.PersistentDataPath = data;
 		Server.clearUrls();
 		EncryptionHelper.SetPlayerId(string.Empty);
+		NetAvailabiltyService.isAvailable = false;
 		// A relaunch starts with the game's static signals empty: listeners of the objects just destroyed go.
 		foreach (Type type in typeof(App).Assembly.GetTypes())
 		{

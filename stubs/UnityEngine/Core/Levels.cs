@@ -126,7 +126,7 @@ namespace UnityEngine
 			}
 			GameObject controller = new GameObject(objectName);
 			Component c = controller.AddComponent(type, false);
-			Placeholders.FillFields(c);
+			Placeholders.FillLevelFields(c);
 			bringingUp = true;
 			try
 			{

@@ -97,7 +97,14 @@ namespace UnityEngine
 			FillFields(c, 0);
 		}
 
-		// depth bounds the filling of parts within parts (a class holding a field of its own type).
+		// A level's own component: its fields of a component the game builds itself stay null (see MadeByFactory).
+		internal static void FillLevelFields(Component c)
+		{
+			FillFields(c, -1);
+		}
+
+		// depth bounds the filling of parts within parts (a class holding a field of its own type); a level's own
+		// component comes in at -1.
 		static void FillFields(Component c, int depth)
 		{
 			GameObject owner = c.gameObject;
@@ -123,6 +130,8 @@ namespace UnityEngine
 							f.SetValue(c, NewSerialized(ft, 1));
 						continue;
 					}
+					if (depth < 0 && isComponent && MadeByFactory(ft))
+						continue;
 					if ((Object)f.GetValue(c) != null)
 						continue;
 					GameObject child = Child(owner, f.Name);
@@ -171,6 +180,16 @@ namespace UnityEngine
 					if (IsSerialized(f) && f.GetValue(o) == null && IsSerializedClass(f.FieldType))
 						f.SetValue(o, NewSerialized(f.FieldType, depth + 1));
 			return o;
+		}
+
+		// A component the game builds itself at run time (its class has a static create... method returning it, from a
+		// prefab) is not part of a level's scene: such a field of the level's component stays null until the game creates it.
+		static bool MadeByFactory(Type type)
+		{
+			foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+				if (m.Name.StartsWith("create", StringComparison.OrdinalIgnoreCase) && m.ReturnType == type)
+					return true;
+			return false;
 		}
 
 		// Adds the engine parts a primitive has (mesh filter, renderer), by name, when those types exist.
