@@ -38,8 +38,12 @@ public class PushNotificationRegisteration
 			yield break;
 	}
 	
+	// The notifications the native plugin holds for the app (opened from one); none without the plugin.
+	[NonSerialized]
+	public static System.Collections.Generic.List<System.Collections.IDictionary> remoteNotifications;
+
 	public static System.Collections.Generic.List<System.Collections.IDictionary> getRemoteNotifications()
 	{
-		return null;
+		return remoteNotifications;
 	}
 }
