@@ -222,4 +222,57 @@ public class MiscJobTests
 		}
 		finally { File.Delete(download("rating.json")); }
 	}
+
+	// J25: with a device push token the account is registered on the server; a notification's deep link opens the live menu,
+	// or the main menu while live mode is below its min version.
+	[Fact]
+	public void PushRegistrationAndDeepLinks()
+	{
+		PushNotificationRegisteration.token = "device-push-token";
+		try
+		{
+			string data = GameTest.NewDataFolder();
+			App app = launchOnline(data);
+			GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+			Scene0.Run(300, view => { });
+			string playerId = app.storeManager.accountStore.retrievePlayer().playerId;
+			Assert.True(runUntil(() => StandInServer.Store.state.pushRegistrations.Exists(r => (string)r["userId"] == playerId && (string)r["pushId"] == "device-push-token" && (string)r["pushService"] == "google" && (string)r["language"] == "en")));
+
+			Hashtable link = new Hashtable();
+			link["menuDeeplink"] = "liveEventTile";
+			link["matchId"] = "42";
+			PushNotificationRegisteration.remoteNotifications = new List<IDictionary> { link };
+			Assert.Equal("LiveMenu", openedLevel(GameTest.NewDataFolder()));
+			publish("minVersions.json", "[{\"store\":\"google\",\"minVersion\":{\"challenges\":\"9.0\"}}]", DateTime.UtcNow.AddHours(-1));
+			Assert.Equal("MainMenu", openedLevel(GameTest.NewDataFolder()));
+		}
+		finally
+		{
+			PushNotificationRegisteration.token = null;
+			PushNotificationRegisteration.remoteNotifications = null;
+			File.Delete(download("minVersions.json"));
+		}
+	}
+
+	// Runs frames until done holds (the server stand-in answers on its own thread), for at most ten seconds.
+	static bool runUntil(Func<bool> done)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		while (!done() && DateTime.UtcNow < end)
+		{
+			Host.Step();
+			System.Threading.Thread.Sleep(5);
+		}
+		return done();
+	}
+
+	// A launch online through scene 0; the level the app has loaded after the splash.
+	static string openedLevel(string data)
+	{
+		GameTest.Restart(data);
+		GameTest.Online();
+		Scene0.Create();
+		runUntil(() => Application.loadedLevelName != "Splash");
+		return Application.loadedLevelName;
+	}
 }
