@@ -275,4 +275,72 @@ public class MiscJobTests
 		runUntil(() => Application.loadedLevelName != "Splash");
 		return Application.loadedLevelName;
 	}
+
+	// J29: a completed achievement goes to Google Play Games under its mapped id once the player is signed in there,
+	// and to nobody before.
+	[Fact]
+	public void AchievementsAreReportedToTheSignedInService()
+	{
+		try
+		{
+			App app = launchOnline(GameTest.NewDataFolder());
+			StoreManager stores = app.storeManager;
+			string before = outputOf(() => stores.achievementService.achievementComplete(Achievements.noviceBoss));
+			Assert.DoesNotContain("achievement", before);
+			Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "g-77:Player");
+			stores.googlePlayService.login();
+			Assert.True(stores.googlePlayService.isLoggedIn());
+			string after = outputOf(() => stores.achievementService.achievementComplete(Achievements.noviceBoss));
+			Assert.Contains("Google Play Games: achievement " + Achievements.googleAchievemtsIds[Achievements.noviceBoss] + " 100%", after);
+			Assert.DoesNotContain("not signed in", after);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
+	}
+
+	// J32: the end views' share buttons post a screenshot with the brag message, to Twitter through Soomla and to Facebook
+	// through its bridge, and hand the result back.
+	[Fact]
+	public void ScreenshotsAreSharedOnTwitterAndFacebook()
+	{
+		Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "s-5:Sharer");
+		try
+		{
+			App app = launchOnline(GameTest.NewDataFolder());
+			StoreManager stores = app.storeManager;
+			ShareTarget target = new GameObject("ShareTarget").AddComponent<ShareTarget>();
+			Assert.True(stores.twitterService.canPostScreenshotToTwitter());
+			stores.twitterService.postScreenshotToTwitter("I won", "http://example.test/", "ShareTarget", "screenshotPostedToTwitter");
+			Host.Step();
+			TwitterPostPopup twitter = Object.FindObjectOfType<TwitterPostPopup>();
+			string tweeted = outputOf(() => { twitter.postButton.OnClick(); Host.Step(5); });
+			Assert.Contains("Soomla Profile: twitter image stick_tennis_live.png \"I won http://example.test/ \" for s-5", tweeted);
+			Assert.Equal("screenshotPostedToTwitter", target.called);
+
+			stores.facebookService.login();
+			Host.Step();
+			Assert.True(stores.facebookService.canPostScreenshotToFB());
+			string error = "none";
+			bool cancelled = true;
+			((SocialService)stores.facebookService).onScreenshotPosted.add(new Action<string, bool>((e, c) => { error = e; cancelled = c; }));
+			stores.facebookService.postScreenshotToFB("I won", "http://example.test/", "ShareTarget", "screenshotPostedToFB");
+			Host.Step();
+			string posted = outputOf(() => { Object.FindObjectOfType<FacebookPostPopup>().postButton.OnClick(); Host.Step(5); });
+			Assert.Contains("Facebook: screenshot post accepted", posted);
+			Assert.Null(error);
+			Assert.False(cancelled);
+			Assert.Empty(Host.Exceptions);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
+	}
+}
+
+// The object a share names for its callback, as the end views name themselves.
+public class ShareTarget : MonoBehaviour
+{
+	public string called;
+
+	public void screenshotPostedToTwitter()
+	{
+		called = "screenshotPostedToTwitter";
+	}
 }
