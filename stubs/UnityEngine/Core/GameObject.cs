@@ -259,6 +259,7 @@ namespace UnityEngine
 		{
 			List<Component> list = new List<Component>();
 			Collect(type, list, true, includeInactive);
+			AddOnPlaceholderIfNone(type, list);
 			return (Component[])ToArray(type, list);
 		}
 
@@ -271,7 +272,18 @@ namespace UnityEngine
 		{
 			List<Component> list = new List<Component>();
 			Collect(typeof(T), list, true, includeInactive);
+			AddOnPlaceholderIfNone(typeof(T), list);
 			return (T[])ToArray(typeof(T), list);
+		}
+
+		// As GetComponentInChildren: a placeholder whose hierarchy has none of the type gets one on itself.
+		void AddOnPlaceholderIfNone(Type type, List<Component> list)
+		{
+			if (list.Count > 0 || !placeholder)
+				return;
+			Component c = FindOrAddOnPlaceholder(type);
+			if (c != null)
+				list.Add(c);
 		}
 
 		public T[] GetComponentsInParent<T>()
