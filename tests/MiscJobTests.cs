@@ -48,13 +48,23 @@ public class MiscJobTests
 		File.SetLastWriteTimeUtc(download(name), modified);
 	}
 
+	// A new process on the data folder with the server stand-in reachable. The network signal is static: listeners that
+	// earlier runs in this test process left on it (their apps are gone) are dropped, as a new process would not have them.
+	static void relaunchOnline(string data)
+	{
+		GameTest.Restart(data);
+		NetAvailabiltyService.netAvailable.removeAll();
+		GameTest.Online();
+	}
+
 	// A launch through scene 0 with the server stand-in reachable, up to the first view.
 	static App launchOnline(string data)
 	{
-		GameTest.Restart(data);
-		GameTest.Online();
+		relaunchOnline(data);
 		Scene0.Create();
-		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		string first = null;
+		runUntil(() => (first = Scene0.RunUntilFirstView(1, view => { })) != null);
+		Assert.Equal("TourSelectionMenu", first);
 		return App.Instance();
 	}
 
@@ -195,7 +205,7 @@ public class MiscJobTests
 			TourStore tours = app.storeManager.tourStore;
 			tours.clearCache();
 			Assert.Null(tours.retrieveTours());
-			Scene0.Run(100, view => { });
+			Assert.True(runUntil(() => tours.retrieveTours() != null));
 			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
 		}
 		finally { File.Delete(download("minVersions.json")); }
@@ -234,9 +244,9 @@ public class MiscJobTests
 			string data = GameTest.NewDataFolder();
 			App app = launchOnline(data);
 			GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
-			Scene0.Run(300, view => { });
+			Assert.True(runUntil(() => StandInServer.Store.state.pushRegistrations.Exists(r => (string)r["pushId"] == "device-push-token")));
 			string playerId = app.storeManager.accountStore.retrievePlayer().playerId;
-			Assert.True(runUntil(() => StandInServer.Store.state.pushRegistrations.Exists(r => (string)r["userId"] == playerId && (string)r["pushId"] == "device-push-token" && (string)r["pushService"] == "google" && (string)r["language"] == "en")));
+			Assert.Contains(StandInServer.Store.state.pushRegistrations, r => (string)r["userId"] == playerId && (string)r["pushId"] == "device-push-token" && (string)r["pushService"] == "google" && (string)r["language"] == "en");
 
 			Hashtable link = new Hashtable();
 			link["menuDeeplink"] = "liveEventTile";
@@ -269,8 +279,7 @@ public class MiscJobTests
 	// A launch online through scene 0; the level the app has loaded after the splash.
 	static string openedLevel(string data)
 	{
-		GameTest.Restart(data);
-		GameTest.Online();
+		relaunchOnline(data);
 		Scene0.Create();
 		runUntil(() => Application.loadedLevelName != "Splash");
 		return Application.loadedLevelName;
@@ -331,6 +340,29 @@ public class MiscJobTests
 			Assert.Empty(Host.Exceptions);
 		}
 		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
+	}
+
+	// J33: the developer views come up: mode selection leads to the configuration input (its player lists filled from
+	// players.db), and the SDK test view goes back to mode selection.
+	[Fact]
+	public void DeveloperViewsComeUp()
+	{
+		App app = launchOnline(GameTest.NewDataFolder());
+		string shown = null;
+		app.pushView("ModeSelectionScene");
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("ModeSelectionScene", shown);
+		GameObject.Find("GameConfig").GetComponent<tk2dUIItem>().OnClick();
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("ConfigurationInput", shown);
+		Assert.Equal("youMale", ((ConfigurationInputController)app.currentView).selectedPlayer.text);
+		app.replaceView("SDKTestScene");
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("SDKTestScene", shown);
+		Input.PressKey(KeyCode.Escape);
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("ModeSelectionScene", shown);
+		Assert.Empty(Host.Exceptions);
 	}
 }
 
