@@ -364,6 +364,26 @@ public class MiscJobTests
 		Assert.Equal("ModeSelectionScene", shown);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	// J23: going to the background closes the account stores; coming back re-checks the network, so a network that came
+	// back meanwhile is seen, and the tour choice then signs the device in on the server with the reopened stores.
+	[Fact]
+	public void ReturningFromTheBackgroundRechecksTheNetwork()
+	{
+		string data = GameTest.NewDataFolder();
+		NetAvailabiltyService.netAvailable.removeAll();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		Assert.False(NetAvailabiltyService.isAvailable);
+		Host.Pause(true);
+		GameTest.Online();
+		Host.Pause(false);
+		Assert.True(runUntil(() => NetAvailabiltyService.isAvailable));
+		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		AccountStore accounts = App.Instance().storeManager.accountStore;
+		Assert.True(runUntil(() => !string.IsNullOrEmpty(accounts.retrievePlayer().playerId)));
+		Assert.NotNull(StandInServer.Store.find(accounts.retrievePlayer().playerId));
+	}
 }
 
 // The object a share names for its callback, as the end views name themselves.
