@@ -88,23 +88,37 @@ public class MiscJobTests
 		return shown;
 	}
 
+	// Issue 8: on a fresh data folder the stores open without an error and read the bundled data: the drills, tutorials and
+	// bosses with their opponents, the default gear, the strings, both tours, and the billing inventory.
 	[Fact]
 	public void StoresOpenWithoutErrorsAndReadTheBundledData()
 	{
 		GameTest.NewDataFolder();
 		App app = null;
-		string errors = errorsOf(() => { app = App.Instance(); app.init(); });
-		Assert.DoesNotContain("Error:", errors);
+		string errors = null;
+		string output = outputOf(() => errors = errorsOf(() => { app = App.Instance(); app.init(); }));
+		Assert.Equal("", errors);
+		Assert.Contains("Unibill: ready", output);
 		StoreManager stores = app.storeManager;
 		stores.accountStore.insertDefaultPlayerIfEmpty();
 		stores.accountStore.switchAvatar(false);
-		MatchConfig drill = stores.playersStore.retrieveMatch("practiceM1");
-		Assert.NotNull(drill.opponent);
+		foreach (string id in new[] { "tutorial1", "tutorial2", "practiceM1", "practiceF1", "club1", "club2" })
+		{
+			MatchConfig match = stores.playersStore.retrieveMatch(id);
+			Assert.False(string.IsNullOrEmpty(match.opponent.shortName), id);
+		}
+		Assert.True(stores.playersStore.retrievePlayer("youFemale").female);
 		Assert.Equal(1.0, stores.configStore.retrieveRacquet("standard").powerFactor);
+		Assert.Equal(19.0, stores.configStore.retrieveShoe("stickBasic").runningSpeedMale);
+		Assert.Equal(Color.white, stores.configStore.retrieveClothes("M_F_standard").kitColour);
 		Assert.Equal("Deuce", StringsStore.Get("overlayDeuce"));
 		List<Tour> tours = stores.tourStore.retrieveTours();
 		Assert.Equal("1", tours[0].matchId);
 		Assert.Equal(63, tours[0].players.Count);
+		Assert.False(((PlayerConfig)tours[0].players[0]).female);
+		stores.tourStore.clearCache();
+		stores.tourStore.setJsonFileName(true);
+		Assert.True(((PlayerConfig)stores.tourStore.retrieveTours()[0].players[0]).female);
 	}
 
 	[Fact]
