@@ -48,13 +48,23 @@ public class MiscJobTests
 		File.SetLastWriteTimeUtc(download(name), modified);
 	}
 
+	// A new process on the data folder with the server stand-in reachable. The network signal is static: listeners that
+	// earlier runs in this test process left on it (their apps are gone) are dropped, as a new process would not have them.
+	static void relaunchOnline(string data)
+	{
+		GameTest.Restart(data);
+		NetAvailabiltyService.netAvailable.removeAll();
+		GameTest.Online();
+	}
+
 	// A launch through scene 0 with the server stand-in reachable, up to the first view.
 	static App launchOnline(string data)
 	{
-		GameTest.Restart(data);
-		GameTest.Online();
+		relaunchOnline(data);
 		Scene0.Create();
-		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		string first = null;
+		runUntil(() => (first = Scene0.RunUntilFirstView(1, view => { })) != null);
+		Assert.Equal("TourSelectionMenu", first);
 		return App.Instance();
 	}
 
@@ -78,23 +88,37 @@ public class MiscJobTests
 		return shown;
 	}
 
+	// Issue 8: on a fresh data folder the stores open without an error and read the bundled data: the drills, tutorials and
+	// bosses with their opponents, the default gear, the strings, both tours, and the billing inventory.
 	[Fact]
 	public void StoresOpenWithoutErrorsAndReadTheBundledData()
 	{
 		GameTest.NewDataFolder();
 		App app = null;
-		string errors = errorsOf(() => { app = App.Instance(); app.init(); });
-		Assert.DoesNotContain("Error:", errors);
+		string errors = null;
+		string output = outputOf(() => errors = errorsOf(() => { app = App.Instance(); app.init(); }));
+		Assert.Equal("", errors);
+		Assert.Contains("Unibill: ready", output);
 		StoreManager stores = app.storeManager;
 		stores.accountStore.insertDefaultPlayerIfEmpty();
 		stores.accountStore.switchAvatar(false);
-		MatchConfig drill = stores.playersStore.retrieveMatch("practiceM1");
-		Assert.NotNull(drill.opponent);
+		foreach (string id in new[] { "tutorial1", "tutorial2", "practiceM1", "practiceF1", "club1", "club2" })
+		{
+			MatchConfig match = stores.playersStore.retrieveMatch(id);
+			Assert.False(string.IsNullOrEmpty(match.opponent.shortName), id);
+		}
+		Assert.True(stores.playersStore.retrievePlayer("youFemale").female);
 		Assert.Equal(1.0, stores.configStore.retrieveRacquet("standard").powerFactor);
+		Assert.Equal(19.0, stores.configStore.retrieveShoe("stickBasic").runningSpeedMale);
+		Assert.Equal(Color.white, stores.configStore.retrieveClothes("M_F_standard").kitColour);
 		Assert.Equal("Deuce", StringsStore.Get("overlayDeuce"));
 		List<Tour> tours = stores.tourStore.retrieveTours();
 		Assert.Equal("1", tours[0].matchId);
 		Assert.Equal(63, tours[0].players.Count);
+		Assert.False(((PlayerConfig)tours[0].players[0]).female);
+		stores.tourStore.clearCache();
+		stores.tourStore.setJsonFileName(true);
+		Assert.True(((PlayerConfig)stores.tourStore.retrieveTours()[0].players[0]).female);
 	}
 
 	[Fact]
@@ -195,7 +219,7 @@ public class MiscJobTests
 			TourStore tours = app.storeManager.tourStore;
 			tours.clearCache();
 			Assert.Null(tours.retrieveTours());
-			Scene0.Run(100, view => { });
+			Assert.True(runUntil(() => tours.retrieveTours() != null));
 			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
 		}
 		finally { File.Delete(download("minVersions.json")); }
@@ -221,5 +245,168 @@ public class MiscJobTests
 			Assert.False(launchOnline(data).storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
 		}
 		finally { File.Delete(download("rating.json")); }
+	}
+
+	// J25: with a device push token the account is registered on the server; a notification's deep link opens the live menu,
+	// or the main menu while live mode is below its min version.
+	[Fact]
+	public void PushRegistrationAndDeepLinks()
+	{
+		PushNotificationRegisteration.token = "device-push-token";
+		try
+		{
+			string data = GameTest.NewDataFolder();
+			App app = launchOnline(data);
+			GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+			Assert.True(runUntil(() => StandInServer.Store.state.pushRegistrations.Exists(r => (string)r["pushId"] == "device-push-token")));
+			string playerId = app.storeManager.accountStore.retrievePlayer().playerId;
+			Assert.Contains(StandInServer.Store.state.pushRegistrations, r => (string)r["userId"] == playerId && (string)r["pushId"] == "device-push-token" && (string)r["pushService"] == "google" && (string)r["language"] == "en");
+
+			Hashtable link = new Hashtable();
+			link["menuDeeplink"] = "liveEventTile";
+			link["matchId"] = "42";
+			PushNotificationRegisteration.remoteNotifications = new List<IDictionary> { link };
+			Assert.Equal("LiveMenu", openedLevel(GameTest.NewDataFolder()));
+			publish("minVersions.json", "[{\"store\":\"google\",\"minVersion\":{\"challenges\":\"9.0\"}}]", DateTime.UtcNow.AddHours(-1));
+			Assert.Equal("MainMenu", openedLevel(GameTest.NewDataFolder()));
+		}
+		finally
+		{
+			PushNotificationRegisteration.token = null;
+			PushNotificationRegisteration.remoteNotifications = null;
+			File.Delete(download("minVersions.json"));
+		}
+	}
+
+	// Runs frames until done holds (the server stand-in answers on its own thread), for at most ten seconds.
+	static bool runUntil(Func<bool> done)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		while (!done() && DateTime.UtcNow < end)
+		{
+			Host.Step();
+			System.Threading.Thread.Sleep(5);
+		}
+		return done();
+	}
+
+	// A launch online through scene 0; the level the app has loaded after the splash.
+	static string openedLevel(string data)
+	{
+		relaunchOnline(data);
+		Scene0.Create();
+		runUntil(() => Application.loadedLevelName != "Splash");
+		return Application.loadedLevelName;
+	}
+
+	// J29: a completed achievement goes to Google Play Games under its mapped id once the player is signed in there,
+	// and to nobody before.
+	[Fact]
+	public void AchievementsAreReportedToTheSignedInService()
+	{
+		try
+		{
+			App app = launchOnline(GameTest.NewDataFolder());
+			StoreManager stores = app.storeManager;
+			string before = outputOf(() => stores.achievementService.achievementComplete(Achievements.noviceBoss));
+			Assert.DoesNotContain("achievement", before);
+			Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "g-77:Player");
+			stores.googlePlayService.login();
+			Assert.True(stores.googlePlayService.isLoggedIn());
+			string after = outputOf(() => stores.achievementService.achievementComplete(Achievements.noviceBoss));
+			Assert.Contains("Google Play Games: achievement " + Achievements.googleAchievemtsIds[Achievements.noviceBoss] + " 100%", after);
+			Assert.DoesNotContain("not signed in", after);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
+	}
+
+	// J32: the end views' share buttons post a screenshot with the brag message, to Twitter through Soomla and to Facebook
+	// through its bridge, and hand the result back.
+	[Fact]
+	public void ScreenshotsAreSharedOnTwitterAndFacebook()
+	{
+		Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "s-5:Sharer");
+		try
+		{
+			App app = launchOnline(GameTest.NewDataFolder());
+			StoreManager stores = app.storeManager;
+			ShareTarget target = new GameObject("ShareTarget").AddComponent<ShareTarget>();
+			Assert.True(stores.twitterService.canPostScreenshotToTwitter());
+			stores.twitterService.postScreenshotToTwitter("I won", "http://example.test/", "ShareTarget", "screenshotPostedToTwitter");
+			Host.Step();
+			TwitterPostPopup twitter = Object.FindObjectOfType<TwitterPostPopup>();
+			string tweeted = outputOf(() => { twitter.postButton.OnClick(); Host.Step(5); });
+			Assert.Contains("Soomla Profile: twitter image stick_tennis_live.png \"I won http://example.test/ \" for s-5", tweeted);
+			Assert.Equal("screenshotPostedToTwitter", target.called);
+
+			stores.facebookService.login();
+			Host.Step();
+			Assert.True(stores.facebookService.canPostScreenshotToFB());
+			string error = "none";
+			bool cancelled = true;
+			((SocialService)stores.facebookService).onScreenshotPosted.add(new Action<string, bool>((e, c) => { error = e; cancelled = c; }));
+			stores.facebookService.postScreenshotToFB("I won", "http://example.test/", "ShareTarget", "screenshotPostedToFB");
+			Host.Step();
+			string posted = outputOf(() => { Object.FindObjectOfType<FacebookPostPopup>().postButton.OnClick(); Host.Step(5); });
+			Assert.Contains("Facebook: screenshot post accepted", posted);
+			Assert.Null(error);
+			Assert.False(cancelled);
+			Assert.Empty(Host.Exceptions);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
+	}
+
+	// J33: the developer views come up: mode selection leads to the configuration input (its player lists filled from
+	// players.db), and the SDK test view goes back to mode selection.
+	[Fact]
+	public void DeveloperViewsComeUp()
+	{
+		App app = launchOnline(GameTest.NewDataFolder());
+		string shown = null;
+		app.pushView("ModeSelectionScene");
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("ModeSelectionScene", shown);
+		GameObject.Find("GameConfig").GetComponent<tk2dUIItem>().OnClick();
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("ConfigurationInput", shown);
+		Assert.Equal("youMale", ((ConfigurationInputController)app.currentView).selectedPlayer.text);
+		app.replaceView("SDKTestScene");
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("SDKTestScene", shown);
+		Input.PressKey(KeyCode.Escape);
+		Scene0.Run(200, view => shown = view);
+		Assert.Equal("ModeSelectionScene", shown);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// J23: going to the background closes the account stores; coming back re-checks the network, so a network that came
+	// back meanwhile is seen, and the tour choice then signs the device in on the server with the reopened stores.
+	[Fact]
+	public void ReturningFromTheBackgroundRechecksTheNetwork()
+	{
+		string data = GameTest.NewDataFolder();
+		NetAvailabiltyService.netAvailable.removeAll();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		Assert.False(NetAvailabiltyService.isAvailable);
+		Host.Pause(true);
+		GameTest.Online();
+		Host.Pause(false);
+		Assert.True(runUntil(() => NetAvailabiltyService.isAvailable));
+		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		AccountStore accounts = App.Instance().storeManager.accountStore;
+		Assert.True(runUntil(() => !string.IsNullOrEmpty(accounts.retrievePlayer().playerId)));
+		Assert.NotNull(StandInServer.Store.find(accounts.retrievePlayer().playerId));
+	}
+}
+
+// The object a share names for its callback, as the end views name themselves.
+public class ShareTarget : MonoBehaviour
+{
+	public string called;
+
+	public void screenshotPostedToTwitter()
+	{
+		called = "screenshotPostedToTwitter";
 	}
 }
