@@ -38,7 +38,7 @@ public static class GameTest
 		Server.clearUrls();
 		EncryptionHelper.SetPlayerId(string.Empty);
 		NetAvailabiltyService.isAvailable = false;
-		// A relaunch starts with the game's static signals empty: listeners of the objects just destroyed go.
+		// A relaunch starts with the game's static signals and events empty: listeners of the objects just destroyed go.
 		foreach (Type type in typeof(App).Assembly.GetTypes())
 		{
 			if (type.ContainsGenericParameters) continue;
@@ -46,6 +46,7 @@ public static class GameTest
 			{
 				SignalBase signal = typeof(SignalBase).IsAssignableFrom(field.FieldType) ? field.GetValue(null) as SignalBase : null;
 				if (signal != null) signal.removeAll();
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly) field.SetValue(null, null);
 			}
 		}
 	}
