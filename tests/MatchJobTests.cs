@@ -196,4 +196,97 @@ public class MatchJobTests
 			UpdatePlaySystem.pointCompleteDelay = delay;
 		}
 	}
+
+	// One point won by the player through the umpire and the score keeper, the ball's part played by the test (see the
+	// class comment): the player serves an ace (struck, in the box, a second bounce; the strokes stand still while
+	// paused), or the opponent double-faults (a swing at the toss and its bounce, twice). Between points the scorecard
+	// the game brings up is continued. Returns false if no point is ready within the frames.
+	static bool PlayerWinsAPoint(Match match)
+	{
+		PointState point = match.GetComponent<PointState>();
+		Participants participants = match.GetComponent<Participants>();
+		Ball ball = participants.ball.state;
+		Scorecard card = Object.FindObjectOfType<Scorecard>();
+		int receiverPoints = participants.player1.score.points;
+		int games = participants.player1.score.games;
+		for (int faults = 0; faults < 2; faults++)
+		{
+			int frames = 0;
+			while (!(point.pointCompleteState == 0 && !ball.inPlay && !match.GetComponent<Pause>().paused && !card.restartGameOnHide
+				&& (participants.server.entity.GetComponent<PlayerAnimation>().label == "prepareServe" || participants.server.entity.GetComponent<PlayerAnimation>().label == "toss")))
+			{
+				if (frames++ > 300)
+				{
+					Console.WriteLine("stuck: state " + point.pointCompleteState + " inPlay " + ball.inPlay + " paused " + match.GetComponent<Pause>().paused + " restart " + card.restartGameOnHide + " showing " + card.container.isShowing + " label " + participants.server.entity.GetComponent<PlayerAnimation>().label + " score " + participants.player1.score.points + "/" + participants.player1.score.games);
+					return false;
+				}
+				if (card.restartGameOnHide && card.container.isShowing && !card.startHide && card.hideTime <= 0) card.continueBtn.OnClick();
+				Host.Step();
+			}
+			PlayerEntityWrapper server = participants.server;
+			if (server == participants.player1)
+			{
+				ClickPauseButton();
+				Point3d inBox = new Point3d(-server.state.courtSide * server.state.serviceSide * GameSize.ballCourtWidthHalf / 2, -server.state.courtSide * GameSize.ballServiceBoxLength / 2, 0);
+				ball.inPlay = true;
+				server.state.hitBall = true;
+				Host.Step();
+				server.state.hitBall = false;
+				point.bounceMessage(inBox, 1, true);
+				Host.Step();
+				point.bounceMessage(inBox, 2, true);
+				Host.Step();
+				ClickPauseButton();
+				return true;
+			}
+			ball.inPlay = true;
+			point.swingAtBall();
+			point.bounceMessage(server.state.ball.position, 1, true);
+			Host.Step();
+			// The fault's call is raised the next frame.
+			Host.Step();
+		}
+		return true;
+	}
+
+	[Fact]
+	public void BossMatchFromThePracticeMenuWonPointByPointStoresTheStarsAndReturnsToTheMenu()
+	{
+		App app = NewInstallAtTutorial();
+		MatchConfig config = StartBossMatch(app);
+		Match match = Object.FindObjectOfType<Match>();
+		Participants participants = match.GetComponent<Participants>();
+		Assert.True(app.storeManager.matchConfigurator.hasStoredMatch());
+		double delay = UpdatePlaySystem.pointCompleteDelay;
+		UpdatePlaySystem.pointCompleteDelay = 0;
+		try
+		{
+			Assert.True(PlayerWinsAPoint(match));
+			Assert.Equal(1, participants.player1.score.points);
+			for (int n = 0; n < 100 && !Object.FindObjectOfType<FinishBossTrainingSystem>(); n++)
+				Assert.True(PlayerWinsAPoint(match));
+		}
+		finally
+		{
+			UpdatePlaySystem.pointCompleteDelay = delay;
+		}
+		// The set is won 6-0; the finish system's message, then its scorecard, then the level progress, each continued.
+		FinishBossTrainingSystem finish = Object.FindObjectOfType<FinishBossTrainingSystem>();
+		Assert.NotNull(finish);
+		Assert.Equal(6, participants.player1.scoreConfig.set1);
+		Assert.True(config.finishComponent.won);
+		Host.Step(120);
+		finish.finishMessage.continueToScorecard.OnClick();
+		Host.Step(60);
+		Object.FindObjectOfType<ScorecardDisplay>().continueButton.OnClick();
+		Host.Step(60);
+		Object.FindObjectOfType<PracticeLevelProgress>().transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
+		Assert.Equal("PracticeMenu", RunUntilShown(600));
+
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice(config.id);
+		Assert.True(best.complete);
+		Assert.Equal(3, best.stars);
+		Assert.False(app.storeManager.matchConfigurator.hasStoredMatch());
+		Assert.Empty(Host.Exceptions);
+	}
 }
