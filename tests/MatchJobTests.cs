@@ -135,7 +135,7 @@ public class MatchJobTests
 	}
 
 	[Fact]
-	public void UpdatePlaySystemJudgesAServeFromTheBallState()
+	public void UpdatePlaySystemJudgesServesAndARallyFromTheBallStateAndTheScoreFollows()
 	{
 		App app = NewInstallAtTutorial();
 		StartBossMatch(app);
@@ -177,6 +177,15 @@ public class MatchJobTests
 			// Net: over the net cord into the box is a let; into the net, landing on the server's own side, a fault.
 			Assert.Equal(UpdatePlaySystem.processServeNetCord, serve(() => { point.hitNetAndOverMessage(); point.bounceMessage(at(boxX, boxY), 1, true); }));
 			Assert.Equal(UpdatePlaySystem.processServeLost, serve(() => { point.hitNetMessage(); point.bounceMessage(at(boxX, -boxY / 4), 1, true); }));
+			// A rally: the receiver returns the good serve into the net, landing on the receiver's own half: the server's point.
+			Assert.Equal(0, serve(() => point.bounceMessage(at(boxX, boxY), 1, true)));
+			participants.receiver.state.hitBall = true;
+			Host.Step();
+			participants.receiver.state.hitBall = false;
+			point.hitNetMessage();
+			point.bounceMessage(at(boxX, boxY / 4), 1, true);
+			Host.Step();
+			Assert.Equal(UpdatePlaySystem.pointWonServer, point.pointCompleteState);
 			// In: the serve lands in the box and nothing is called; its second bounce is an ace for the server.
 			Assert.Equal(0, serve(() => point.bounceMessage(at(boxX, boxY), 1, true)));
 			point.bounceMessage(at(boxX, boxY), 2, true);
