@@ -272,6 +272,7 @@ public class MatchJobTests
 		{
 			Assert.True(PlayerWinsAPoint(match));
 			Assert.Equal(1, participants.player1.score.points);
+			Assert.Equal("15", Object.FindObjectOfType<Scoreboard>().points1.text);
 			for (int n = 0; n < 100 && !Object.FindObjectOfType<FinishBossTrainingSystem>(); n++)
 				Assert.True(PlayerWinsAPoint(match));
 		}
