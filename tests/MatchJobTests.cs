@@ -208,8 +208,9 @@ public class MatchJobTests
 
 	// One point won by the player through the umpire and the score keeper, the ball's part played by the test (see the
 	// class comment): the player serves an ace (struck, in the box, a second bounce; the strokes stand still while
-	// paused), or the opponent double-faults (a swing at the toss and its bounce, twice). Between points the scorecard
-	// the game brings up is continued. Returns false if no point is ready within the frames.
+	// paused), or the opponent double-faults (a swing at the toss and its bounce, twice). A point is ready when the
+	// server is at the serve (its toss, never released here, may have begun). Between points the scorecard the game
+	// brings up is continued. Returns false if no point is ready within the frames.
 	static bool PlayerWinsAPoint(Match match)
 	{
 		PointState point = match.GetComponent<PointState>();
