@@ -95,9 +95,9 @@ INSERT INTO strings VALUES ('fetchFriendsError', 'No se pudo obtener a tus amigo
 INSERT INTO strings VALUES ('follow', 'Seguir');
 INSERT INTO strings VALUES ('following', 'Siguiendo');
 INSERT INTO strings VALUES ('gameAlreadyExistsWarning', 'Ya existe una partida para esta cuenta.');
-INSERT INTO strings VALUES ('gcAutoLoginConflictMessage', 'Este dispositivo tiene la sesión de {0}, pero la partida se guardó para {1}.');
+INSERT INTO strings VALUES ('gcAutoLoginConflictMessage', 'Este dispositivo tiene la sesión de {1}, pero la partida se guardó para {0}.');
 INSERT INTO strings VALUES ('gcAutoLoginSignInRequiredMessage', 'Inicia sesión como {0} para continuar.');
-INSERT INTO strings VALUES ('gpgAutoLoginConflictMessage', 'Este dispositivo tiene la sesión de {0}, pero la partida se guardó para {1}.');
+INSERT INTO strings VALUES ('gpgAutoLoginConflictMessage', 'Este dispositivo tiene la sesión de {1}, pero la partida se guardó para {0}.');
 INSERT INTO strings VALUES ('gpgAutoLoginSignInRequiredMessage', 'Inicia sesión como {0} para continuar.');
 INSERT INTO strings VALUES ('hudBreakPoint', 'Punto de break');
 INSERT INTO strings VALUES ('hudBreakPointPlural', 'Puntos de break');

@@ -95,9 +95,9 @@ INSERT INTO strings VALUES ('fetchFriendsError', 'Impossible de récupérer vos 
 INSERT INTO strings VALUES ('follow', 'Suivre');
 INSERT INTO strings VALUES ('following', 'Suivi');
 INSERT INTO strings VALUES ('gameAlreadyExistsWarning', 'Une partie existe déjà pour ce compte.');
-INSERT INTO strings VALUES ('gcAutoLoginConflictMessage', 'Cet appareil est connecté en tant que {0}, mais la partie a été enregistrée pour {1}.');
+INSERT INTO strings VALUES ('gcAutoLoginConflictMessage', 'Cet appareil est connecté en tant que {1}, mais la partie a été enregistrée pour {0}.');
 INSERT INTO strings VALUES ('gcAutoLoginSignInRequiredMessage', 'Connectez-vous en tant que {0} pour continuer.');
-INSERT INTO strings VALUES ('gpgAutoLoginConflictMessage', 'Cet appareil est connecté en tant que {0}, mais la partie a été enregistrée pour {1}.');
+INSERT INTO strings VALUES ('gpgAutoLoginConflictMessage', 'Cet appareil est connecté en tant que {1}, mais la partie a été enregistrée pour {0}.');
 INSERT INTO strings VALUES ('gpgAutoLoginSignInRequiredMessage', 'Connectez-vous en tant que {0} pour continuer.');
 INSERT INTO strings VALUES ('hudBreakPoint', 'Balle de break');
 INSERT INTO strings VALUES ('hudBreakPointPlural', 'Balles de break');
