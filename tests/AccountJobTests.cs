@@ -5,6 +5,7 @@ using System.Threading;
 using StandInServer;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 
 /// <summary>
 /// The account jobs (J2 first run and tour change, J24 offline sync) and the account, request and
@@ -13,39 +14,6 @@ using Xunit;
 [Collection("Engine")]
 public class AccountJobTests
 {
-	// Like a fresh process: the game's static network signal keeps no listener of an earlier run.
-	static void freshNetwork()
-	{
-		NetAvailabiltyService.netAvailable.removeAll();
-		NetAvailabiltyService.isAvailable = false;
-	}
-
-	static App newApp()
-	{
-		App app = App.Instance();
-		app.init();
-		return app;
-	}
-
-	// Steps frames (giving the HTTP replies time to come) until done() or maxFrames.
-	static bool runUntil(Func<bool> done, int maxFrames = 1500)
-	{
-		for (int frame = 0; frame < maxFrames; frame++)
-		{
-			if (done()) return true;
-			Host.Step();
-			Thread.Sleep(2);
-		}
-		return done();
-	}
-
-	static string view()
-	{
-		App app = UnityEngine.Object.FindObjectOfType<App>();
-		ViewContainer container = app ? app.currentView : null;
-		return container && container.enabled ? container.gameObject.name.Replace("Controller", "") : null;
-	}
-
 	static PlayerData serverPlayerOfThisDevice()
 	{
 		lock (Store.sync) return Store.findBy(p => p.deviceId == SystemInfo.deviceUniqueIdentifier);
@@ -63,7 +31,6 @@ public class AccountJobTests
 	[Fact]
 	public void J2_FirstRunChoosesTheMensTourOnAnAnonymousDeviceAccountAndLaterChangesToTheWomensTour()
 	{
-		freshNetwork();
 		GameTest.NewDataFolder();
 		GameTest.Online();
 		Scene0.Create();
@@ -71,7 +38,7 @@ public class AccountJobTests
 		App app = App.Instance();
 
 		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
-		Assert.True(runUntil(() => view() == "TutorialView"));
+		Assert.True(RunUntil(() => View() == "TutorialView"));
 		PlayerData server = serverPlayerOfThisDevice();
 		PlayerAccount account = app.storeManager.accountStore.retrievePlayer();
 		Assert.Equal("mensTour", server.tourId);
@@ -81,9 +48,9 @@ public class AccountJobTests
 
 		// The main menu pushes the change-tour scene from its settings popup, as done here.
 		app.pushView("ChangeTourMenu");
-		Assert.True(runUntil(() => view() == "ChangeTourMenu"));
+		Assert.True(RunUntil(() => View() == "ChangeTourMenu"));
 		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
-		Assert.True(runUntil(() => view() == "TutorialView"));
+		Assert.True(RunUntil(() => View() == "TutorialView"));
 		Assert.Equal("womensTour", server.tourId);
 		Assert.Equal("female", Store.text(server.avatar, "sex"));
 		Assert.True(app.storeManager.accountStore.retrievePlayer().avatar.female);
@@ -93,12 +60,11 @@ public class AccountJobTests
 	[Fact]
 	public void J24_WhatWasMarkedForSyncOfflineIsSentWhenTheNetworkIsBack()
 	{
-		freshNetwork();
 		string data = GameTest.NewDataFolder();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, v => { }));
 		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
-		Assert.True(runUntil(() => view() == "TutorialView"));
+		Assert.True(RunUntil(() => View() == "TutorialView"));
 		// A drill won offline is stored as the practice score handler stores it, marked for sync.
 		BestResultPractice best = new BestResultPractice();
 		best.matchId = GameModes.timingNoviceFemale;
@@ -110,31 +76,27 @@ public class AccountJobTests
 		Assert.Null(serverPlayerOfThisDevice());
 
 		// The next launch has the network.
-		GameTest.Restart(data);
-		freshNetwork();
-		GameTest.Online();
-		Scene0.Create();
+		LaunchOnline(data);
 		Assert.Equal("TutorialView", Scene0.RunUntilFirstView(3000, v => { }));
 		AccountStore accounts = App.Instance().storeManager.accountStore;
-		Assert.True(runUntil(() => serverPlayerOfThisDevice() != null && serverPlayerOfThisDevice().avatar != null && !accounts.retrievePlayer().avatar.syncRequired));
+		Assert.True(RunUntil(() => serverPlayerOfThisDevice() != null && serverPlayerOfThisDevice().avatar != null && !accounts.retrievePlayer().avatar.syncRequired));
 		PlayerData server = serverPlayerOfThisDevice();
 		PlayerAccount synced = accounts.retrievePlayer();
 		Assert.Equal(server.playerId, synced.playerId);
 		Assert.Equal("womensTour", server.tourId);
 		Assert.Equal("female", Store.text(server.avatar, "sex"));
 		Assert.False(synced.syncRequired || synced.switchTourSyncRequired);
-		Assert.True(runUntil(() => server.training.ContainsKey(GameModes.timingNoviceFemale), 500));
+		Assert.True(RunUntil(() => server.training.ContainsKey(GameModes.timingNoviceFemale), 500));
 	}
 
 	[Fact]
 	public void J24_ANameChangedOfflineFailsTheSyncWithoutBlockingItAndIsSentOnline()
 	{
-		freshNetwork();
 		GameTest.Online();
 		PlayerData server;
 		lock (Store.sync) server = Store.create();
 		GameTest.NewDataFolder();
-		App app = newApp();
+		App app = NewApp();
 		STPlayer player = new STPlayer();
 		player.playerId = server.playerId;
 		player.displayName = server.displayName;
@@ -148,13 +110,13 @@ public class AccountJobTests
 		List<bool> results = new List<bool>();
 		app.storeManager.offlineSyncService.allDataSynced.add(new Action<bool>(result => results.Add(result)));
 		app.storeManager.offlineSyncService.syncAllData();
-		Assert.True(runUntil(() => results.Count > 0, 10));
+		Assert.True(RunUntil(() => results.Count > 0, 10));
 		Assert.False(results[0]);
 		Assert.True(app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
 
 		GameTest.Online();
 		app.storeManager.offlineSyncService.syncAllData();
-		Assert.True(runUntil(() => results.Contains(true), 500));
+		Assert.True(RunUntil(() => results.Contains(true), 500));
 		Assert.Equal("Renamed", server.displayName);
 		Assert.False(app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
 	}
@@ -162,14 +124,13 @@ public class AccountJobTests
 	[Fact]
 	public void Issue6_JsonRequestParsesTheReplyAndSignalsAnErrorStatus()
 	{
-		freshNetwork();
 		GameTest.NewDataFolder();
 		GameTest.Online();
 		object parsed = null, stFailed = null, failed = null;
 		JsonRequest request = new JsonRequest();
 		request.jsonRequestComplete.add(new Action<SimpleJSON.JSONNode, Signal1>((json, signal) => parsed = json));
 		request.getRequest("/api/tennistour/player/splashUpdates");
-		Assert.True(runUntil(() => parsed != null, 500));
+		Assert.True(RunUntil(() => parsed != null, 500));
 		Assert.IsType<SimpleJSON.JSONArray>(((SimpleJSON.JSONNode)parsed)["updates"]);
 
 		// An error status with a JSON body is the server's own error; one without is a failure.
@@ -179,7 +140,7 @@ public class AccountJobTests
 		JsonRequest missing = new JsonRequest();
 		missing.jsonRequestFailed.add(new Action<string, Signal1>((error, signal) => failed = error));
 		missing.getRequest("/no-such-file.json");
-		Assert.True(runUntil(() => stFailed != null && failed != null, 500));
+		Assert.True(RunUntil(() => stFailed != null && failed != null, 500));
 		Assert.Equal("unknownPlayer", (string)((SimpleJSON.JSONNode)stFailed)["error"]);
 		Assert.StartsWith("404", (string)failed);
 	}
@@ -187,44 +148,41 @@ public class AccountJobTests
 	[Fact]
 	public void Issue6_APurchaseRowIsStoredEncryptedAndReadBack()
 	{
-		freshNetwork();
 		string data = GameTest.NewDataFolder();
-		App app = newApp();
+		App app = NewApp();
 		string racquet = (string)AppConfig.IAPIds["sI135"];
 		((PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore()).purchase(racquet);
 		Assert.DoesNotContain(column("data.db", "SELECT id FROM data", "id").Concat(column("data.db", "SELECT value FROM data", "value")), text => text.Contains("racquet"));
 
 		GameTest.Restart(data);
-		Assert.True(newApp().storeManager.purchaseStore.isPurchased("sI135"));
+		Assert.True(NewApp().storeManager.purchaseStore.isPurchased("sI135"));
 	}
 
 	[Fact]
 	public void Issue6_ThePlayerIdIsStoredEncryptedAndReadBackPlain()
 	{
-		freshNetwork();
 		string data = GameTest.NewDataFolder();
 		STPlayer player = new STPlayer();
 		player.playerId = "1001";
 		player.displayName = "Player1001";
-		newApp().storeManager.accountStore.savePlayer(player);
+		NewApp().storeManager.accountStore.savePlayer(player);
 		List<string> stored = column("account.db", "SELECT playerId FROM player", "playerId");
 		Assert.Single(stored);
 		Assert.NotEqual("1001", stored[0]);
 
 		GameTest.Restart(data);
-		Assert.Equal("1001", newApp().storeManager.accountStore.retrievePlayer().playerId);
+		Assert.Equal("1001", NewApp().storeManager.accountStore.retrievePlayer().playerId);
 	}
 
 	[Fact]
 	public void Issue7_ADeviceLoginCreatesTheAccountFromTheServersReply()
 	{
-		freshNetwork();
 		GameTest.NewDataFolder();
 		GameTest.Online();
-		App app = newApp();
+		App app = NewApp();
 		app.storeManager.accountStore.insertDefaultPlayerIfEmpty();
 		app.storeManager.offlineSyncService.syncAllData();
-		Assert.True(runUntil(() => serverPlayerOfThisDevice() != null && !string.IsNullOrEmpty(app.storeManager.accountStore.retrievePlayer().playerId), 500));
+		Assert.True(RunUntil(() => serverPlayerOfThisDevice() != null && !string.IsNullOrEmpty(app.storeManager.accountStore.retrievePlayer().playerId), 500));
 		PlayerData server = serverPlayerOfThisDevice();
 		PlayerAccount account = app.storeManager.accountStore.retrievePlayer();
 		Assert.Equal(server.playerId, account.playerId);
@@ -236,11 +194,10 @@ public class AccountJobTests
 	[Fact]
 	public void Issue7_AFailedPurchaseLeavesThePlayerUnpaid()
 	{
-		freshNetwork();
 		GameTest.NewDataFolder();
 		GameTest.Online();
-		App app = newApp();
-		Assert.True(runUntil(() => NetAvailabiltyService.isAvailable, 500));
+		App app = NewApp();
+		Assert.True(RunUntil(() => NetAvailabiltyService.isAvailable, 500));
 		PurchaseManager purchases = app.storeManager.purchaseStore;
 		List<object> outcomes = new List<object>();
 		purchases.onItemPurchased.add(new Action<PurchaseManager.PurchaseState, string>((state, id) => outcomes.Add(state)));
@@ -252,7 +209,7 @@ public class AccountJobTests
 		// Even a purchase the store completes stays unpaid: the server refuses its receipt and the
 		// retry prompt comes up.
 		Unibiller.CompletePurchaseForTest((string)AppConfig.IAPIds["sI135"]);
-		Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<OkContinue>() != null, 500));
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<OkContinue>() != null, 500));
 		Assert.Equal(2, outcomes.Count);
 		Assert.False(purchases.isPurchased("sI135"));
 		Assert.False(purchases.hasPurchasedAnything());
@@ -262,17 +219,16 @@ public class AccountJobTests
 	[Fact]
 	public void Issue7_WithoutNetworkTheGameTakesItsOfflinePath()
 	{
-		freshNetwork();
 		GameTest.NewDataFolder();
 		List<bool> reported = new List<bool>();
 		NetAvailabiltyService.netAvailable.add(new Action<bool>(available => reported.Add(available)));
-		App app = newApp();
+		App app = NewApp();
 		Assert.Equal(new[] { false }, reported);
 		app.storeManager.accountStore.insertDefaultPlayerIfEmpty();
 		bool? synced = null;
 		app.storeManager.offlineSyncService.allDataSynced.addOnce(new Action<bool>(result => synced = result));
 		app.storeManager.offlineSyncService.syncAllData();
-		Assert.True(runUntil(() => synced != null, 10));
+		Assert.True(RunUntil(() => synced != null, 10));
 		Assert.False(synced);
 		Assert.True(app.storeManager.accountStore.isAnonymousOfflineLogin());
 		Assert.NotNull(app.storeManager.accountStore.isLoggedIn());

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
+using static GameTest;
 
 // The club's jobs (gear store, promotions and upsells, trophy cabinet, friends, rankings, settings, avatar on the
 // server), driven through the game's own views on the stand-in engine.
@@ -18,74 +19,11 @@ public class ClubJobTests
 		this.output = output;
 	}
 
-	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and
-	// goes to the tutorial.
-	private App signedIn()
-	{
-		// A new process has not found the network yet; an earlier test's app left the static flag set.
-		NetAvailabiltyService.isAvailable = false;
-		GameTest.NewDataFolder();
-		GameTest.Online();
-		Scene0.Create();
-		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
-		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
-		string shown = null;
-		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
-		{
-			Scene0.Run(1, view => shown = view);
-			if (i % 10 == 0) System.Threading.Thread.Sleep(1);
-		}
-		Assert.Equal("TutorialView", shown);
-		// The tutorial's own match is another job's.
-		Host.Exceptions.Clear();
-		App app = App.Instance();
-		Assert.False(string.IsNullOrEmpty(app.storeManager.accountStore.playerAccount.playerId));
-		until(() => NetAvailabiltyService.isAvailable);
-		return app;
-	}
-
-	// Steps frames until the app's current view is the level's controller and is started.
-	private T started<T>(string level) where T : ViewContainer
-	{
-		for (int i = 0; i < 1500; i++)
-		{
-			Host.Step();
-			ViewContainer view = App.Instance().currentView;
-			if (Application.loadedLevelName == level && view is T && view.enabled)
-			{
-				return (T)view;
-			}
-		}
-		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName + "; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
-	}
-
-	private static List<T> all<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
-	}
-
-	private void noExceptions()
-	{
-		foreach (Exception e in Host.Exceptions) output.WriteLine(e.ToString());
-		Assert.Empty(Host.Exceptions);
-	}
-
-	// Steps frames (the server stand-in answers on its own thread) until the condition holds.
-	private static void until(Func<bool> condition)
-	{
-		for (int i = 0; i < 500 && !condition(); i++)
-		{
-			Host.Step();
-			System.Threading.Thread.Sleep(2);
-		}
-		Assert.True(condition());
-	}
-
 	private static T server<T>(App app, Func<StandInServer.PlayerData, T> read)
 	{
 		lock (StandInServer.Store.sync)
 		{
-			return read(StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId));
+			return read(ServerPlayer(app));
 		}
 	}
 
@@ -98,8 +36,8 @@ public class ClubJobTests
 	private void openFromClub(App app, string section)
 	{
 		app.pushView("ClubMenu");
-		started<ClubMenu>("ClubMenu");
-		all<ClubItemRenderer>().First(t => (string)t.tileData.id == section).uiItem.OnClick();
+		Started<ClubMenu>("ClubMenu");
+		All<ClubItemRenderer>().First(t => (string)t.tileData.id == section).uiItem.OnClick();
 	}
 
 	// A swipe of the view's list to the item at index.
@@ -111,11 +49,11 @@ public class ClubJobTests
 	[Fact]
 	public void GearStoreBuysUnpaidRestoresNothingAndEquipsOwnedRacquetsAndShoes()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		openFromClub(app, MenuNames.racquet);
-		RacquetsMenu menu = started<RacquetsMenu>("RacquetsMenu");
-		RacquetDisplayPanel display = all<RacquetDisplayPanel>().Single();
-		List<RacquetItemRenderer> tiles = all<RacquetItemRenderer>();
+		RacquetsMenu menu = Started<RacquetsMenu>("RacquetsMenu");
+		RacquetDisplayPanel display = All<RacquetDisplayPanel>().Single();
+		List<RacquetItemRenderer> tiles = All<RacquetItemRenderer>();
 		Assert.Equal(app.storeManager.configStore.retrieveAllRacquets().Count, tiles.Count);
 		string worn = app.storeManager.accountStore.retrievePlayerAvatar().racquet;
 		Assert.Equal(worn, tiles.Single(t => t.tileData.inUse).tileData._id);
@@ -133,53 +71,53 @@ public class ClubJobTests
 
 		// Restoring finds nothing: the view comes back with the same racquets unbought.
 		menu.restorePurchasesButton.OnClick();
-		menu = started<RacquetsMenu>("RacquetsMenu");
-		Assert.False(all<RacquetItemRenderer>().Single(t => t.tileData._id == wanted._id).tileData.bought);
+		menu = Started<RacquetsMenu>("RacquetsMenu");
+		Assert.False(All<RacquetItemRenderer>().Single(t => t.tileData._id == wanted._id).tileData.bought);
 
 		// A racquet owned (as after a purchase) is selected: the avatar wears it, locally and on the server.
-		tiles = all<RacquetItemRenderer>();
+		tiles = All<RacquetItemRenderer>();
 		swipeTo(index);
-		display = all<RacquetDisplayPanel>().Single();
+		display = All<RacquetDisplayPanel>().Single();
 		display.data.bought = true;
 		menu.buyButtonPressed();
 		Assert.Equal(wanted._id, app.storeManager.accountStore.retrievePlayerAvatar().racquet);
-		until(() => serverAvatar(app, "racquet") == wanted._id);
-		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired);
+		Until(() => serverAvatar(app, "racquet") == wanted._id);
+		Until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired);
 
 		// The shoe shop, back in the club: its buy button selects an owned pair the same way.
 		menu.handleBackButton();
-		started<ClubMenu>("ClubMenu");
-		all<ClubItemRenderer>().First(t => (string)t.tileData.id == MenuNames.shoe).uiItem.OnClick();
-		started<ShoesMenu>("ShoesMenu");
-		List<ShoeItemRenderer> shoes = all<ShoeItemRenderer>();
+		Started<ClubMenu>("ClubMenu");
+		All<ClubItemRenderer>().First(t => (string)t.tileData.id == MenuNames.shoe).uiItem.OnClick();
+		Started<ShoesMenu>("ShoesMenu");
+		List<ShoeItemRenderer> shoes = All<ShoeItemRenderer>();
 		Assert.Equal(app.storeManager.accountStore.retrievePlayerAvatar().shoes, shoes.Single(t => t.tileData.inUse).tileData._id);
 		index = shoes.FindIndex(t => !t.tileData.bought);
 		swipeTo(index);
 		shoes[index].tileData.bought = true;
-		all<ShoeDisplayPanel>().Single().buyButton.OnClick();
+		All<ShoeDisplayPanel>().Single().buyButton.OnClick();
 		Assert.Equal(shoes[index].tileData._id, app.storeManager.accountStore.retrievePlayerAvatar().shoes);
-		until(() => serverAvatar(app, "shoes") == shoes[index].tileData._id);
-		noExceptions();
+		Until(() => serverAvatar(app, "shoes") == shoes[index].tileData._id);
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void UpsellAndPromotionBundleAreShownAndBuyingStaysUnpaid()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		// Two matches lost: the training menu offers a racquet or shoes the player doesn't own.
 		app.storeManager.settingsStore.store("matchLoseCount", 2);
 		app.pushView("PracticeMenu");
-		started<PracticeMenu>("PracticeMenu");
-		UpsellBase upsell = all<UpsellBase>().Single();
+		Started<PracticeMenu>("PracticeMenu");
+		UpsellBase upsell = All<UpsellBase>().Single();
 		Assert.False(string.IsNullOrEmpty(upsell.title.text));
 		upsell.buyButton.OnClick();
 		Host.Step(5);
 		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
 		// Its store button opens the shoe shop, where buying stays unpaid as well.
 		upsell.storeButton.OnClick();
-		started<ShoesMenu>("ShoesMenu");
+		Started<ShoesMenu>("ShoesMenu");
 		swipeTo(1);
-		ShoeDisplayPanel display = all<ShoeDisplayPanel>().Single();
+		ShoeDisplayPanel display = All<ShoeDisplayPanel>().Single();
 		display.buyButton.OnClick();
 		Host.Step(5);
 		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
@@ -194,7 +132,7 @@ public class ClubJobTests
 		save.AddComponent<tk2dTextMesh>();
 		PracticeLevelProgress progress = PracticeLevelProgress.create(ProgressStore.TrainingLevel.Pro);
 		progress.transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
-		PromotionBundleBase bundle = all<PromotionBundleBase>().Single();
+		PromotionBundleBase bundle = All<PromotionBundleBase>().Single();
 		Assert.IsType<PropackBundle>(bundle);
 		Assert.StartsWith(StringsStore.Get("buy"), bundle.buyButtonText.text);
 		bundle.buyButton.OnClick();
@@ -202,19 +140,19 @@ public class ClubJobTests
 		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
 		Assert.False(app.storeManager.purchaseStore.isPurchased(PromotionBundleBase.racquetId(PromotionBundleBase.PromotionName.Propack)));
 		bundle.closeButton.OnClick();
-		started<TourMenu>("TourMenu");
-		noExceptions();
+		Started<TourMenu>("TourMenu");
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void TrophiesWonOnTheServerAreFetchedIntoTheCabinet()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		// Two trophies the server holds for the player (won in live events).
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		lock (StandInServer.Store.sync)
 		{
-			StandInServer.PlayerData player = StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+			StandInServer.PlayerData player = ServerPlayer(app);
 			foreach (string title in new[] { "Spring Cup", "Autumn Cup" })
 			{
 				System.Text.Json.Nodes.JsonObject trophy = new System.Text.Json.Nodes.JsonObject();
@@ -228,15 +166,15 @@ public class ClubJobTests
 		}
 		// As on signing in: the trophies are fetched into the account store.
 		app.storeManager.trophyService.fetchTrophies(true);
-		until(() => (app.storeManager.accountStore.retrieveTrophies() ?? new List<STTrophy>()).Count == 2);
+		Until(() => (app.storeManager.accountStore.retrieveTrophies() ?? new List<STTrophy>()).Count == 2);
 		Assert.Equal(new[] { "Autumn Cup", "Spring Cup" }, app.storeManager.accountStore.retrieveTrophies().Select(t => t.title));
 		Assert.Equal(2.0, app.storeManager.settingsStore.retrieve("livetrophiesCount"));
 
 		openFromClub(app, MenuNames.trophy);
-		TrophyCabinet cabinet = started<TrophyCabinet>("TrophyCabinet");
+		TrophyCabinet cabinet = Started<TrophyCabinet>("TrophyCabinet");
 		Assert.Equal("2", cabinet.trophiesCount.text);
 		Assert.Equal(string.Empty, cabinet.emptyCabinetMessage.text);
-		List<TrophyItemRenderer> tiles = all<TrophyItemRenderer>();
+		List<TrophyItemRenderer> tiles = All<TrophyItemRenderer>();
 		Assert.Equal(2, tiles.Count);
 		// A trophy tile opens the detail panel with its title.
 		TrophyItemRenderer spring = tiles.Single(t => t.tileData.trophy.title == "Spring Cup");
@@ -244,13 +182,13 @@ public class ClubJobTests
 		Host.Step(20);
 		Assert.True(cabinet.trophyDetailPanel.gameObject.activeSelf);
 		Assert.Equal("Spring Cup", cabinet.trophyDetailPanel.trophyEvent.text);
-		noExceptions();
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void FriendsSearchFindsAPlayerOnTheServerAndFollowingReachesIt()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		// Another player on the server stand-in; this one has a GarteNo account, which the search needs.
 		string otherId;
 		lock (StandInServer.Store.sync)
@@ -262,34 +200,34 @@ public class ClubJobTests
 		app.storeManager.accountStore.updatePlayerGarteNoStatus(true);
 
 		openFromClub(app, MenuNames.friend);
-		FriendsSceneController friends = started<FriendsSceneController>("FriendsScene");
+		FriendsSceneController friends = Started<FriendsSceneController>("FriendsScene");
 		friends.garteNoButton.OnClick();
-		SearchFriendsPopup search = all<SearchFriendsPopup>().Single();
+		SearchFriendsPopup search = All<SearchFriendsPopup>().Single();
 		Host.Step(10);
 		GameObject.Find("EmailInput").GetComponent<tk2dUITextInput>().Text = "rafa";
 		search.searchButtonClicked.OnClick();
-		until(() => all<FriendItemRenderer>().Count == 1);
-		FriendItemRenderer found = all<FriendItemRenderer>().Single();
+		Until(() => All<FriendItemRenderer>().Count == 1);
+		FriendItemRenderer found = All<FriendItemRenderer>().Single();
 		Assert.Equal(otherId, found.tileData.playerId);
 
 		// Follow, then back: the follow is sent as the results close, and the friends list shows the player.
 		found.followButton.OnClick();
 		Assert.Equal(StringsStore.Get("following"), found.followText.Text);
 		friends.handleBackButton();
-		until(() => server(app, p => p.following.ContainsKey(otherId)));
-		until(() => all<PlayerRankItemRenderer>().Count == 1);
+		Until(() => server(app, p => p.following.ContainsKey(otherId)));
+		Until(() => All<PlayerRankItemRenderer>().Count == 1);
 		Assert.Equal(otherId, app.storeManager.accountStore.loadFollowedPlayers().Single().player.playerId);
-		noExceptions();
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void RankingsShowTheTourResultsFetchedFromTheServer()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		// A tournament the player finished, as the server stand-in keeps it: the player third behind two tour players.
 		lock (StandInServer.Store.sync)
 		{
-			StandInServer.PlayerData player = StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+			StandInServer.PlayerData player = ServerPlayer(app);
 			System.Text.Json.Nodes.JsonArray results = new System.Text.Json.Nodes.JsonArray();
 			string[] ids = { "m01", "m02", "user" };
 			for (int i = 0; i < ids.Length; i++)
@@ -315,132 +253,91 @@ public class ClubJobTests
 		bool fetched = false;
 		app.storeManager.tourService.onTournamentResultsFetched.add(new Action(() => fetched = true));
 		app.storeManager.tourService.fetchTournamentResults();
-		until(() => fetched);
+		Until(() => fetched);
 
 		openFromClub(app, MenuNames.ranking);
-		started<RankingSceneController>("RankingScene");
-		List<RankItemRenderer> rows = all<RankItemRenderer>();
+		Started<RankingSceneController>("RankingScene");
+		List<RankItemRenderer> rows = All<RankItemRenderer>();
 		Assert.Equal(3, rows.Count);
 		Assert.Equal(new[] { "m01", "m02", "user" }, rows.OrderBy(r => r.tileData.rankInt).Select(r => r.tileData.playerId));
 		RankItemRenderer mine = rows.Single(r => r.tileData.playerId == "user");
 		Assert.Equal("3", mine.rank.text);
 		Assert.Equal("100", mine.points.text);
 		Assert.Equal(app.storeManager.accountStore.retrievePlayer().displayName, mine.displayName.text);
-		noExceptions();
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void SettingsPopupOpensAboutAndChangeTour()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		app.pushView("MainMenu");
-		MainMenu menu = started<MainMenu>("MainMenu");
+		MainMenu menu = Started<MainMenu>("MainMenu");
 		openSettings(menu);
-		SettingPopupController popup = all<SettingPopupController>().Single();
+		SettingPopupController popup = All<SettingPopupController>().Single();
 		// About: the about view comes up with the disclaimer and credits, and the popup closes.
 		popup.aboutUsButton.OnClick();
 		Host.Step(2);
-		AboutUsMenu about = all<AboutUsMenu>().Single();
+		AboutUsMenu about = All<AboutUsMenu>().Single();
 		Assert.True(about.prepared);
 		Assert.Equal(StringsStore.Get("disclaimerMessageFull"), about.disclaimerText.text);
 		Assert.Equal(StringsStore.Get("aboutUsDescription1"), about.creditsText.text);
-		Assert.Empty(all<SettingPopupController>());
+		Assert.Empty(All<SettingPopupController>());
 
 		// Change tour, from a new popup: the tour selection view in its change-tour form.
 		openSettings(menu);
-		all<SettingPopupController>().Single().changeTourButton.OnClick();
-		TourSelectionMenu change = started<TourSelectionMenu>("ChangeTourMenu");
-		noExceptions();
+		All<SettingPopupController>().Single().changeTourButton.OnClick();
+		TourSelectionMenu change = Started<TourSelectionMenu>("ChangeTourMenu");
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void AvatarSavedInTheAppearanceViewReachesTheServerAndComesBack()
 	{
-		App app = signedIn();
-		CustomizeAppearanceControl skin = appearanceControls();
+		App app = SignedIn();
+		CustomizeAppearanceControl skin = AppearanceControls();
 		app.pushView("PracticeMenu");
-		started<PracticeMenu>("PracticeMenu").settingsButton.OnClick();
-		ChangeAppearanceScene scene = started<ChangeAppearanceScene>("ChangeAppearanceScene");
+		Started<PracticeMenu>("PracticeMenu").settingsButton.OnClick();
+		ChangeAppearanceScene scene = Started<ChangeAppearanceScene>("ChangeAppearanceScene");
 		skin.nextbutton.OnClick();
 		scene.nameInput.Text = "Serena";
 		scene.handleBackButton();
-		started<PracticeMenu>("PracticeMenu");
-		until(() => server(app, p => p.displayName) == "Serena");
-		until(() => serverAvatar(app, "skinColour") == CharacterConfig.skinColor2);
-		until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired && !app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
+		Started<PracticeMenu>("PracticeMenu");
+		Until(() => server(app, p => p.displayName) == "Serena");
+		Until(() => serverAvatar(app, "skinColour") == CharacterConfig.skinColor2);
+		Until(() => !app.storeManager.accountStore.retrievePlayerAvatar().syncRequired && !app.storeManager.accountStore.retrievePlayer().displayNameSyncRequired);
 
 		// Fetched back (as a sign-in on another device does), the avatar is the one saved.
 		STAvatar fetched = null;
 		app.storeManager.avatarService.onAvatarFetched.add(new Action<STAvatar>(a => fetched = a));
 		app.storeManager.avatarService.fetchAvatar();
-		until(() => fetched != null);
+		Until(() => fetched != null);
 		STAvatar saved = app.storeManager.accountStore.retrievePlayerAvatar();
 		Assert.Equal(STCommon.HexToRGB(CharacterConfig.skinColor2), fetched.skinColour);
 		Assert.Equal(saved.racquet, fetched.racquet);
 		Assert.Equal(saved.hairStyle, fetched.hairStyle);
 		Assert.Equal(saved.female, fetched.female);
-		noExceptions();
-	}
-
-	// The appearance view's three controls, scene content kept over the level load: each a ring of two dots with the
-	// children the dots look up. Returns the skin control.
-	private static CustomizeAppearanceControl appearanceControls()
-	{
-		CustomizeAppearanceControl skin = null;
-		foreach (string name in new[] { "HeadControl", "SkinControl", "HairColourControl" })
-		{
-			GameObject control = new GameObject(name);
-			UnityEngine.Object.DontDestroyOnLoad(control);
-			control.SetActive(false);
-			CustomizeAppearanceControl ring = control.AddComponent<CustomizeAppearanceControl>();
-			ring.nextbutton = child("Next", control).AddComponent<tk2dUIItem>();
-			ring.prevButton = child("Prev", control).AddComponent<tk2dUIItem>();
-			CustomizeAppearanceDot[] dots = new CustomizeAppearanceDot[2];
-			for (int i = 0; i < dots.Length; i++)
-			{
-				GameObject dot = child("Dot" + i, control);
-				child("Selected", dot);
-				child("Dot", dot).AddComponent<tk2dSprite>();
-				dots[i] = dot.AddComponent<CustomizeAppearanceDot>();
-			}
-			dots[0].next = dots[0].prev = dots[1];
-			dots[1].next = dots[1].prev = dots[0];
-			ring.firstDot = dots[0];
-			control.SetActive(true);
-			if (name == "SkinControl") skin = ring;
-		}
-		return skin;
-	}
-
-	private static GameObject child(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void SoundToggledOnTheMatchScorecardIsStoredInSettings()
 	{
-		NetAvailabiltyService.isAvailable = false;
 		GameTest.NewDataFolder();
-		App app = App.Instance();
-		app.init();
-		app.storeManager.accountStore.switchAvatar(false);
-		app.storeManager.accountStore.playerAccount.playerId = "sound";
+		App app = Boot("sound");
 		app.storeManager.settingsStore.store("tutorialCompleted", 1);
 		// The first drill, from the training menu.
 		app.pushView("PracticeMenu");
-		started<PracticeMenu>("PracticeMenu");
-		all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1").transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
-		started<PracticeIntroductionView>("PracticeIntroduction");
-		all<PracticeIntroduction>().Single().continueButton.OnClick();
-		started<PracticeGameView>("PracticeGameView");
+		Started<PracticeMenu>("PracticeMenu");
+		All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1").transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
+		Started<PracticeIntroductionView>("PracticeIntroduction");
+		All<PracticeIntroduction>().Single().continueButton.OnClick();
+		Started<PracticeGameView>("PracticeGameView");
 		Host.Step(30);
 		Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("soundVolume"));
 
 		// The scorecard's sound button turns the sound off, the other one on again; each choice is stored.
-		Scorecard card = all<Scorecard>().Single();
+		Scorecard card = All<Scorecard>().Single();
 		card.soundOnBtn.OnClick();
 		Host.Step(2);
 		Assert.Equal(0.0, app.storeManager.settingsStore.retrieve("soundVolume"));

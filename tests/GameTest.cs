@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 /// <summary>
 /// Engine state is static: tests that run the game share one collection, so they run one at a time.
@@ -77,5 +80,201 @@ public static class GameTest
 			}
 		}
 		Host.ServerUrl = serverUrl;
+	}
+
+	/// <summary>
+	/// Restart on the data folder with the server stand-in reachable, and the start program's scene 0 created.
+	/// </summary>
+	public static void LaunchOnline(string data)
+	{
+		Restart(data);
+		Online();
+		Scene0.Create();
+	}
+
+	/// <summary>
+	/// The app, initialised as its first scene does.
+	/// </summary>
+	public static App NewApp()
+	{
+		App app = App.Instance();
+		app.init();
+		return app;
+	}
+
+	/// <summary>
+	/// A new app with a male avatar; the player gets the id, so the stores see it as logged in.
+	/// </summary>
+	public static App Boot(string playerId)
+	{
+		App app = NewApp();
+		app.storeManager.accountStore.switchAvatar(false);
+		app.storeManager.accountStore.playerAccount.playerId = playerId;
+		return app;
+	}
+
+	/// <summary>
+	/// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and
+	/// goes to the tutorial (whose own match is another job's: its faults are cleared); returns once the network is seen.
+	/// </summary>
+	public static App SignedIn()
+	{
+		string data;
+		return SignedIn(out data);
+	}
+
+	/// <summary>
+	/// SignedIn, giving the new install's data folder.
+	/// </summary>
+	public static App SignedIn(out string data)
+	{
+		data = NewDataFolder();
+		Online();
+		Scene0.Create();
+		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
+		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		string shown = null;
+		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
+		{
+			Scene0.Run(1, view => shown = view);
+			if (i % 10 == 0) Thread.Sleep(1);
+		}
+		Assert.Equal("TutorialView", shown);
+		Host.Exceptions.Clear();
+		App app = App.Instance();
+		Assert.False(string.IsNullOrEmpty(app.storeManager.accountStore.playerAccount.playerId));
+		Until(() => NetAvailabiltyService.isAvailable);
+		return app;
+	}
+
+	/// <summary>
+	/// Steps frames until the app's current view is the level's controller and is started.
+	/// </summary>
+	public static T Started<T>(string level) where T : ViewContainer
+	{
+		for (int i = 0; i < 1500; i++)
+		{
+			Host.Step();
+			ViewContainer view = App.Instance().currentView;
+			if (Application.loadedLevelName == level && view is T && view.enabled)
+			{
+				return (T)view;
+			}
+		}
+		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName + "; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
+	}
+
+	/// <summary>
+	/// Steps frames until the level is loaded.
+	/// </summary>
+	public static void Loaded(string level)
+	{
+		for (int i = 0; i < 600 && Application.loadedLevelName != level; i++)
+		{
+			Host.Step();
+		}
+		Assert.Equal(level, Application.loadedLevelName);
+	}
+
+	/// <summary>
+	/// The name of the view the app shows (its container enabled), or null.
+	/// </summary>
+	public static string View()
+	{
+		App app = UnityEngine.Object.FindObjectOfType<App>();
+		ViewContainer container = app ? app.currentView : null;
+		return container && container.enabled ? container.gameObject.name.Replace("Controller", "") : null;
+	}
+
+	/// <summary>
+	/// Every live object of the type.
+	/// </summary>
+	public static List<T> All<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
+	}
+
+	/// <summary>
+	/// Steps frames (the server stand-in answers on its own thread) until done holds or the frames have run; returns done().
+	/// </summary>
+	public static bool RunUntil(Func<bool> done, int frames = 1500)
+	{
+		for (int frame = 0; frame < frames; frame++)
+		{
+			if (done()) return true;
+			Host.Step();
+			Thread.Sleep(2);
+		}
+		return done();
+	}
+
+	/// <summary>
+	/// RunUntil for at most 500 frames, asserting the condition holds.
+	/// </summary>
+	public static void Until(Func<bool> condition)
+	{
+		Assert.True(RunUntil(condition, 500));
+	}
+
+	/// <summary>
+	/// Asserts the engine caught no exception, writing those it did to the test's output.
+	/// </summary>
+	public static void NoExceptions(ITestOutputHelper output)
+	{
+		foreach (Exception e in Host.Exceptions) output.WriteLine(e.ToString());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	/// <summary>
+	/// The server stand-in's record of the app's signed-in player.
+	/// </summary>
+	public static StandInServer.PlayerData ServerPlayer(App app)
+	{
+		lock (StandInServer.Store.sync)
+		{
+			return StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
+		}
+	}
+
+	/// <summary>
+	/// The appearance view's three controls, scene content kept over the level load: each a ring of two dots with the
+	/// children the dots look up. Returns the skin control.
+	/// </summary>
+	public static CustomizeAppearanceControl AppearanceControls()
+	{
+		CustomizeAppearanceControl skin = null;
+		foreach (string name in new[] { "HeadControl", "SkinControl", "HairColourControl" })
+		{
+			GameObject control = new GameObject(name);
+			UnityEngine.Object.DontDestroyOnLoad(control);
+			control.SetActive(false);
+			CustomizeAppearanceControl ring = control.AddComponent<CustomizeAppearanceControl>();
+			ring.nextbutton = Child("Next", control).AddComponent<tk2dUIItem>();
+			ring.prevButton = Child("Prev", control).AddComponent<tk2dUIItem>();
+			CustomizeAppearanceDot[] dots = new CustomizeAppearanceDot[2];
+			for (int i = 0; i < dots.Length; i++)
+			{
+				GameObject dot = Child("Dot" + i, control);
+				Child("Selected", dot);
+				Child("Dot", dot).AddComponent<tk2dSprite>();
+				dots[i] = dot.AddComponent<CustomizeAppearanceDot>();
+			}
+			dots[0].next = dots[0].prev = dots[1];
+			dots[1].next = dots[1].prev = dots[0];
+			ring.firstDot = dots[0];
+			control.SetActive(true);
+			if (name == "SkinControl") skin = ring;
+		}
+		return skin;
+	}
+
+	/// <summary>
+	/// A new object under the parent.
+	/// </summary>
+	public static GameObject Child(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
 	}
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -15,14 +16,6 @@ public class LoginJobTests
 {
 	const string SocialUser = "GAME_SOCIAL_USER";
 
-	// The view the app shows: its container is enabled.
-	static string view()
-	{
-		App app = Object.FindObjectOfType<App>();
-		ViewContainer container = app ? app.currentView : null;
-		return container && container.enabled ? container.gameObject.name.Replace("Controller", "") : null;
-	}
-
 	static PlayerAccount player()
 	{
 		return App.Instance().storeManager.accountStore.retrievePlayer();
@@ -31,25 +24,20 @@ public class LoginJobTests
 	// Steps frames (the server answers on its own thread) until the condition holds.
 	static void runUntil(Func<bool> done, string what)
 	{
-		for (int frame = 0; frame < 3000; frame++)
-		{
-			if (done()) return;
-			Host.Step();
-			Thread.Sleep(1);
-		}
-		throw new Exception("not reached: " + what + " (view " + view() + ") " + string.Join(" | ", Host.Exceptions));
+		if (RunUntil(done, 3000)) return;
+		throw new Exception("not reached: " + what + " (view " + View() + ") " + string.Join(" | ", Host.Exceptions));
 	}
 
 	static void runUntilView(string name)
 	{
-		runUntil(() => view() == name && !Object.FindObjectOfType<Splash>(), name);
+		runUntil(() => View() == name && !Object.FindObjectOfType<Splash>(), name);
 	}
 
 	// The view shown anew (its level loaded again) after the current one.
 	static void runUntilNewView(string name)
 	{
 		ViewContainer current = App.Instance().currentView;
-		runUntil(() => view() == name && App.Instance().currentView != current, "new " + name);
+		runUntil(() => View() == name && App.Instance().currentView != current, "new " + name);
 	}
 
 	static void run(int frames)
@@ -65,12 +53,7 @@ public class LoginJobTests
 	static string launch(string data, string firstView)
 	{
 		if (data == null) data = GameTest.NewDataFolder();
-		else GameTest.Restart(data);
-		// A launch is a new process: the game's static reachability signal keeps no listener of an earlier app.
-		NetAvailabiltyService.netAvailable.removeAll();
-		NetAvailabiltyService.isAvailable = false;
-		GameTest.Online();
-		Scene0.Create();
+		LaunchOnline(data);
 		runUntilView(firstView);
 		return data;
 	}
@@ -144,7 +127,7 @@ public class LoginJobTests
 		type("PasswordInput", "wrong");
 		click("SignInButton");
 		runUntil(() => text(App.Instance().messagePopup, "Message") == "Invalid login or password.", "wrong password message");
-		Assert.Equal("Gartenologin", view());
+		Assert.Equal("Gartenologin", View());
 		Assert.True(string.IsNullOrEmpty(player().playerId));
 
 		type("PasswordInput", "secret");
@@ -281,8 +264,6 @@ public class LoginJobTests
 		}
 		Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
 		EncryptionHelper.SetPlayerId(string.Empty);
-		NetAvailabiltyService.netAvailable.removeAll();
-		NetAvailabiltyService.isAvailable = false;
 		GameTest.Online();
 		Scene0.Create();
 		ForceLogoutPopup forced = null;

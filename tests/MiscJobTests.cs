@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -48,20 +49,10 @@ public class MiscJobTests
 		File.SetLastWriteTimeUtc(download(name), modified);
 	}
 
-	// A new process on the data folder with the server stand-in reachable. The network signal is static: listeners that
-	// earlier runs in this test process left on it (their apps are gone) are dropped, as a new process would not have them.
-	static void relaunchOnline(string data)
-	{
-		GameTest.Restart(data);
-		NetAvailabiltyService.netAvailable.removeAll();
-		GameTest.Online();
-	}
-
 	// A launch through scene 0 with the server stand-in reachable, up to the first view.
 	static App launchOnline(string data)
 	{
-		relaunchOnline(data);
-		Scene0.Create();
+		LaunchOnline(data);
 		string first = null;
 		runUntil(() => (first = Scene0.RunUntilFirstView(1, view => { })) != null);
 		Assert.Equal("TourSelectionMenu", first);
@@ -96,7 +87,7 @@ public class MiscJobTests
 		GameTest.NewDataFolder();
 		App app = null;
 		string errors = null;
-		string output = outputOf(() => errors = errorsOf(() => { app = App.Instance(); app.init(); }));
+		string output = outputOf(() => errors = errorsOf(() => app = NewApp()));
 		Assert.Equal("", errors);
 		Assert.Contains("Unibill: ready", output);
 		StoreManager stores = app.storeManager;
@@ -152,7 +143,7 @@ public class MiscJobTests
 		Host.Language = language;
 		try
 		{
-			App.Instance().init();
+			NewApp();
 			Assert.Equal(deuce, StringsStore.Get("overlayDeuce"));
 		}
 		finally { Host.Language = SystemLanguage.English; }
@@ -293,8 +284,7 @@ public class MiscJobTests
 	// A launch online through scene 0; the level the app has loaded after the splash.
 	static string openedLevel(string data)
 	{
-		relaunchOnline(data);
-		Scene0.Create();
+		LaunchOnline(data);
 		runUntil(() => Application.loadedLevelName != "Splash");
 		return Application.loadedLevelName;
 	}
@@ -385,7 +375,6 @@ public class MiscJobTests
 	public void ReturningFromTheBackgroundRechecksTheNetwork()
 	{
 		string data = GameTest.NewDataFolder();
-		NetAvailabiltyService.netAvailable.removeAll();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
 		Assert.False(NetAvailabiltyService.isAvailable);

@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 
 // The MainMenu, TourMenu and LiveMenu views through App on the stand-in engine: each is switched to by
 // name, fills its list from the stores in prepare/start, and a click on a tile leads where its renderer says.
@@ -14,8 +15,7 @@ public class ScreensTests1
 	private static App boot()
 	{
 		GameTest.NewDataFolder();
-		App app = App.Instance();
-		app.init();
+		App app = NewApp();
 		app.storeManager.accountStore.insertDefaultPlayerIfEmpty();
 		app.storeManager.accountStore.switchAvatar(false);
 		return app;
@@ -25,23 +25,7 @@ public class ScreensTests1
 	private static T show<T>(App app, string view, object data) where T : ViewContainer
 	{
 		app.pushView(view, data);
-		T container = null;
-		for (int i = 0; i < 120 && (container == null || !container.enabled); i++)
-		{
-			Host.Step();
-			GameObject controller = GameObject.Find(view + "Controller");
-			container = controller != null ? controller.GetComponent<T>() : null;
-		}
-		Assert.NotNull(container);
-		Assert.True(container.enabled, view + " started");
-		return container;
-	}
-
-	private static void waitForLevel(string view)
-	{
-		for (int i = 0; i < 120 && Application.loadedLevelName != view; i++)
-			Host.Step();
-		Assert.Equal(view, Application.loadedLevelName);
+		return Started<T>(view);
 	}
 
 	private static CenteredList list(ViewContainer view)
@@ -63,7 +47,7 @@ public class ScreensTests1
 
 		MainMenuItemRenderer live = (MainMenuItemRenderer)menu.itemRenderers[2];
 		live.uiItem.OnClick();
-		waitForLevel("LiveMenu");
+		Loaded("LiveMenu");
 	}
 
 	[Fact]
@@ -79,7 +63,7 @@ public class ScreensTests1
 		Assert.Equal(TourTileData.State.Closed, ((TourTileData)menu.itemRenderers[1].getData()).state);
 
 		first.buttonUIItem.OnClick();
-		waitForLevel("TourIntroductionView");
+		Loaded("TourIntroductionView");
 		Assert.Same(((TourTileData)first.getData()).tour, ((Hashtable)app.getCurrentViewData())["tour"]);
 	}
 
@@ -112,7 +96,7 @@ public class ScreensTests1
 		Assert.Equal("PastCondensedTile", menu.itemRenderers[menu.itemRenderers.Count - 1].getData().id);
 
 		eventTile.button.OnClick();
-		waitForLevel("LiveIntroductionView");
+		Loaded("LiveIntroductionView");
 		Assert.Equal("level1", ((LiveEvent)((Hashtable)app.getCurrentViewData())["liveEvent"]).matchId);
 	}
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 
 // The club, clothes, appearance and login views, each switched to through App on the stand-in engine.
 [Collection("Engine")]
@@ -14,56 +15,7 @@ public class ScreensTests2
 	private static App boot()
 	{
 		GameTest.NewDataFolder();
-		App app = App.Instance();
-		app.init();
-		app.storeManager.accountStore.switchAvatar(false);
-		app.storeManager.accountStore.playerAccount.playerId = "screens2";
-		return app;
-	}
-
-	// Steps frames until the view's level is loaded and its controller started.
-	private static T started<T>(string level, string objectName) where T : ViewContainer
-	{
-		for (int i = 0; i < 600; i++)
-		{
-			Host.Step();
-			GameObject go = GameObject.Find(objectName);
-			T view = go != null ? go.GetComponent<T>() : null;
-			if (Application.loadedLevelName == level && view != null && view.enabled)
-			{
-				return view;
-			}
-		}
-		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName);
-	}
-
-	private static void loaded(string level)
-	{
-		for (int i = 0; i < 600 && Application.loadedLevelName != level; i++)
-		{
-			Host.Step();
-		}
-		Assert.Equal(level, Application.loadedLevelName);
-	}
-
-	private static List<T> all<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
-	}
-
-	// A scene object that survives the level load, standing in for the view's scene content.
-	private static GameObject sceneObject(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-		{
-			go.transform.parent = parent.transform;
-		}
-		else
-		{
-			UnityEngine.Object.DontDestroyOnLoad(go);
-		}
-		return go;
+		return Boot("screens2");
 	}
 
 	[Fact]
@@ -71,13 +23,13 @@ public class ScreensTests2
 	{
 		App app = boot();
 		app.pushView("ClubMenu");
-		started<ClubMenu>("ClubMenu", "ClubMenuController");
+		Started<ClubMenu>("ClubMenu");
 
-		List<ClubItemRenderer> tiles = all<ClubItemRenderer>();
+		List<ClubItemRenderer> tiles = All<ClubItemRenderer>();
 		Assert.Equal(6, tiles.Count);
 		ClubItemRenderer clothing = tiles.First(t => (string)t.tileData.id == MenuNames.clothing);
 		clothing.uiItem.OnClick();
-		loaded("ClothesMenu");
+		Loaded("ClothesMenu");
 	}
 
 	[Fact]
@@ -85,9 +37,9 @@ public class ScreensTests2
 	{
 		App app = boot();
 		app.pushView("ClothesMenu", new Hashtable { { "Game Mode", "clubhouse" }, { "gaMode", "ClubHouse" } });
-		started<ClothesMenu>("ClothesMenu", "ClothesMenuController");
+		Started<ClothesMenu>("ClothesMenu");
 
-		List<ClotheItemRenderer> tiles = all<ClotheItemRenderer>();
+		List<ClotheItemRenderer> tiles = All<ClotheItemRenderer>();
 		Assert.Equal(app.storeManager.configStore.retrieveAllClothes().Count, tiles.Count);
 		ClotheItemRenderer worn = tiles.Single(t => t.tileData.inUse);
 		Assert.Equal(app.storeManager.accountStore.retrievePlayerAvatar().clothes, worn.tileData._id);
@@ -111,32 +63,10 @@ public class ScreensTests2
 	public void ChangeAppearanceSceneChangesSkinAndNameAndSavesThem()
 	{
 		App app = boot();
-		// The appearance controls: each two dots in a ring, with the children the dots look up.
-		CustomizeAppearanceControl skin = null;
-		foreach (string name in new[] { "HeadControl", "SkinControl", "HairColourControl" })
-		{
-			GameObject control = sceneObject(name, null);
-			control.SetActive(false);
-			CustomizeAppearanceControl ring = control.AddComponent<CustomizeAppearanceControl>();
-			ring.nextbutton = sceneObject("Next", control).AddComponent<tk2dUIItem>();
-			ring.prevButton = sceneObject("Prev", control).AddComponent<tk2dUIItem>();
-			CustomizeAppearanceDot[] dots = new CustomizeAppearanceDot[2];
-			for (int i = 0; i < dots.Length; i++)
-			{
-				GameObject dot = sceneObject("Dot" + i, control);
-				sceneObject("Selected", dot);
-				sceneObject("Dot", dot).AddComponent<tk2dSprite>();
-				dots[i] = dot.AddComponent<CustomizeAppearanceDot>();
-			}
-			dots[0].next = dots[0].prev = dots[1];
-			dots[1].next = dots[1].prev = dots[0];
-			ring.firstDot = dots[0];
-			control.SetActive(true);
-			if (name == "SkinControl") skin = ring;
-		}
+		CustomizeAppearanceControl skin = AppearanceControls();
 
 		app.pushView("ChangeAppearanceScene");
-		ChangeAppearanceScene scene = started<ChangeAppearanceScene>("ChangeAppearanceScene", "ChangeAppearanceSceneController");
+		ChangeAppearanceScene scene = Started<ChangeAppearanceScene>("ChangeAppearanceScene");
 		Assert.Equal(app.storeManager.accountStore.retrievePlayer().displayName, scene.nameInput.Text);
 
 		skin.nextbutton.OnClick();
@@ -156,14 +86,16 @@ public class ScreensTests2
 		// The buttons the mode selection and login views look up by name.
 		foreach (string name in new[] { "Login", "GameConfig", "MainMenu", "GarteNoButton", "FacebookButton", "GooglePlusButton", "GameCenterButton", "AnonymousButton" })
 		{
-			sceneObject(name, null).AddComponent<tk2dUIItem>();
+			GameObject button = new GameObject(name);
+			UnityEngine.Object.DontDestroyOnLoad(button);
+			button.AddComponent<tk2dUIItem>();
 		}
 		app.pushView("ModeSelectionScene");
-		started<ModeSelectionSceneController>("ModeSelectionScene", "ModeSelectionSceneController");
+		Started<ModeSelectionSceneController>("ModeSelectionScene");
 
 		GameObject.Find("Login").GetComponent<tk2dUIItem>().OnClick();
-		AnonymousLoginController login = started<AnonymousLoginController>("Login", "LoginController");
+		AnonymousLoginController login = Started<AnonymousLoginController>("Login");
 		login.garteNoButton.OnClick();
-		loaded("Gartenologin");
+		Loaded("Gartenologin");
 	}
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
+using static GameTest;
 
 // Tour, live events, the daily challenge and tokens/wildcards, driven through the game's own views on the stand-in engine.
 [Collection("Engine")]
@@ -15,77 +16,6 @@ public class TourJobTests
 	public TourJobTests(ITestOutputHelper output)
 	{
 		this.output = output;
-	}
-
-	// The data folder of the install signedIn made.
-	private string data;
-
-	// A new install online: the start program to tour selection, "Men" signs the device in on the server stand-in and goes to the tutorial.
-	private App signedIn()
-	{
-		data = GameTest.NewDataFolder();
-		GameTest.Online();
-		Scene0.Create();
-		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
-		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
-		string shown = null;
-		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
-		{
-			Scene0.Run(1, view => shown = view);
-			if (i % 10 == 0) System.Threading.Thread.Sleep(1);
-		}
-		Assert.Equal("TutorialView", shown);
-		// The tutorial's own match is another job's; its faults are not this one's.
-		Host.Exceptions.Clear();
-		App app = App.Instance();
-		Assert.False(string.IsNullOrEmpty(app.storeManager.accountStore.playerAccount.playerId));
-		return app;
-	}
-
-	// Steps frames until the app's current view is the level's controller and is started.
-	private T started<T>(string level) where T : ViewContainer
-	{
-		for (int i = 0; i < 1500; i++)
-		{
-			Host.Step();
-			App app = App.Instance();
-			ViewContainer view = app.currentView;
-			if (Application.loadedLevelName == level && view is T && view.enabled)
-			{
-				return (T)view;
-			}
-		}
-		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName + "; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
-	}
-
-	private static List<T> all<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
-	}
-
-	private void noExceptions()
-	{
-		foreach (Exception e in Host.Exceptions) output.WriteLine(e.ToString());
-		Assert.Empty(Host.Exceptions);
-	}
-
-	// Steps frames (the server stand-in answers on its own thread) until the condition holds.
-	private static void until(Func<bool> condition)
-	{
-		for (int i = 0; i < 500 && !condition(); i++)
-		{
-			Host.Step();
-			System.Threading.Thread.Sleep(2);
-		}
-		Assert.True(condition());
-	}
-
-	private static StandInServer.PlayerData serverPlayer(App app)
-	{
-		lock (StandInServer.Store.sync)
-		{
-			return StandInServer.Store.find(app.storeManager.accountStore.playerAccount.playerId);
-		}
 	}
 
 	// The pre-match view's Play, once the court has loaded and the button says so.
@@ -136,45 +66,45 @@ public class TourJobTests
 		for (int i = 0; i < 600 && (finish == null || !finish.enabled); i++)
 		{
 			Host.Step();
-			finish = all<FinishBaseSystem>().FirstOrDefault();
+			finish = All<FinishBaseSystem>().FirstOrDefault();
 		}
 		Assert.True(finish != null && finish.enabled, "finish system running; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
 		Host.Step(10);
-		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		All<FinishMessage>().Single().continueToMatchExit.OnClick();
 	}
 
 	[Fact]
 	public void TourEntryDrawMatchAndResultsSubmitted()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		List<Tour> tours = app.storeManager.tourStore.retrieveTours();
 		Assert.NotNull(tours);
 		Tour tour = tours[0];
 		app.pushView("TourIntroductionView", new Hashtable { { "tour", tour } });
-		started<TourIntroductionView>("TourIntroductionView");
-		PlayTournamentWithToken entry = all<PlayTournamentWithToken>().Single();
+		Started<TourIntroductionView>("TourIntroductionView");
+		PlayTournamentWithToken entry = All<PlayTournamentWithToken>().Single();
 		entry.playButton.OnClick();
-		started<DrawViewController>("DrawView");
+		Started<DrawViewController>("DrawView");
 		// The promotion offered after a first won round is the promotions job's; this player has seen it.
 		app.storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
-		all<DrawPanel>().Single().play.OnClick();
-		play(started<PreMatchView>("PreMatch"));
-		win(started<GameView>("TennisScene"));
+		All<DrawPanel>().Single().play.OnClick();
+		play(Started<PreMatchView>("PreMatch"));
+		win(Started<GameView>("TennisScene"));
 
 		// A won first round goes back to the draw, stored with the player in the next round.
-		started<DrawViewController>("DrawView");
+		Started<DrawViewController>("DrawView");
 		Assert.Equal(TourProgress.Round.R2, app.storeManager.tourStore.retrieveDrawStatus(tour).currentRound);
-		all<DrawPanel>().Single().play.OnClick();
-		play(started<PreMatchView>("PreMatch"));
-		forfeit(started<GameView>("TennisScene"));
-		started<TournamentEndView>("TournamentEndView");
+		All<DrawPanel>().Single().play.OnClick();
+		play(Started<PreMatchView>("PreMatch"));
+		forfeit(Started<GameView>("TennisScene"));
+		Started<TournamentEndView>("TournamentEndView");
 
 		// The forfeited second round ends the tournament: the result is stored, shown and submitted.
 		TournamentResult result = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
 		Assert.NotNull(result);
 		Assert.Equal(StringsStore.Get("pointsAchievedTitle") + " " + result.points, GameObject.Find("Points").GetComponent<tk2dTextMesh>().text);
-		StandInServer.PlayerData player = serverPlayer(app);
-		until(() => player.tour.Count > 0);
+		StandInServer.PlayerData player = ServerPlayer(app);
+		Until(() => player.tour.Count > 0);
 		System.Text.Json.Nodes.JsonObject submitted = player.tour.Values.Single();
 		Assert.Equal(tour.matchId, submitted["matchId"].ToString());
 		Assert.NotEmpty((System.Text.Json.Nodes.JsonArray)submitted["results"]);
@@ -183,11 +113,11 @@ public class TourJobTests
 		bool fetched = false;
 		app.storeManager.tourService.onTournamentResultsFetched.add(new Action(() => fetched = true));
 		app.storeManager.tourService.fetchTournamentResults();
-		until(() => fetched);
+		Until(() => fetched);
 		TournamentResult again = app.storeManager.progressStore.retrieveTourResult(tour.seasonId, int.Parse(tour.matchId));
 		Assert.Equal(result.points, again.points);
 		Assert.Equal(result.result, again.result);
-		noExceptions();
+		NoExceptions(output);
 	}
 
 	// What the live menu does: fetch the events and results, then hand an event and its match to the intro.
@@ -196,7 +126,7 @@ public class TourJobTests
 		List<LiveEvent> events = null;
 		app.storeManager.liveService.onEventDataFetch.addOnce(new Action<List<LiveEvent>, List<LiveEventResult>>((e, r) => events = e));
 		app.storeManager.liveService.fetchLiveEventData(true);
-		until(() => events != null);
+		Until(() => events != null);
 		Assert.Equal(3, events.Count);
 		return events.Single(e => e.matchId == matchId);
 	}
@@ -206,123 +136,122 @@ public class TourJobTests
 		MatchConfig match = app.storeManager.liveStore.retrieveMatch(liveEvent.matchId);
 		app.pushView("LiveIntroductionView", new Hashtable { { "liveEvent", liveEvent }, { "matchConfig", match } });
 		app.startMatch(match);
-		started<LiveIntroductionView>("LiveIntroductionView");
-		all<LiveIntroduction>().Single().continueButton.OnClick();
-		play(started<PreMatchView>("PreMatch"));
+		Started<LiveIntroductionView>("LiveIntroductionView");
+		All<LiveIntroduction>().Single().continueButton.OnClick();
+		play(Started<PreMatchView>("PreMatch"));
 	}
 
 	[Fact]
 	public void LiveEventFetchedPlayedAndResultSubmitted()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		LiveEvent liveEvent = fetchLiveEvent(app, "levels1");
 		enterLiveEvent(app, liveEvent);
-		win(started<GameView>("TennisScene"));
-		started<LiveEventEndView>("LiveEventEndView");
+		win(Started<GameView>("TennisScene"));
+		Started<LiveEventEndView>("LiveEventEndView");
 
 		LiveEventResult result = app.storeManager.progressStore.retrieveLiveEventResult("levels1");
 		Assert.NotNull(result);
 		Assert.True(result.hasWon);
-		StandInServer.PlayerData player = serverPlayer(app);
-		until(() => player.live.ContainsKey("levels1"));
+		StandInServer.PlayerData player = ServerPlayer(app);
+		Until(() => player.live.ContainsKey("levels1"));
 		Assert.Equal("final", player.live["levels1"]["state"].ToString());
 		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
 
-		LiveEventEnd panel = all<LiveEventEnd>().Single();
-		until(() => panel.messageTitle.text == StringsStore.Get("liveWinLevelTitle"));
+		LiveEventEnd panel = All<LiveEventEnd>().Single();
+		Until(() => panel.messageTitle.text == StringsStore.Get("liveWinLevelTitle"));
 
 		// A levels event offers a replay, which goes back to the event's intro.
 		Assert.True(panel.replayButtonSet.activeSelf);
 		panel.replayButtonSet.transform.Find("ButtonsYTransform/ReplayButton").GetComponent<tk2dUIItem>().OnClick();
-		started<LiveIntroductionView>("LiveIntroductionView");
-		noExceptions();
+		Started<LiveIntroductionView>("LiveIntroductionView");
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void DailyChallengeShowsItsEndViewEvenWhenForfeited()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		LiveEvent daily = fetchLiveEvent(app, "daily1");
 		Assert.True(daily.isDaily);
 		enterLiveEvent(app, daily);
-		forfeit(started<GameView>("TennisScene"));
-		started<LiveEventEndView>("LiveEventEndView");
+		forfeit(Started<GameView>("TennisScene"));
+		Started<LiveEventEndView>("LiveEventEndView");
 
 		Assert.True(app.storeManager.progressStore.retrieveLiveEventResult("daily1").isForfeited);
-		Assert.Equal(daily.title, all<LiveEventEnd>().Single().eventTitle.text);
-		StandInServer.PlayerData player = serverPlayer(app);
-		until(() => player.live.ContainsKey("daily1"));
+		Assert.Equal(daily.title, All<LiveEventEnd>().Single().eventTitle.text);
+		StandInServer.PlayerData player = ServerPlayer(app);
+		Until(() => player.live.ContainsKey("daily1"));
 		Assert.Equal("forfeited", player.live["daily1"]["state"].ToString());
-		noExceptions();
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void TokensEarnedInATokenEventPayATournamentEntryAndAreSynced()
 	{
-		App app = signedIn();
+		App app = SignedIn();
 		PurchaseStoreEncryptedDb purchases = (PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore();
-		StandInServer.PlayerData player = serverPlayer(app);
+		StandInServer.PlayerData player = ServerPlayer(app);
 		Assert.Equal(0.0, purchases.retrieveSetting("TokensForTournament"));
 
 		// A won token event earns its tokens, which are synced to the server.
 		LiveEvent tokenEvent = fetchLiveEvent(app, "token1");
 		enterLiveEvent(app, tokenEvent);
-		win(started<GameView>("TennisScene"));
-		started<LiveEventEndView>("LiveEventEndView");
+		win(Started<GameView>("TennisScene"));
+		Started<LiveEventEndView>("LiveEventEndView");
 		Assert.Equal(2.0, purchases.retrieveSetting("TokensForTournament"));
-		until(() => player.tokens == 2);
-		until(() => !app.storeManager.tokenService.isSyncRequired);
+		Until(() => player.tokens == 2);
+		Until(() => !app.storeManager.tokenService.isSyncRequired);
 
 		// The third tournament costs two tokens: the entry spends them and records the entry.
 		Tour tour = app.storeManager.tourStore.retrieveTours().Single(t => t.matchId == "3");
 		app.pushView("TourIntroductionView", new Hashtable { { "tour", tour } });
-		started<TourIntroductionView>("TourIntroductionView");
-		all<PlayTournamentWithToken>().Single().playButton.OnClick();
-		started<DrawViewController>("DrawView");
+		Started<TourIntroductionView>("TourIntroductionView");
+		All<PlayTournamentWithToken>().Single().playButton.OnClick();
+		Started<DrawViewController>("DrawView");
 		Assert.Equal(0.0, purchases.retrieveSetting("TokensForTournament"));
 		TourRecord record = purchases.retrieveTourRecord();
 		Assert.Equal("3", record.tournamentId);
 		Assert.Equal((int)TourRecord.TourConsumable.TOKENS, record.consumed);
-		until(() => player.tokens == 0);
+		Until(() => player.tokens == 0);
 
 		// With no tokens and no wildcards the second tournament offers a wildcard purchase; billing answers unpaid, so none is added.
 		Tour second = app.storeManager.tourStore.retrieveTours().Single(t => t.matchId == "2");
 		app.pushView("TourIntroductionView", new Hashtable { { "tour", second } });
-		started<TourIntroductionView>("TourIntroductionView");
-		Assert.Empty(all<PlayTournamentWithToken>());
-		all<NotEnoughTokens>().Single().buyButton.OnClick();
+		Started<TourIntroductionView>("TourIntroductionView");
+		Assert.Empty(All<PlayTournamentWithToken>());
+		All<NotEnoughTokens>().Single().buyButton.OnClick();
 		Host.Step(30);
 		Assert.Equal(0.0, purchases.retrieveSetting("WildCardsForTournament"));
 		Assert.Equal("TourIntroductionView", Application.loadedLevelName);
-		noExceptions();
+		NoExceptions(output);
 	}
 
 	[Fact]
 	public void TokensEarnedWithoutTheServerAreSyncedOnTheNextLaunch()
 	{
-		App app = signedIn();
+		string data;
+		App app = SignedIn(out data);
 		LiveEvent tokenEvent = fetchLiveEvent(app, "token1");
-		StandInServer.PlayerData player = serverPlayer(app);
+		StandInServer.PlayerData player = ServerPlayer(app);
 
 		// The server goes out of reach: the won event's tokens are kept, marked for a later sync.
 		Host.ServerUrl = null;
 		enterLiveEvent(app, tokenEvent);
-		win(started<GameView>("TennisScene"));
-		started<LiveEventEndView>("LiveEventEndView");
+		win(Started<GameView>("TennisScene"));
+		Started<LiveEventEndView>("LiveEventEndView");
 		Assert.Equal(2.0, ((PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore()).retrieveSetting("TokensForTournament"));
 		Assert.True(app.storeManager.tokenService.isSyncRequired);
 		Assert.Equal(0, player.tokens);
-		noExceptions();
+		NoExceptions(output);
 
-		GameTest.Restart(data);
-		GameTest.Online();
-		Scene0.Create();
+		LaunchOnline(data);
 		// The second launch signs in as the player of the first (its purchase rows re-keyed to the server's id) and syncs.
 		string first = Scene0.RunUntilFirstView(3000, view => { });
 		Assert.Equal("TutorialView", first);
 		Host.Exceptions.Clear();
 		Assert.Equal(2.0, ((PurchaseStoreEncryptedDb)App.Instance().storeManager.purchaseStore.getPurchaseStore()).retrieveSetting("TokensForTournament"));
-		until(() => player.tokens == 2);
-		until(() => !App.Instance().storeManager.tokenService.isSyncRequired);
+		Until(() => player.tokens == 2);
+		Until(() => !App.Instance().storeManager.tokenService.isSyncRequired);
 	}
 }

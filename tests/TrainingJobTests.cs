@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 
 /// <summary>
 /// Training (drills and boss matches), the pre-match screen, and restarting a stored match, through the
@@ -23,30 +24,9 @@ public class TrainingJobTests
 
 	static App boot(string data)
 	{
-		App app = App.Instance();
-		app.init();
-		app.storeManager.accountStore.switchAvatar(false);
-		app.storeManager.accountStore.playerAccount.playerId = "training";
+		App app = Boot("training");
 		app.storeManager.settingsStore.store("tutorialCompleted", 1);
 		return app;
-	}
-
-	// Steps frames until the level is loaded and its view container started.
-	static T started<T>(string level) where T : ViewContainer
-	{
-		for (int i = 0; i < 900; i++)
-		{
-			Host.Step();
-			T view = UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-			if (Application.loadedLevelName == level && view != null && view.enabled)
-				return view;
-		}
-		throw new Exception(level + " not started; loaded: " + Application.loadedLevelName);
-	}
-
-	static List<T> all<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
 	}
 
 	// The match a game view runs (GameViewBase keeps it to itself).
@@ -58,7 +38,7 @@ public class TrainingJobTests
 	// The practice menu's tile for the match id, clicked.
 	static void clickTile(string matchId)
 	{
-		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == matchId);
+		PracticeItemRenderer tile = All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == matchId);
 		tile.transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
 	}
 
@@ -67,11 +47,11 @@ public class TrainingJobTests
 	{
 		App app = boot();
 		app.pushView("PracticeMenu");
-		started<PracticeMenu>("PracticeMenu");
+		Started<PracticeMenu>("PracticeMenu");
 		clickTile("practiceM1");
-		started<PracticeIntroductionView>("PracticeIntroduction");
-		all<PracticeIntroduction>().Single().continueButton.OnClick();
-		PracticeGameView view = started<PracticeGameView>("PracticeGameView");
+		Started<PracticeIntroductionView>("PracticeIntroduction");
+		All<PracticeIntroduction>().Single().continueButton.OnClick();
+		PracticeGameView view = Started<PracticeGameView>("PracticeGameView");
 		TennisGame game = gameOf(view);
 		Assert.IsType<BallMachineGame>(game);
 		MatchConfig match = (MatchConfig)app.getCurrentViewData();
@@ -79,7 +59,7 @@ public class TrainingJobTests
 
 		// The tip fades and the drill starts: the ball machine delivers its balls, and as the player hits none the
 		// drill runs out of attempts and ends failed.
-		for (int i = 0; i < 3000 && all<PracticeResult>().Count == 0; i++)
+		for (int i = 0; i < 3000 && All<PracticeResult>().Count == 0; i++)
 			Host.Step();
 		Assert.Equal(0, match.practiceComponent.remainingAttempts);
 		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
@@ -90,9 +70,9 @@ public class TrainingJobTests
 		// The result panel's continue button leaves the drill for the practice menu, where the drill stays open
 		// and not done.
 		Host.Step(60);
-		all<PracticeResult>().Single().continueButton.OnClick();
-		started<PracticeMenu>("PracticeMenu");
-		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
+		All<PracticeResult>().Single().continueButton.OnClick();
+		Started<PracticeMenu>("PracticeMenu");
+		PracticeItemRenderer tile = All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
 		Assert.False(tile.tileData.isLocked);
 		Assert.False(tile.tileData.isCompleted);
 	}
@@ -103,11 +83,11 @@ public class TrainingJobTests
 		foreach (string id in new[] { "practiceM1", "practiceM2", "practiceM3", "practiceM13", "practiceM14", "practiceM15" })
 			app.storeManager.progressStore.storePractice(new BestResultPractice { matchId = id, attempts = 5, complete = true });
 		app.pushView("PracticeMenu");
-		started<PracticeMenu>("PracticeMenu");
+		Started<PracticeMenu>("PracticeMenu");
 		clickTile("club2");
-		started<PracticeIntroductionView>("PracticeIntroduction");
-		all<PracticeIntroduction>().Single().continueButton.OnClick();
-		return started<PreMatchView>("PreMatch");
+		Started<PracticeIntroductionView>("PracticeIntroduction");
+		All<PracticeIntroduction>().Single().continueButton.OnClick();
+		return Started<PreMatchView>("PreMatch");
 	}
 
 	[Fact]
@@ -126,13 +106,13 @@ public class TrainingJobTests
 
 		// The gear check: the racquet button opens the racquet store, and back returns to the pre-match screen.
 		preMatch.changeRacquetButton.OnClick();
-		RacquetsMenu racquets = started<RacquetsMenu>("RacquetsMenu");
+		RacquetsMenu racquets = Started<RacquetsMenu>("RacquetsMenu");
 		racquets.handleBackButton();
-		preMatch = started<PreMatchView>("PreMatch");
+		preMatch = Started<PreMatchView>("PreMatch");
 		Host.Step(30);
 
 		preMatch.playButton.OnClick();
-		GameView view = started<GameView>("TennisScene");
+		GameView view = Started<GameView>("TennisScene");
 		Assert.IsType<Tennis>(gameOf(view));
 		Assert.Equal("club2", view.matchId);
 	}
@@ -145,7 +125,7 @@ public class TrainingJobTests
 		PreMatchView preMatch = bossPreMatch(app);
 		Host.Step(30);
 		preMatch.playButton.OnClick();
-		GameView view = started<GameView>("TennisScene");
+		GameView view = Started<GameView>("TennisScene");
 		Host.Step(30);
 		CurrentMatchData stored = app.storeManager.currentMatchStore.retrieve();
 		Assert.NotNull(stored);
@@ -177,14 +157,14 @@ public class TrainingJobTests
 		// The player's tap on the pause button resumes the match.
 		GameObject.Find("pausebutton").GetComponent<STDisplay>().displayObject.GetComponent<tk2dUIItem>().OnClick();
 		Host.Step(60);
-		Assert.All(all<Pause>(), p => Assert.False(p.paused));
+		Assert.All(All<Pause>(), p => Assert.False(p.paused));
 
 		// Lost once restarted, the match leaves for the menu it was started from, and the stored match is gone.
-		all<Score>().Single(s => s.gameObject.name == "opponent").sets = 1;
+		All<Score>().Single(s => s.gameObject.name == "opponent").sets = 1;
 		gameOf(restarted).getMessageBus().matchComplete.dispatch();
 		Host.Step(120);
-		all<FinishMessage>().Single().continueToMatchExit.OnClick();
-		started<PracticeMenu>("PracticeMenu");
+		All<FinishMessage>().Single().continueToMatchExit.OnClick();
+		Started<PracticeMenu>("PracticeMenu");
 		Assert.False(app.storeManager.matchConfigurator.hasStoredMatch());
 	}
 
@@ -210,11 +190,11 @@ public class TrainingJobTests
 		PreMatchView preMatch = bossPreMatch(app);
 		Host.Step(30);
 		preMatch.playButton.OnClick();
-		GameView view = started<GameView>("TennisScene");
+		GameView view = Started<GameView>("TennisScene");
 		Host.Step(60);
 
 		// The player takes the one set 6-0; the match ends as ScoreKeeperSystem ends it.
-		Score player = all<Score>().Single(s => s.gameObject.name == "player");
+		Score player = All<Score>().Single(s => s.gameObject.name == "player");
 		player.sets = 1;
 		player.games = 6;
 		player.totalGames = 6;
@@ -225,11 +205,11 @@ public class TrainingJobTests
 		Assert.True(best.complete);
 
 		// The finish message's continue shows the level progress; its OK leaves for the practice menu.
-		all<FinishMessage>().Single().continueToMatchExit.OnClick();
+		All<FinishMessage>().Single().continueToMatchExit.OnClick();
 		Host.Step(120);
-		all<PracticeLevelProgress>().Single().transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
-		started<PracticeMenu>("PracticeMenu");
-		PracticeItemRenderer tile = all<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "club2");
+		All<PracticeLevelProgress>().Single().transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
+		Started<PracticeMenu>("PracticeMenu");
+		PracticeItemRenderer tile = All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "club2");
 		Assert.Equal(3, tile.tileData.stars);
 		Assert.True(tile.tileData.isCompleted);
 	}
