@@ -37,7 +37,7 @@ public class AccountJobTests
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, v => { }));
 		App app = App.Instance();
 
-		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		Click("MenButton");
 		Assert.True(RunUntil(() => View() == "TutorialView"));
 		PlayerData server = serverPlayerOfThisDevice();
 		PlayerAccount account = app.storeManager.accountStore.retrievePlayer();
@@ -49,7 +49,7 @@ public class AccountJobTests
 		// The main menu pushes the change-tour scene from its settings popup, as done here.
 		app.pushView("ChangeTourMenu");
 		Assert.True(RunUntil(() => View() == "ChangeTourMenu"));
-		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
+		Click("WomenButton");
 		Assert.True(RunUntil(() => View() == "TutorialView"));
 		Assert.Equal("womensTour", server.tourId);
 		Assert.Equal("female", Store.text(server.avatar, "sex"));
@@ -63,7 +63,7 @@ public class AccountJobTests
 		string data = GameTest.NewDataFolder();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, v => { }));
-		GameObject.Find("WomenButton").GetComponent<tk2dUIItem>().OnClick();
+		Click("WomenButton");
 		Assert.True(RunUntil(() => View() == "TutorialView"));
 		// A drill won offline is stored as the practice score handler stores it, marked for sync.
 		BestResultPractice best = new BestResultPractice();

@@ -67,7 +67,7 @@ public class ClubJobTests
 		Host.Step(5);
 		Assert.False(wanted.bought);
 		Assert.False(app.storeManager.purchaseStore.isPurchased(wanted._id));
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
 
 		// Restoring finds nothing: the view comes back with the same racquets unbought.
 		menu.restorePurchasesButton.OnClick();
@@ -112,7 +112,7 @@ public class ClubJobTests
 		Assert.False(string.IsNullOrEmpty(upsell.title.text));
 		upsell.buyButton.OnClick();
 		Host.Step(5);
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
 		// Its store button opens the shoe shop, where buying stays unpaid as well.
 		upsell.storeButton.OnClick();
 		Started<ShoesMenu>("ShoesMenu");
@@ -120,7 +120,7 @@ public class ClubJobTests
 		ShoeDisplayPanel display = All<ShoeDisplayPanel>().Single();
 		display.buyButton.OnClick();
 		Host.Step(5);
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
 
 		// Training reaches Pro: its OK offers the pro pack bundle; buying it stays unpaid and closing it leads to the tour.
 		// The bundle's prefab holds the saving label it looks up by path.
@@ -137,7 +137,7 @@ public class ClubJobTests
 		Assert.StartsWith(StringsStore.Get("buy"), bundle.buyButtonText.text);
 		bundle.buyButton.OnClick();
 		Host.Step(5);
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), popupMessage(app));
+		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
 		Assert.False(app.storeManager.purchaseStore.isPurchased(PromotionBundleBase.racquetId(PromotionBundleBase.PromotionName.Propack)));
 		bundle.closeButton.OnClick();
 		Started<TourMenu>("TourMenu");
@@ -361,10 +361,5 @@ public class ClubJobTests
 			new GameObject(name).AddComponent<tk2dUIItem>();
 		}
 		menu.settingsButton.OnClick();
-	}
-
-	private static string popupMessage(App app)
-	{
-		return app.messagePopup.transform.FindChild("Message").GetComponent<tk2dTextMesh>().text;
 	}
 }

@@ -132,7 +132,7 @@ public static class GameTest
 		Online();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
-		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		Click("MenButton");
 		string shown = null;
 		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
 		{
@@ -276,5 +276,29 @@ public static class GameTest
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
 		return go;
+	}
+
+	/// <summary>
+	/// A click on the named object's button.
+	/// </summary>
+	public static void Click(string name)
+	{
+		GameObject.Find(name).GetComponent<tk2dUIItem>().OnClick();
+	}
+
+	/// <summary>
+	/// The text of the component's named child text mesh (a popup's title or message).
+	/// </summary>
+	public static string Text(Component popup, string child)
+	{
+		return popup.transform.Find(child).GetComponent<tk2dTextMesh>().text;
+	}
+
+	/// <summary>
+	/// The match a game view runs (GameViewBase keeps it to itself).
+	/// </summary>
+	public static TennisGame GameOf(GameViewBase view)
+	{
+		return (TennisGame)typeof(GameViewBase).GetField("game", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
 	}
 }

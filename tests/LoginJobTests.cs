@@ -58,11 +58,6 @@ public class LoginJobTests
 		return data;
 	}
 
-	static void click(string name)
-	{
-		GameObject.Find(name).GetComponent<tk2dUIItem>().OnClick();
-	}
-
 	static void type(string input, string text)
 	{
 		GameObject.Find(input).GetComponent<tk2dUITextInput>().Text = text;
@@ -76,23 +71,18 @@ public class LoginJobTests
 		return found;
 	}
 
-	static string text(Component popup, string child)
-	{
-		return popup.transform.Find(child).GetComponent<tk2dTextMesh>().text;
-	}
-
 	// From tour selection: existing user, GarteNo, create account.
 	static void createEmailAccount(string email, string password)
 	{
-		click("ExistingUserButton");
+		Click("ExistingUserButton");
 		runUntilView("AnonymousLogin");
-		click("GarteNoButton");
+		Click("GarteNoButton");
 		runUntilView("Gartenologin");
-		click("CreateAccountButton");
+		Click("CreateAccountButton");
 		runUntilView("GartenoCreateAccount");
 		type("EmailInput", email);
 		type("PasswordInput", password);
-		click("CreateAccountButton");
+		Click("CreateAccountButton");
 		runUntilView("TourSelectionMenu");
 	}
 
@@ -107,31 +97,31 @@ public class LoginJobTests
 		Assert.False(player().isAnonymous);
 
 		launch(null, "TourSelectionMenu");
-		click("ExistingUserButton");
+		Click("ExistingUserButton");
 		runUntilView("AnonymousLogin");
-		click("GarteNoButton");
+		Click("GarteNoButton");
 		runUntilView("Gartenologin");
-		click("ForgotPasswordButton");
+		Click("ForgotPasswordButton");
 		runUntilView("ResetPasswordScene");
 		type("EmailInput", "ann@example.org");
-		click("ResetPasswordButton");
+		Click("ResetPasswordButton");
 		ResetPasswordConfirmation sent = null;
 		runUntil(() => (sent = Object.FindObjectOfType<ResetPasswordConfirmation>()) && sent.okButton.OnClick != null, "reset confirmation");
 		Assert.NotEqual(StringsStore.Get("tryAgainError"), sent.message.text);
 		sent.okButton.OnClick();
 		runUntilView("AnonymousLogin");
 
-		click("GarteNoButton");
+		Click("GarteNoButton");
 		runUntilView("Gartenologin");
 		type("EmailInput", "ann@example.org");
 		type("PasswordInput", "wrong");
-		click("SignInButton");
-		runUntil(() => text(App.Instance().messagePopup, "Message") == "Invalid login or password.", "wrong password message");
+		Click("SignInButton");
+		runUntil(() => Text(App.Instance().messagePopup, "Message") == "Invalid login or password.", "wrong password message");
 		Assert.Equal("Gartenologin", View());
 		Assert.True(string.IsNullOrEmpty(player().playerId));
 
 		type("PasswordInput", "secret");
-		click("SignInButton");
+		Click("SignInButton");
 		runUntil(() => player().playerId == annId, "signed in");
 		runUntilView("TourSelectionMenu");
 		Assert.True(player().isGarteNoAccount);
@@ -146,9 +136,9 @@ public class LoginJobTests
 			Environment.SetEnvironmentVariable(SocialUser, null);
 			launch(null, "TourSelectionMenu");
 			Environment.SetEnvironmentVariable(SocialUser, "fb7:Fay Bee");
-			click("ExistingUserButton");
+			Click("ExistingUserButton");
 			runUntilView("AnonymousLogin");
-			click("FacebookButton");
+			Click("FacebookButton");
 			runUntilView("TourSelectionMenu");
 			string fayId = player().playerId;
 			Assert.False(string.IsNullOrEmpty(fayId));
@@ -157,7 +147,7 @@ public class LoginJobTests
 			// A guest on another device, who signs in from the logout button's anonymous path.
 			Environment.SetEnvironmentVariable(SocialUser, null);
 			launch(null, "TourSelectionMenu");
-			click("MenButton");
+			Click("MenButton");
 			runUntilView("TutorialView");
 			string guestId = player().playerId;
 			Assert.True(player().isAnonymous);
@@ -167,9 +157,9 @@ public class LoginJobTests
 			runUntilView("AnonymousLogin");
 
 			Environment.SetEnvironmentVariable(SocialUser, "fb7:Fay Bee");
-			click("FacebookButton");
+			Click("FacebookButton");
 			OkContinue conflict = popup();
-			Assert.Equal(StringsStore.Get("signinConflictMessage"), text(conflict, "Title"));
+			Assert.Equal(StringsStore.Get("signinConflictMessage"), Text(conflict, "Title"));
 			Assert.Equal(guestId, player().playerId);
 			conflict.transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick();
 			runUntil(() => player().playerId == fayId, "signed in as the other player");
@@ -192,9 +182,9 @@ public class LoginJobTests
 			Environment.SetEnvironmentVariable(SocialUser, null);
 			string data = launch(null, "TourSelectionMenu");
 			Environment.SetEnvironmentVariable(SocialUser, "g42:Gus Gee");
-			click("ExistingUserButton");
+			Click("ExistingUserButton");
 			runUntilView("AnonymousLogin");
-			click("GooglePlusButton");
+			Click("GooglePlusButton");
 			runUntilView("TourSelectionMenu");
 			string gusId = player().playerId;
 			Assert.False(player().isAnonymous);
@@ -210,7 +200,7 @@ public class LoginJobTests
 			Environment.SetEnvironmentVariable(SocialUser, "g99:Other");
 			launch(data, "TourSelectionMenu");
 			OkContinue conflict = popup();
-			Assert.Equal(string.Format(StringsStore.Get("autoLoginConflictTitle"), "Google Plus"), text(conflict, "Title"));
+			Assert.Equal(string.Format(StringsStore.Get("autoLoginConflictTitle"), "Google Plus"), Text(conflict, "Title"));
 			conflict.transform.Find("CancelButton").GetComponent<tk2dUIItem>().OnClick();
 			runUntilNewView("TourSelectionMenu");
 			Assert.True(player().isAnonymous);

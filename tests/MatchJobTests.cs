@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -20,7 +21,7 @@ public class MatchJobTests
 		GameTest.NewDataFolder();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
-		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		Click("MenButton");
 		Assert.Equal("TutorialView", RunUntilShown(300));
 		return App.Instance();
 	}

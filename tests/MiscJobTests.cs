@@ -205,7 +205,7 @@ public class MiscJobTests
 			Assert.False(app.storeManager.minVersionStore.isTourModeEnabled);
 			Assert.True(app.storeManager.minVersionStore.isLiveModeEnabled);
 
-			GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+			Click("MenButton");
 			File.Delete(Path.Combine(data, "db", "mensTour.json"));
 			TourStore tours = app.storeManager.tourStore;
 			tours.clearCache();
@@ -248,7 +248,7 @@ public class MiscJobTests
 		{
 			string data = GameTest.NewDataFolder();
 			App app = launchOnline(data);
-			GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+			Click("MenButton");
 			Assert.True(runUntil(() => StandInServer.Store.state.pushRegistrations.Exists(r => (string)r["pushId"] == "device-push-token")));
 			string playerId = app.storeManager.accountStore.retrievePlayer().playerId;
 			Assert.Contains(StandInServer.Store.state.pushRegistrations, r => (string)r["userId"] == playerId && (string)r["pushId"] == "device-push-token" && (string)r["pushService"] == "google" && (string)r["language"] == "en");
@@ -356,7 +356,7 @@ public class MiscJobTests
 		app.pushView("ModeSelectionScene");
 		Scene0.Run(200, view => shown = view);
 		Assert.Equal("ModeSelectionScene", shown);
-		GameObject.Find("GameConfig").GetComponent<tk2dUIItem>().OnClick();
+		Click("GameConfig");
 		Scene0.Run(200, view => shown = view);
 		Assert.Equal("ConfigurationInput", shown);
 		Assert.Equal("youMale", ((ConfigurationInputController)app.currentView).selectedPlayer.text);
@@ -382,7 +382,7 @@ public class MiscJobTests
 		GameTest.Online();
 		Host.Pause(false);
 		Assert.True(runUntil(() => NetAvailabiltyService.isAvailable));
-		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		Click("MenButton");
 		AccountStore accounts = App.Instance().storeManager.accountStore;
 		Assert.True(runUntil(() => !string.IsNullOrEmpty(accounts.retrievePlayer().playerId)));
 		Assert.NotNull(StandInServer.Store.find(accounts.retrievePlayer().playerId));

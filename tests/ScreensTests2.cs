@@ -93,7 +93,7 @@ public class ScreensTests2
 		app.pushView("ModeSelectionScene");
 		Started<ModeSelectionSceneController>("ModeSelectionScene");
 
-		GameObject.Find("Login").GetComponent<tk2dUIItem>().OnClick();
+		Click("Login");
 		AnonymousLoginController login = Started<AnonymousLoginController>("Login");
 		login.garteNoButton.OnClick();
 		Loaded("Gartenologin");

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 
 /// <summary>
 /// The start program's scene 0 on the stand-in engine, through the game's own boot and routing.
@@ -15,7 +16,7 @@ public class StartTests
 		string data = GameTest.NewDataFolder();
 		Scene0.Create();
 		Assert.Equal("TourSelectionMenu", Scene0.RunUntilFirstView(3000, view => { }));
-		GameObject.Find("MenButton").GetComponent<tk2dUIItem>().OnClick();
+		Click("MenButton");
 		string shown = null;
 		Scene0.Run(300, view => shown = view);
 		Assert.Equal("TutorialView", shown);

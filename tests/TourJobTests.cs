@@ -29,7 +29,7 @@ public class TourJobTests
 	// The scorecard's forfeit, confirmed: the match's message bus hears forfeitMatch once the engine runs.
 	private void forfeit(GameView view)
 	{
-		TennisGame game = (TennisGame)typeof(GameViewBase).GetField("game", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+		TennisGame game = GameOf(view);
 		((Tennis)game).messageBus.forfeitMatch.dispatch();
 		continueFromFinish();
 	}
@@ -39,7 +39,7 @@ public class TourJobTests
 	private void win(GameView view)
 	{
 		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-		Tennis game = (Tennis)typeof(GameViewBase).GetField("game", flags).GetValue(view);
+		Tennis game = (Tennis)GameOf(view);
 		GameObject player = (GameObject)typeof(Tennis).GetField("player", flags).GetValue(game);
 		GameObject opponent = (GameObject)typeof(Tennis).GetField("opponent", flags).GetValue(game);
 		MatchConfig match = (MatchConfig)typeof(GameViewBase).GetField("match", flags).GetValue(view);

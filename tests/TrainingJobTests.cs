@@ -29,12 +29,6 @@ public class TrainingJobTests
 		return app;
 	}
 
-	// The match a game view runs (GameViewBase keeps it to itself).
-	static TennisGame gameOf(GameViewBase view)
-	{
-		return (TennisGame)typeof(GameViewBase).GetField("game", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-	}
-
 	// The practice menu's tile for the match id, clicked.
 	static void clickTile(string matchId)
 	{
@@ -52,7 +46,7 @@ public class TrainingJobTests
 		Started<PracticeIntroductionView>("PracticeIntroduction");
 		All<PracticeIntroduction>().Single().continueButton.OnClick();
 		PracticeGameView view = Started<PracticeGameView>("PracticeGameView");
-		TennisGame game = gameOf(view);
+		TennisGame game = GameOf(view);
 		Assert.IsType<BallMachineGame>(game);
 		MatchConfig match = (MatchConfig)app.getCurrentViewData();
 		Assert.IsType<PracticeTiming>(match.practiceComponent);
@@ -113,7 +107,7 @@ public class TrainingJobTests
 
 		preMatch.playButton.OnClick();
 		GameView view = Started<GameView>("TennisScene");
-		Assert.IsType<Tennis>(gameOf(view));
+		Assert.IsType<Tennis>(GameOf(view));
 		Assert.Equal("club2", view.matchId);
 	}
 
@@ -140,7 +134,7 @@ public class TrainingJobTests
 		// and the restarted match waits paused.
 		app = App.Instance();
 		JsonEngineCodec codec = (JsonEngineCodec)typeof(MatchConfigurator).GetField("engineCodec", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(app.storeManager.matchConfigurator);
-		JsonElement[] before = entities(stored.matchEngineState), after = entities((string)codec.encodeEngine(gameOf(restarted).getEngine()));
+		JsonElement[] before = entities(stored.matchEngineState), after = entities((string)codec.encodeEngine(GameOf(restarted).getEngine()));
 		Assert.Equal(before.Select(e => e.GetProperty("name").GetString()), after.Select(e => e.GetProperty("name").GetString()));
 		Assert.Equal(15, before.Length);
 		for (int i = 0; i < before.Length; i++)
@@ -161,7 +155,7 @@ public class TrainingJobTests
 
 		// Lost once restarted, the match leaves for the menu it was started from, and the stored match is gone.
 		All<Score>().Single(s => s.gameObject.name == "opponent").sets = 1;
-		gameOf(restarted).getMessageBus().matchComplete.dispatch();
+		GameOf(restarted).getMessageBus().matchComplete.dispatch();
 		Host.Step(120);
 		All<FinishMessage>().Single().continueToMatchExit.OnClick();
 		Started<PracticeMenu>("PracticeMenu");
@@ -198,7 +192,7 @@ public class TrainingJobTests
 		player.sets = 1;
 		player.games = 6;
 		player.totalGames = 6;
-		gameOf(view).getMessageBus().matchComplete.dispatch();
+		GameOf(view).getMessageBus().matchComplete.dispatch();
 		Host.Step(120);
 		BestResultPractice best = app.storeManager.progressStore.retrievePractice("club2");
 		Assert.Equal(3, best.stars);
