@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -15,14 +16,6 @@ public class LoginJobTests
 {
 	const string SocialUser = "GAME_SOCIAL_USER";
 
-	// The view the app shows: its container is enabled.
-	static string view()
-	{
-		App app = Object.FindObjectOfType<App>();
-		ViewContainer container = app ? app.currentView : null;
-		return container && container.enabled ? container.gameObject.name.Replace("Controller", "") : null;
-	}
-
 	static PlayerAccount player()
 	{
 		return App.Instance().storeManager.accountStore.retrievePlayer();
@@ -31,25 +24,20 @@ public class LoginJobTests
 	// Steps frames (the server answers on its own thread) until the condition holds.
 	static void runUntil(Func<bool> done, string what)
 	{
-		for (int frame = 0; frame < 3000; frame++)
-		{
-			if (done()) return;
-			Host.Step();
-			Thread.Sleep(1);
-		}
-		throw new Exception("not reached: " + what + " (view " + view() + ") " + string.Join(" | ", Host.Exceptions));
+		if (RunUntil(done, 3000)) return;
+		throw new Exception("not reached: " + what + " (view " + View() + ") " + string.Join(" | ", Host.Exceptions));
 	}
 
 	static void runUntilView(string name)
 	{
-		runUntil(() => view() == name && !Object.FindObjectOfType<Splash>(), name);
+		runUntil(() => View() == name && !Object.FindObjectOfType<Splash>(), name);
 	}
 
 	// The view shown anew (its level loaded again) after the current one.
 	static void runUntilNewView(string name)
 	{
 		ViewContainer current = App.Instance().currentView;
-		runUntil(() => view() == name && App.Instance().currentView != current, "new " + name);
+		runUntil(() => View() == name && App.Instance().currentView != current, "new " + name);
 	}
 
 	static void run(int frames)
@@ -65,19 +53,9 @@ public class LoginJobTests
 	static string launch(string data, string firstView)
 	{
 		if (data == null) data = GameTest.NewDataFolder();
-		else GameTest.Restart(data);
-		// A launch is a new process: the game's static reachability signal keeps no listener of an earlier app.
-		NetAvailabiltyService.netAvailable.removeAll();
-		NetAvailabiltyService.isAvailable = false;
-		GameTest.Online();
-		Scene0.Create();
+		LaunchOnline(data);
 		runUntilView(firstView);
 		return data;
-	}
-
-	static void click(string name)
-	{
-		GameObject.Find(name).GetComponent<tk2dUIItem>().OnClick();
 	}
 
 	static void type(string input, string text)
@@ -93,23 +71,18 @@ public class LoginJobTests
 		return found;
 	}
 
-	static string text(Component popup, string child)
-	{
-		return popup.transform.Find(child).GetComponent<tk2dTextMesh>().text;
-	}
-
 	// From tour selection: existing user, GarteNo, create account.
 	static void createEmailAccount(string email, string password)
 	{
-		click("ExistingUserButton");
+		Click("ExistingUserButton");
 		runUntilView("AnonymousLogin");
-		click("GarteNoButton");
+		Click("GarteNoButton");
 		runUntilView("Gartenologin");
-		click("CreateAccountButton");
+		Click("CreateAccountButton");
 		runUntilView("GartenoCreateAccount");
 		type("EmailInput", email);
 		type("PasswordInput", password);
-		click("CreateAccountButton");
+		Click("CreateAccountButton");
 		runUntilView("TourSelectionMenu");
 	}
 
@@ -124,31 +97,31 @@ public class LoginJobTests
 		Assert.False(player().isAnonymous);
 
 		launch(null, "TourSelectionMenu");
-		click("ExistingUserButton");
+		Click("ExistingUserButton");
 		runUntilView("AnonymousLogin");
-		click("GarteNoButton");
+		Click("GarteNoButton");
 		runUntilView("Gartenologin");
-		click("ForgotPasswordButton");
+		Click("ForgotPasswordButton");
 		runUntilView("ResetPasswordScene");
 		type("EmailInput", "ann@example.org");
-		click("ResetPasswordButton");
+		Click("ResetPasswordButton");
 		ResetPasswordConfirmation sent = null;
 		runUntil(() => (sent = Object.FindObjectOfType<ResetPasswordConfirmation>()) && sent.okButton.OnClick != null, "reset confirmation");
 		Assert.NotEqual(StringsStore.Get("tryAgainError"), sent.message.text);
 		sent.okButton.OnClick();
 		runUntilView("AnonymousLogin");
 
-		click("GarteNoButton");
+		Click("GarteNoButton");
 		runUntilView("Gartenologin");
 		type("EmailInput", "ann@example.org");
 		type("PasswordInput", "wrong");
-		click("SignInButton");
-		runUntil(() => text(App.Instance().messagePopup, "Message") == "Invalid login or password.", "wrong password message");
-		Assert.Equal("Gartenologin", view());
+		Click("SignInButton");
+		runUntil(() => Text(App.Instance().messagePopup, "Message") == "Invalid login or password.", "wrong password message");
+		Assert.Equal("Gartenologin", View());
 		Assert.True(string.IsNullOrEmpty(player().playerId));
 
 		type("PasswordInput", "secret");
-		click("SignInButton");
+		Click("SignInButton");
 		runUntil(() => player().playerId == annId, "signed in");
 		runUntilView("TourSelectionMenu");
 		Assert.True(player().isGarteNoAccount);
@@ -163,9 +136,9 @@ public class LoginJobTests
 			Environment.SetEnvironmentVariable(SocialUser, null);
 			launch(null, "TourSelectionMenu");
 			Environment.SetEnvironmentVariable(SocialUser, "fb7:Fay Bee");
-			click("ExistingUserButton");
+			Click("ExistingUserButton");
 			runUntilView("AnonymousLogin");
-			click("FacebookButton");
+			Click("FacebookButton");
 			runUntilView("TourSelectionMenu");
 			string fayId = player().playerId;
 			Assert.False(string.IsNullOrEmpty(fayId));
@@ -174,7 +147,7 @@ public class LoginJobTests
 			// A guest on another device, who signs in from the logout button's anonymous path.
 			Environment.SetEnvironmentVariable(SocialUser, null);
 			launch(null, "TourSelectionMenu");
-			click("MenButton");
+			Click("MenButton");
 			runUntilView("TutorialView");
 			string guestId = player().playerId;
 			Assert.True(player().isAnonymous);
@@ -184,9 +157,9 @@ public class LoginJobTests
 			runUntilView("AnonymousLogin");
 
 			Environment.SetEnvironmentVariable(SocialUser, "fb7:Fay Bee");
-			click("FacebookButton");
+			Click("FacebookButton");
 			OkContinue conflict = popup();
-			Assert.Equal(StringsStore.Get("signinConflictMessage"), text(conflict, "Title"));
+			Assert.Equal(StringsStore.Get("signinConflictMessage"), Text(conflict, "Title"));
 			Assert.Equal(guestId, player().playerId);
 			conflict.transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick();
 			runUntil(() => player().playerId == fayId, "signed in as the other player");
@@ -209,9 +182,9 @@ public class LoginJobTests
 			Environment.SetEnvironmentVariable(SocialUser, null);
 			string data = launch(null, "TourSelectionMenu");
 			Environment.SetEnvironmentVariable(SocialUser, "g42:Gus Gee");
-			click("ExistingUserButton");
+			Click("ExistingUserButton");
 			runUntilView("AnonymousLogin");
-			click("GooglePlusButton");
+			Click("GooglePlusButton");
 			runUntilView("TourSelectionMenu");
 			string gusId = player().playerId;
 			Assert.False(player().isAnonymous);
@@ -227,7 +200,7 @@ public class LoginJobTests
 			Environment.SetEnvironmentVariable(SocialUser, "g99:Other");
 			launch(data, "TourSelectionMenu");
 			OkContinue conflict = popup();
-			Assert.Equal(string.Format(StringsStore.Get("autoLoginConflictTitle"), "Google Plus"), text(conflict, "Title"));
+			Assert.Equal(string.Format(StringsStore.Get("autoLoginConflictTitle"), "Google Plus"), Text(conflict, "Title"));
 			conflict.transform.Find("CancelButton").GetComponent<tk2dUIItem>().OnClick();
 			runUntilNewView("TourSelectionMenu");
 			Assert.True(player().isAnonymous);
@@ -281,8 +254,6 @@ public class LoginJobTests
 		}
 		Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
 		EncryptionHelper.SetPlayerId(string.Empty);
-		NetAvailabiltyService.netAvailable.removeAll();
-		NetAvailabiltyService.isAvailable = false;
 		GameTest.Online();
 		Scene0.Create();
 		ForceLogoutPopup forced = null;
