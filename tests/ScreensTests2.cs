@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static GameTest;
 
-// The club, clothes, appearance and login views, each switched to through App on the stand-in engine.
+// The club, clothes and login views, each switched to through App on the stand-in engine (the appearance view: ClubJobTests, J20).
 [Collection("Engine")]
 public class ScreensTests2
 {
@@ -57,26 +57,6 @@ public class ScreensTests2
 		Assert.True(other.tileData.inUse);
 		Assert.False(worn.tileData.inUse);
 		Assert.Equal(other.tileData._id, app.storeManager.accountStore.retrievePlayerAvatar().clothes);
-	}
-
-	[Fact]
-	public void ChangeAppearanceSceneChangesSkinAndNameAndSavesThem()
-	{
-		App app = boot();
-		CustomizeAppearanceControl skin = AppearanceControls();
-
-		app.pushView("ChangeAppearanceScene");
-		ChangeAppearanceScene scene = Started<ChangeAppearanceScene>("ChangeAppearanceScene");
-		Assert.Equal(app.storeManager.accountStore.retrievePlayer().displayName, scene.nameInput.Text);
-
-		skin.nextbutton.OnClick();
-		scene.nameInput.Text = "Renamed";
-		scene.saveChanges();
-		PlayerAccount player = app.storeManager.accountStore.retrievePlayer();
-		Assert.Equal("Renamed", player.displayName);
-		Assert.True(player.displayNameSyncRequired);
-		Assert.Equal(STCommon.HexToRGB(CharacterConfig.skinColor2), app.storeManager.accountStore.retrievePlayerAvatar().skinColour);
-		Assert.True(app.storeManager.accountStore.retrievePlayerAvatar().syncRequired);
 	}
 
 	[Fact]
