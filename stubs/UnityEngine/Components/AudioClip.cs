@@ -3,17 +3,11 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		// Set by whoever loads the clip (Resources); the stand-in reads no audio file.
+		// Nothing sets it (the stand-in reads no audio file), so a clip's length is unknown.
 		internal float length;
 
 		internal AudioClip()
 		{
-		}
-
-		internal AudioClip(string name, float length)
-		{
-			this.name = name;
-			this.length = length;
 		}
 	}
 }

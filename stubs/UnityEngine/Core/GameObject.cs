@@ -23,12 +23,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, true) { }
 
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		internal GameObject(string name, bool inScene)
 		{
 			base.name = name;
@@ -306,11 +300,6 @@ namespace UnityEngine
 			Component c = FindOrAddOnPlaceholder(type);
 			if (c != null)
 				list.Add(c);
-		}
-
-		public T[] GetComponentsInParent<T>()
-		{
-			return GetComponentsInParent<T>(false);
 		}
 
 		public T[] GetComponentsInParent<T>(bool includeInactive)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -10,15 +9,6 @@ namespace UnityEngine
 	{
 		internal byte[] data = new byte[0];
 
-		public string text
-		{
-			get { return Encoding.UTF8.GetString(data); }
-		}
-
-		public byte[] bytes
-		{
-			get { return data; }
-		}
 	}
 
 	public static class Resources
@@ -34,11 +24,6 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
 		}
 
 		// A text file path+.txt/.json/.bytes under Host.ResourcesPath is a TextAsset; otherwise a blank placeholder:

@@ -1,17 +1,12 @@
 // Stand-in for the Unity engine's Time: frame clock advanced by the host, one fixed step per frame.
-using System.Diagnostics;
-
 namespace UnityEngine {
 	public static class Time {
-		static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		// The host runs FixedUpdate once per frame, so the fixed step is the frame step.
 		public static float fixedDeltaTime { get; private set; } = 0.02f;
 		public static float fixedTime { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
 
 		// Called by Host.Step at the start of each frame.
 		internal static void Advance(float dt) {
@@ -29,7 +24,6 @@ namespace UnityEngine {
 			fixedDeltaTime = 0.02f;
 			fixedTime = 0f;
 			frameCount = 0;
-			s_Clock.Restart();
 		}
 	}
 }
