@@ -6,7 +6,6 @@ namespace pumpkin.events
 		public const string ENTER_FRAME = "enterFrame";
 
 		internal string type;
-		internal bool bubbles;
 		internal bool cancelled;
 
 		public CEvent(string type)

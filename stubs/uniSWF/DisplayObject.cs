@@ -87,10 +87,5 @@ namespace pumpkin.display
 			}
 			return new Rectangle(ox, oy, 0f, 0f);
 		}
-
-		internal override EventDispatcher BubbleParent
-		{
-			get { return parentContainer; }
-		}
 	}
 }

@@ -27,14 +27,7 @@ namespace pumpkin.events
 				list.Remove(listener);
 		}
 
-		// Calls this object's listeners of the event's type (those present when it starts) until one cancels it;
-		// a bubbling event not cancelled goes on to the parents.
-		public void dispatchEvent(CEvent e)
-		{
-			for (EventDispatcher d = this; d != null && !e.cancelled; d = e.bubbles ? d.BubbleParent : null)
-				d.CallListeners(e);
-		}
-
+		// Calls this object's listeners of the event's type (those present when it starts) until one cancels it.
 		internal void CallListeners(CEvent e)
 		{
 			List<EventDispatcherCallback> list;
@@ -46,11 +39,6 @@ namespace pumpkin.events
 				if (e.cancelled)
 					return;
 			}
-		}
-
-		internal virtual EventDispatcher BubbleParent
-		{
-			get { return null; }
 		}
 	}
 }

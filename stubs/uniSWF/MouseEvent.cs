@@ -1,4 +1,4 @@
-// Stand-in for uniSWF's pumpkin.events.MouseEvent: a press, release, click, enter or leave at a stage position; it bubbles up to the parents.
+// Stand-in for uniSWF's pumpkin.events.MouseEvent: a press, release, click, enter or leave at a stage position.
 namespace pumpkin.events
 {
 	public class MouseEvent : CEvent
@@ -16,7 +16,6 @@ namespace pumpkin.events
 		{
 			this.stageX = stageX;
 			this.stageY = stageY;
-			bubbles = true;
 		}
 	}
 }
