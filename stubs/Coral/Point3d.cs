@@ -40,11 +40,6 @@ public class Point3d
 		return this;
 	}
 
-	public virtual Point3d clone()
-	{
-		return new Point3d().assign(this);
-	}
-
 	/// <summary>This point moved by v, written into result (a new point when null) and returned.</summary>
 	public virtual Point3d add(Vector3d v, Point3d result = null)
 	{
