@@ -7,8 +7,5 @@ namespace Boo.Lang
 	[Serializable]
 	public class List : ArrayList
 	{
-		public List()
-		{
-		}
 	}
 }
