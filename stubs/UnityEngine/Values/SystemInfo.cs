@@ -3,7 +3,7 @@ using System;
 using System.IO;
 
 namespace UnityEngine {
-	public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+	public enum DeviceType { Handheld = 1, Desktop = 3 }
 
 	public static class SystemInfo {
 		static string s_Id;
