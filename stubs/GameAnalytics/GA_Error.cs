@@ -4,10 +4,7 @@ public class GA_Error
 	public enum SeverityType
 	{
 		critical,
-		error,
-		warning,
-		info,
-		debug
+		error
 	}
 
 	public void NewEvent(SeverityType severity, string message)
