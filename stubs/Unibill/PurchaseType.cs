@@ -1,7 +1,5 @@
 // Stand-in for the Unibill plug-in's PurchaseType: the kinds of store item.
 public enum PurchaseType
 {
-	Consumable,
-	NonConsumable,
-	Subscription
+	NonConsumable
 }
