@@ -3,8 +3,6 @@ namespace Soomla.Profile
 {
 	public enum SocialActionType
 	{
-		UPDATE_STATUS,
-		UPDATE_STORY,
 		UPLOAD_IMAGE
 	}
 }
