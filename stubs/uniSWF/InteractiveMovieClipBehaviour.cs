@@ -1,4 +1,4 @@
-// Stand-in for uniSWF's InteractiveMovieClipBehaviour: a MovieClipBehaviour whose display objects get mouse events (sent by the caller with dispatchEvent; no hit testing).
+// Stand-in for uniSWF's InteractiveMovieClipBehaviour: a MovieClipBehaviour whose display objects could get mouse events; there is no hit testing, so none are sent.
 public class InteractiveMovieClipBehaviour : MovieClipBehaviour
 {
 }
