@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -24,6 +25,7 @@ public static class Scene0
 	}
 
 	/// <summary>
+	/// Frames are paced at a millisecond at least, so the network has time to answer as on a device.
 	/// Runs frames until the app has closed the splash and started its first view, or until maxFrames.
 	/// Each view the app switches to is handed to print. Returns the first view, or null.
 	/// </summary>
@@ -34,6 +36,7 @@ public static class Scene0
 		for (int frame = 0; frame < maxFrames && first == null; frame++)
 		{
 			Host.Step();
+			Thread.Sleep(1);
 			ViewShown(print);
 			if (shown != null && shown != "Splash" && !Object.FindObjectOfType<Splash>()) first = shown;
 		}
@@ -48,6 +51,7 @@ public static class Scene0
 		for (int frame = 0; frame < frames && !Host.QuitRequested; frame++)
 		{
 			Host.Step();
+			Thread.Sleep(1);
 			ViewShown(print);
 		}
 	}

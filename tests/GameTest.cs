@@ -137,7 +137,6 @@ public static class GameTest
 		for (int i = 0; i < 3000 && shown != "TutorialView"; i++)
 		{
 			Scene0.Run(1, view => shown = view);
-			if (i % 10 == 0) Thread.Sleep(1);
 		}
 		Assert.Equal("TutorialView", shown);
 		Host.Exceptions.Clear();
@@ -148,13 +147,15 @@ public static class GameTest
 	}
 
 	/// <summary>
-	/// Steps frames until the app's current view is the level's controller and is started.
+	/// Steps frames until the app's current view is the level's controller and is started (a millisecond a frame at
+	/// least, so replies from the server stand-in's thread have time to come).
 	/// </summary>
 	public static T Started<T>(string level) where T : ViewContainer
 	{
 		for (int i = 0; i < 1500; i++)
 		{
 			Host.Step();
+			Thread.Sleep(1);
 			ViewContainer view = App.Instance().currentView;
 			if (Application.loadedLevelName == level && view is T && view.enabled)
 			{
@@ -172,6 +173,7 @@ public static class GameTest
 		for (int i = 0; i < 600 && Application.loadedLevelName != level; i++)
 		{
 			Host.Step();
+			Thread.Sleep(1);
 		}
 		Assert.Equal(level, Application.loadedLevelName);
 	}
