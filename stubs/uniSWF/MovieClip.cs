@@ -1,4 +1,6 @@
-// Stand-in for uniSWF's pumpkin.display.MovieClip: a clip of a SWF symbol ("file.swf:Symbol") keeping its frame; no SWF is loaded, so a clip has one frame.
+// Stand-in for uniSWF's pumpkin.display.MovieClip: a clip of a SWF symbol ("file.swf:Symbol") keeping its frame. No SWF
+// ships, so a clip of a symbol has 30 blank frames (one second at the game's frame rate, AnimationCreator.frameRate), and
+// an animation built from it lasts as the game times it; a clip made with no symbol has one frame.
 using System;
 
 namespace pumpkin.display
@@ -6,6 +8,7 @@ namespace pumpkin.display
 	public class MovieClip : pumpkin.swf.MovieClipPlayer
 	{
 		int frame = 1;
+		int frames = 1;
 		string frameLabel;
 
 		public MovieClip()
@@ -17,11 +20,12 @@ namespace pumpkin.display
 			int colon = symbolUri == null ? -1 : symbolUri.LastIndexOf(':');
 			swfPath = colon < 0 ? null : symbolUri.Substring(0, colon);
 			symbolName = colon < 0 ? symbolUri : symbolUri.Substring(colon + 1);
+			frames = 30;
 		}
 
 		public int totalFrames
 		{
-			get { return 1; }
+			get { return frames; }
 		}
 
 		public int getCurrentFrame()
