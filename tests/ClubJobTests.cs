@@ -58,16 +58,18 @@ public class ClubJobTests
 		string worn = app.storeManager.accountStore.retrievePlayerAvatar().racquet;
 		Assert.Equal(worn, tiles.Single(t => t.tileData.inUse).tileData._id);
 
-		// Buying: billing answers unpaid, the racquet stays unbought and the player is told.
+		// Buying: the racquet shows its price; the biller answers unpaid, the racquet stays unbought and the player is told.
 		int index = tiles.FindIndex(t => !t.tileData.bought);
 		swipeTo(index);
 		RacquetTileData wanted = tiles[index].tileData;
 		Assert.Same(wanted, display.data);
+		Assert.StartsWith("$", tiles[index].price.text);
+		Assert.Equal(StringsStore.Get("buy") + " " + tiles[index].price.text, display.buttonLabel.text);
 		menu.buyButtonPressed();
 		Host.Step(5);
 		Assert.False(wanted.bought);
 		Assert.False(app.storeManager.purchaseStore.isPurchased(wanted._id));
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
+		Assert.Equal(StringsStore.Get("iapFailedError"), Text(app.messagePopup, "Message"));
 
 		// Restoring finds nothing: the view comes back with the same racquets unbought.
 		menu.restorePurchasesButton.OnClick();
@@ -112,7 +114,7 @@ public class ClubJobTests
 		Assert.False(string.IsNullOrEmpty(upsell.title.text));
 		upsell.buyButton.OnClick();
 		Host.Step(5);
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
+		Assert.Equal(StringsStore.Get("iapFailedError"), Text(app.messagePopup, "Message"));
 		// Its store button opens the shoe shop, where buying stays unpaid as well.
 		upsell.storeButton.OnClick();
 		Started<ShoesMenu>("ShoesMenu");
@@ -120,7 +122,7 @@ public class ClubJobTests
 		ShoeDisplayPanel display = All<ShoeDisplayPanel>().Single();
 		display.buyButton.OnClick();
 		Host.Step(5);
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
+		Assert.Equal(StringsStore.Get("iapFailedError"), Text(app.messagePopup, "Message"));
 
 		// Training reaches Pro: its OK offers the pro pack bundle; buying it stays unpaid and closing it leads to the tour.
 		// The bundle's prefab holds the saving label it looks up by path.
@@ -137,7 +139,7 @@ public class ClubJobTests
 		Assert.StartsWith(StringsStore.Get("buy"), bundle.buyButtonText.text);
 		bundle.buyButton.OnClick();
 		Host.Step(5);
-		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
+		Assert.Equal(StringsStore.Get("iapFailedError"), Text(app.messagePopup, "Message"));
 		Assert.False(app.storeManager.purchaseStore.isPurchased(PromotionBundleBase.racquetId(PromotionBundleBase.PromotionName.Propack)));
 		bundle.closeButton.OnClick();
 		Started<TourMenu>("TourMenu");

@@ -1,10 +1,13 @@
-// Stand-in for the Unibill plug-in's PurchasableItem: a store item's id, name, type, price strings and receipt.
+// Stand-in for the Unibill plug-in's PurchasableItem: a store item's id, name, type, price (as the inventory lists it) and receipt.
 public class PurchasableItem
 {
 	readonly string id;
 	readonly string itemName;
 	readonly PurchaseType type;
 	internal string storedReceipt;
+	internal string price;
+	internal string currency;
+	internal decimal amount;
 
 	internal PurchasableItem(string id, string name, PurchaseType type)
 	{
@@ -28,20 +31,19 @@ public class PurchasableItem
 		get { return type; }
 	}
 
-	// No store answers, so there is no price.
 	public string localizedPriceString
 	{
-		get { return null; }
+		get { return price; }
 	}
 
 	public string isoCurrencySymbol
 	{
-		get { return null; }
+		get { return currency; }
 	}
 
 	public decimal priceInLocalCurrency
 	{
-		get { return 0m; }
+		get { return amount; }
 	}
 
 	public string receipt

@@ -1,11 +1,13 @@
-// Stand-in for the Unibill in-app purchase plug-in's Unibiller: billing always answers unpaid (purchases fail, restores find nothing); only a test may complete a purchase.
+// Stand-in for the Unibill in-app purchase plug-in's Unibiller: the items and prices of the inventory (Resources "unibillInventory"); billing always answers unpaid (purchases fail, restores find nothing); only a test may complete a purchase.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Text.Json;
 using Unibill;
 
 public static class Unibiller
 {
-	// The game ships no inventory (Resources "unibillInventory.json"), so the store offers no items.
 	static readonly List<PurchasableItem> items = new List<PurchasableItem>();
 	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
 
@@ -31,8 +33,20 @@ public static class Unibiller
 		onPurchaseRefunded = null;
 	}
 
+	// The inventory's items first: {"<store id>": {"name", "localizedPriceString", "isoCurrencySymbol", "priceInLocalCurrency"}, ...}.
 	public static void Initialise(List<PurchasableItem> runtimeProducts)
 	{
+		UnityEngine.TextAsset inventory = UnityEngine.Resources.Load("unibillInventory", typeof(UnityEngine.TextAsset)) as UnityEngine.TextAsset;
+		if (inventory != null)
+			foreach (JsonProperty entry in JsonDocument.Parse(Encoding.UTF8.GetString(inventory.data)).RootElement.EnumerateObject())
+			{
+				PurchasableItem item = new PurchasableItem(entry.Name, entry.Value.GetProperty("name").GetString(), PurchaseType.NonConsumable);
+				item.price = entry.Value.GetProperty("localizedPriceString").GetString();
+				item.currency = entry.Value.GetProperty("isoCurrencySymbol").GetString();
+				item.amount = decimal.Parse(entry.Value.GetProperty("priceInLocalCurrency").GetString(), CultureInfo.InvariantCulture);
+				if (GetPurchasableItemById(item.Id) == null)
+					items.Add(item);
+			}
 		if (runtimeProducts != null)
 			foreach (PurchasableItem item in runtimeProducts)
 				if (item != null && GetPurchasableItemById(item.Id) == null)
@@ -56,7 +70,7 @@ public static class Unibiller
 		return item != null && purchaseCounts.TryGetValue(item.Id, out count) ? count : 0;
 	}
 
-	// No store exists: the purchase fails at once and nothing is charged or unlocked.
+	// Billing is unpaid: the purchase fails at once and nothing is charged or unlocked.
 	public static void initiatePurchase(PurchasableItem purchasable, string developerPayload = "")
 	{
 		Console.WriteLine("Unibill: purchase of " + (purchasable != null ? purchasable.Id : "(null)") + " failed (billing unavailable)");
