@@ -270,11 +270,15 @@ public class ClubJobTests
 	}
 
 	[Fact]
-	public void SettingsPopupOpensAboutAndChangeTour()
+	public void MainMenuShowsThePromotionAndItsSettingsPopupOpensAboutAndChangeTour()
 	{
 		App app = SignedIn();
+		// The server stand-in's promos.json, downloaded at the start, gives the menu its promotion tile.
+		Until(() => app.storeManager.promoStore.retrieveCurrent() != null);
 		app.pushView("MainMenu");
 		MainMenu menu = Started<MainMenu>("MainMenu");
+		MainMenuItemRenderer promo = All<MainMenuItemRenderer>().Single(t => (string)t.getData().id == MenuNames.promo);
+		Assert.Equal("summerCup", ((MainMenuTileData)promo.getData()).promo.campaign);
 		openSettings(menu);
 		SettingPopupController popup = All<SettingPopupController>().Single();
 		// About: the about view comes up with the disclaimer and credits, and the popup closes.

@@ -43,10 +43,19 @@ public class MiscJobTests
 		return Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "db", name);
 	}
 
+	static readonly Dictionary<string, string> shipped = new Dictionary<string, string>();
+
 	static void publish(string name, string text, DateTime modified)
 	{
+		if (!shipped.ContainsKey(name)) shipped[name] = File.ReadAllText(download(name));
 		File.WriteAllText(download(name), text);
 		File.SetLastWriteTimeUtc(download(name), modified);
+	}
+
+	// The shipped file back in place of the one a test published.
+	static void unpublish(string name)
+	{
+		if (shipped.ContainsKey(name)) File.WriteAllText(download(name), shipped[name]);
 	}
 
 	// A launch through scene 0 with the server stand-in reachable, up to the first view.
@@ -149,26 +158,22 @@ public class MiscJobTests
 		finally { Host.Language = SystemLanguage.English; }
 	}
 
-	// J26: a tour win at level 5 brings up the rating prompt over the menu; a loss does not; rating sets ratingComplete.
+	// J26: with the shipped rating.json (on for this version), a tour win at level 5 brings up the rating prompt over the
+	// menu; a loss does not; rating sets ratingComplete.
 	[Fact]
 	public void RatingPromptAfterATourWinAtLevelFive()
 	{
-		publish("rating.json", "[{\"store\":\"google\",\"versions\":{\"1.0.0\":\"on\"}}]", DateTime.UtcNow.AddHours(-1));
-		try
-		{
-			App app = launchOnline(GameTest.NewDataFolder());
-			Assert.Equal("TourSelectionMenu", playAndEnd(app, false, tourMatch(5)));
-			Assert.Null(Object.FindObjectOfType<RateGame>());
-			Assert.Equal("TourSelectionMenu", playAndEnd(app, true, tourMatch(5)));
-			RateGame prompt = Object.FindObjectOfType<RateGame>();
-			Assert.NotNull(prompt);
-			Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("timesRatingShown"));
-			string output = outputOf(() => prompt.transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick());
-			Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("ratingComplete"));
-			Assert.Contains("Application.OpenURL: market://", output);
-			Assert.Empty(Host.Exceptions);
-		}
-		finally { File.Delete(download("rating.json")); }
+		App app = launchOnline(GameTest.NewDataFolder());
+		Assert.Equal("TourSelectionMenu", playAndEnd(app, false, tourMatch(5)));
+		Assert.Null(Object.FindObjectOfType<RateGame>());
+		Assert.Equal("TourSelectionMenu", playAndEnd(app, true, tourMatch(5)));
+		RateGame prompt = Object.FindObjectOfType<RateGame>();
+		Assert.NotNull(prompt);
+		Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("timesRatingShown"));
+		string output = outputOf(() => prompt.transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick());
+		Assert.Equal(1.0, app.storeManager.settingsStore.retrieve("ratingComplete"));
+		Assert.Contains("Application.OpenURL: market://", output);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	// J30 (and J31's Flurry lines): the interstitial is prepared for the second match, never loads, and the match ends back on
@@ -213,7 +218,7 @@ public class MiscJobTests
 			Assert.True(runUntil(() => tours.retrieveTours() != null));
 			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
 		}
-		finally { File.Delete(download("minVersions.json")); }
+		finally { unpublish("minVersions.json"); }
 	}
 
 	// J28: the rating config is fetched with If-Modified-Since: an unchanged file keeps what was stored, a newer one replaces it.
@@ -235,7 +240,7 @@ public class MiscJobTests
 			File.SetLastWriteTimeUtc(download("rating.json"), DateTime.UtcNow);
 			Assert.False(launchOnline(data).storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
 		}
-		finally { File.Delete(download("rating.json")); }
+		finally { unpublish("rating.json"); }
 	}
 
 	// J25: with a device push token the account is registered on the server; a notification's deep link opens the live menu,
@@ -257,7 +262,9 @@ public class MiscJobTests
 			link["menuDeeplink"] = "liveEventTile";
 			link["matchId"] = "42";
 			PushNotificationRegisteration.remoteNotifications = new List<IDictionary> { link };
+			// The shipped minVersions.json, which this version passes, is read.
 			Assert.Equal("LiveMenu", openedLevel(GameTest.NewDataFolder()));
+			Assert.True(runUntil(() => App.Instance().storeManager.settingsStore.retrieveString("minVersionLive") == "1.0.0"));
 			publish("minVersions.json", "[{\"store\":\"google\",\"minVersion\":{\"challenges\":\"9.0\"}}]", DateTime.UtcNow.AddHours(-1));
 			Assert.Equal("MainMenu", openedLevel(GameTest.NewDataFolder()));
 		}
@@ -265,7 +272,7 @@ public class MiscJobTests
 		{
 			PushNotificationRegisteration.token = null;
 			PushNotificationRegisteration.remoteNotifications = null;
-			File.Delete(download("minVersions.json"));
+			unpublish("minVersions.json");
 		}
 	}
 
