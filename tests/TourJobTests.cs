@@ -120,6 +120,85 @@ public class TourJobTests
 		NoExceptions(output);
 	}
 
+	// The draw's Play, the pre-match Play and a won match, for each round of a tournament up to its final.
+	private void winTournament(App app)
+	{
+		// The promotions offered after a first won round and a first tournament are the promotions job's; this player has
+		// seen them.
+		app.storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
+		app.storeManager.settingsStore.store("secondTournamentStartedor10thChallengeCompleted", 1.0);
+		for (int round = 0; round < 6; round++)
+		{
+			Started<DrawViewController>("DrawView");
+			All<DrawPanel>().Single().play.OnClick();
+			play(Started<PreMatchView>("PreMatch"));
+			win(Started<GameView>("TennisScene"));
+		}
+	}
+
+	[Fact]
+	public void TournamentWonOpensTheNextAndItsTrophyReachesTheCabinet()
+	{
+		App app = SignedIn();
+		app.pushView("TourMenu");
+		Started<TourMenu>("TourMenu");
+		TourItemRenderer first = All<TourItemRenderer>().Single(t => t.tileData.tour.matchId == "1");
+		first.buttonUIItem.OnClick();
+		Started<TourIntroductionView>("TourIntroductionView");
+		All<PlayTournamentWithToken>().Single().playButton.OnClick();
+		winTournament(app);
+
+		// The won final: its end view, the result stored and the trophy given on the server.
+		TournamentEndView end = Started<TournamentEndView>("TournamentEndView");
+		Assert.Equal(TourProgress.Round.Finish, app.storeManager.progressStore.retrieveTourResult(first.tileData.tour.seasonId, 1).result);
+		StandInServer.PlayerData player = ServerPlayer(app);
+		Until(() => player.trophies.Count == 1);
+
+		// Continue: the tour menu shows the winner's trophy on the first tournament and opens the second.
+		end.continueButton.OnClick();
+		Started<TourMenu>("TourMenu");
+		List<TourItemRenderer> tiles = All<TourItemRenderer>();
+		Assert.Equal(28, tiles.Count);
+		TourItemRenderer won = tiles.Single(t => t.tileData.tour.matchId == "1");
+		Assert.True(won.tileData.isCompleted);
+		Assert.True(won.trophy.gameObject.activeSelf);
+		Assert.Equal(TourTileData.State.Open, tiles.Single(t => t.tileData.tour.matchId == "2").tileData.state);
+
+		// Once the player's trophies are fetched (as on signing in), the cabinet shows the tournament's.
+		app.storeManager.trophyService.fetchTrophies(true);
+		Until(() => (app.storeManager.accountStore.retrieveTrophies() ?? new List<STTrophy>()).Count == 1);
+		app.pushView("ClubMenu");
+		Started<ClubMenu>("ClubMenu");
+		All<ClubItemRenderer>().First(t => (string)t.tileData.id == MenuNames.trophy).uiItem.OnClick();
+		TrophyCabinet cabinet = Started<TrophyCabinet>("TrophyCabinet");
+		Assert.Equal("1", cabinet.trophiesCount.text);
+		Assert.Equal(first.tileData.tour.title, All<TrophyItemRenderer>().Single().tileData.trophy.title);
+		NoExceptions(output);
+	}
+
+	[Fact]
+	public void TournamentTwentyEightEndsTheSeason()
+	{
+		App app = SignedIn();
+		int season = app.storeManager.tourService.getCurrentSeasonId();
+		Tour last = app.storeManager.tourStore.retrieveTour(season, "28");
+		Assert.Equal("28", last.matchId);
+		app.pushView("TourIntroductionView", new Hashtable { { "tour", last } });
+		Started<TourIntroductionView>("TourIntroductionView");
+		All<PlayTournamentWithToken>().Single().playButton.OnClick();
+		Started<DrawViewController>("DrawView");
+		All<DrawPanel>().Single().play.OnClick();
+		play(Started<PreMatchView>("PreMatch"));
+		forfeit(Started<GameView>("TennisScene"));
+
+		// Its end view shows the end-of-season panel in place of the season's, and the next season begins.
+		TournamentEndView end = Started<TournamentEndView>("TournamentEndView");
+		Assert.NotNull(end.endSeasonView);
+		Assert.False(end.onGoingSeasonView.activeSelf);
+		Assert.Equal(season + 1, app.storeManager.tourService.getCurrentSeasonId());
+		NoExceptions(output);
+	}
+
 	// What the live menu does: fetch the events and results, then hand an event and its match to the intro.
 	private LiveEvent fetchLiveEvent(App app, string matchId)
 	{

@@ -629,6 +629,8 @@ namespace StandInServer
 		/// <summary>
 		/// Body: playerId, matchId (tournament), season, tourId, results [{player, rank, seedId,
 		/// round, total, cumulative}]; kept per season and tournament, a resubmission replaces it.
+		/// A final reached (the player's row at round 6, won, or 5, lost) gives the tournament's
+		/// winner or runner-up trophy from the tour file (tourId.json in the downloads folder).
 		/// </summary>
 		static Reply submitTournament(Request request)
 		{
@@ -638,7 +640,34 @@ namespace StandInServer
 			request.player.tour[key] = stored;
 			string tourId = Store.text(request.body, "tourId");
 			if (!string.IsNullOrEmpty(tourId) && request.player.tourId == null) request.player.tourId = tourId;
+			JsonObject mine = (request.body["results"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(r => Store.text(r, "player") == "user" || Store.text(r, "player") == request.player.playerId);
+			long round = Store.number(mine, "round", 0);
+			JsonObject tour = tournament(tourId, Store.text(request.body, "matchId"));
+			string image = round < 5 || tour == null ? null : Store.text(tour["trophies"] as JsonObject, round >= 6 ? "winner" : "runnerUp");
+			request.player.trophies.RemoveAll(t => Store.text(t, "tour") == key);
+			if (!string.IsNullOrEmpty(image))
+			{
+				JsonObject award = new JsonObject();
+				award["title"] = Store.text(tour, "title");
+				award["description"] = round >= 6 ? "Winner" : "Runner-up";
+				award["time"] = Store.now();
+				award["gameMode"] = "tour";
+				award["image"] = image;
+				award["tour"] = key;
+				request.player.trophies.Add(award);
+			}
 			return success();
+		}
+
+		/// <summary>
+		/// The tournament of that matchId in the tour file, or null.
+		/// </summary>
+		static JsonObject tournament(string tourId, string matchId)
+		{
+			string file = Program.downloadsFolder == null || string.IsNullOrEmpty(tourId) ? null : Path.Combine(Program.downloadsFolder, Path.GetFileName(tourId) + ".json");
+			if (file == null || !File.Exists(file)) return null;
+			JsonArray list = JsonNode.Parse(File.ReadAllText(file))["tournaments"] as JsonArray;
+			return list == null ? null : list.OfType<JsonObject>().FirstOrDefault(t => Store.text(t, "matchId") == matchId);
 		}
 
 		static List<JsonObject> tournaments(PlayerData p)
