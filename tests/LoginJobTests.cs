@@ -143,6 +143,7 @@ public class LoginJobTests
 			string fayId = player().playerId;
 			Assert.False(string.IsNullOrEmpty(fayId));
 			Assert.False(player().isAnonymous);
+			Assert.Equal("Fay Bee", player().displayName);
 
 			// A guest on another device, who signs in from the logout button's anonymous path.
 			Environment.SetEnvironmentVariable(SocialUser, null);

@@ -204,8 +204,17 @@ public class TourJobTests
 	{
 		List<LiveEvent> events = null;
 		app.storeManager.liveService.onEventDataFetch.addOnce(new Action<List<LiveEvent>, List<LiveEventResult>>((e, r) => events = e));
-		app.storeManager.liveService.fetchLiveEventData(true);
-		Until(() => events != null);
+		// The events parse whole: nothing is logged from a parse's catch.
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			app.storeManager.liveService.fetchLiveEventData(true);
+			Until(() => events != null);
+		}
+		finally { Console.SetOut(console); }
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.Equal(3, events.Count);
 		return events.Single(e => e.matchId == matchId);
 	}
@@ -236,6 +245,8 @@ public class TourJobTests
 		Until(() => player.live.ContainsKey("levels1"));
 		Assert.Equal("final", player.live["levels1"]["state"].ToString());
 		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
+		// The won event's trophy is the player's.
+		Assert.Equal(player.live["levels1"]["trophy"].ToString(), player.trophies.Single()["image"].ToString());
 
 		LiveEventEnd panel = All<LiveEventEnd>().Single();
 		Until(() => panel.messageTitle.text == StringsStore.Get("liveWinLevelTitle"));

@@ -192,7 +192,8 @@ namespace StandInServer
 		/// id gets a new player, or is linked to the player of the URL when there is one. An e-mail
 		/// or social identity that belongs to another player than the URL's (or the body's playerId)
 		/// is a conflict: 409 with that player as "conflict", which the game offers to sign in as.
-		/// A device id of another player is answered with that player as it is.
+		/// A device id of another player is answered with that player as it is. A new player takes the
+		/// body's displayName, or its firstName and lastName (Facebook's sign-in).
 		/// </summary>
 		static Reply auth(Request request)
 		{
@@ -232,7 +233,7 @@ namespace StandInServer
 			if (string.IsNullOrEmpty(key)) return error(400, "Missing id for sign-in method " + method + ".");
 			if (method != "device" && found != null && current != null && found != current) return error(409, "signinConflict", record(found));
 			PlayerData player = found ?? current ?? Store.create();
-			string name = Store.text(body, "displayName");
+			string name = Store.text(body, "displayName") ?? string.Join(" ", Store.text(body, "firstName"), Store.text(body, "lastName")).Trim();
 			if (!string.IsNullOrEmpty(name) && player.displayName == "Player" + player.playerId) player.displayName = name;
 			if (method == "device") player.deviceId = key;
 			else if (method == "facebook") player.facebookId = key;
