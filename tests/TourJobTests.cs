@@ -305,13 +305,15 @@ public class TourJobTests
 		Assert.Equal((int)TourRecord.TourConsumable.TOKENS, record.consumed);
 		Until(() => player.tokens == 0);
 
-		// With no tokens and no wildcards the second tournament offers a wildcard purchase; billing answers unpaid, so none is added.
+		// With no tokens and no wildcards the second tournament offers a wildcard purchase; the biller answers unpaid, so
+		// none is added.
 		Tour second = app.storeManager.tourStore.retrieveTours().Single(t => t.matchId == "2");
 		app.pushView("TourIntroductionView", new Hashtable { { "tour", second } });
 		Started<TourIntroductionView>("TourIntroductionView");
 		Assert.Empty(All<PlayTournamentWithToken>());
 		All<NotEnoughTokens>().Single().buyButton.OnClick();
 		Host.Step(30);
+		Assert.Equal(StringsStore.Get("iapFailedError"), Text(app.messagePopup, "Message"));
 		Assert.Equal(0.0, purchases.retrieveSetting("WildCardsForTournament"));
 		Assert.Equal("TourIntroductionView", Application.loadedLevelName);
 		NoExceptions(output);
