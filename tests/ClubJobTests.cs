@@ -122,19 +122,14 @@ public class ClubJobTests
 		Host.Step(5);
 		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
 
-		// Training reaches Pro: its OK offers the pro pack bundle; buying it stays unpaid and closing it leads to the tour.
-		// The bundle's prefab holds the saving label it looks up by path.
-		GameObject offer = new GameObject("SpecialOffer");
-		GameObject text = new GameObject("text");
-		text.transform.parent = offer.transform;
-		GameObject save = new GameObject("save");
-		save.transform.parent = text.transform;
-		save.AddComponent<tk2dTextMesh>();
+		// Training reaches Pro: its OK offers the pro pack bundle with its saving; buying it stays unpaid and closing it
+		// leads to the tour.
 		PracticeLevelProgress progress = PracticeLevelProgress.create(ProgressStore.TrainingLevel.Pro);
 		progress.transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
 		PromotionBundleBase bundle = All<PromotionBundleBase>().Single();
 		Assert.IsType<PropackBundle>(bundle);
 		Assert.StartsWith(StringsStore.Get("buy"), bundle.buyButtonText.text);
+		Assert.StartsWith("SAVE ", bundle.transform.Find("SpecialOffer/text/save").GetComponent<tk2dTextMesh>().text);
 		bundle.buyButton.OnClick();
 		Host.Step(5);
 		Assert.Equal(StringsStore.Get("iapItemNotFoundError"), Text(app.messagePopup, "Message"));
@@ -273,10 +268,9 @@ public class ClubJobTests
 		App app = SignedIn();
 		app.pushView("MainMenu");
 		MainMenu menu = Started<MainMenu>("MainMenu");
-		openSettings(menu);
-		SettingPopupController popup = All<SettingPopupController>().Single();
+		menu.settingsButton.OnClick();
 		// About: the about view comes up with the disclaimer and credits, and the popup closes.
-		popup.aboutUsButton.OnClick();
+		Click("AboutButton");
 		Host.Step(2);
 		AboutUsMenu about = All<AboutUsMenu>().Single();
 		Assert.True(about.prepared);
@@ -285,8 +279,8 @@ public class ClubJobTests
 		Assert.Empty(All<SettingPopupController>());
 
 		// Change tour, from a new popup: the tour selection view in its change-tour form.
-		openSettings(menu);
-		All<SettingPopupController>().Single().changeTourButton.OnClick();
+		menu.settingsButton.OnClick();
+		Click("ChangeTourButton");
 		TourSelectionMenu change = Started<TourSelectionMenu>("ChangeTourMenu");
 		NoExceptions(output);
 	}
@@ -349,17 +343,5 @@ public class ClubJobTests
 		List<Exception> faults = Host.Exceptions.Where(e => e.StackTrace != null && (e.StackTrace.Contains("Scorecard") || e.StackTrace.Contains("GameViewBase") || e.StackTrace.Contains("SettingsStore"))).ToList();
 		foreach (Exception e in faults) output.WriteLine(e.ToString());
 		Assert.Empty(faults);
-	}
-
-	// The main menu's settings button; the popup's buttons, which it looks up by name in its prefab, come and go with it.
-	private static void openSettings(MainMenu menu)
-	{
-		foreach (string name in new[] { "ChangeTourButton", "AboutButton", "LogInButton", "BackGroundCollider" })
-		{
-			GameObject old = GameObject.Find(name);
-			if (old != null) UnityEngine.Object.DestroyImmediate(old);
-			new GameObject(name).AddComponent<tk2dUIItem>();
-		}
-		menu.settingsButton.OnClick();
 	}
 }

@@ -32,6 +32,8 @@ namespace UnityEngine
 					Remap((Component)copy, map);
 			foreach (GameObject g in made)
 				g.EnterScene();
+			if (source.placeholder)
+				Placeholders.Instantiated(root);
 			foreach (GameObject g in made)
 				foreach (Component c in g.components.ToArray())
 					Lifecycle.Added(c);

@@ -396,7 +396,7 @@ namespace UnityEngine
 						return found.gameObject;
 				}
 			}
-			return Levels.bringingUp ? Placeholders.SceneObject(path) : null;
+			return Levels.bringingUp ? Placeholders.SceneObject(path) : Placeholders.PrefabContent(path);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

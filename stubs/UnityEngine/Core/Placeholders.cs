@@ -31,6 +31,32 @@ namespace UnityEngine
 			return go;
 		}
 
+		// The latest instance of a placeholder prefab and the frame it was made in: until that frame ends, the named
+		// objects the game looks up are that prefab's content.
+		static GameObject lastInstance;
+		static int lastInstanceFrame;
+
+		internal static void Instantiated(GameObject instance)
+		{
+			lastInstance = instance;
+			lastInstanceFrame = Time.frameCount;
+		}
+
+		// A name or "a/b/c" path looked up in the frame a placeholder prefab was instantiated: the path's chain under that
+		// instance (parts it already holds are kept), else null.
+		internal static GameObject PrefabContent(string path)
+		{
+			if (lastInstance == null || lastInstanceFrame != Time.frameCount)
+				return null;
+			GameObject go = lastInstance;
+			foreach (string part in path.Split('/'))
+			{
+				Transform found = go.transform.Find(part);
+				go = found != null ? found.gameObject : Child(go, part);
+			}
+			return go;
+		}
+
 		// A component of the game's own a level's components look up by type while the level comes up: the level's
 		// own, on a placeholder object named after the type. A class keeping a static instance of itself (a singleton)
 		// is not scene content: it makes its own object when none is found.
