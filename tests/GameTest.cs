@@ -39,7 +39,7 @@ public static class GameTest
 		Host.ServerUrl = null;
 		Host.PersistentDataPath = data;
 		Server.clearUrls();
-		EncryptionHelper.SetPlayerId(string.Empty);
+		typeof(EncryptionHelper).TypeInitializer.Invoke(null, null);
 		NetAvailabiltyService.isAvailable = false;
 		// A relaunch starts with the game's static signals and events empty: listeners of the objects just destroyed go.
 		foreach (Type type in typeof(App).Assembly.GetTypes())

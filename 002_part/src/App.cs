@@ -297,8 +297,8 @@ public class App : MonoBehaviour
 			hasReturnedFromBackground = true;
 		if (hasReturnedFromBackground)
 		{
-			if (storeManager != null && storeManager.promoStore != null)
-				storeManager.promoStore.downloadPromosIfDue();
+			if (storeManager != null)
+				storeManager.returnFromBackground();
 			ViewContainer viewContainer = this.getViewContainer(view);
 
 			if (viewContainer != null)

@@ -13,6 +13,9 @@ public static class EncryptionHelper
 	public static event Action<string> PlayerIdChanged;
 
 	private static string playerId = string.Empty;
+	// The id the stored rows are keyed by: a loaded id, or a checked one. Loading the empty id (a sign-out reloads the
+	// default player) keeps a set one, so the sign-out's check of the empty id still re-keys the rows.
+	private static string keyedId = string.Empty;
 
 	public static string getPlayerId()
 	{
@@ -22,18 +25,19 @@ public static class EncryptionHelper
 	public static void SetPlayerId(string id)
 	{
 		playerId = id ?? string.Empty;
+		if (playerId.Length > 0) keyedId = playerId;
 	}
 
 	/// <summary>
-	/// A new id raises PlayerIdChanged first (also the first id after the empty one of a new install), so the rows
-	/// keyed by the old id can be re-keyed.
+	/// An id other than the rows' raises PlayerIdChanged first (also the first id after the empty one of a new install,
+	/// and the empty one of a sign-out), so the rows keyed by the old id can be re-keyed.
 	/// </summary>
 	public static void CheckAndSetPlayerId(string id)
 	{
 		id = id ?? string.Empty;
-		if (id == playerId) return;
+		if (id == keyedId) return;
 		if (PlayerIdChanged != null) PlayerIdChanged(id);
-		playerId = id;
+		playerId = keyedId = id;
 	}
 
 	public static string EncryptString(string text)

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The hub view: a list of MainMenuItemRenderer tiles, one per mode (training with its level bars,
 /// tour, live) plus a promo tile while PromoStore has a current promo, the player's name, the club
-/// button and the settings popup. A tile leads to its mode's menu.
+/// button, the logout button and the settings popup. A tile leads to its mode's menu.
 /// </summary>
 [Serializable]
 public class MainMenu : ViewContainer {
@@ -14,6 +14,7 @@ public class MainMenu : ViewContainer {
 	public TextMesh playerName;
 	public tk2dUIItem settingsButton;
 	public tk2dUIItem clubButton;
+	public LogoutHandler logoutHandler;
 
 	private CenteredList menu;
 	private List<MainMenuTileData> _menuItems;
@@ -28,6 +29,7 @@ public class MainMenu : ViewContainer {
 		}
 		PlayerAccount player = app.storeManager.accountStore.retrievePlayer();
 		playerName.text = player.displayName.ToUpper();
+		logoutHandler.prepare(app, player);
 
 		menu = new CenteredList(scroller);
 		setMenuData();
@@ -42,6 +44,7 @@ public class MainMenu : ViewContainer {
 		}
 		settingsButton.OnClick += showSettings;
 		clubButton.OnClick += showClubMenu;
+		logoutHandler.start();
 	}
 
 	public override void stop() {
@@ -51,6 +54,7 @@ public class MainMenu : ViewContainer {
 		}
 		settingsButton.OnClick -= showSettings;
 		clubButton.OnClick -= showClubMenu;
+		logoutHandler.stop();
 		base.stop();
 	}
 
@@ -163,9 +167,14 @@ public class MainMenu : ViewContainer {
 		settingPopup.prepare();
 		settingPopup.start();
 		settingPopup.changeTourButton.OnClick += showChangeTourMenu;
+		settingPopup.logInButton.OnClick += showLogin;
 	}
 
 	private void showChangeTourMenu() {
 		showView("ChangeTourMenu");
+	}
+
+	private void showLogin() {
+		showView("Login");
 	}
 }

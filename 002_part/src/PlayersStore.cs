@@ -142,7 +142,7 @@ public class PlayersStore
 		uint lastDownloadTime = (uint)settingsStore.retrieve("playersDownloaded");
 		uint currentTime = timestamp.forDate(DateTime.UtcNow);
 		if(currentTime > lastDownloadTime + playersDbUpdatePeriod) {
-			DateTime lastDownloadDate = timestamp.unixTimeStampToDateTime((uint)(lastDownloadTime*1000));
+			DateTime lastDownloadDate = timestamp.unixTimeStampToDateTime(lastDownloadTime);
 			downloader = new Downloader();
 			downloader.complete.add(finishDownload);
 			downloader.notChanged.add(downloadNotChanged);

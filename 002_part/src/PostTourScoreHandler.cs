@@ -128,6 +128,7 @@ public class PostTourScoreHandler : PostMatchScoreHandlerBase
 			storeManager.settingsStore.store("tournamentPlayedCount",storeManager.settingsStore.retrieve("tournamentPlayedCount")+1);
 		}
 		updateWinAndLoseCount(finish);
+		checkAchievements(match, playerScore, opponentScore, playerMatchScore, opponentMatchScore);
 		
 		checkForPromotionAd();
 		

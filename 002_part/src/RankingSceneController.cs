@@ -53,6 +53,9 @@ public class RankingSceneController : ViewContainer
 				this.setMenuData();
 
 			}
+			// The server's tables are fetched online; offline the stored ones are read.
+			if(NetAvailabiltyService.isAvailable) fetchFriendList();
+			else fetchFriendListDB();
 		}
 
 		public override void start()
@@ -115,7 +118,7 @@ public class RankingSceneController : ViewContainer
 
 		private void populatePlayerRanks(UnityScript.Lang.Array players, int week)
 		{
-			if(players == null || players.Count == 0) {
+			if(players == null || players.Count == 0 || tourRanks == null || tourRanks.Count == 0) {
 				scroller.SetActive(false); 
 			} else {
 				scroller.SetActive(true);
@@ -153,6 +156,7 @@ public class RankingSceneController : ViewContainer
 			}
 			// Static event: unhooked so a disposed view is not called from renderers.
 			RankItemRenderer.onDetailClicked -= createGraphPopUp;
+			app.storeManager.rankingService.onFriendsListFetched -= onFriendsListFetched;
 		}
 	
 		public virtual List<RankTileData> menuItems

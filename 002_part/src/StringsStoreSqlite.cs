@@ -66,8 +66,7 @@ public class StringsStoreSqlite : StringsStore
 		// fetched at once.
 		if(currentTime > lastDownloadedTimestamp + languageDbUpdatePeriod)
 		{
-			// The stored value is in seconds; it is multiplied by 1000 before conversion.
-			var lastDownloaded = timestamp.unixTimeStampToDateTime(lastDownloadedTimestamp * 1000);
+			var lastDownloaded = timestamp.unixTimeStampToDateTime(lastDownloadedTimestamp);
 			
 			downloader = new Downloader();
 			downloader.complete += finishDownload;

@@ -131,15 +131,22 @@ public class TourMenu : ViewContainer {
 		listenToTiles(wasListening);
 	}
 
+	private bool isPaid(Tour tour) {
+		TourRecord record = ((PurchaseStoreEncryptedDb)app.storeManager.purchaseStore.getPurchaseStore()).retrieveTourRecord();
+		return record != null && record.seasonId == tour.seasonId.ToString() && record.tournamentId == tour.matchId
+			&& record.isFemale == (app.storeManager.accountStore.playerAccount.female ? 1 : 0);
+	}
+
 	private void tourSelected(TourItemRenderer renderer) {
 		TourTileData data = (TourTileData)renderer.getData();
 		Hashtable viewData = new Hashtable{{"tour", data.tour}, {"drawStatus", data.drawStatus}};
 		switch(data.state) {
 			case TourTileData.State.Open:
 				// Entry (token, wild card or not enough tokens) is settled in the introduction,
-				// which then replaces itself with the draw.
+				// which then replaces itself with the draw and stores the paid entry; a paid
+				// tournament goes to its draw.
 				stop();
-				app.pushView("TourIntroductionView", viewData);
+				app.pushView(isPaid(data.tour) ? "DrawView" : "TourIntroductionView", viewData);
 				break;
 			case TourTileData.State.InProgress:
 				// The entry was paid when the draw started, so the draw is shown straight away.

@@ -156,6 +156,7 @@ public class TourService
         removeListeners();
 
         toursComplete.dispatch();
+        onListFetch.dispatch(tourStore.retrieveTours());
     }
 
     private void tourNotChanged()
@@ -163,6 +164,7 @@ public class TourService
         removeListeners();
 
         toursNotChanged.dispatch();
+        onListFetch.dispatch(tourStore.retrieveTours());
     }
 
     private void tourRequestFailed()

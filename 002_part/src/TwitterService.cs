@@ -48,10 +48,13 @@ public class TwitterService
 	}
 
 	/// <summary>
-	/// The popup has shown any error itself.
+	/// The popup has shown any error itself. A post that failed or was cancelled isn't a share: the caller's object
+	/// gets its showNormalView instead of the named method.
 	/// </summary>
 	void onPostPopupDismissed(bool posted, string error)
 	{
+		if (!posted)
+			callbackMethodName = "showNormalView";
 		if (twitterPostPopup != null)
 		{
 			twitterPostPopup.dismissed.remove(onPostPopupDismissed);

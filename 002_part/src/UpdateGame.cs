@@ -17,10 +17,12 @@ public class UpdateGame : ViewContainer
 	public override void start()
 	{
 		base.start();
+		updateButton.OnClick += onUpdateButton;
 	}
 
 	public override void stop()
 	{
+		updateButton.OnClick -= onUpdateButton;
 		base.stop();
 	}
 
@@ -34,9 +36,6 @@ public class UpdateGame : ViewContainer
 		app.popView();
 	}
 
-	/// <summary>
-	/// Not wired to updateButton in the code shown.
-	/// </summary>
 	private void onUpdateButton()
 	{
 		app.openAppStore();

@@ -10,13 +10,13 @@ namespace SimpleJSON
 	{
 		private readonly OrderedDictionary<string, JSONNode> m_Dict = new OrderedDictionary<string, JSONNode>();
 
-		/// <summary>The value under aKey, null when the key is absent.</summary>
+		/// <summary>The value under aKey, an empty JSONMissing when the key is absent.</summary>
 		public override JSONNode this[string aKey]
 		{
 			get
 			{
 				JSONNode value;
-				return aKey != null && m_Dict.TryGetValue(aKey, out value) ? value : null;
+				return aKey != null && m_Dict.TryGetValue(aKey, out value) ? value : new JSONMissing();
 			}
 		}
 
@@ -55,5 +55,10 @@ namespace SimpleJSON
 			}
 			sb.Append('}');
 		}
+	}
+
+	/// <summary>What a missing key reads as: an empty object that equals null.</summary>
+	internal sealed class JSONMissing : JSONClass
+	{
 	}
 }

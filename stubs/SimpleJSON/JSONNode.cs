@@ -7,8 +7,8 @@ using System.Text;
 
 namespace SimpleJSON
 {
-	/// <summary>A parsed JSON value. A missing key or index reads as null, not as a placeholder node (so `node["x"] == null` tests absence, and indexing or converting a
-	/// null node gives null); the JSON literal null is read as null too.</summary>
+	/// <summary>A parsed JSON value. A missing key reads as an empty node that equals null (so `node["x"] == null` tests absence, `node["x"].Count`
+	/// is 0 and its text is null); a missing index and the JSON literal null read as null.</summary>
 	public abstract class JSONNode : IEnumerable
 	{
 		public virtual JSONNode this[string aKey]
@@ -60,12 +60,12 @@ namespace SimpleJSON
 
 		public static implicit operator string(JSONNode d)
 		{
-			return ReferenceEquals(d, null) ? null : d.Value;
+			return d == null ? null : d.Value;
 		}
 
 		public static bool operator ==(JSONNode a, object b)
 		{
-			return ReferenceEquals(a, b);
+			return ReferenceEquals(a, b) || (a is JSONMissing && b == null);
 		}
 
 		public static bool operator !=(JSONNode a, object b)
