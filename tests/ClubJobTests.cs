@@ -268,7 +268,7 @@ public class ClubJobTests
 	}
 
 	[Fact]
-	public void SettingsPopupOpensAboutAndChangeTour()
+	public void SettingsPopupOpensAboutLogInAndChangeTour()
 	{
 		App app = SignedIn();
 		app.pushView("MainMenu");
@@ -283,6 +283,13 @@ public class ClubJobTests
 		Assert.Equal(StringsStore.Get("disclaimerMessageFull"), about.disclaimerText.text);
 		Assert.Equal(StringsStore.Get("aboutUsDescription1"), about.creditsText.text);
 		Assert.Empty(All<SettingPopupController>());
+
+		// Log In, from a new popup: the login view; back returns to the menu.
+		openSettings(menu);
+		All<SettingPopupController>().Single().logInButton.OnClick();
+		Started<AnonymousLoginController>("Login");
+		Input.PressKey(KeyCode.Escape);
+		menu = Started<MainMenu>("MainMenu");
 
 		// Change tour, from a new popup: the tour selection view in its change-tour form.
 		openSettings(menu);

@@ -213,19 +213,29 @@ public class LoginJobTests
 		}
 	}
 
+	// The main menu's logout, confirmed, signs out; the next start is a new install's.
 	[Fact]
 	public void SignOutFlushesTheAccountBackToTourSelection()
 	{
-		launch(null, "TourSelectionMenu");
+		string data = launch(null, "TourSelectionMenu");
 		createEmailAccount("sam@example.org", "pw");
 		Assert.False(string.IsNullOrEmpty(Server.playerId));
 
-		App.Instance().signOut();
+		App.Instance().pushView("MainMenu");
+		MainMenu menu = Started<MainMenu>("MainMenu");
+		Assert.Equal(player().displayName.ToUpper(), menu.logoutHandler.playerName.text);
+		menu.logoutHandler.logoutButton.OnClick();
+		popup().transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick();
 		runUntilNewView("TourSelectionMenu");
 		Assert.True(player().isAnonymous);
 		Assert.False(player().isGarteNoAccount);
 		Assert.Equal(string.Empty, Server.playerId);
 		Assert.True(GameObject.Find("ExistingUserButton").activeSelf);
+
+		launch(data, "TourSelectionMenu");
+		run(30);
+		Assert.Null(Object.FindObjectOfType<ForceLogoutPopup>());
+		Assert.True(string.IsNullOrEmpty(player().playerId));
 	}
 
 	[Fact]
