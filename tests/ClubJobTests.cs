@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -223,7 +224,8 @@ public class ClubJobTests
 	[Fact]
 	public void RankingsShowTheTourResultsFetchedFromTheServer()
 	{
-		App app = SignedIn();
+		string data;
+		App app = SignedIn(out data);
 		// A tournament the player finished, as the server stand-in keeps it: the player third behind two tour players.
 		lock (StandInServer.Store.sync)
 		{
@@ -264,6 +266,18 @@ public class ClubJobTests
 		Assert.Equal("3", mine.rank.text);
 		Assert.Equal("100", mine.points.text);
 		Assert.Equal(app.storeManager.accountStore.retrievePlayer().displayName, mine.displayName.text);
+
+		// The view fetches the server's tables into the store; a tour list fetched anew (its file gone) fetches the
+		// player's tour rank.
+		PlayerAccount account = app.storeManager.accountStore.retrievePlayer();
+		Until(() => app.storeManager.playerLocalizedRankStore.retrievePlayerRanking().world.players.Count > 0);
+		UnityScript.Lang.Array world = app.storeManager.playerLocalizedRankStore.retrievePlayerRanking().world.players;
+		Assert.Contains(world.Cast<PlayerRank>(), r => r.playerid.ToString() == account.playerId);
+		File.Delete(Path.Combine(data, "db", "mensTour.json"));
+		app.storeManager.tourStore.clearCache();
+		Assert.Null(app.storeManager.tourStore.retrieveTours());
+		Until(() => app.storeManager.playerTourRankStore.loadPlayerRankFromDB(account).current != null);
+		Assert.True(app.storeManager.playerTourRankStore.loadPlayerRankFromDB(account).current.worldRank > 0);
 		NoExceptions(output);
 	}
 
