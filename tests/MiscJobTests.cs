@@ -216,7 +216,8 @@ public class MiscJobTests
 		finally { File.Delete(download("minVersions.json")); }
 	}
 
-	// J28: the rating config is fetched with If-Modified-Since: an unchanged file keeps what was stored, a newer one replaces it.
+	// J28: the rating config, players.db and the language db are fetched with If-Modified-Since: an unchanged file keeps
+	// what was stored, a newer one replaces it.
 	[Fact]
 	public void DownloadsAskIfModifiedSinceTheLastOne()
 	{
@@ -233,7 +234,23 @@ public class MiscJobTests
 			Assert.True(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
 			Assert.True(app.storeManager.settingsStore.retrieve("ratingsDownloaded") > hourAgo);
 			File.SetLastWriteTimeUtc(download("rating.json"), DateTime.UtcNow);
-			Assert.False(launchOnline(data).storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+			app = launchOnline(data);
+			Assert.False(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+
+			// players.db and the language db, last downloaded long ago, are due: the server stand-in serves its newer ones.
+			DateTime longAgo = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			app.storeManager.settingsStore.store("playersDownloaded", timestamp.forDate(longAgo));
+			app.storeManager.settingsStore.store("languageDownloadeden", timestamp.forDate(longAgo));
+			File.SetLastWriteTimeUtc(download("players.db"), DateTime.UtcNow.AddHours(-1));
+			File.SetLastWriteTimeUtc(download("en.db"), DateTime.UtcNow.AddHours(-1));
+			string served = outputOf(() =>
+			{
+				SettingsStore settings = launchOnline(data).storeManager.settingsStore;
+				runUntil(() => settings.retrieve("playersDownloaded") > timestamp.forDate(longAgo) && settings.retrieve("languageDownloadeden") > timestamp.forDate(longAgo));
+				Host.Step(10);
+			});
+			Assert.Contains("GET /db/sticktennistour/players.db?q=1399468450 -> 200", served);
+			Assert.Contains("GET /db/tennistour/en.db -> 200", served);
 		}
 		finally { File.Delete(download("rating.json")); }
 	}
