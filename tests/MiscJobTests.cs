@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameTest;
@@ -112,6 +113,18 @@ public class MiscJobTests
 		Assert.True(((PlayerConfig)stores.tourStore.retrieveTours()[0].players[0]).female);
 	}
 
+	// A key missing from the JSON reads as an empty node: a live event's opponent, sent without points, parses to none
+	// without an error.
+	[Fact]
+	public void AnOpponentSentWithoutPointsHasNone()
+	{
+		PlayerConfig opponent = null;
+		string logged = outputOf(() => opponent = PlayerConfig.parseJSON((SimpleJSON.JSONClass)SimpleJSON.JSON.Parse("{\"shortName\":\"P. Champion\"}")));
+		Assert.Equal("P. Champion", opponent.shortName);
+		Assert.Empty(opponent.previousSeasonTournamentPoints);
+		Assert.DoesNotContain("Exception", logged);
+	}
+
 	[Fact]
 	public void AppIsKeptAcrossALevelLoadAndAViewStartsOnlyWhenEnabled()
 	{
@@ -212,6 +225,13 @@ public class MiscJobTests
 			Assert.Null(tours.retrieveTours());
 			Assert.True(runUntil(() => tours.retrieveTours() != null));
 			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
+
+			// The gated tour's tile leads to the update view, whose button opens the store.
+			app.pushView("MainMenu");
+			Started<MainMenu>("MainMenu");
+			All<MainMenuItemRenderer>().First(r => (string)r.getData().id == MenuNames.tour).uiItem.OnClick();
+			UpdateGame update = Started<UpdateGame>("UpdateGame");
+			Assert.Contains("Application.OpenURL: market://", outputOf(() => update.updateButton.OnClick()));
 		}
 		finally { File.Delete(download("minVersions.json")); }
 	}
@@ -345,6 +365,11 @@ public class MiscJobTests
 			string tweeted = outputOf(() => { twitter.postButton.OnClick(); Host.Step(5); });
 			Assert.Contains("Soomla Profile: twitter image stick_tennis_live.png \"I won http://example.test/ \" for s-5", tweeted);
 			Assert.Equal("screenshotPostedToTwitter", target.called);
+			// A cancelled tweet isn't a share: the target only brings its screen back.
+			stores.twitterService.postScreenshotToTwitter("I won", "http://example.test/", "ShareTarget", "screenshotPostedToTwitter");
+			Host.Step();
+			Object.FindObjectOfType<TwitterPostPopup>().cancelButton.OnClick();
+			Assert.Equal("showNormalView", target.called);
 
 			stores.facebookService.login();
 			Host.Step();
@@ -386,8 +411,9 @@ public class MiscJobTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// J23: going to the background closes the account stores; coming back re-checks the network, so a network that came
-	// back meanwhile is seen, and the tour choice then signs the device in on the server with the reopened stores.
+	// J23: going to the background closes the account stores; coming back re-checks the language and the network, so a
+	// device language or a network that came meanwhile is seen, and the tour choice then signs the device in on the
+	// server with the reopened stores.
 	[Fact]
 	public void ReturningFromTheBackgroundRechecksTheNetwork()
 	{
@@ -397,7 +423,13 @@ public class MiscJobTests
 		Assert.False(NetAvailabiltyService.isAvailable);
 		Host.Pause(true);
 		GameTest.Online();
-		Host.Pause(false);
+		Host.Language = SystemLanguage.Spanish;
+		try
+		{
+			Host.Pause(false);
+			Assert.Equal("Iguales", StringsStore.Get("overlayDeuce"));
+		}
+		finally { Host.Language = SystemLanguage.English; }
 		Assert.True(runUntil(() => NetAvailabiltyService.isAvailable));
 		Click("MenButton");
 		AccountStore accounts = App.Instance().storeManager.accountStore;
@@ -406,7 +438,7 @@ public class MiscJobTests
 	}
 }
 
-// The object a share names for its callback, as the end views name themselves.
+// The object a share names for its callback, as the end views name themselves, with their showNormalView.
 public class ShareTarget : MonoBehaviour
 {
 	public string called;
@@ -414,5 +446,10 @@ public class ShareTarget : MonoBehaviour
 	public void screenshotPostedToTwitter()
 	{
 		called = "screenshotPostedToTwitter";
+	}
+
+	public void showNormalView()
+	{
+		called = "showNormalView";
 	}
 }
