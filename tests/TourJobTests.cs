@@ -73,23 +73,45 @@ public class TourJobTests
 		All<FinishMessage>().Single().continueToMatchExit.OnClick();
 	}
 
+	// The tour menu's tile of the tournament.
+	private static TourItemRenderer tile(Tour tour)
+	{
+		return All<TourItemRenderer>().Single(r => ((TourTileData)r.getData()).tour.matchId == tour.matchId);
+	}
+
 	[Fact]
 	public void TourEntryDrawMatchAndResultsSubmitted()
 	{
 		App app = SignedIn();
+		// Signed in to Google Play, where the achievements a match checks are reported.
+		Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "g-17:Player");
+		try { app.storeManager.googlePlayService.login(); }
+		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
 		List<Tour> tours = app.storeManager.tourStore.retrieveTours();
 		Assert.NotNull(tours);
 		Tour tour = tours[0];
-		app.pushView("TourIntroductionView", new Hashtable { { "tour", tour } });
+		app.pushView("TourMenu");
+		Started<TourMenu>("TourMenu");
+		tile(tour).buttonUIItem.OnClick();
 		Started<TourIntroductionView>("TourIntroductionView");
 		PlayTournamentWithToken entry = All<PlayTournamentWithToken>().Single();
 		entry.playButton.OnClick();
+		Started<DrawViewController>("DrawView");
+		// Back from the draw, the paid tournament goes to its draw again, not to its introduction.
+		Input.PressKey(KeyCode.Escape);
+		Started<TourMenu>("TourMenu");
+		tile(tour).buttonUIItem.OnClick();
 		Started<DrawViewController>("DrawView");
 		// The promotion offered after a first won round is the promotions job's; this player has seen it.
 		app.storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
 		All<DrawPanel>().Single().play.OnClick();
 		play(Started<PreMatchView>("PreMatch"));
-		win(Started<GameView>("TennisScene"));
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter reported = new System.IO.StringWriter();
+		Console.SetOut(reported);
+		try { win(Started<GameView>("TennisScene")); }
+		finally { Console.SetOut(console); }
+		Assert.Contains("Google Play Games: achievement " + Achievements.googleAchievemtsIds[Achievements.firstServe] + " 100%", reported.ToString());
 
 		// A won first round goes back to the draw, stored with the player in the next round.
 		Started<DrawViewController>("DrawView");
