@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameTest;
@@ -121,6 +122,18 @@ public class MiscJobTests
 		Assert.True(((PlayerConfig)stores.tourStore.retrieveTours()[0].players[0]).female);
 	}
 
+	// A key missing from the JSON reads as an empty node: a live event's opponent, sent without points, parses to none
+	// without an error.
+	[Fact]
+	public void AnOpponentSentWithoutPointsHasNone()
+	{
+		PlayerConfig opponent = null;
+		string logged = outputOf(() => opponent = PlayerConfig.parseJSON((SimpleJSON.JSONClass)SimpleJSON.JSON.Parse("{\"shortName\":\"P. Champion\"}")));
+		Assert.Equal("P. Champion", opponent.shortName);
+		Assert.Empty(opponent.previousSeasonTournamentPoints);
+		Assert.DoesNotContain("Exception", logged);
+	}
+
 	[Fact]
 	public void AppIsKeptAcrossALevelLoadAndAViewStartsOnlyWhenEnabled()
 	{
@@ -217,11 +230,19 @@ public class MiscJobTests
 			Assert.Null(tours.retrieveTours());
 			Assert.True(runUntil(() => tours.retrieveTours() != null));
 			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
+
+			// The gated tour's tile leads to the update view, whose button opens the store.
+			app.pushView("MainMenu");
+			Started<MainMenu>("MainMenu");
+			All<MainMenuItemRenderer>().First(r => (string)r.getData().id == MenuNames.tour).uiItem.OnClick();
+			UpdateGame update = Started<UpdateGame>("UpdateGame");
+			Assert.Contains("Application.OpenURL: market://", outputOf(() => update.updateButton.OnClick()));
 		}
 		finally { unpublish("minVersions.json"); }
 	}
 
-	// J28: the rating config is fetched with If-Modified-Since: an unchanged file keeps what was stored, a newer one replaces it.
+	// J28: the rating config, players.db and the language db are fetched with If-Modified-Since: an unchanged file keeps
+	// what was stored, a newer one replaces it.
 	[Fact]
 	public void DownloadsAskIfModifiedSinceTheLastOne()
 	{
@@ -238,7 +259,23 @@ public class MiscJobTests
 			Assert.True(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
 			Assert.True(app.storeManager.settingsStore.retrieve("ratingsDownloaded") > hourAgo);
 			File.SetLastWriteTimeUtc(download("rating.json"), DateTime.UtcNow);
-			Assert.False(launchOnline(data).storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+			app = launchOnline(data);
+			Assert.False(app.storeManager.ratingStore.shouldShowRatingForCurrentAppVersion());
+
+			// players.db and the language db, last downloaded long ago, are due: the server stand-in serves its newer ones.
+			DateTime longAgo = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			app.storeManager.settingsStore.store("playersDownloaded", timestamp.forDate(longAgo));
+			app.storeManager.settingsStore.store("languageDownloadeden", timestamp.forDate(longAgo));
+			File.SetLastWriteTimeUtc(download("players.db"), DateTime.UtcNow.AddHours(-1));
+			File.SetLastWriteTimeUtc(download("en.db"), DateTime.UtcNow.AddHours(-1));
+			string served = outputOf(() =>
+			{
+				SettingsStore settings = launchOnline(data).storeManager.settingsStore;
+				runUntil(() => settings.retrieve("playersDownloaded") > timestamp.forDate(longAgo) && settings.retrieve("languageDownloadeden") > timestamp.forDate(longAgo));
+				Host.Step(10);
+			});
+			Assert.Contains("GET /db/sticktennistour/players.db?q=1399468450 -> 200", served);
+			Assert.Contains("GET /db/tennistour/en.db -> 200", served);
 		}
 		finally { unpublish("rating.json"); }
 	}
@@ -335,6 +372,11 @@ public class MiscJobTests
 			string tweeted = outputOf(() => { twitter.postButton.OnClick(); Host.Step(5); });
 			Assert.Contains("Soomla Profile: twitter image stick_tennis_live.png \"I won http://example.test/ \" for s-5", tweeted);
 			Assert.Equal("screenshotPostedToTwitter", target.called);
+			// A cancelled tweet isn't a share: the target only brings its screen back.
+			stores.twitterService.postScreenshotToTwitter("I won", "http://example.test/", "ShareTarget", "screenshotPostedToTwitter");
+			Host.Step();
+			Object.FindObjectOfType<TwitterPostPopup>().cancelButton.OnClick();
+			Assert.Equal("showNormalView", target.called);
 
 			stores.facebookService.login();
 			Host.Step();
@@ -376,8 +418,9 @@ public class MiscJobTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// J23: going to the background closes the account stores; coming back re-checks the network, so a network that came
-	// back meanwhile is seen, and the tour choice then signs the device in on the server with the reopened stores.
+	// J23: going to the background closes the account stores; coming back re-checks the language and the network, so a
+	// device language or a network that came meanwhile is seen, and the tour choice then signs the device in on the
+	// server with the reopened stores.
 	[Fact]
 	public void ReturningFromTheBackgroundRechecksTheNetwork()
 	{
@@ -387,7 +430,13 @@ public class MiscJobTests
 		Assert.False(NetAvailabiltyService.isAvailable);
 		Host.Pause(true);
 		GameTest.Online();
-		Host.Pause(false);
+		Host.Language = SystemLanguage.Spanish;
+		try
+		{
+			Host.Pause(false);
+			Assert.Equal("Iguales", StringsStore.Get("overlayDeuce"));
+		}
+		finally { Host.Language = SystemLanguage.English; }
 		Assert.True(runUntil(() => NetAvailabiltyService.isAvailable));
 		Click("MenButton");
 		AccountStore accounts = App.Instance().storeManager.accountStore;
@@ -396,7 +445,7 @@ public class MiscJobTests
 	}
 }
 
-// The object a share names for its callback, as the end views name themselves.
+// The object a share names for its callback, as the end views name themselves, with their showNormalView.
 public class ShareTarget : MonoBehaviour
 {
 	public string called;
@@ -404,5 +453,10 @@ public class ShareTarget : MonoBehaviour
 	public void screenshotPostedToTwitter()
 	{
 		called = "screenshotPostedToTwitter";
+	}
+
+	public void showNormalView()
+	{
+		called = "showNormalView";
 	}
 }
