@@ -52,21 +52,32 @@ namespace UnityEngine
 			Type plugin;
 			if (pluginPrefabs.TryGetValue(name, out plugin))
 				go.AddComponent(plugin);
-			string controller;
-			if (gamePrefabs.TryGetValue(name, out controller))
-			{
-				Type type = Lifecycle.FindType(controller, typeof(MonoBehaviour));
-				if (type != null && !type.IsAbstract)
-					FillFields(go.AddComponent(type, false));
-			}
+			string[] controllers;
+			if (gamePrefabs.TryGetValue(name, out controllers))
+				foreach (string controller in controllers)
+				{
+					Type type = Lifecycle.FindType(controller, typeof(MonoBehaviour));
+					if (type == null || type.IsAbstract)
+						continue;
+					// The class and the components it requires come with their fields filled.
+					int before = go.components.Count;
+					go.AddComponent(type, false);
+					foreach (Component c in go.components.GetRange(before, go.components.Count - before))
+						FillFields(c);
+				}
 			return go;
 		}
 
-		// The game's prefabs whose controller the game never adds itself (it only instantiates the prefab): prefab
-		// name -> component class, brought up with its fields filled, as the levels table does for levels.
-		static System.Collections.Generic.Dictionary<string, string> gamePrefabs = new System.Collections.Generic.Dictionary<string, string>
+		// The game's prefabs whose controller or systems the game never adds itself (it only instantiates the prefab):
+		// prefab name -> component classes, brought up with their fields filled, as the levels table does for levels.
+		// The match entities' prefabs carry the systems that run on them: the ball's prediction of where it will be
+		// (read by the strokes), the bounce marker's display, and each player's reaction countdown.
+		static System.Collections.Generic.Dictionary<string, string[]> gamePrefabs = new System.Collections.Generic.Dictionary<string, string[]>
 		{
-			{ "AboutPopup", "AboutUsMenu" },
+			{ "AboutPopup", new[] { "AboutUsMenu" } },
+			{ "Ball", new[] { "PositionInFiveSystem" } },
+			{ "BounceIndicator", new[] { "BounceDisplaySystem" } },
+			{ "Player", new[] { "ReactionSystem" } },
 		};
 
 		// Outside plug-ins' prefabs that the game loads by name carry the plug-in's stand-in component.
