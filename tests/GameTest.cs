@@ -289,6 +289,59 @@ public static class GameTest
 	}
 
 	/// <summary>
+	/// A finger on the player's touch area as the engine delivers it: down, moved by dy over a few frames, up.
+	/// </summary>
+	public static void Swipe(GameObject player, float dy)
+	{
+		tk2dUIItem item = player.GetComponent<tk2dUIItem>();
+		Vector2 from = new Vector2(400, 300);
+		Vector2 to = new Vector2(400, 300 + dy);
+		Input.touches = new[] { new Touch { position = from, phase = TouchPhase.Began } };
+		Input.mousePosition = from;
+		item.OnDown();
+		Host.Step();
+		Input.touches = new[] { new Touch { position = to, phase = TouchPhase.Moved } };
+		Input.mousePosition = to;
+		Host.Step(3);
+		item.OnUp();
+		Input.touches = new Touch[0];
+	}
+
+	/// <summary>
+	/// A tap on a match's pause button, and the frames its scorecard takes to come up or go.
+	/// </summary>
+	public static void ClickPauseButton()
+	{
+		GameObject.Find("pausebutton").GetComponent<STDisplay>().displayObject.GetComponent<tk2dUIItem>().OnClick();
+		Host.Step(30);
+	}
+
+	/// <summary>
+	/// The player's part in a match, as a player plays it: a tap to toss a serve, a swipe up as the tossed ball comes down
+	/// and at each stroke the player is set to play, the scorecard's continue once the card the game brings up between
+	/// games is shown. Frames run until done holds or the frames have run; returns done().
+	/// </summary>
+	public static bool PlayByTouch(Func<bool> done, int frames)
+	{
+		for (int frame = 0; frame < frames; frame++)
+		{
+			if (done()) return true;
+			Scorecard card = UnityEngine.Object.FindObjectOfType<Scorecard>();
+			if (card && card.restartGameOnHide && card.container.isShowing && !card.startShow && card.showTime <= 0 && !card.startHide && !card.container.hiding)
+				card.continueBtn.OnClick();
+			GameObject player = GameObject.Find("player");
+			HitUser hit = player ? player.GetComponent<HitUser>() : null;
+			Ball ball = hit ? player.GetComponent<Player>().ball.state : null;
+			if (hit && hit.nextAction != 0 && !player.GetComponent<Pause>().paused && !player.GetComponent<Hitting>().hitting
+				&& (hit.nextAction != 2 || ball.velocity.z <= 0))
+				Swipe(player, hit.nextAction == 1 ? 0 : 120);
+			else
+				Host.Step();
+		}
+		return done();
+	}
+
+	/// <summary>
 	/// The text of the component's named child text mesh (a popup's title or message).
 	/// </summary>
 	public static string Text(Component popup, string child)

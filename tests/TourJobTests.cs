@@ -26,12 +26,33 @@ public class TourJobTests
 		preMatch.playButton.OnClick();
 	}
 
-	// The scorecard's forfeit, confirmed: the match's message bus hears forfeitMatch once the engine runs.
+	// The pause button, the scorecard's forfeit and its confirmation, tapped; then the finish message's continue.
 	private void forfeit(GameView view)
 	{
-		TennisGame game = GameOf(view);
-		((Tennis)game).messageBus.forfeitMatch.dispatch();
+		ClickPauseButton();
+		Scorecard card = All<Scorecard>().Single();
+		card.forfeitBtn.OnClick();
+		Host.Step(5);
+		card.forfeitDialogue.yesButton.OnClick();
 		continueFromFinish();
+	}
+
+	// The match played by the player's taps and swipes to its end (its finish system running), as far as the scoreboard
+	// and the umpire go: both sides struck the ball, and the scoreboard shows the score keeper's score. Returns the
+	// player's and the opponent's final score.
+	private Score[] playToTheEnd(GameView view)
+	{
+		int hits = 0;
+		((Tennis)GameOf(view)).messageBus.hitBall.add((Delegate)new Action<object>(perfect => hits++));
+		Participants match = All<Match>().Single().GetComponent<Participants>();
+		Assert.True(PlayByTouch(() => All<FinishBaseSystem>().Any(f => f.enabled), 20000), "match over; " + string.Join("\n", Host.Exceptions.Select(e => e.ToString()).Distinct()));
+		Score player = match.player1.score, opponent = match.player2.score;
+		Assert.True(hits > player.totalPoints + opponent.totalPoints);
+		Scoreboard board = All<Scoreboard>().Single();
+		Assert.Equal(player.pointsName + " " + player.games + " " + opponent.pointsName + " " + opponent.games,
+			board.points1.text + " " + board.games1.text + " " + board.points2.text + " " + board.games2.text);
+		continueFromFinish();
+		return new[] { player, opponent };
 	}
 
 	// The score the match's score keeper leaves when the player takes a points or games match
@@ -147,24 +168,48 @@ public class TourJobTests
 		App app = SignedIn();
 		LiveEvent liveEvent = fetchLiveEvent(app, "levels1");
 		enterLiveEvent(app, liveEvent);
-		win(Started<GameView>("TennisScene"));
+		// A tie-break: the first to 7 points, two clear.
+		Score[] score = playToTheEnd(Started<GameView>("TennisScene"));
+		int points = score[0].points, opponentPoints = score[1].points;
+		Assert.True(Math.Max(points, opponentPoints) >= 7 && Math.Abs(points - opponentPoints) >= 2);
 		Started<LiveEventEndView>("LiveEventEndView");
 
 		LiveEventResult result = app.storeManager.progressStore.retrieveLiveEventResult("levels1");
 		Assert.NotNull(result);
-		Assert.True(result.hasWon);
+		Assert.Equal(points > opponentPoints, result.hasWon);
 		StandInServer.PlayerData player = ServerPlayer(app);
 		Until(() => player.live.ContainsKey("levels1"));
 		Assert.Equal("final", player.live["levels1"]["state"].ToString());
-		Assert.Equal("7", player.live["levels1"]["player"]["points"].ToString());
+		Assert.Equal(points.ToString(), player.live["levels1"]["player"]["points"].ToString());
 
 		LiveEventEnd panel = All<LiveEventEnd>().Single();
-		Until(() => panel.messageTitle.text == StringsStore.Get("liveWinLevelTitle"));
+		Until(() => panel.messageTitle.text == StringsStore.Get(result.hasWon ? "liveWinLevelTitle" : "liveLoseLevelTitle"));
 
 		// A levels event offers a replay, which goes back to the event's intro.
 		Assert.True(panel.replayButtonSet.activeSelf);
 		panel.replayButtonSet.transform.Find("ButtonsYTransform/ReplayButton").GetComponent<tk2dUIItem>().OnClick();
 		Started<LiveIntroductionView>("LiveIntroductionView");
+		NoExceptions(output);
+	}
+
+	[Fact]
+	public void DailyChallengePlayedToItsEndShowsItsEndViewAndTheResultReachesTheServer()
+	{
+		App app = SignedIn();
+		LiveEvent daily = fetchLiveEvent(app, "daily1");
+		enterLiveEvent(app, daily);
+		Score[] score = playToTheEnd(Started<GameView>("TennisScene"));
+		Started<LiveEventEndView>("LiveEventEndView");
+
+		LiveEventResult result = app.storeManager.progressStore.retrieveLiveEventResult("daily1");
+		Assert.False(result.isForfeited);
+		Assert.Equal(score[0].won, result.hasWon);
+		Assert.Equal(daily.title, All<LiveEventEnd>().Single().eventTitle.text);
+		StandInServer.PlayerData player = ServerPlayer(app);
+		Until(() => player.live.ContainsKey("daily1"));
+		// A daily's result stands in progress on the server until the event ends.
+		Assert.Equal("inprogress", player.live["daily1"]["state"].ToString());
+		Assert.Equal(score[0].games + "-" + score[1].games, player.live["daily1"]["player"]["games"] + "-" + player.live["daily1"]["opponent"]["games"]);
 		NoExceptions(output);
 	}
 
