@@ -56,6 +56,8 @@ public class TrainingJobTests
 		for (int i = 0; i < 3000 && All<PracticeResult>().Count == 0; i++)
 			Host.Step();
 		Assert.Equal(0, match.practiceComponent.remainingAttempts);
+		// Only the game's own HUD is a display node, and only the match a timing node.
+		Assert.DoesNotContain(Host.Exceptions, e => e is InvalidCastException || e.StackTrace.Contains("PracticeTimingSystem"));
 		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
 		Assert.NotNull(best);
 		Assert.False(best.complete);

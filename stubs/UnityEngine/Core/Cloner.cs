@@ -46,6 +46,8 @@ namespace UnityEngine
 			made.Add(go);
 			go.activeSelfFlag = src.activeSelfFlag;
 			go.placeholder = src.placeholder;
+			if (src.placeholder)
+				go.madeFrame = Time.frameCount;
 			go.tag = src.tag;
 			map[src] = go;
 			map[src.transform] = go.transform;

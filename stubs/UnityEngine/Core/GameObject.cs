@@ -17,6 +17,8 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		// Placeholders (blank prefabs from Resources and their copies) add a missing component on GetComponent.
 		internal bool placeholder;
+		// The frame an instance of a placeholder prefab (or a part of one) was made in, else -1.
+		internal int madeFrame = -1;
 		string tagValue = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -198,7 +200,8 @@ namespace UnityEngine
 		Component FindOrAddOnPlaceholder(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && placeholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
+			if (c == null && placeholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
+				&& (madeFrame < 0 || madeFrame == Time.frameCount || !Placeholders.AnotherObjectsPart(this, type)))
 			{
 				c = AddComponent(type, false);
 				if (c != null)

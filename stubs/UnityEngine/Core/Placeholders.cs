@@ -12,6 +12,7 @@ namespace UnityEngine
 		{
 			GameObject child = new GameObject(part, false);
 			child.placeholder = true;
+			child.madeFrame = parent.madeFrame;
 			child.transform.parentTransform = parent.transform;
 			parent.transform.children.Add(child.transform);
 			if (parent.inScene)
@@ -57,6 +58,35 @@ namespace UnityEngine
 			return go;
 		}
 
+		// A part that exactly one other scene object holds, or a class the game builds itself (see MadeByFactory, a
+		// subclass's factory counts): it is that object's own or the game's, which an instance of a prefab doesn't hold
+		// once the frame it was made in is over.
+		static Dictionary<Type, bool> builtByGame = new Dictionary<Type, bool>();
+
+		internal static bool AnotherObjectsPart(GameObject go, Type type)
+		{
+			if (type.Assembly == typeof(Placeholders).Assembly)
+				return false;
+			bool made;
+			if (!builtByGame.TryGetValue(type, out made))
+			{
+				foreach (Type t in type.Assembly.GetTypes())
+					made |= type.IsAssignableFrom(t) && MadeByFactory(t);
+				builtByGame[type] = made;
+			}
+			if (made)
+				return true;
+			Component only = null;
+			foreach (GameObject other in GameObject.sceneObjects)
+			{
+				Component c = other != go ? other.FindComponent(type) : null;
+				if (c != null && only != null)
+					return false;
+				only = only ?? c;
+			}
+			return only != null;
+		}
+
 		// A component of the game's own a level's components look up by type while the level comes up: the level's
 		// own, on a placeholder object named after the type. A class keeping a static instance of itself (a singleton)
 		// is not scene content: it makes its own object when none is found.
@@ -97,11 +127,13 @@ namespace UnityEngine
 		// The game's prefabs whose controller or systems the game never adds itself (it only instantiates the prefab):
 		// prefab name -> component classes, brought up with their fields filled, as the levels table does for levels.
 		// The match entities' prefabs carry the systems that run on them: the ball's prediction of where it will be
-		// (read by the strokes), the bounce marker's display, and each player's reaction countdown.
+		// (read by the strokes), the bounce marker's display, and each player's reaction countdown; the ball machine
+		// carries the events and hitting state its systems read (the players get theirs from EntityCreator).
 		static System.Collections.Generic.Dictionary<string, string[]> gamePrefabs = new System.Collections.Generic.Dictionary<string, string[]>
 		{
 			{ "AboutPopup", new[] { "AboutUsMenu" } },
 			{ "Ball", new[] { "PositionInFiveSystem" } },
+			{ "BallMachine", new[] { "PlayerEvents", "Hitting" } },
 			{ "BounceIndicator", new[] { "BounceDisplaySystem" } },
 			{ "Player", new[] { "ReactionSystem" } },
 		};
