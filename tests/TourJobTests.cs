@@ -123,8 +123,6 @@ public class TourJobTests
 		Started<TourMenu>("TourMenu");
 		tile(tour).buttonUIItem.OnClick();
 		Started<DrawViewController>("DrawView");
-		// The promotion offered after a first won round is the promotions job's; this player has seen it.
-		app.storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
 		All<DrawPanel>().Single().play.OnClick();
 		play(Started<PreMatchView>("PreMatch"));
 		System.IO.TextWriter console = Console.Out;
@@ -134,7 +132,10 @@ public class TourJobTests
 		finally { Console.SetOut(console); }
 		Assert.Contains("Google Play Games: achievement " + Achievements.googleAchievemtsIds[Achievements.firstServe] + " 100%", reported.ToString());
 
-		// A won first round goes back to the draw, stored with the player in the next round.
+		// The promotion offered after the first won round is closed; the won round goes back to the draw, stored with
+		// the player in the next round.
+		Host.Step(5);
+		All<PromotionBundleBase>().Single().closeButton.OnClick();
 		Started<DrawViewController>("DrawView");
 		Assert.Equal(TourProgress.Round.R2, app.storeManager.tourStore.retrieveDrawStatus(tour).currentRound);
 		All<DrawPanel>().Single().play.OnClick();
@@ -166,16 +167,16 @@ public class TourJobTests
 	// The draw's Play, the pre-match Play and a won match, for each round of a tournament up to its final.
 	private void winTournament(App app)
 	{
-		// The promotions offered after a first won round and a first tournament are the promotions job's; this player has
-		// seen them.
-		app.storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
-		app.storeManager.settingsStore.store("secondTournamentStartedor10thChallengeCompleted", 1.0);
 		for (int round = 0; round < 6; round++)
 		{
 			Started<DrawViewController>("DrawView");
 			All<DrawPanel>().Single().play.OnClick();
 			play(Started<PreMatchView>("PreMatch"));
 			win(Started<GameView>("TennisScene"));
+			// The promotions offered after the first won round and the first tournament are closed.
+			Host.Step(5);
+			foreach (PromotionBundleBase offer in All<PromotionBundleBase>())
+				offer.closeButton.OnClick();
 		}
 	}
 
