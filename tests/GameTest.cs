@@ -318,8 +318,8 @@ public static class GameTest
 
 	/// <summary>
 	/// The player's part in a match, as a player plays it: a tap to toss a serve, a swipe up as the tossed ball comes down
-	/// and at each stroke the player is set to play, the scorecard's continue once the card the game brings up between
-	/// games is shown. Frames run until done holds or the frames have run; returns done().
+	/// and at each stroke the player is set to play (timed as the ball comes level), the scorecard's continue once the card
+	/// the game brings up between games is shown. Frames run until done holds or the frames have run; returns done().
 	/// </summary>
 	public static bool PlayByTouch(Func<bool> done, int frames)
 	{
@@ -331,9 +331,13 @@ public static class GameTest
 				card.continueBtn.OnClick();
 			GameObject player = GameObject.Find("player");
 			HitUser hit = player ? player.GetComponent<HitUser>() : null;
-			Ball ball = hit ? player.GetComponent<Player>().ball.state : null;
+			Player me = hit ? player.GetComponent<Player>() : null;
+			Ball ball = hit ? me.ball.state : null;
+			// A stroke's swipe waits until, a frame on, the ball the game sees five frames ahead is at most 5 in front of the
+			// player: the timing its strokes score as well-timed.
 			if (hit && hit.nextAction != 0 && !player.GetComponent<Pause>().paused && !player.GetComponent<Hitting>().hitting
-				&& (hit.nextAction != 2 || ball.velocity.z <= 0))
+				&& (hit.nextAction != 2 || ball.velocity.z <= 0)
+				&& (hit.nextAction != 3 || (me.ball.positionInFive.point.y + ball.velocity.y * Time.deltaTime - player.GetComponent<Position>().point.y) * -me.courtSide <= 5))
 				Swipe(player, hit.nextAction == 1 ? 0 : 120);
 			else
 				Host.Step();

@@ -232,6 +232,7 @@ public class MiscJobTests
 			Assert.Equal(63, tours.retrieveTours()[0].players.Count);
 
 			// The gated tour's tile leads to the update view, whose button opens the store.
+			Assert.True(runUntil(() => View() == "TutorialView"));
 			app.pushView("MainMenu");
 			Started<MainMenu>("MainMenu");
 			All<MainMenuItemRenderer>().First(r => (string)r.getData().id == MenuNames.tour).uiItem.OnClick();

@@ -29,48 +29,67 @@ public class TrainingJobTests
 		return app;
 	}
 
+	// The practice menu's tile for the match id.
+	static PracticeItemRenderer tile(string matchId)
+	{
+		return All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == matchId);
+	}
+
 	// The practice menu's tile for the match id, clicked.
 	static void clickTile(string matchId)
 	{
-		PracticeItemRenderer tile = All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == matchId);
-		tile.transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
+		tile(matchId).transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
 	}
 
-	[Fact]
-	public void ADrillFromThePracticeMenuIsPlayedOutAndItsResultStored()
+	// The first drill of each tour (the avatar's gender is the tour, as the tour selection's choice sets it), played by
+	// swiping at the machine's balls until it is won.
+	[Theory]
+	[InlineData(false, "practiceM1", "practiceM2")]
+	[InlineData(true, "practiceF1", "practiceF2")]
+	public void ADrillFromThePracticeMenuIsPlayedOutAndItsResultStored(bool female, string drill, string next)
 	{
 		App app = boot();
+		app.storeManager.accountStore.switchAvatar(female);
 		app.pushView("PracticeMenu");
 		Started<PracticeMenu>("PracticeMenu");
-		clickTile("practiceM1");
+		Assert.True(tile(next).tileData.isLocked);
+		clickTile(drill);
 		Started<PracticeIntroductionView>("PracticeIntroduction");
 		All<PracticeIntroduction>().Single().continueButton.OnClick();
 		PracticeGameView view = Started<PracticeGameView>("PracticeGameView");
-		TennisGame game = GameOf(view);
-		Assert.IsType<BallMachineGame>(game);
-		MatchConfig match = (MatchConfig)app.getCurrentViewData();
-		Assert.IsType<PracticeTiming>(match.practiceComponent);
+		Assert.IsType<BallMachineGame>(GameOf(view));
+		PracticeComponent practice = ((MatchConfig)app.getCurrentViewData()).practiceComponent;
+		Assert.IsType<PracticeTiming>(practice);
 
-		// The tip fades and the drill starts: the ball machine delivers its balls, and as the player hits none the
-		// drill runs out of attempts and ends failed.
-		for (int i = 0; i < 3000 && All<PracticeResult>().Count == 0; i++)
-			Host.Step();
-		Assert.Equal(0, match.practiceComponent.remainingAttempts);
-		// Only the game's own HUD is a display node, and only the match a timing node.
-		Assert.DoesNotContain(Host.Exceptions, e => e is InvalidCastException || e.StackTrace.Contains("PracticeTimingSystem"));
-		BestResultPractice best = app.storeManager.progressStore.retrievePractice("practiceM1");
-		Assert.NotNull(best);
-		Assert.False(best.complete);
-		Assert.Equal(match.practiceComponent.maxAttempts, best.attempts);
+		// Once the tip has faded the machine sends its balls; the pause button's tap holds the drill, a second tap
+		// lets it go on.
+		Assert.True(RunUntil(() => All<PracticeHudScore>().Count == 1 && practice.remainingAttempts < practice.maxAttempts, 600));
+		PracticeHudScore hud = All<PracticeHudScore>().Single();
+		ClickPauseButton();
+		Assert.All(All<Pause>(), p => Assert.True(p.paused));
+		int attempts = practice.remainingAttempts;
+		Host.Step(90);
+		Assert.Equal(attempts, practice.remainingAttempts);
+		ClickPauseButton();
+		Assert.All(All<Pause>(), p => Assert.False(p.paused));
 
-		// The result panel's continue button leaves the drill for the practice menu, where the drill stays open
-		// and not done.
+		// Well-timed returns score; the HUD shows the balls left and lights a ball a point.
+		Assert.True(PlayByTouch(() => All<PracticeResult>().Count > 0, 1500));
+		Assert.Equal(practice.requiredScore, practice.currentScore);
+		Assert.Equal(practice.remainingAttempts.ToString("D2"), hud.remainingAttempts.text);
+		Assert.All(hud.ballSprites, b => Assert.Equal(1f, b.color.a));
+		BestResultPractice best = app.storeManager.progressStore.retrievePractice(drill);
+		Assert.Equal(practice.maxAttempts - practice.remainingAttempts, best.attempts);
+		Assert.Equal(0, best.stars);
+		Assert.True(best.complete);
+
+		// The result panel's continue leaves for the practice menu, where the drill is done and the next one open.
 		Host.Step(60);
 		All<PracticeResult>().Single().continueButton.OnClick();
 		Started<PracticeMenu>("PracticeMenu");
-		PracticeItemRenderer tile = All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "practiceM1");
-		Assert.False(tile.tileData.isLocked);
-		Assert.False(tile.tileData.isCompleted);
+		Assert.True(tile(drill).tileData.isCompleted);
+		Assert.False(tile(next).tileData.isLocked);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	// The boss tile (its drills done) through its introduction to the PreMatch screen.
@@ -205,8 +224,7 @@ public class TrainingJobTests
 		Host.Step(120);
 		All<PracticeLevelProgress>().Single().transform.FindChild("OkButton").GetComponent<tk2dUIItem>().OnClick();
 		Started<PracticeMenu>("PracticeMenu");
-		PracticeItemRenderer tile = All<PracticeItemRenderer>().Single(t => t.tileData.match != null && t.tileData.match.id == "club2");
-		Assert.Equal(3, tile.tileData.stars);
-		Assert.True(tile.tileData.isCompleted);
+		Assert.Equal(3, tile("club2").tileData.stars);
+		Assert.True(tile("club2").tileData.isCompleted);
 	}
 }

@@ -158,9 +158,9 @@ namespace UnityEngine
 
 		// Serialized GameObject/Transform/Component fields of the game's own classes that are still null get a blank
 		// child named after the field (with the component type added, its own fields filled the same way, as a
-		// prefab's parts come wired); null serialized arrays become empty, as the engine never leaves them null.
-		// The new children's behaviours wake now; the caller wakes c itself afterwards, as the engine fills fields
-		// before Awake.
+		// prefab's parts come wired); null serialized arrays get their parts (see Parts, mostly none), as the engine never
+		// leaves them null. The new children's behaviours wake now; the caller wakes c itself afterwards, as the engine
+		// fills fields before Awake.
 		internal static void FillFields(Component c)
 		{
 			FillFields(c, 0);
@@ -188,7 +188,7 @@ namespace UnityEngine
 					if (ft.IsArray)
 					{
 						if (f.GetValue(c) == null)
-							f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+							f.SetValue(c, Parts(owner, f.Name, ft.GetElementType(), added));
 						continue;
 					}
 					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
@@ -221,6 +221,24 @@ namespace UnityEngine
 				}
 			foreach (Component p in added)
 				Lifecycle.Added(p);
+		}
+
+		// An array field's parts: none, except on an instance of a placeholder prefab named with a count (the game's
+		// "Components/PracticeHudScore2" holds two balls), which holds that many blank parts named after the field.
+		static Array Parts(GameObject owner, string field, Type element, List<Component> added)
+		{
+			System.Text.RegularExpressions.Match count = System.Text.RegularExpressions.Regex.Match(owner.name, @"(\d+)(\(Clone\))?$");
+			bool part = element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract && element != typeof(Transform);
+			Array parts = Array.CreateInstance(element, owner.madeFrame >= 0 && count.Success && part ? int.Parse(count.Groups[1].Value) : 0);
+			for (int i = 0; i < parts.Length; i++)
+			{
+				GameObject child = Child(owner, field + i);
+				Component c = element == typeof(GameObject) ? null : child.AddComponent(element, false);
+				parts.SetValue(element == typeof(GameObject) ? (object)child : c, i);
+				if (c != null)
+					added.Add(c);
+			}
+			return parts;
 		}
 
 		// A plain [Serializable] class of the game or a library (not an engine object, string, array, generic or system type):
