@@ -191,8 +191,10 @@ public class TourJobTests
 		All<PlayTournamentWithToken>().Single().playButton.OnClick();
 		winTournament(app);
 
-		// The won final: its end view, the result stored and the trophy given on the server.
+		// The won final, left by its finish message's continue, is reported as a win: the rating prompt a final won
+		// brings comes up over its end view. The result is stored and the trophy given on the server.
 		TournamentEndView end = Started<TournamentEndView>("TournamentEndView");
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<RateGame>());
 		Assert.Equal(TourProgress.Round.Finish, app.storeManager.progressStore.retrieveTourResult(first.tileData.tour.seasonId, 1).result);
 		StandInServer.PlayerData player = ServerPlayer(app);
 		Until(() => player.trophies.Count == 1);

@@ -376,6 +376,10 @@ public class Tennis : TennisGame
 		// matchStartTime is kept as an int and cast back to uint here, so the elapsed time assumes
 		// the timestamp fits in an int without changing sign.
 		matchConfig.postMatchScoreHandler.storeScore(matchConfig, player.GetComponent<ScoreConfig>(), opponent.GetComponent<ScoreConfig>(), player.GetComponent<Score>(), opponent.GetComponent<Score>(), timestamp.timeSpanElapsedSince((uint)this.matchStartTime));
+		// Set counts are copied at the finish, before any exit, because partialCleanup destroys the
+		// player and opponent objects; exit() compares these copies, not the live Score components.
+		playerSets = (player.GetComponent<Score>() as Score).sets;
+		opponentSets = (opponent.GetComponent<Score>() as Score).sets;
 		startFinishSystem(this.matchConfig);
 		this.messenger.matchFinished.dispatch(matchConfig.finishComponent.won, matchConfig.finishComponent.forfeit);
 		// A forfeited training match skips the finish screen and exits at once; every other finish
@@ -430,10 +434,6 @@ public class Tennis : TennisGame
 
 	private void partialCleanup()
 	{
-		// Set counts are copied here because the player and opponent objects are destroyed below,
-		// and exit() compares these copies, not the live Score components.
-		playerSets = (player.GetComponent<Score>() as Score).sets;
-		opponentSets = (opponent.GetComponent<Score>() as Score).sets;
 		// The audio system is left in place, so sound can still fade or mute after partial
 		// cleanup; removeAllSystems destroys it with the systems object.
 		UnityEngine.Object.Destroy((UnityEngine.Object)systems.GetComponent<ScoreKeeperSystem>());
