@@ -292,9 +292,10 @@ public class UpdatePlaySystem : MonoBehaviour
 
 		node.point.pointCompleteState = _event;
 		node.point.pointCompleteCountdown = UpdatePlaySystem.pointCompleteDelay;
-		// Serve faults, lets and re-tosses count as already animated: only a real point outcome
-		// gets the finished/won/lost animation.
-		node.point.pointCompleteAnimated = _event != UpdatePlaySystem.pointWonReceiver && _event != UpdatePlaySystem.pointWonServer;
+		// Every outcome, a serve fault, let or re-toss too, finishes the point for both players half a
+		// second before its flag, so neither plays on at the dead ball into the next serve; only a
+		// winner gets the won/lost animation.
+		node.point.pointCompleteAnimated = false;
 		if (crowd(node))
 			if (_event == UpdatePlaySystem.pointWonServer || _event == UpdatePlaySystem.pointWonReceiver)
 				node.audio.play(Sound.Instance().PointOver);
