@@ -30,25 +30,15 @@ public class MatchJobTests
 		return shown;
 	}
 
-	// From the practice menu: the first boss match set up as PracticeMenu.matchSelected does, its introduction's
-	// continue and the pre-match play button, to the match view.
+	// The first boss, its drills done: its practice menu tile, its introduction's continue and the pre-match play
+	// button, to the match view.
 	static MatchConfig StartBossMatch(App app)
 	{
-		app.pushView("PracticeMenu");
-		Assert.Equal("PracticeMenu", RunUntilShown(300));
-		MatchConfig match = app.storeManager.playersStore.retrieveModePlayer("practice", "youMale").First(m => GameModes.isBoss(m.id));
-		FinishTraining finish = new FinishTraining();
-		match.celebrationLevel = 1;
-		match.finishSystem = typeof(FinishBossTrainingSystem);
-		match.postMatchScoreHandler = new PostBossPracticeScoreHandler(app.storeManager, finish);
-		app.startMatch(match);
-		match.finishComponent = finish;
-		match.pracometer = true;
-		app.pushView("PracticeIntroduction", match);
-		Assert.Equal("PracticeIntroduction", RunUntilShown(300));
-		Object.FindObjectOfType<PracticeIntroduction>().continueButton.OnClick();
-		Assert.Equal("PreMatch", RunUntilShown(300));
-		Object.FindObjectOfType<PreMatchView>().playButton.OnClick();
+		PreMatchView preMatch = TrainingJobTests.bossPreMatch(app);
+		MatchConfig match = (MatchConfig)((System.Collections.Hashtable)app.getCurrentViewData())["matchConfig"];
+		// Play is offered once the court has loaded.
+		for (int i = 0; i < 600 && preMatch.playButtonText.Text != StringsStore.Get("play"); i++) Host.Step();
+		preMatch.playButton.OnClick();
 		Assert.Equal("TennisScene", RunUntilShown(300));
 		return match;
 	}

@@ -93,7 +93,7 @@ public class TrainingJobTests
 	}
 
 	// The boss tile (its drills done) through its introduction to the PreMatch screen.
-	static PreMatchView bossPreMatch(App app)
+	internal static PreMatchView bossPreMatch(App app)
 	{
 		foreach (string id in new[] { "practiceM1", "practiceM2", "practiceM3", "practiceM13", "practiceM14", "practiceM15" })
 			app.storeManager.progressStore.storePractice(new BestResultPractice { matchId = id, attempts = 5, complete = true });
