@@ -63,13 +63,6 @@ public class ScreensTests2
 	public void LoginFromModeSelectionIsTheLoginChooserAndLeadsToGartenologin()
 	{
 		App app = boot();
-		// The buttons the mode selection and login views look up by name.
-		foreach (string name in new[] { "Login", "GameConfig", "MainMenu", "GarteNoButton", "FacebookButton", "GooglePlusButton", "GameCenterButton", "AnonymousButton" })
-		{
-			GameObject button = new GameObject(name);
-			UnityEngine.Object.DontDestroyOnLoad(button);
-			button.AddComponent<tk2dUIItem>();
-		}
 		app.pushView("ModeSelectionScene");
 		Started<ModeSelectionSceneController>("ModeSelectionScene");
 
