@@ -41,17 +41,25 @@ public class TrainingJobTests
 		tile(matchId).transform.FindChild("Playbg").GetComponent<tk2dUIItem>().OnClick();
 	}
 
-	// The first drill of each tour (the avatar's gender is the tour, as the tour selection's choice sets it), played by
-	// swiping at the machine's balls until it is won.
+	// The first two drills of each tour (a timing drill, then a placement drill; the avatar's gender is the tour, as the
+	// tour selection's choice sets it), each opened from its tile once the one before it is done and played by swiping
+	// at the machine's balls until it is won.
 	[Theory]
-	[InlineData(false, "practiceM1", "practiceM2")]
-	[InlineData(true, "practiceF1", "practiceF2")]
-	public void ADrillFromThePracticeMenuIsPlayedOutAndItsResultStored(bool female, string drill, string next)
+	[InlineData(false, new[] { "practiceM1", "practiceM2", "practiceM3" })]
+	[InlineData(true, new[] { "practiceF1", "practiceF2", "practiceF3" })]
+	public void ADrillFromThePracticeMenuIsPlayedOutAndItsResultStored(bool female, string[] drills)
 	{
 		App app = boot();
 		app.storeManager.accountStore.switchAvatar(female);
 		app.pushView("PracticeMenu");
 		Started<PracticeMenu>("PracticeMenu");
+		for (int i = 0; i < drills.Length - 1; i++)
+			playDrill(app, drills[i], drills[i + 1], i == 0 ? typeof(PracticeTiming) : typeof(PracticePlacement));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static void playDrill(App app, string drill, string next, Type practiceType)
+	{
 		Assert.True(tile(next).tileData.isLocked);
 		clickTile(drill);
 		Started<PracticeIntroductionView>("PracticeIntroduction");
@@ -59,19 +67,20 @@ public class TrainingJobTests
 		PracticeGameView view = Started<PracticeGameView>("PracticeGameView");
 		Assert.IsType<BallMachineGame>(GameOf(view));
 		PracticeComponent practice = ((MatchConfig)app.getCurrentViewData()).practiceComponent;
-		Assert.IsType<PracticeTiming>(practice);
+		Assert.IsType(practiceType, practice);
 
 		// Once the tip has faded the machine sends its balls; the pause button's tap holds the drill, a second tap
-		// lets it go on.
+		// lets it go on (the placement target, which the game never hands to the pause signal, is not held).
 		Assert.True(RunUntil(() => All<PracticeHudScore>().Count == 1 && practice.remainingAttempts < practice.maxAttempts, 600));
 		PracticeHudScore hud = All<PracticeHudScore>().Single();
+		Func<List<Pause>> held = () => All<Pause>().Where(p => p.name != "placementTarget").ToList();
 		ClickPauseButton();
-		Assert.All(All<Pause>(), p => Assert.True(p.paused));
+		Assert.All(held(), p => Assert.True(p.paused));
 		int attempts = practice.remainingAttempts;
 		Host.Step(90);
 		Assert.Equal(attempts, practice.remainingAttempts);
 		ClickPauseButton();
-		Assert.All(All<Pause>(), p => Assert.False(p.paused));
+		Assert.All(held(), p => Assert.False(p.paused));
 
 		// Well-timed returns score; the HUD shows the balls left and lights a ball a point.
 		Assert.True(PlayByTouch(() => All<PracticeResult>().Count > 0, 1500));
@@ -89,7 +98,6 @@ public class TrainingJobTests
 		Started<PracticeMenu>("PracticeMenu");
 		Assert.True(tile(drill).tileData.isCompleted);
 		Assert.False(tile(next).tileData.isLocked);
-		Assert.Empty(Host.Exceptions);
 	}
 
 	// The boss tile (its drills done) through its introduction to the PreMatch screen.

@@ -60,7 +60,7 @@ public class MainMenuItemRenderer : ItemRenderer {
 					message.text = StringsStore.Get("practiceMessage");
                     ProgressStore.TrainingLevel trainingIcon = tileData.trainingLevel;
                     // A bar lights only for a level strictly above its threshold. Example:
-                    // Moderate lights bar1 only, and bar3 needs a level above Master.
+                    // Intermediate lights bar1 only, and bar3 needs a level above Advance.
                     if (trainingIcon > ProgressStore.TrainingLevel.Novice) { bar1.SetSprite("240_bar_on");}
                     if (trainingIcon > ProgressStore.TrainingLevel.Intermediate) { bar2.SetSprite("240_bar_on");}
                     if (trainingIcon > ProgressStore.TrainingLevel.Advance) { bar3.SetSprite("240_bar_on"); }	

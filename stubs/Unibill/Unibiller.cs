@@ -13,10 +13,10 @@ public static class Unibiller
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<bool> onTransactionsRestored;
-#pragma warning disable 0067, 0414 // never raised: without a store no purchase is cancelled or refunded
-	public static event Action<PurchasableItem> onPurchaseCancelled;
 	public static event Action<PurchasableItem> onPurchaseFailed;
 	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
+#pragma warning disable 0067, 0414 // never raised: without a store no purchase is cancelled or refunded
+	public static event Action<PurchasableItem> onPurchaseCancelled;
 	public static event Action<PurchasableItem> onPurchaseRefunded;
 #pragma warning restore 0067, 0414
 

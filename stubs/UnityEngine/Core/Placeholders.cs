@@ -127,7 +127,8 @@ namespace UnityEngine
 		// The game's prefabs whose controller or systems the game never adds itself (it only instantiates the prefab):
 		// prefab name -> component classes, brought up with their fields filled, as the levels table does for levels.
 		// The match entities' prefabs carry the systems that run on them: the ball's prediction of where it will be
-		// (read by the strokes), the bounce marker's display, and each player's reaction countdown; the ball machine
+		// (read by the strokes), the bounce marker's display, and each player's reaction countdown; the match carries the
+		// Audio its systems' nodes need (the practice creator adds one more for timing drills only); the ball machine
 		// carries the events and hitting state its systems read (the players get theirs from EntityCreator).
 		static System.Collections.Generic.Dictionary<string, string[]> gamePrefabs = new System.Collections.Generic.Dictionary<string, string[]>
 		{
@@ -135,6 +136,7 @@ namespace UnityEngine
 			{ "Ball", new[] { "PositionInFiveSystem" } },
 			{ "BallMachine", new[] { "PlayerEvents", "Hitting" } },
 			{ "BounceIndicator", new[] { "BounceDisplaySystem" } },
+			{ "Match", new[] { "Audio" } },
 			{ "Player", new[] { "ReactionSystem" } },
 		};
 
