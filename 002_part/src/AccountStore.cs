@@ -163,7 +163,7 @@ public class AccountStore
 		statement.sqlConnection = connection;
 		// REPLACE deletes any row with the same playerId and inserts a fresh one. Columns left out
 		// of the list get their defaults in the new row.
-		statement.text = (("REPLACE INTO player " + "(displayName,playerId,trophy,playerGender,isAnonymous, syncRequired, isGarteNoAccount, switchTourSyncRequired, displayNameSyncRequired) ") + "VALUES " + "(:displayName,:playerId,:trophy,:playerGender,:isAnonymous, :syncRequired, :isGarteNoAccount, :switchTourSyncRequired, :displayNameSyncRequired)");
+		statement.text = (("REPLACE INTO player " + "(displayName,playerId,trophy,playerGender,isAnonymous, syncRequired, isGarteNoAccount, switchTourSyncRequired, displayNameSyncRequired, onlineProfile) ") + "VALUES " + "(:displayName,:playerId,:trophy,:playerGender,:isAnonymous, :syncRequired, :isGarteNoAccount, :switchTourSyncRequired, :displayNameSyncRequired, :onlineProfile)");
 		statement.parameters[((object)":displayName")] = ((object)player.displayName);
 		statement.parameters[((object)":playerId")] = ((object)EncryptionHelper.EncryptPlayerId(player.playerId));
 		statement.parameters[((object)":trophy")] = ((object)player.trophy);
@@ -173,6 +173,7 @@ public class AccountStore
 		statement.parameters[((object)":isGarteNoAccount")] = ((object)player.isGarteNoAccount);
 		statement.parameters[((object)":switchTourSyncRequired")] = ((object)player.switchTourSyncRequired);
 		statement.parameters[((object)":displayNameSyncRequired")] = ((object)player.displayNameSyncRequired);
+		statement.parameters[((object)":onlineProfile")] = ((object)player.onlineProfile);
 		statement.execute();
 	}
 	public virtual void updatePlayerGarteNoStatus(bool isGarteNoAccount)
