@@ -114,7 +114,8 @@ public class AlphaChannel : MonoBehaviour
 			// A nested channel's sprites are also in this channel's lists, so they may be set
 			// twice to the same value.
 			for (; i < alphaChannels.Count; i++)
-				alphaChannels[i].alpha = _alpha;
+				if (alphaChannels[i] != null)
+					alphaChannels[i].alpha = _alpha;
 			
 			i=0;
 			for (; i < ccTextMeshes.Count; i++)
