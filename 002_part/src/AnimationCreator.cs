@@ -391,7 +391,7 @@ public class AnimationCreator
 						return new pumpkin.display.MovieClip(animationsSymbolPath + "FemaleNearForehand");
 
 					case "backhand":
-						return new pumpkin.display.MovieClip(animationsSymbolPath + (!config.twoHandedBackhand ? "FemaleNearBackhand1" : "FemaleNearBackhand1"));
+						return new pumpkin.display.MovieClip(animationsSymbolPath + (!config.twoHandedBackhand ? "FemaleNearBackhand1" : "FemaleNearBackhand2"));
 
 					case "smash":
 						return new pumpkin.display.MovieClip(animationsSymbolPath + "FemaleNearSmash");
@@ -454,7 +454,7 @@ public class AnimationCreator
 						return new pumpkin.display.MovieClip(animationsSymbolPath + "MaleNearForehand");
 
 					case "backhand":
-						return new pumpkin.display.MovieClip(animationsSymbolPath + (!config.twoHandedBackhand ? "MaleNearBackhand1" : "MaleNearBackhand1"));
+						return new pumpkin.display.MovieClip(animationsSymbolPath + (!config.twoHandedBackhand ? "MaleNearBackhand1" : "MaleNearBackhand2"));
 
 					case "smash":
 						return new pumpkin.display.MovieClip(animationsSymbolPath + "MaleNearSmash");
