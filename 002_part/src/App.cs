@@ -485,7 +485,10 @@ public class App : MonoBehaviour
 		
 		ViewContainer newViewContainer = getViewContainer(view);
 		while (newViewContainer == null || !newViewContainer.prepared)
+		{
 			yield return null;
+			newViewContainer = getViewContainer(view);
+		}
 	}
 
 	private IEnumerator showViewComplete()
