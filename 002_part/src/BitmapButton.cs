@@ -255,8 +255,8 @@ public class BitmapButton : MovieClip, Disposable
 		click.removeAll();
 		downAndUp.removeAll();
 
-		if (stage != null)
-			stage.removeAllChildren();
+		if (stage != null && parent != null)
+			parent.removeChild(this);
 
 		clearContextCache();
 	}
