@@ -52,7 +52,7 @@ public class BitmapSprite : Disposable
 	public virtual void init(String spriteCollecionName , String spriteName , double scale, String name)
 	{
 
-		// The scale is multiplied by screen scale but is not applied to the sprite here.
+		// The scale is multiplied by screen scale before it is applied to the sprite.
 		scale *= ScreenSize.scale;
 
 		spriteCollectionData = Resources.Load(spriteCollecionName, typeof(tk2dSpriteCollectionData)) as tk2dSpriteCollectionData;
@@ -63,6 +63,7 @@ public class BitmapSprite : Disposable
 
 		image.SetSprite(spriteCollectionData, spriteName);
 		image.Build();
+		image.scale = new Vector3((float)scale, (float)scale, 1);
 	}
 
 	public virtual void changeSpriteImage(object imageIndex)
