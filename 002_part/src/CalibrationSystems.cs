@@ -1115,6 +1115,10 @@ public class PracticeServiceSystem : MonoBehaviour
 			if(node.participants.server.state.secondServe)
 			{
 				node.participants.server.scoreConfig.doubleFaults += 1;
+				// A double fault ends the point, so the next serve is a first serve from the other side.
+				node.participants.player1.state.secondServe = 
+				node.participants.player2.state.secondServe = false;
+				changeServiceSide(node);
 			}
 			else
 			{
