@@ -75,8 +75,9 @@ using System.Collections.Generic;
                 // item.
                 scroller.VisibleAreaLength = scroller.ItemLength;
             }
-            // Each call adds another handler, so calling setData again makes checkForItemChange
-            // run more than once per scroll.
+            // The handler is removed before it is added, so checkForItemChange is attached only
+            // once however often setData runs.
+            scroller.OnScroll -= this.checkForItemChange;
             scroller.OnScroll += this.checkForItemChange;
         }
         
@@ -182,10 +183,11 @@ using System.Collections.Generic;
         }
         
         /// <summary>
-        /// Renderer GameObjects are not destroyed here and the OnScroll handler stays attached.
+        /// Renderer GameObjects are not destroyed here; the OnScroll handler is detached.
         /// Only the references are dropped.
         /// </summary>
         public virtual void dispose() {
+            this.scroller.OnScroll -= this.checkForItemChange;
             if ( this.itemRenderers != null ) {
                 this.itemRenderers.Clear();
             }
