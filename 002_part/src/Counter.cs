@@ -94,7 +94,7 @@ public class Counter : MonoBehaviour
 		if(countFrom < countTo)
 			t = timestamp.unixTimeDiff( ( uint )(countFrom + sec) , 0 );
 		else
-			t = timestamp.unixTimeDiff( (uint)(countFrom - sec ) , 0 );
+			t = timestamp.unixTimeDiff( (uint)Math.Max(0L, countFrom - sec ) , 0 );
 		
 		displayString = string.Format("{0} {1} {2:D2}h {3:D2}m {4:D2}s",t.Days, t.Days!=1?"Days":"Day",t.Hours, t.Minutes, t.Seconds) ;
 		if(display == null)
