@@ -141,7 +141,7 @@ public class DrawPanel : MonoBehaviour
 		else
 		{
 			// Later rounds show only the pair containing the player, so the list normally has one
-			// item and playerPosition is the pair index.
+			// item and playerPosition is that item's index in the list.
 			int i = 0;
 			
 			for (i = 0 ; i < node.Count ; i += 2)
@@ -152,7 +152,7 @@ public class DrawPanel : MonoBehaviour
 									node[ i + 1]
 								)
 					);
-					playerPosition = i/2;
+					playerPosition = items.Count - 1;
 				}				
 		} 
 		drawScroller.setData(items.ToArray());
