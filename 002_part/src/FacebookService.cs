@@ -90,9 +90,9 @@ public class FacebookService : SocialService
 	public virtual void authenticateLoginResponse (int result)
 	{
         settingsStore.store("facebookLogoutInProgress", 0);
-		// isFacebookLogin is stored as 1 even when the result is not loginSuccess; only the
-		// in-memory flag reflects the actual result.
-		settingsStore.store("isFacebookLogin", 1);
+		// isFacebookLogin is stored as 1 only when the result is loginSuccess, matching the
+		// in-memory flag.
+		settingsStore.store("isFacebookLogin", result == loginSuccess ? 1 : 0);
 		isPlayerloggedIn = result == loginSuccess;
 		onLogin.dispatch(result);
 	}
@@ -171,10 +171,9 @@ public class FacebookService : SocialService
 
 	public virtual void postScreenshotToFB (string message, string url, string callbackGameObjectName, string callbackMethodName)
 	{
-		screenshot = ScreenCaptureService.Capture();
-		// Only one post popup at a time; a second call while it is open still captures a new
-		// screenshot without showing anything.
+		// Only one post popup at a time; a second call while it is open does nothing.
 		if (facebookPostPopup == null) {
+			screenshot = ScreenCaptureService.Capture();
 			facebookPostPopup = FacebookPostPopup.create(message, screenshot);
 			facebookPostPopup.dismissed.add(onPostPopupDismissed);
 			facebookPostPopup.show();
