@@ -5,13 +5,14 @@ using Object = UnityEngine.Object;
 
 [Serializable]
 public class FindFriendsMenuController : ViewContainer {
-    Server stickTennisScript;
+    StickTennis stickTennisScript;
     public tk2dUIItem findFriend;
 
     public override void prepare() {
         base.prepare ();
         // Throws if no object named FindFriendTab exists or it has no tk2dUIItem.
         findFriend = GameObject.Find("FindFriendTab").GetComponent<tk2dUIItem>();
+        stickTennisScript = Object.FindObjectOfType<StickTennis>();
     }
     
     public virtual void fetchFriendList()
