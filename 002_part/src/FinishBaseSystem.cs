@@ -246,6 +246,7 @@ public class FinishBaseSystem : MonoBehaviour
 		if (scorecard)
 		{
 			scorecard.continueButton.OnClick -= exit;
+			scorecard.continueButton.OnClick -= invokeContinueCallback;
 			scorecard.facebookButton.OnClick -= facbookButtonClicked;
 			scorecard.twitterButton.OnClick -= twitterButtonClicked;
 			if (messenger != null)
@@ -321,7 +322,12 @@ public class FinishBaseSystem : MonoBehaviour
 		scorecard.twitterButton.gameObject.SetActive(true);
 		scorecard.facebookButton.OnClick += facbookButtonClicked;
 		scorecard.twitterButton.OnClick += twitterButtonClicked;
-		scorecard.continueButton.OnClick += invokeContinueCallback;
+		scorecard.continueButton.OnClick -= exit;
+		scorecard.continueButton.OnClick -= invokeContinueCallback;
+		if (!showPromotionAd)
+		{
+			scorecard.continueButton.OnClick += invokeContinueCallback;
+		}
 	}
 
 	private IEnumerator CaptureAndShareScreenOnFacebook()

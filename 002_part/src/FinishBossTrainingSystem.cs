@@ -355,8 +355,8 @@ public class FinishBossTrainingSystem : FinishBaseSystem
 	protected override string flurryGameMode => "training";
 
 	/// <summary>
-	/// After a share, Continue always goes to level progress, even on a loss or replay; with no
-	/// such steps, only the timer moves.
+	/// After a share, Continue goes to level progress on a first win and exits otherwise, as the
+	/// message's exit button does.
 	/// </summary>
-	protected override System.Action continueButtonCallback => skipToLevelProgress;
+	protected override System.Action continueButtonCallback => exitOrSkipToLevelProgress;
 }
