@@ -37,8 +37,9 @@ public class FriendItemRenderer : ItemRenderer
 	public virtual void prepareTile()
 	{
 		displayName.text = tileData.name;
-		// This handler is added on every call without being removed first, unlike the follow
-		// handler below.
+		// This handler is removed first so that repeated setData calls do not stack it, like the
+		// follow handler below.
+		this.uiItem.OnClick -= this.OnTileClick;
 		this.uiItem.OnClick += this.OnTileClick;
 
 		// The follow handler is removed first so that repeated setData calls do not stack it. It
