@@ -86,25 +86,30 @@ public class FriendsSceneController : ViewContainer
 
 	/// <summary>
 	/// start and stop are also wired to socialController's onStart and onStop, so they can run more
-	/// than once per view; stop unsubscribes the buttons without null checks.
+	/// than once per view; start takes each button handler off before adding it, so a repeated start
+	/// does not stack them, and stop unsubscribes the buttons without null checks.
 	/// </summary>
 	public override void start()
 	{
 		base.start();
 		if (this.garteNoButton != null)
 		{
+			this.garteNoButton.OnClick -= this.garteNoButtonClick;
 			this.garteNoButton.OnClick += this.garteNoButtonClick;
 		}
 		if (this.facebookButton != null)
 		{
+			this.facebookButton.OnClick -= this.facebookButtonClick;
 			this.facebookButton.OnClick += this.facebookButtonClick;
 		}
 		if (this.googlePlusButton != null)
 		{
+			this.googlePlusButton.OnClick -= this.googlePlusButtonClick;
 			this.googlePlusButton.OnClick += this.googlePlusButtonClick;
 		}
 		if (this.gameCenterButton != null)
 		{
+			this.gameCenterButton.OnClick -= this.gameCenterButtonClick;
 			this.gameCenterButton.OnClick += this.gameCenterButtonClick;
 		}
 	}
