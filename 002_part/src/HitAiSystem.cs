@@ -155,7 +155,7 @@ public class HitAiSystem : MonoBehaviour
 	{
 		double vz=node.player.ball.positionInFive.velocity.z;
 		double offset=vz*time*0.5f;
-		return (!(!(node.player.ball.positionInFive.velocity.z>0) && !(node.player.ball.positionInFive.point.z>node.hit.hitOffset-offset)))?true:false;
+		return (!((node.player.ball.positionInFive.velocity.z>0) && !(node.player.ball.positionInFive.point.z>node.hit.hitOffset-offset)))?true:false;
 
 	}
 
