@@ -28,8 +28,12 @@ public class ImageDownloader
 
     public static void downloadIfNotExists(string imageURL)
     {
-        if (imageExists(imageId(imageURL)) == null)
-            downloadImage(imageURL);
+        string id = imageId(imageURL);
+        Texture2D existingImage = imageExists(id);
+        if (existingImage == null)
+            downloadImage(imageURL, id);
+        else if (!cache.ContainsKey(id) || cache[id] != existingImage)
+            UnityEngine.Object.Destroy(existingImage);
     }
 
     public static void downloadImage(string imageURL)
