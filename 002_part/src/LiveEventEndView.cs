@@ -102,7 +102,11 @@ public class LiveEventEndView : ViewContainer
 		liveEvent = viewData.ContainsKey("liveEvent") ?
 			viewData["liveEvent"] as LiveEvent :
 			app.storeManager.liveStore.retrieveLiveEvent(matchId);
-		// Unlike setSceneData, liveEvent is dereferenced here without a null check.
+		// Unlike setSceneData, a missing event here leaves the view.
+		if(liveEvent == null) {
+			handleBackButton();
+			return;
+		}
 		liveEventResult = app.storeManager.progressStore.retrieveLiveEventResult(liveEvent.matchId);
 		
 		matchConfig = viewData.ContainsKey("matchConfig") ?
