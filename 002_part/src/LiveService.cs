@@ -619,5 +619,10 @@ public class LiveService
 
 				eventBeingFetched.Clear ();
 				submitResultIds.Clear ();
+				specificEventsToFetch.Clear ();
+				specificEventsFetched.Clear ();
+				onSingleEventFetch.remove (updateSpecificEventsSuccess);
+				onSingleEventFetchError.remove (updateSpecificEventsFailure);
+				onSpecificEventsFetch.remove (onFetchSpecificLiveEvents);
 		}
 }
