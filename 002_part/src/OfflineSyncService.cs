@@ -379,9 +379,8 @@ public class OfflineSyncService
         }
         UnityScript.Lang.Array liveResults = this.progressStore.retrieveLiveResultsForSyncing();
         this.totalLiveResults = liveResults != null ? liveResults.Count : 0;
-        // This resets syncedTourResults, not syncedLiveResults, while tour submissions may already
-        // be counting. Live counts are reset only in syncAllData.
-        this.syncedTourResults = 0;
+        // Live counts start from zero before the live submit loop.
+        this.syncedLiveResults = 0;
         if (this.totalLiveResults > 0)
         {
             this.liveResultsSynced = false;
@@ -589,12 +588,13 @@ public class OfflineSyncService
         this.accountStore = null;
         this.progressStore = null;
         this.settingsStore = null;
-        this.trainingService = null;
-        this.tourService = null;
         this.removePlayerAccountListeners();
         this.removeAvatarListeners();
         this.removeTrainingListeners();
         this.removeTourListeners();
+        this.removeLiveListeners();
+        this.trainingService = null;
+        this.tourService = null;
         this.removeConfirmationListener();
         this.removeWildCardCountListener();
         this.removeTokenCountListener();
