@@ -42,6 +42,7 @@ public class OptimizedScroller {
         this.uiItem = scrollerObject.GetComponent( typeof(tk2dUIItem) ) as tk2dUIItem;
         this.itemRenderers = new List<ItemRenderer>();
         this.zeroZOrder = false;
+        this.originalContentPosition.Set(this.scroller.contentContainer.transform.position.x, this.scroller.contentContainer.transform.position.y, this.scroller.contentContainer.transform.position.z);
     }
     
     public OptimizedScroller( UnityEngine.GameObject scrollerObject, bool zOrder, int pageSize, bool isYAxis ) {
@@ -75,8 +76,7 @@ public class OptimizedScroller {
         if ( data.Length == 0 ) {
             return;
         }
-        // The handlers are removed first so repeated setData calls do not stack them as
-        // CenteredList does.
+        // The handlers are removed first so repeated setData calls do not stack them.
         this.scroller.OnScroll -= this.replaceForItemChange;
         this.scroller.OnScroll -= this.checkForItemChange;
         
@@ -268,9 +268,11 @@ public class OptimizedScroller {
     }
 
     /// <summary>
-    /// Like CenteredList, this leaves the renderer GameObjects and OnScroll handlers in place.
+    /// Like CenteredList, this leaves the renderer GameObjects in place; the OnScroll handlers are removed.
     /// </summary>
     public virtual void dispose() {
+        this.scroller.OnScroll -= this.replaceForItemChange;
+        this.scroller.OnScroll -= this.checkForItemChange;
         if ( this.itemRenderers != null ) {
             this.itemRenderers.Clear();
         }
