@@ -55,8 +55,9 @@ public class PlayerRankItemRenderer : ItemRenderer {
 				points.gameObject.SetActive(false);
 			}
 			
-			// Added on every prepareTile, so reusing the tile by calling setData again stacks
-			// click handlers.
+			// Removed before being added, so reusing the tile by calling setData again keeps
+			// a single click handler.
+			uiItem.OnClick -= OnTileClick;
 			uiItem.OnClick += OnTileClick;	
 			
 			loadCharacterPortrait();
