@@ -38,8 +38,8 @@ public class PopUp : MonoBehaviour
 		box.center = Vector3.zero;
 
 		backgroudTouch = blockingArea.AddComponent<tk2dUIItem>();
-		// This handler is added again in showCompleteFunc, so after the first show it is attached
-		// twice until hideBeginFunc removes one.
+		// This handler is added again in showCompleteFunc, which first removes any existing one so
+		// it stays attached once until hideBeginFunc removes it.
 		backgroudTouch.OnClick += handleTouchOnBackground;
 		// Starts with one vignette overlay; this runs before OnEnable, so transition is still null
 		// and no refresh happens.
@@ -127,6 +127,7 @@ public class PopUp : MonoBehaviour
 
 	private void showCompleteFunc() {
 		showComplete.dispatch();
+		backgroudTouch.OnClick -= handleTouchOnBackground;
 		backgroudTouch.OnClick += handleTouchOnBackground;
 	}
 
