@@ -83,13 +83,21 @@ public class PromoService
         {
             this.store.clear();
             Promo promo = null;
-            System.Collections.IEnumerator promoEnumerator = UnityRuntimeServices.GetEnumerator(googleAdsArr);
-            while (promoEnumerator.MoveNext())
+            try
             {
-                promoStore = (SimpleJSON.JSONClass)promoEnumerator.Current;
-                promo = new Promo(promoStore);
-                UnityRuntimeServices.Update(promoEnumerator, promoStore);
-                this.store.store(promo);
+                System.Collections.IEnumerator promoEnumerator = UnityRuntimeServices.GetEnumerator(googleAdsArr);
+                while (promoEnumerator.MoveNext())
+                {
+                    promoStore = (SimpleJSON.JSONClass)promoEnumerator.Current;
+                    promo = new Promo(promoStore);
+                    UnityRuntimeServices.Update(promoEnumerator, promoStore);
+                    this.store.store(promo);
+                }
+            }
+            catch (Exception ex)
+            {
+                UnityEngine.Debug.LogError(ex);
+                GAManager.logError(ex.ToString());
             }
         }
         this.promosRequest = null;
