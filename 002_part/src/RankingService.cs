@@ -331,7 +331,10 @@ public class RankingService
 			onTourRankFetched.addOnce(delegate(STPlayerTourRank playerRank)
 				{
 					if(playerRank == null)
+					{
+						weeklyFetchPlayerRankInProgress = false;
 						return;
+					}
 					
 					settingsStore.store("lastFetchedTourRankWeek", currentTourWeek);
 					settingsStore.store("lastUpdatedWeeklyRank", (int)timestamp.now());
