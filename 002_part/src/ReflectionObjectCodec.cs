@@ -43,9 +43,10 @@ public class ReflectionObjectCodec : IObjectCodec {
 		FieldInfo[] fieldsInfo = type.GetFields();
 		FieldInfo currentField = null;
 		foreach(LitJson.JsonData prop in properties){
+			currentField = null;
 			foreach(FieldInfo field in fieldsInfo){
-				currentField = field;
 				if(prop.Contains(field.Name)){
+					currentField = field;
 					break;
 				}
 			} 
