@@ -57,7 +57,7 @@ public class SetRunTargetHittingSystem : MonoBehaviour
         this.hitTarget = new Point3d();
     }
     
-    public override void Start()
+    public void Start()
     {
         this.node = new StateTransitionNode();
         this.node.events = ((PlayerEvents)(this.gameObject.GetComponent<PlayerEvents>()));
@@ -76,7 +76,7 @@ public class SetRunTargetHittingSystem : MonoBehaviour
         this.shots.Add(this.smash);
     }
     
-    public override void Update()
+    public void Update()
     {
         SetRunTargetHittingSystem self_ = this;
         if ((self_.node.events.setRunTargetHitting || self_.node.events.resetRunTargetHitting))
@@ -288,7 +288,7 @@ public class SetRunTargetHittingSystem : MonoBehaviour
                 // window starts from the post-bounce one. The same applies in reverse to the end.
                 range.min = (((self_.range1.min >= self_.timeToFirstBounce) 
                             ? self_.range2.min : self_.range1.min));
-                range.max = (((self_.range2.max <= self_.timeToSecondBounce) 
+                range.max = (((self_.range2.max <= self_.timeToFirstBounce) 
                             ? self_.range1.max : self_.range2.max));
             }
         }
