@@ -10,7 +10,7 @@ public class SetRunTargetWaitingSystem : MonoBehaviour
     {
     }
     
-    public override void Start()
+    public void Start()
     {
         this.node = new StateTransitionNode();
         this.node.events = ((PlayerEvents)(this.gameObject.GetComponent<PlayerEvents>()));
@@ -24,7 +24,7 @@ public class SetRunTargetWaitingSystem : MonoBehaviour
         this.random = new System.Random();
     }
     
-    public override void Update()
+    public void Update()
     {
         if ((this.node.events.setRunTargetWaiting))
         {
