@@ -64,7 +64,7 @@ public class SettingsStore  {
             try {            
                 // Values are written into the SQL directly; only the id is escaped, by doubling
                 // its single quotes.
-                connection.ExecuteQuery("REPLACE INTO settings (id, value) VALUES ('" + escape(id) + "'," + value.ToString() + ")");            
+                connection.ExecuteQuery("REPLACE INTO settings (id, value) VALUES ('" + escape(id) + "'," + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")");            
             } catch (SqliteException exception) {
                 Debug.LogError(exception);
             }
