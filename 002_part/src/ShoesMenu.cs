@@ -171,7 +171,7 @@ public class ShoesMenu : ViewContainer
         app.storeManager.accountStore.savePlayerAvatar(avatar);
         app.storeManager.avatarService.postAvatar(avatar);
         // inUseData is set only when a tile matched the avatar's shoe; otherwise it is null here.
-        inUseData.inUse = false; // deactivate in use state prev shoe
+        if (inUseData != null) inUseData.inUse = false; // deactivate in use state prev shoe
         display.buyButtonGraphic.SetSprite("170_inuse");
         display.buyButtonPushDownComponent.SetEnable(false);
         display.buttonLabel.text = StringsStore.Get("inUse");
