@@ -28,7 +28,7 @@ public class TileBackground : MonoBehaviour
 			if (standardBackground) standardBackground.SetActive(true);
 			if (customBackground) customBackground.SetActive(true);
 			((tk2dBaseSprite)mainColourSprite).color = new Color((float)0, (float)0, (float)0, (float)0);
-			((tk2dBaseSprite)courtColourSprite).color = new Color((float)0, (float)0, (float)0, (float)0);
+			if (courtColourSprite) ((tk2dBaseSprite)courtColourSprite).color = new Color((float)0, (float)0, (float)0, (float)0);
 
 			((SignalBase)smartSprite.onLoaded).add(disableStandardBackground);
 			smartSprite.load( (string)value, string.Empty );
