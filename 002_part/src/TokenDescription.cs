@@ -77,6 +77,7 @@ public class TokenDescription : MonoBehaviour
 	
 	private void onContinueButtonClicked()
 	{
+		continuePressed.dispatch();
 		UnityEngine.Object.Destroy(gameObject);
 	}
 }
