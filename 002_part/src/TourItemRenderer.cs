@@ -261,16 +261,27 @@ public class TourItemRenderer : ItemRenderer
     {
         if (syncing) return;
         syncing = true;
-        // The three handlers are added together and every outcome removes all three, so each
-        // result callback runs only once for each submit.
+        // The three handlers are added together and every outcome for this tour removes all
+        // three, so each result callback runs only once for each submit.
         tourService.onResultSubmit.add(this.resultSubmit);
         tourService.onResultSubmitConflict.add(this.resultSubmitConflict);
         tourService.onResultSubmitTimeout.add(this.resultSubmitTimeout);
         tourService.submitResult(tileData.result);
     }
 
+    /// <summary>
+    /// The service signals are shared by every tile and by OfflineSyncService, so a reply for
+    /// another tour is left to its own listener. A null reply names no tour and ends every sync.
+    /// </summary>
+    private bool isOtherTour(TournamentResult reply)
+    {
+        return reply != null && tileData.result != null
+            && (reply.seasonId != tileData.result.seasonId || reply.tournamentId != tileData.result.tournamentId);
+    }
+
     public virtual void resultSubmit(TournamentResult success)
     {
+        if (isOtherTour(success)) return;
         tourService.onResultSubmit.remove(this.resultSubmit);
         tourService.onResultSubmitConflict.remove(this.resultSubmitConflict);
         tourService.onResultSubmitTimeout.remove(this.resultSubmitTimeout);
@@ -286,6 +297,7 @@ public class TourItemRenderer : ItemRenderer
 
     public virtual void resultSubmitConflict(TournamentResult result)
     {
+        if (isOtherTour(result)) return;
         tourService.onResultSubmit.remove(this.resultSubmit);
         tourService.onResultSubmitConflict.remove(this.resultSubmitConflict);
         tourService.onResultSubmitTimeout.remove(this.resultSubmitTimeout);
