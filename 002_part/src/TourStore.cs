@@ -177,12 +177,12 @@ public class TourStore {
 		int i = 0;
 		PlayerConfig player = null;
 		// Seeds are reset to file order, so the first tour's player at index i gets seed i+1 and
-		// the traits at index i. Cloned players are not in tourPlayers, so this lookup fails for
-		// them when the field was padded.
+		// the traits at index i. Each player in the list, cloned ones included, is updated
+		// directly.
 		for (i = 0; i < tourCache [0].players.Count; i++) {
 			player = tourCache [0].players [i] as PlayerConfig;
-			tourPlayers[player.uniqueName].seed = i+1;
-			tourPlayers[player.uniqueName].copyGamePlayConfigs ( (JSONClass)rankToPlayer [i]);
+			player.seed = i+1;
+			player.copyGamePlayConfigs ( (JSONClass)rankToPlayer [i]);
 		}
 	}
 
@@ -260,6 +260,7 @@ public class TourStore {
 			copyPlayer.shortName = copyName; 
 			copyPlayer.fullName = copyName;
 			copyPlayer.seed = unusedSeeds [0];
+			copyPlayer.copyGamePlayConfigs ( (JSONClass)rankToPlayer [copyPlayer.seed - 1]);
 			unusedSeeds.RemoveAt (0);
 			players.Add (copyPlayer);
 
