@@ -338,7 +338,7 @@ public class TournamentEndView : ViewContainer
 	/// </summary>
 	private void fbscreenshotPosted(string error,bool cancelled)
 	{
-		start();
+		base.start();
 		((SocialService)facebookService).onScreenshotPosted-=fbscreenshotPosted;
 		if(string.IsNullOrEmpty(error) && !cancelled)
 		{
