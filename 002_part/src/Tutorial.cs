@@ -175,7 +175,7 @@ public class Tutorial {
         public virtual void pause()
         {
                 // Pause can come before loadEngine has created the systems, so it is guarded;
-                // resume is not guarded.
+                // resume is guarded the same way.
                 if(!systems) return;
                 var audio = systems.GetComponent<AudioSystem>();
                 if(audio) audio.muteInstantly();
@@ -183,6 +183,7 @@ public class Tutorial {
 
         public virtual void resume()
         {
+                if(!systems) return;
                 var audio = systems.GetComponent<AudioSystem>();
                 if(audio) audio.fadeInDefault();
         }
