@@ -156,6 +156,14 @@ public class TwitterPostPopup : MonoBehaviour
 	// OnDestroy can be used for any custom cleanup that you want to perform.
 	public virtual void OnDestroy () {
 		dismissed.removeAll ();
+		ProfileEvents.OnSocialActionCancelled -= OnSocialActionCancelled;
+		if (ProfileEvents.OnSocialActionCancelled == null) ProfileEvents.OnSocialActionCancelled = delegate {};
+		ProfileEvents.OnSocialActionFailed -= OnSocialActionFailed;
+		if (ProfileEvents.OnSocialActionFailed == null) ProfileEvents.OnSocialActionFailed = delegate {};
+		ProfileEvents.OnSocialActionFinished -= OnSocialActionFinished;
+		if (ProfileEvents.OnSocialActionFinished == null) ProfileEvents.OnSocialActionFinished = delegate {};
+		ProfileEvents.OnSocialActionStarted -= OnSocialActionStarted;
+		if (ProfileEvents.OnSocialActionStarted == null) ProfileEvents.OnSocialActionStarted = delegate {};
 	}
 	
 	// Clean up this object
