@@ -90,7 +90,7 @@ public class VenueParams {
 		venueParams.assets = (string)json["assets"];
 		
 		// A missing menuBackground falls back to black instead of being parsed.
-		if((object)json["menuBackground"] != null)
+		if(json["menuBackground"] != null)
 			venueParams.menuBackground = STCommon.HexToRGB((string)json["menuBackground"]);
 		else
 			venueParams.menuBackground = Color.black;
@@ -199,7 +199,7 @@ public class VenueParams {
 	}
 	
 	/// <summary>
-	/// Joins the entries with no separator, so stringToArray cannot split the result back apart.
+	/// Joins the entries with commas, so stringToArray can split the result back apart.
 	/// </summary>
 	public virtual string ambientToString()
 	{
@@ -208,7 +208,7 @@ public class VenueParams {
 		{
 			StringBuilder ambientBuilder = new StringBuilder();
 			for(int i = 0; i < ambient.Length; i++)
-				ambientBuilder.Append(ambient[i]);
+				ambientBuilder.Append(i > 0 ? "," : string.Empty).Append(ambient[i]);
 			
 			ambientStr = ambientBuilder.ToString();
 		}
