@@ -38,9 +38,12 @@ public class XmlRequest
 
 	void finishLoad(WWW @event)
     {
+         if (@event.responseHeaders.ContainsKey("STATUS")) {
+			httpStatus(@event);
+         }
          if (!done) {
 			done = true;
-			// An empty body dispatches complete with null instead of failed.
+			// An empty body dispatches failed.
 			if (!string.IsNullOrEmpty(@event.data)) {
 				try {
 					XMLParser parser = new XMLParser();
@@ -53,7 +56,7 @@ public class XmlRequest
 				}
 			}
 			else {
-				complete.dispatch(null);
+				failed.dispatch();
 			}
 		}
     }
