@@ -266,8 +266,8 @@ public partial class STAvatar : CommonPlayerConfig
 		{
 			string gender = json["sex"];
 			avatar.female = gender == "female";
-			avatar.leftHanded = json["handed"].ToString() == "left";
-			avatar.twoHandedBackhand = json["backhandHands"].ToString() == "2";
+			avatar.leftHanded = json["handed"].Value == "left";
+			avatar.twoHandedBackhand = json["backhandHands"].Value == "2";
 			avatar.hairStyle = json["hairStyle"];
 			avatar.headGear = json["headGear"];
 			avatar.skinColour = STCommon.HexToRGB(json["skinColour"]);
@@ -459,7 +459,7 @@ public partial class STPlayer
 		catch (Exception) { player.wildCards = 0; }
 		try
 		{
-			player.trophy = json["trophy"].ToString();
+			player.trophy = json["trophy"];
 		}
 		catch (Exception) { }
 		try

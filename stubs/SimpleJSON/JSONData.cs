@@ -16,7 +16,7 @@ namespace SimpleJSON
 			m_Quoted = aQuoted;
 		}
 
-		internal override string Value
+		public override string Value
 		{
 			get { return m_Data; }
 		}

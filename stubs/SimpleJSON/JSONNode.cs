@@ -27,7 +27,7 @@ namespace SimpleJSON
 		}
 
 		// The text of a string, number or boolean; empty for objects and arrays.
-		internal virtual string Value
+		public virtual string Value
 		{
 			get { return string.Empty; }
 		}
