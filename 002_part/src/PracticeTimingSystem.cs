@@ -24,7 +24,7 @@ public class PracticeTimingSystem : MonoBehaviour
 
     }
     
-    public override void Start ()
+    public void Start ()
     {
 
         nodeList = new List<PracticeTimingNode>();
@@ -45,7 +45,7 @@ public class PracticeTimingSystem : MonoBehaviour
         }
     }
     
-    public override void Update() 
+    public void Update() 
     {
 
         PracticeTimingNode node = null;

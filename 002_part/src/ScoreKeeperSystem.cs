@@ -23,7 +23,7 @@ public class ScoreKeeperSystem : MonoBehaviour
 
     }
     
-    public override void Start ()
+    public void Start ()
     {
         nodeList = new List<MatchNode>();
 
@@ -48,7 +48,7 @@ public class ScoreKeeperSystem : MonoBehaviour
     }
 
 	
-    public override void Update()
+    public void Update()
     {
         for(int i = 0; i < nodeList.Count; i++){
             MatchNode node = nodeList[i] as MatchNode;

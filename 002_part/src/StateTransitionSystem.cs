@@ -18,7 +18,7 @@ public class StateTransitionSystem : MonoBehaviour
         this.engine = engine;
     }
 
-    public override void Start()
+    public void Start()
     {
         Player[] players = ((Player[])(((Transform)(this.engine.entityParent)).GetComponentsInChildren<Player>()));
         // Only players that have every required component are driven. The rest are skipped.
@@ -47,7 +47,7 @@ public class StateTransitionSystem : MonoBehaviour
         }
     }
 
-    public override void Update()
+    public void Update()
     {
         StateTransitionSystem self_ = this;
         for (int i = 0; (i < nodeList.Count); i++)
