@@ -67,7 +67,7 @@ public class STParamsString
 					else if(this.parameters[param].GetType() == typeof(Boolean)){
 						builder.Append( (!(Boolean)this.parameters[param])? "0":"1");
 					}else{
-						builder.Append(this.parameters[param].ToString());
+						builder.Append(Convert.ToString(this.parameters[param], System.Globalization.CultureInfo.InvariantCulture));
 					}
 				}else{
 					builder.Append("null");
