@@ -133,7 +133,7 @@ public class RacquetsMenu : ViewContainer {
 
 		this.app.storeManager.avatarService.postAvatar(P);
 
-		this.inUseData.inUse = false;
+		if (this.inUseData != null) this.inUseData.inUse = false;
 		display.buyButtonGraphic.SetSprite("170_inuse");
 		display.buyButtonPushDownComponent.SetEnable(false);
 		display.buttonLabel.text = StringsStore.Get("inUse"); 
