@@ -132,11 +132,13 @@ public class LiveItemRenderer : ItemRenderer {
 					break;
 			}
 			
-			//tile button events
-			button.OnClick += delegate() { if(tileData.state == LiveTileData.State.Offline){ this.syncAllData(); } else { selected.dispatch(this); } };
+			//tile button events; prepareTile runs again on the same tile, so each is taken off first
+			button.OnClick -= onTileClick;
+			button.OnClick += onTileClick;
 			
 			//sync button events
-			syncButton.OnClick += delegate() { if(tileData.state == LiveTileData.State.Offline){ this.syncAllData(); } else { this.syncResults(); } };
+			syncButton.OnClick -= onSyncClick;
+			syncButton.OnClick += onSyncClick;
 			
 			// Token events hide the daily/levels icon, and so does the case where there is no
 			// event.
@@ -149,6 +151,10 @@ public class LiveItemRenderer : ItemRenderer {
 		/// do.
 		/// </summary>
 		public virtual void syncAllData(){ selected.dispatch(this); }
+		
+		private void onTileClick() { if(tileData.state == LiveTileData.State.Offline){ this.syncAllData(); } else { selected.dispatch(this); } }
+		
+		private void onSyncClick() { if(tileData.state == LiveTileData.State.Offline){ this.syncAllData(); } else { this.syncResults(); } }
 		
 		public virtual void OnValidate() {}
 		
