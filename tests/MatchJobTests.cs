@@ -118,8 +118,24 @@ public class MatchJobTests
 		Participants participants = Object.FindObjectOfType<Match>().GetComponent<Participants>();
 		Score player = participants.player1.score, opponent = participants.player2.score;
 		Scoreboard board = Object.FindObjectOfType<Scoreboard>();
-		// A set: the first to 6 games, two clear (or a tie-break at 6-6).
-		Assert.True(PlayByTouch(() => Object.FindObjectOfType<FinishBossTrainingSystem>(), 30000));
+		// A set: the first to 6 games, two clear (or a tie-break at 6-6). The opponent serves as it draws its serve: it
+		// releases the toss and swings once the ball comes up to the height it picked, not on the next frame.
+		PlayerEvents serving = participants.player2.events;
+		int frame = 0, released = -1, serves = 0;
+		Assert.True(PlayByTouch(() =>
+		{
+			frame++;
+			if (serving.releaseBall)
+				released = frame;
+			else if (serving.swingRacquet && released > 0)
+			{
+				Assert.True(frame - released > 1, "the opponent swung at its toss as it released it");
+				serves++;
+				released = -1;
+			}
+			return Object.FindObjectOfType<FinishBossTrainingSystem>();
+		}, 30000));
+		Assert.True(serves > 0);
 		Assert.InRange(Math.Max(participants.player1.scoreConfig.set1, participants.player2.scoreConfig.set1), 6, 7);
 		Assert.Equal(player.won, config.finishComponent.won);
 		Assert.Equal(opponent.games.ToString(), board.games2.text);
