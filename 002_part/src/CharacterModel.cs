@@ -290,27 +290,26 @@ public class CharacterModel : MonoBehaviour
 	{
 		set
 		{
-			var self_ = this;
 			// All four hair layers must exist, otherwise the style is neither applied nor stored
 			// in the config.
 			if (hairType != null && hairShade != null && hairShadeUnderHat != null && hairUnderHat != null)
 			{
-				string[] images = self_.styleToImage("hair", (string)value);
+				string[] images = styleToImage("hair", (string)value);
 				appearanceConfig.hairStyle = (string)value;
 				// With a cap only the under-cap hair layers show; the plain hair layers get an
 				// empty name, which setSprite turns into a hidden renderer.
 				if (appearanceConfig.headGear == CharacterConfig.cap)
 				{
-					self_.setSprite(hairType, string.Empty);
-					self_.setSprite(hairShade, string.Empty);
-					self_.setSprite(hairShadeUnderHat, images[2]);
-					self_.setSprite(hairUnderHat, images[3]);
+					setSprite(hairType, string.Empty);
+					setSprite(hairShade, string.Empty);
+					setSprite(hairShadeUnderHat, images[2]);
+					setSprite(hairUnderHat, images[3]);
 					return;
 				}
-				self_.setSprite(hairType, images[0]);
-				self_.setSprite(hairShade, images[1]);
-				self_.setSprite(hairShadeUnderHat, string.Empty);
-				self_.setSprite(hairUnderHat, string.Empty);
+				setSprite(hairType, images[0]);
+				setSprite(hairShade, images[1]);
+				setSprite(hairShadeUnderHat, string.Empty);
+				setSprite(hairUnderHat, string.Empty);
 			}
 		}
 	}
@@ -319,12 +318,11 @@ public class CharacterModel : MonoBehaviour
 	{
 		set
 		{
-			var self_ = this;
 			if (hatType != null && hatShade != null)
 			{
-				string[] images = self_.styleToImage("hat", (string)value);
-				self_.setSprite(hatType, images[0]);
-				self_.setSprite(hatShade, images[1]);
+				string[] images = styleToImage("hat", (string)value);
+				setSprite(hatType, images[0]);
+				setSprite(hatShade, images[1]);
 				appearanceConfig.headGear = (string)value;
 				// Reapplied after headGear changes because the hair layers shown depend on whether
 				// a cap is worn.
@@ -413,13 +411,12 @@ public class CharacterModel : MonoBehaviour
 	{
 		set
 		{
-			var self_ = this;
 			var trophyUrl = (TrophyURL)value;
 			// Only a valid trophy URL loads the trophy into the hand and changes the hand sprite.
 			if (trophySprite && trophyUrl != null && trophyUrl.isValid)
 			{
 				trophySprite.load(trophyUrl.handURL, "trophySilhouette");
-				self_.handType = trophyUrl.handType;
+				handType = trophyUrl.handType;
 			}
 		}
 	}
@@ -528,12 +525,11 @@ public class CharacterModel : MonoBehaviour
 
 	private void setSprite(tk2dSprite targetSprite, string name)
 	{
-		var self_ = this;
 		// A missing name falls back to the closest match in the collection; if none is found the
 		// layer is hidden instead of keeping a stale sprite.
 		if (string.IsNullOrEmpty(name) || targetSprite.Collection.GetSpriteIdByName(name, -1) == -1)
 		{
-			name = self_.getSpriteWithNameLike(name, targetSprite.Collection.inst.spriteDefinitions);
+			name = getSpriteWithNameLike(name, targetSprite.Collection.inst.spriteDefinitions);
 			if (string.IsNullOrEmpty(name) || targetSprite.Collection.GetSpriteIdByName(name, -1) == -1)
 			{
 				targetSprite.gameObject.renderer.enabled = false;
@@ -558,8 +554,7 @@ public class CharacterModel : MonoBehaviour
 
 	private string[] styleToImage(string type, string style)
 	{
-		var self_ = this;
-		return type == "hair" ? self_.hairStyleToImage(style) : (type == "hat" ? self_.hatStyleToImage(style) : null);
+		return type == "hair" ? hairStyleToImage(style) : (type == "hat" ? hatStyleToImage(style) : null);
 	}
 
 	private string[] hairStyleToImage(string style)

@@ -78,29 +78,28 @@ public class SetRunTargetHittingSystem : MonoBehaviour
     
     public void Update()
     {
-        SetRunTargetHittingSystem self_ = this;
-        if ((self_.node.events.setRunTargetHitting || self_.node.events.resetRunTargetHitting))
+        if ((this.node.events.setRunTargetHitting || this.node.events.resetRunTargetHitting))
         {
-            self_.ballPosition.assign(self_.node.player.ball.position);
-            self_.ballVelocity.assign(self_.node.player.ball.state.velocity);
-            self_.playerPosition.assign(self_.node.position.point);
-            self_.courtSide = self_.node.player.courtSide;
-            self_.handed = ((!self_.node.player.leftHanded ? 1 : -1));
-            self_.ballGroundPosition.reset(self_.ballPosition.x, self_.ballPosition.y, 0);
-            self_.ballGroundVelocity.reset(self_.ballVelocity.x, self_.ballVelocity.y, 0);
+            this.ballPosition.assign(this.node.player.ball.position);
+            this.ballVelocity.assign(this.node.player.ball.state.velocity);
+            this.playerPosition.assign(this.node.position.point);
+            this.courtSide = this.node.player.courtSide;
+            this.handed = ((!this.node.player.leftHanded ? 1 : -1));
+            this.ballGroundPosition.reset(this.ballPosition.x, this.ballPosition.y, 0);
+            this.ballGroundVelocity.reset(this.ballVelocity.x, this.ballVelocity.y, 0);
             // Time for the ball to reach y = 3 at its current y speed; intercept times are later
             // clamped to be no earlier than this. Infinite or NaN when the y velocity is zero.
-            self_.timeToNet = (((3 - self_.ballPosition.y) / self_.ballVelocity.y));
+            this.timeToNet = (((3 - this.ballPosition.y) / this.ballVelocity.y));
             // Must run before planShot: it fills the bounce times, the post-bounce velocity and
             // ballGroundPosition2 that the intercept maths reads.
-            self_.getBallBounces(self_.node);
-            self_.forehand.InitShotPlan(GameConfig.forehandSweetSpot, self_.node.racquet.optimalReach, self_.node.racquet.maximumReach, "prepareForehand");
-            self_.backhand.InitShotPlan(GameConfig.backhandSweetSpot, self_.node.racquet.optimalReach, self_.node.racquet.maximumReach, "prepareBackhand");
-            self_.smash.InitShotPlan(GameConfig.smashSweetSpot, self_.node.racquet.optimalReach, self_.node.racquet.maximumReach, "prepareSmash");
-            self_.planShot(self_.forehand, self_.node);
-            self_.planShot(self_.backhand, self_.node);
-            self_.planShot(self_.smash, self_.node);
-            ShotPlan selectedShot = self_.selectShot(self_.shots, self_.node);
+            this.getBallBounces(this.node);
+            this.forehand.InitShotPlan(GameConfig.forehandSweetSpot, this.node.racquet.optimalReach, this.node.racquet.maximumReach, "prepareForehand");
+            this.backhand.InitShotPlan(GameConfig.backhandSweetSpot, this.node.racquet.optimalReach, this.node.racquet.maximumReach, "prepareBackhand");
+            this.smash.InitShotPlan(GameConfig.smashSweetSpot, this.node.racquet.optimalReach, this.node.racquet.maximumReach, "prepareSmash");
+            this.planShot(this.forehand, this.node);
+            this.planShot(this.backhand, this.node);
+            this.planShot(this.smash, this.node);
+            ShotPlan selectedShot = this.selectShot(this.shots, this.node);
             // Selection falls back to the forehand entry, so NaN here means no shot can be reached
             // and the current run target is kept.
             if ((double.IsNaN(selectedShot.ballTime)))
@@ -109,14 +108,14 @@ public class SetRunTargetHittingSystem : MonoBehaviour
             }
             // The sweet spot offset is flipped by court side on both axes and by handedness on x,
             // so the player stands beside the ball and not on it.
-            self_.hitTarget.reset((selectedShot.ballTarget.x + ((selectedShot.sweetSpotOffset.x * self_.courtSide) * self_.handed)), (selectedShot.ballTarget.y + (selectedShot.sweetSpotOffset.y * self_.courtSide)), 0);
+            this.hitTarget.reset((selectedShot.ballTarget.x + ((selectedShot.sweetSpotOffset.x * this.courtSide) * this.handed)), (selectedShot.ballTarget.y + (selectedShot.sweetSpotOffset.y * this.courtSide)), 0);
             // Keeps the target no closer to the net than the nearest allowed net position,
             // measured on this player's side.
-            if ((self_.hitTarget.y * self_.courtSide) < ((AIConfig.netPositionY - AIConfig.netPositionVariation) * self_.courtSide))
+            if ((this.hitTarget.y * this.courtSide) < ((AIConfig.netPositionY - AIConfig.netPositionVariation) * this.courtSide))
             {
-                self_.hitTarget.y = (AIConfig.netPositionY - AIConfig.netPositionVariation);
+                this.hitTarget.y = (AIConfig.netPositionY - AIConfig.netPositionVariation);
             }
-            self_.setRunTarget(self_.node, self_.hitTarget, selectedShot.waitLabel);
+            this.setRunTarget(this.node, this.hitTarget, selectedShot.waitLabel);
         }
     }
     /// <summary>
@@ -205,7 +204,6 @@ public class SetRunTargetHittingSystem : MonoBehaviour
     /// </summary>
     private void planShot(ShotPlan shot, StateTransitionNode node)
     {
-        SetRunTargetHittingSystem self_ = this;
         // A smash cannot be used to return a serve.
         if (((shot.isSmash 
                     && node.player.opponent.state.isServing)))
@@ -214,17 +212,17 @@ public class SetRunTargetHittingSystem : MonoBehaviour
             shot.ballTarget.assign(shot.playerStart);
             return;
         }
-        shot.playerStartPoint(self_.playerPosition, self_.courtSide, self_.handed);
-        shot.playerStart.vectorTo(self_.ballGroundPosition, self_.relativePosition);
-        shot.playerStart.vectorTo(self_.ballGroundPosition2, self_.relativePosition2);
-        self_.getMinAndMaxInterceptTime(shot, node.skills.runSpeed, self_.range);
-        if ((double.IsNaN(self_.range.min)))
+        shot.playerStartPoint(this.playerPosition, this.courtSide, this.handed);
+        shot.playerStart.vectorTo(this.ballGroundPosition, this.relativePosition);
+        shot.playerStart.vectorTo(this.ballGroundPosition2, this.relativePosition2);
+        this.getMinAndMaxInterceptTime(shot, node.skills.runSpeed, this.range);
+        if ((double.IsNaN(this.range.min)))
         {
-            shot.ballTime = self_.getLazyInterceptTime(shot, node.skills.runSpeed);
+            shot.ballTime = this.getLazyInterceptTime(shot, node.skills.runSpeed);
         }
         else
         {
-            shot.ballTime = self_.getBestTimeBetween(shot, self_.range.min, self_.range.max);
+            shot.ballTime = this.getBestTimeBetween(shot, this.range.min, this.range.max);
         }
         if ((double.IsNaN(shot.ballTime)))
         {
@@ -235,19 +233,19 @@ public class SetRunTargetHittingSystem : MonoBehaviour
         // post-bounce velocity. For example, a ball moving at 10 in y that bounces at t = 1 and
         // then moves at 7 has travelled 10 + 7·0.5 = 13.5 by t = 1.5.
         if ((!(double.IsNaN(shot.ballTime)) 
-                    && (shot.ballTime > self_.timeToFirstBounce)))
+                    && (shot.ballTime > this.timeToFirstBounce)))
         {
-            self_.ballGroundPosition.add(self_.ballGroundVelocity.multiply(self_.timeToFirstBounce, self_.temp), shot.ballTarget);
-            shot.ballTarget.incrementBy(self_.ballGroundVelocity2.multiply((shot.ballTime - self_.timeToFirstBounce), self_.temp));
+            this.ballGroundPosition.add(this.ballGroundVelocity.multiply(this.timeToFirstBounce, this.temp), shot.ballTarget);
+            shot.ballTarget.incrementBy(this.ballGroundVelocity2.multiply((shot.ballTime - this.timeToFirstBounce), this.temp));
         }
         else
         {
-            self_.ballGroundPosition.add(self_.ballGroundVelocity.multiply(shot.ballTime, self_.temp), shot.ballTarget);
+            this.ballGroundPosition.add(this.ballGroundVelocity.multiply(shot.ballTime, this.temp), shot.ballTarget);
         }
         // The run time includes the fixed swing time, so positive timeDifference is spare time.
-        shot.playerTime = (((self_.swingTime + (shot.playerStart.distance(shot.ballTarget) / node.skills.runSpeed))));
+        shot.playerTime = (((this.swingTime + (shot.playerStart.distance(shot.ballTarget) / node.skills.runSpeed))));
         shot.timeDifference = (shot.ballTime - shot.playerTime);
-        shot.ballHeight = self_.getHeightAtTime(shot.ballTime);
+        shot.ballHeight = this.getHeightAtTime(shot.ballTime);
         shot.heightFromSweetSpot = STUtils.Abs((shot.sweetSpot.z - shot.ballHeight));
         shot.heightInMaxRange = ((shot.ballHeight >= shot.absMinHeight) 
                     && (shot.ballHeight <= shot.absMaxHeight));
@@ -259,58 +257,57 @@ public class SetRunTargetHittingSystem : MonoBehaviour
     /// </summary>
     private void getMinAndMaxInterceptTime(ShotPlan shot, double speed, Range range)
     {
-        SetRunTargetHittingSystem self_ = this;
-        self_.getMinAndMax(self_.relativePosition, self_.ballGroundVelocity, speed, self_.range1);
-        self_.getMinAndMax(self_.relativePosition2, self_.ballGroundVelocity2, speed, self_.range2);
-        if ((double.IsNaN(self_.range1.min)))
+        this.getMinAndMax(this.relativePosition, this.ballGroundVelocity, speed, this.range1);
+        this.getMinAndMax(this.relativePosition2, this.ballGroundVelocity2, speed, this.range2);
+        if ((double.IsNaN(this.range1.min)))
         {
-            if ((double.IsNaN(self_.range2.min)))
+            if ((double.IsNaN(this.range2.min)))
             {
                 range.min = double.NaN;
                 range.max = double.NaN;
             }
             else
             {
-                range.min = self_.range2.min;
-                range.max = self_.range2.max;
+                range.min = this.range2.min;
+                range.max = this.range2.max;
             }
         }
         else
         {
-            if ((double.IsNaN(self_.range2.min)))
+            if ((double.IsNaN(this.range2.min)))
             {
-                range.min = self_.range1.min;
-                range.max = self_.range1.max;
+                range.min = this.range1.min;
+                range.max = this.range1.max;
             }
             else
             {
                 // If the pre-bounce window only opens after the bounce, it is not valid, so the
                 // window starts from the post-bounce one. The same applies in reverse to the end.
-                range.min = (((self_.range1.min >= self_.timeToFirstBounce) 
-                            ? self_.range2.min : self_.range1.min));
-                range.max = (((self_.range2.max <= self_.timeToFirstBounce) 
-                            ? self_.range1.max : self_.range2.max));
+                range.min = (((this.range1.min >= this.timeToFirstBounce) 
+                            ? this.range2.min : this.range1.min));
+                range.max = (((this.range2.max <= this.timeToFirstBounce) 
+                            ? this.range1.max : this.range2.max));
             }
         }
         if (((!(double.IsNaN(range.min)) 
-                    && (range.min > self_.timeToSecondBounce))))
+                    && (range.min > this.timeToSecondBounce))))
         {
-            range.min = self_.timeToSecondBounce;
+            range.min = this.timeToSecondBounce;
         }
         if (((!(double.IsNaN(range.max)) 
-                    && (range.max > self_.timeToSecondBounce))))
+                    && (range.max > this.timeToSecondBounce))))
         {
-            range.max = self_.timeToSecondBounce;
+            range.max = this.timeToSecondBounce;
         }
         if (((!(double.IsNaN(range.min)) 
-                    && (range.min < self_.timeToNet))))
+                    && (range.min < this.timeToNet))))
         {
-            range.min = self_.timeToNet;
+            range.min = this.timeToNet;
         }
         if (((!(double.IsNaN(range.max)) 
-                    && (range.max < self_.timeToNet))))
+                    && (range.max < this.timeToNet))))
         {
-            range.max = self_.timeToNet;
+            range.max = this.timeToNet;
         }
         shot.minTime = range.min;
         shot.maxTime = range.max;
@@ -388,15 +385,14 @@ public class SetRunTargetHittingSystem : MonoBehaviour
     /// </summary>
     private double getLazyInterceptTime(ShotPlan shot, double speed)
     {
-        SetRunTargetHittingSystem self_ = this;
-        double t = self_.getLazy(self_.relativePosition, self_.ballGroundVelocity);
-        if ((t <= self_.timeToFirstBounce))
+        double t = this.getLazy(this.relativePosition, this.ballGroundVelocity);
+        if ((t <= this.timeToFirstBounce))
         {
             return t;
         }
-        t = self_.getLazy(self_.relativePosition2, self_.ballGroundVelocity2);
-        return ((t > self_.timeToSecondBounce) 
-                    ? ((self_.timeToFirstBounce + self_.timeToSecondBounce) / 2) : t);
+        t = this.getLazy(this.relativePosition2, this.ballGroundVelocity2);
+        return ((t > this.timeToSecondBounce) 
+                    ? ((this.timeToFirstBounce + this.timeToSecondBounce) / 2) : t);
     }
     private double getLazy(Vector3d relPos, Vector3d groundVel)
     {
@@ -422,24 +418,23 @@ public class SetRunTargetHittingSystem : MonoBehaviour
     /// </summary>
     private double getBestTimeBetween(ShotPlan shot, double min, double max)
     {
-        SetRunTargetHittingSystem self_ = this;
         if ((((!(double.IsNaN(min)) 
                         && (!(double.IsNaN(max)))) 
-                        && (min < self_.timeToFirstBounce)) 
-                        && (max > self_.timeToFirstBounce)))
+                        && (min < this.timeToFirstBounce)) 
+                        && (max > this.timeToFirstBounce)))
         {
-            double bestTimeNoBounce = self_.getBestTimeBetweenWithNoBounce(shot, self_.timeToFirstBounce, max);
-            double bestHeightNoBounce = self_.getHeightAtTime(bestTimeNoBounce);
+            double bestTimeNoBounce = this.getBestTimeBetweenWithNoBounce(shot, this.timeToFirstBounce, max);
+            double bestHeightNoBounce = this.getHeightAtTime(bestTimeNoBounce);
             if ((STUtils.Abs((bestHeightNoBounce - shot.sweetSpot.z)) < 0.1f))
             {
                 return bestTimeNoBounce;
             }
-            double timeBeforeBounce = self_.getBestTimeBetweenWithNoBounce(shot, min, self_.timeToFirstBounce);
-            double heightBeforeBounce = self_.getHeightAtTime(timeBeforeBounce);
+            double timeBeforeBounce = this.getBestTimeBetweenWithNoBounce(shot, min, this.timeToFirstBounce);
+            double heightBeforeBounce = this.getHeightAtTime(timeBeforeBounce);
             return ((STUtils.Abs((heightBeforeBounce - shot.sweetSpot.z)) >= STUtils.Abs((bestHeightNoBounce - shot.sweetSpot.z))) 
                         ? bestTimeNoBounce : timeBeforeBounce);
         }
-        return self_.getBestTimeBetweenWithNoBounce(shot, min, max);
+        return this.getBestTimeBetweenWithNoBounce(shot, min, max);
     }
     /// <summary>
     /// Returns the time in [min, max] at which the ball is nearest the sweet spot height. If the
@@ -449,9 +444,8 @@ public class SetRunTargetHittingSystem : MonoBehaviour
     /// </summary>
     private double getBestTimeBetweenWithNoBounce(ShotPlan shot, double min, double max)
     {
-        SetRunTargetHittingSystem self_ = this;
-        double minHeight = self_.getHeightAtTime(min);
-        double maxHeight = self_.getHeightAtTime(max);
+        double minHeight = this.getHeightAtTime(min);
+        double maxHeight = this.getHeightAtTime(max);
         double verticalSpeed;
         double sqrtPart;
         double sqrt;
@@ -466,13 +460,13 @@ public class SetRunTargetHittingSystem : MonoBehaviour
             if (((minHeight < shot.sweetSpot.z) 
                         && (maxHeight < shot.sweetSpot.z)))
             {
-                double maxTimeGuess = self_.getSimpleMaxHeightTimeBetween(min, max);
-                double maxHeightGuess = self_.getHeightAtTime(maxTimeGuess);
+                double maxTimeGuess = this.getSimpleMaxHeightTimeBetween(min, max);
+                double maxHeightGuess = this.getHeightAtTime(maxTimeGuess);
                 if ((maxHeightGuess <= shot.sweetSpot.z))
                 {
                     return maxTimeGuess;
                 }
-                verticalSpeed = self_.getVerticalSpeedAtTime(min);
+                verticalSpeed = this.getVerticalSpeedAtTime(min);
                 sqrtPart = ((verticalSpeed * verticalSpeed) 
                             - (((2 * GameConfig.gravity) 
                             * (shot.sweetSpot.z - minHeight))));
@@ -488,7 +482,7 @@ public class SetRunTargetHittingSystem : MonoBehaviour
             }
             else
             {
-                verticalSpeed = self_.getVerticalSpeedAtTime(min);
+                verticalSpeed = this.getVerticalSpeedAtTime(min);
                 sqrtPart = ((verticalSpeed * verticalSpeed) 
                             - (((2 * GameConfig.gravity) 
                             * (shot.sweetSpot.z - minHeight))));
@@ -508,8 +502,7 @@ public class SetRunTargetHittingSystem : MonoBehaviour
     }
     private double getSimpleMaxHeightTimeBetween(double min, double max)
     {
-        SetRunTargetHittingSystem self_ = this;
-        double verticalSpeed = self_.getVerticalSpeedAtTime(min);
+        double verticalSpeed = this.getVerticalSpeedAtTime(min);
         double maxHeightTime = (min + (verticalSpeed / GameConfig.gravity));
         if ((maxHeightTime < min))
         {

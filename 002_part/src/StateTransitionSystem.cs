@@ -49,7 +49,6 @@ public class StateTransitionSystem : MonoBehaviour
 
     public void Update()
     {
-        StateTransitionSystem self_ = this;
         for (int i = 0; (i < nodeList.Count); i++)
         {
             node = ((StateTransitionNode)(nodeList[i]));
@@ -61,23 +60,23 @@ public class StateTransitionSystem : MonoBehaviour
             }
             if (((bool)(node.events.prepareServe)))
             {
-                self_.positionPlayerForServe();
+                positionPlayerForServe();
             }
             if (((bool)(node.events.prepareReceiveServe)))
             {
-                self_.positionPlayerToReceiveServe();
+                positionPlayerToReceiveServe();
             }
             if (((bool)(node.events.tossBall)))
             {
-                self_.tossBall();
+                tossBall();
             }
             if (((bool)(node.events.releaseBall)))
             {
-                self_.releaseBall();
+                releaseBall();
             }
             if (((bool)(node.events.swingRacquet)))
             {
-                self_.swingRacquet();
+                swingRacquet();
             }
             if (((bool)(node.events.setRunTargetHitting)))
             {
@@ -87,17 +86,17 @@ public class StateTransitionSystem : MonoBehaviour
             {
                 if (((bool)(node.events.pointWon)))
                 {
-                    self_.pointWon();
+                    pointWon();
                 }
                 else
                 {
                     if (((bool)(node.events.pointLost)))
                     {
-                        self_.pointLost();
+                        pointLost();
                     }
                     else
                     {
-                        self_.pointFinished();
+                        pointFinished();
                     }
                 }
                 // Point-end events reset all event flags after the animation is chosen.
@@ -105,17 +104,17 @@ public class StateTransitionSystem : MonoBehaviour
             }
             if (((bool)(node.events.matchWon)))
             {
-                self_.matchWon();
+                matchWon();
                 node.events.reset();
             }
             if (((bool)(node.events.matchLost)))
             {
-                self_.matchLost();
+                matchLost();
                 node.events.reset();
             }
             if (((bool)(node.player.opponent.state.hitBall)))
             {
-                self_.opponentHit();
+                opponentHit();
             }
         }
     }

@@ -25,11 +25,10 @@ public partial class UpdateShadowColor : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		var self_ = this;
 		var helveticaBSFontGenerator = gameObject.GetComponent<HelveticaBoldWithShadowFontGenerator>();
 		if (helveticaBSFontGenerator != null)
 		{
-			helveticaBSFontGenerator.updateShadowColour(STCommon.HexToRGB(self_.GetHexCode()));
+			helveticaBSFontGenerator.updateShadowColour(STCommon.HexToRGB(GetHexCode()));
 			// Colour is set first, then only its alpha is overridden with ShadowOpacity (default
 			// 0.5).
 			helveticaBSFontGenerator.updateShadowColourAlphaOnly(ShadowOpacity);

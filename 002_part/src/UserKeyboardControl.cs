@@ -17,10 +17,9 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 
 	public UserKeyboardControl ()
 	{
-		UserKeyboardControl _self_ = this;
 		UnityEngine.Vector2 temp;
 		temp = new UnityEngine.Vector2 ();
-		_self_.swipePoint = temp;
+		this.swipePoint = temp;
 		// Attaching in the constructor makes the control active as soon as it is created.
 		this.attach ();
 	}
@@ -46,9 +45,8 @@ public class UserKeyboardControl : UnityEngine.MonoBehaviour , UserControl
 
 	public virtual void Update ()
 	{
-		UserKeyboardControl _self_ = this;
 		if (this.attached) {
-			_self_.keyDown ();
+			this.keyDown ();
 		}
 	}
 
