@@ -98,7 +98,7 @@ public class AccountStore
 		// The avatar table is keyed by sex, so each gender has at most one stored look. The key is
 		// "male" or "female".
 		statement.text = "SELECT * FROM avatar WHERE sex=:sex";
-		statement.parameters[((object)":sex")] = ((object)gender);
+		statement.parameters[":sex"] = gender;
 		statement.itemClass = typeof(STAvatar);
 		statement.execute();
 		DataTable result = statement.getResult();
@@ -119,25 +119,25 @@ public class AccountStore
 		statement.text = (("INSERT OR REPLACE INTO avatar " + "(sex,handed,backhandHands,hairStyle,headGear,skinColour,hairColour,hatColour,clothes,racquet,shoes,syncRequired) ") + "VALUES " + "(:sex,:handed,:backhandHands,:hairStyle,:headGear,:skinColour,:hairColour,:hatColour,:clothes,:racquet,:shoes,:syncRequired)");
 		// The stored encodings are sex "male"/"female", handed "right"/"left" and backhandHands
 		// "1"/"2". defaultAvatar and the friends table read and write the same strings.
-		statement.parameters[((object)":sex")] = ((object)((!avatar.female) ? ("male") : ("female")));
-		statement.parameters[((object)":handed")] = ((object)((!avatar.leftHanded) ? ("right") : ("left")));
-		statement.parameters[((object)":backhandHands")] = ((object)((!avatar.twoHandedBackhand) ? ("1") : ("2")));
-		statement.parameters[((object)":hairStyle")] = ((object)avatar.hairStyle);
-		statement.parameters[((object)":headGear")] = ((object)avatar.headGear);
+		statement.parameters[":sex"] = ((!avatar.female) ? ("male") : ("female"));
+		statement.parameters[":handed"] = ((!avatar.leftHanded) ? ("right") : ("left"));
+		statement.parameters[":backhandHands"] = ((!avatar.twoHandedBackhand) ? ("1") : ("2"));
+		statement.parameters[":hairStyle"] = avatar.hairStyle;
+		statement.parameters[":headGear"] = avatar.headGear;
 		// Colours are stored as hex strings and turned back into RGB when the row is read.
-		statement.parameters[((object)":skinColour")] = ((object)STCommon.RGBToHex(avatar.skinColour).ToString());
-		statement.parameters[((object)":hairColour")] = ((object)STCommon.RGBToHex(avatar.hairColour).ToString());
-		statement.parameters[((object)":hatColour")] = ((object)STCommon.RGBToHex(avatar.hatColour).ToString());
-		statement.parameters[((object)":clothes")] = ((object)avatar.clothes);
-		statement.parameters[((object)":racquet")] = ((object)avatar.racquet);
-		statement.parameters[((object)":shoes")] = ((object)avatar.shoes);
-		statement.parameters[((object)":syncRequired")] = ((object)avatar.syncRequired);
+		statement.parameters[":skinColour"] = STCommon.RGBToHex(avatar.skinColour).ToString();
+		statement.parameters[":hairColour"] = STCommon.RGBToHex(avatar.hairColour).ToString();
+		statement.parameters[":hatColour"] = STCommon.RGBToHex(avatar.hatColour).ToString();
+		statement.parameters[":clothes"] = avatar.clothes;
+		statement.parameters[":racquet"] = avatar.racquet;
+		statement.parameters[":shoes"] = avatar.shoes;
+		statement.parameters[":syncRequired"] = avatar.syncRequired;
 		statement.execute();
 	}
 	private void deleteDefaultPlayer()
 	{
 		// Boo's RuntimeServices.Coerce converts a default setting that is not already a string.
-		object defaultPlayerId = Defaults.accountSettings[((object)"playerId")];
+		object defaultPlayerId = Defaults.accountSettings["playerId"];
 		if ( !(defaultPlayerId is string) ) {
 			defaultPlayerId = RuntimeServices.Coerce(defaultPlayerId, typeof(string));
 		}
@@ -164,16 +164,16 @@ public class AccountStore
 		// REPLACE deletes any row with the same playerId and inserts a fresh one. Columns left out
 		// of the list get their defaults in the new row.
 		statement.text = (("REPLACE INTO player " + "(displayName,playerId,trophy,playerGender,isAnonymous, syncRequired, isGarteNoAccount, switchTourSyncRequired, displayNameSyncRequired, onlineProfile) ") + "VALUES " + "(:displayName,:playerId,:trophy,:playerGender,:isAnonymous, :syncRequired, :isGarteNoAccount, :switchTourSyncRequired, :displayNameSyncRequired, :onlineProfile)");
-		statement.parameters[((object)":displayName")] = ((object)player.displayName);
+		statement.parameters[":displayName"] = player.displayName;
 		statement.parameters[((object)":playerId")] = ((object)EncryptionHelper.EncryptPlayerId(player.playerId));
-		statement.parameters[((object)":trophy")] = ((object)player.trophy);
-		statement.parameters[((object)":playerGender")] = ((object)((!player.female) ? ("male") : ("female")));
-		statement.parameters[((object)":isAnonymous")] = ((object)player.isAnonymous);
-		statement.parameters[((object)":syncRequired")] = ((object)player.syncRequired);
-		statement.parameters[((object)":isGarteNoAccount")] = ((object)player.isGarteNoAccount);
-		statement.parameters[((object)":switchTourSyncRequired")] = ((object)player.switchTourSyncRequired);
-		statement.parameters[((object)":displayNameSyncRequired")] = ((object)player.displayNameSyncRequired);
-		statement.parameters[((object)":onlineProfile")] = ((object)player.onlineProfile);
+		statement.parameters[":trophy"] = player.trophy;
+		statement.parameters[":playerGender"] = ((!player.female) ? ("male") : ("female"));
+		statement.parameters[":isAnonymous"] = player.isAnonymous;
+		statement.parameters[":syncRequired"] = player.syncRequired;
+		statement.parameters[":isGarteNoAccount"] = player.isGarteNoAccount;
+		statement.parameters[":switchTourSyncRequired"] = player.switchTourSyncRequired;
+		statement.parameters[":displayNameSyncRequired"] = player.displayNameSyncRequired;
+		statement.parameters[":onlineProfile"] = player.onlineProfile;
 		statement.execute();
 	}
 	public virtual void updatePlayerGarteNoStatus(bool isGarteNoAccount)
@@ -183,7 +183,7 @@ public class AccountStore
 		// This statement has no WHERE clause, so every player row is updated. That relies on the
 		// table holding the single current player.
 		statement.text = "UPDATE player SET isGarteNoAccount = :isGarteNoAccount";
-		statement.parameters[((object)":isGarteNoAccount")] = ((object)isGarteNoAccount);
+		statement.parameters[":isGarteNoAccount"] = isGarteNoAccount;
 		statement.execute();
 		if ( playerAccount != null ) {
 			playerAccount.isGarteNoAccount = isGarteNoAccount;
@@ -295,18 +295,18 @@ public class AccountStore
 			avatar.female = ((gender == "female"));
 			// The defaults use the same encodings as the avatar table: "left" for left-handed and
 			// "2" for a two-handed backhand.
-			avatar.leftHanded = ((Defaults.avatarSettings[((object)"handed")].ToString()) == ("left"));
-			avatar.twoHandedBackhand = ((Defaults.avatarSettings[((object)"backhandHands")].ToString()) == ("2"));
-			avatar.hairStyle = Defaults.avatarSettings[((object)"hairStyle")].ToString();
-			avatar.headGear = Defaults.avatarSettings[((object)"headGear")].ToString();
-			avatar.skinColour = STCommon.HexToRGB(Defaults.avatarSettings[((object)"skinColour")].ToString());
-			avatar.hairColour = STCommon.HexToRGB(Defaults.avatarSettings[((object)"hairColour")].ToString());
-			avatar.hatColour = STCommon.HexToRGB(Defaults.avatarSettings[((object)"hatColour")].ToString());
-			avatar.kitColour = STCommon.HexToRGB(Defaults.avatarSettings[((object)"kitColour")].ToString());
-			avatar.kitSecondaryColour = STCommon.HexToRGB(Defaults.avatarSettings[((object)"kitSecondaryColour")].ToString());
-			avatar.shoes = Defaults.avatarSettings[((object)"shoes")].ToString();
-			avatar.racquet = Defaults.avatarSettings[((object)"racquet")].ToString();
-			avatar.clothes = Defaults.avatarSettings[((object)"clothes")].ToString();
+			avatar.leftHanded = ((Defaults.avatarSettings["handed"].ToString()) == ("left"));
+			avatar.twoHandedBackhand = ((Defaults.avatarSettings["backhandHands"].ToString()) == ("2"));
+			avatar.hairStyle = Defaults.avatarSettings["hairStyle"].ToString();
+			avatar.headGear = Defaults.avatarSettings["headGear"].ToString();
+			avatar.skinColour = STCommon.HexToRGB(Defaults.avatarSettings["skinColour"].ToString());
+			avatar.hairColour = STCommon.HexToRGB(Defaults.avatarSettings["hairColour"].ToString());
+			avatar.hatColour = STCommon.HexToRGB(Defaults.avatarSettings["hatColour"].ToString());
+			avatar.kitColour = STCommon.HexToRGB(Defaults.avatarSettings["kitColour"].ToString());
+			avatar.kitSecondaryColour = STCommon.HexToRGB(Defaults.avatarSettings["kitSecondaryColour"].ToString());
+			avatar.shoes = Defaults.avatarSettings["shoes"].ToString();
+			avatar.racquet = Defaults.avatarSettings["racquet"].ToString();
+			avatar.clothes = Defaults.avatarSettings["clothes"].ToString();
 			// A default avatar is flagged for sync so it is sent online later.
 			avatar.syncRequired = true;
 			// The row is saved before the shoe and racquet colours are filled in. Those colours
@@ -333,41 +333,41 @@ public class AccountStore
 			SQLStatement statement = new SQLStatement();
 			statement.sqlConnection = connection;
 			statement.text = (("INSERT INTO player " + "(displayName,playerId,trophy,playerGender,syncRequired,displayNameSyncRequired,isAnonymous, switchTourSyncRequired, isGarteNoAccount ) ") + "VALUES " + "(:displayName,:playerId,:trophy,:playerGender,:syncRequired,:displayNameSyncRequired,:isAnonymous, :switchTourSyncRequired, :isGarteNoAccount )");
-			statement.parameters[((object)":displayName")] = Defaults.accountSettings[((object)"displayName")];
-			object defaultPlayerId = Defaults.accountSettings[((object)"playerId")];
+			statement.parameters[":displayName"] = Defaults.accountSettings["displayName"];
+			object defaultPlayerId = Defaults.accountSettings["playerId"];
 			if ( !(defaultPlayerId is string) ) {
 				defaultPlayerId = RuntimeServices.Coerce(defaultPlayerId, typeof(string));
 			}
 			// The default id is stored encrypted, matching how deletePlayerWithPlayerId looks it
 			// up.
 			statement.parameters[((object)":playerId")] = ((object)EncryptionHelper.EncryptPlayerId((string)defaultPlayerId));
-			statement.parameters[((object)":trophy")] = Defaults.accountSettings[((object)"trophy")];
-			statement.parameters[((object)":playerGender")] = Defaults.accountSettings[((object)"playerGender")];
+			statement.parameters[":trophy"] = Defaults.accountSettings["trophy"];
+			statement.parameters[":playerGender"] = Defaults.accountSettings["playerGender"];
 			// A new default player is always anonymous, with only syncRequired taken from the
 			// caller. Every other sync flag starts false.
-			statement.parameters[((object)":syncRequired")] = syncRequired;
-			statement.parameters[((object)":displayNameSyncRequired")] = false;
-			statement.parameters[((object)":isAnonymous")] = true;
-			statement.parameters[((object)":switchTourSyncRequired")] = false;
-			statement.parameters[((object)":isGarteNoAccount")] = false;
+			statement.parameters[":syncRequired"] = syncRequired;
+			statement.parameters[":displayNameSyncRequired"] = false;
+			statement.parameters[":isAnonymous"] = true;
+			statement.parameters[":switchTourSyncRequired"] = false;
+			statement.parameters[":isGarteNoAccount"] = false;
 			statement.execute();
-			object playerId = Defaults.accountSettings[((object)"playerId")];
+			object playerId = Defaults.accountSettings["playerId"];
 			if ( !(playerId is string) ) {
 				playerId = RuntimeServices.Coerce(playerId, typeof(string));
 			}
 			playerAccount.playerId = (string)playerId;
-			object displayName = Defaults.accountSettings[((object)"displayName")];
+			object displayName = Defaults.accountSettings["displayName"];
 			if ( !(displayName is string) ) {
 				displayName = RuntimeServices.Coerce(displayName, typeof(string));
 			}
 			playerAccount.displayName = (string)displayName;
-			object trophy = Defaults.accountSettings[((object)"trophy")];
+			object trophy = Defaults.accountSettings["trophy"];
 			if ( !(trophy is string) ) {
 				trophy = RuntimeServices.Coerce(trophy, typeof(string));
 			}
 			playerAccount.trophy = (string)trophy;
 			// Equals tests the object setting against "female", so any other value means male.
-			playerAccount.female = Equals(Defaults.accountSettings[((object)"playerGender")], "female");
+			playerAccount.female = Equals(Defaults.accountSettings["playerGender"], "female");
 			playerAccount.isAnonymous = true;
 			playerAccount.syncRequired = syncRequired;
 			playerAccount.switchTourSyncRequired = false;
@@ -416,12 +416,12 @@ public class AccountStore
 				statement.text = (("INSERT INTO trophies " + "(sex,title,description,time,gameMode,image) ") + "VALUES " + "(:gender,:title,:description,:time,:gameMode,:image)");
 				// Trophies are filed under the player's current gender. Reads filter on that
 				// gender too.
-				statement.parameters[((object)":gender")] = ((object)playerAccount.playerGender);
-				statement.parameters[((object)":title")] = ((object)trophy.title);
-				statement.parameters[((object)":description")] = ((object)trophy.description);
-				statement.parameters[((object)":time")] = ((object)trophy.time);
-				statement.parameters[((object)":gameMode")] = ((object)trophy.gameMode);
-				statement.parameters[((object)":image")] = ((object)trophy.image.handURL);
+				statement.parameters[":gender"] = playerAccount.playerGender;
+				statement.parameters[":title"] = trophy.title;
+				statement.parameters[":description"] = trophy.description;
+				statement.parameters[":time"] = trophy.time;
+				statement.parameters[":gameMode"] = trophy.gameMode;
+				statement.parameters[":image"] = trophy.image.handURL;
 				statement.execute();
 			} catch (SqliteException e) { 
 			UnityEngine.Debug.LogError(((object)(e))); 
@@ -445,7 +445,7 @@ public class AccountStore
 			// This gives one count per gameMode for the current gender. Only "tour" and "live" are
 			// copied into settings.
 			statement.text = "SELECT count(*),gameMode FROM trophies WHERE sex = :gender group by gameMode";
-			statement.parameters[((object)":gender")] = ((object)playerAccount.playerGender);
+			statement.parameters[":gender"] = playerAccount.playerGender;
 			statement.execute();
 			DataTable result = statement.getResult();
 			int count = (((result.Rows == null)) ? (0) : (result.Rows.Count));
@@ -478,7 +478,7 @@ public class AccountStore
 			// The newest trophies come first.
 			statement.text = "SELECT * FROM trophies WHERE sex = :gender ORDER BY time DESC";
 			Debug.Log("retrieveTrophies:: 1: " + playerAccount.playerGender );
-			statement.parameters[((object)":gender")] = ((object)playerAccount.playerGender);
+			statement.parameters[":gender"] = playerAccount.playerGender;
 			statement.execute();
 			DataTable result = statement.getResult();
 			// No trophies gives null, not an empty list, and so does an error.
@@ -505,7 +505,7 @@ public class AccountStore
 		SQLStatement statement = new SQLStatement();
 		statement.sqlConnection = connection;
 		statement.text = "UPDATE player SET displayName = :displayName";
-		statement.parameters[((object)":displayName")] = ((object)displayName);
+		statement.parameters[":displayName"] = displayName;
 		statement.execute();
 		playerAccount.displayName = displayName;
 	}
@@ -514,7 +514,7 @@ public class AccountStore
 		SQLStatement statement = new SQLStatement();
 		statement.sqlConnection = connection;
 		statement.text = "UPDATE player SET syncRequired = :syncRequired";
-		statement.parameters[((object)":syncRequired")] = ((object)syncRequired);
+		statement.parameters[":syncRequired"] = syncRequired;
 		statement.execute();
 		playerAccount.syncRequired = syncRequired;
 	}
@@ -524,7 +524,7 @@ public class AccountStore
 		SQLStatement statement = new SQLStatement();
 		statement.sqlConnection = connection;
 		statement.text = "UPDATE player SET displayNameSyncRequired = :displayNameSyncRequired";
-		statement.parameters[((object)":displayNameSyncRequired")] = ((object)syncRequired);
+		statement.parameters[":displayNameSyncRequired"] = syncRequired;
 		statement.execute();
 		playerAccount.displayNameSyncRequired = syncRequired;
 	}
@@ -533,7 +533,7 @@ public class AccountStore
 		SQLStatement statement = new SQLStatement();
 		statement.sqlConnection = connection;
 		statement.text = "UPDATE avatar SET syncRequired = :syncRequired";
-		statement.parameters[((object)":syncRequired")] = ((object)syncRequired);
+		statement.parameters[":syncRequired"] = syncRequired;
 		statement.execute();
 		playerAccount.avatar.syncRequired = syncRequired;
 	}
@@ -546,9 +546,9 @@ public class AccountStore
 		SQLStatement statement = new SQLStatement();
 		statement.sqlConnection = connection;
 		statement.text = "UPDATE player SET isAnonymous = :isAnonymous, syncRequired = :syncRequired, isGarteNoAccount = :isGarteNoAccount";
-		statement.parameters[((object)":isAnonymous")] = ((object)isAnonymous);
-		statement.parameters[((object)":syncRequired")] = ((object)syncRequired);
-		statement.parameters[((object)":isGarteNoAccount")] = ((object)isGarteNoAccount);
+		statement.parameters[":isAnonymous"] = isAnonymous;
+		statement.parameters[":syncRequired"] = syncRequired;
+		statement.parameters[":isGarteNoAccount"] = isGarteNoAccount;
 		statement.execute();
 		playerAccount.isAnonymous = isAnonymous;
 		playerAccount.syncRequired = syncRequired;
@@ -559,7 +559,7 @@ public class AccountStore
 		SQLStatement statement = new SQLStatement();
 		statement.sqlConnection = connection;
 		statement.text = "UPDATE player SET switchTourSyncRequired = :switchTourSyncRequired";
-		statement.parameters[((object)":switchTourSyncRequired")] = ((object)switchTourSyncRequired);
+		statement.parameters[":switchTourSyncRequired"] = switchTourSyncRequired;
 		statement.execute();
 		playerAccount.switchTourSyncRequired = switchTourSyncRequired;
 	}
@@ -638,8 +638,8 @@ public class AccountStore
 			statement.sqlConnection = connection;
 			// Only rows of type "following" with following set are returned. No rows gives null.
 			statement.text = "select * from friends where type=:type and following=:following";
-			statement.parameters[((object)":type")] = ((object)"following");
-			statement.parameters[((object)":following")] = ((object)true);
+			statement.parameters[":type"] = "following";
+			statement.parameters[":following"] = true;
 			statement.execute();
 			DataTable result = statement.getResult();
 			int count = (((result.Rows == null)) ? (0) : (result.Rows.Count));
@@ -667,26 +667,26 @@ public class AccountStore
 			statement.sqlConnection = connection;
 			statement.text = (((((((("INSERT OR REPLACE into friends " + "(type, playerId, following, displayName, ") + "trophy, onlineProfile, sex, handed, backhandHands,") + "hairStyle, headGear, skinColour, hairColour , hatColour,") + "clothes, racquet, shoes ) VALUES  ") + "(:type, :playerId, :following, :displayName, ") + ":trophy, :onlineProfile, :sex, :handed, :backhandHands,") + ":hairStyle, :headGear, :skinColour, :hairColour , :hatColour,") + ":clothes, :racquet, :shoes );");
 			// The key is (type, playerId), so re-inserting a followed player replaces its row.
-			statement.parameters[((object)":type")] = ((object)"following");
-			statement.parameters[((object)":playerId")] = ((object)friend.player.playerId);
-			statement.parameters[((object)":following")] = ((object)friend.following);
-			statement.parameters[((object)":displayName")] = ((object)friend.player.displayName);
-			statement.parameters[((object)":trophy")] = ((object)friend.player.trophy);
-			statement.parameters[((object)":onlineProfile")] = ((object)friend.player.onlineProfile);
+			statement.parameters[":type"] = "following";
+			statement.parameters[":playerId"] = friend.player.playerId;
+			statement.parameters[":following"] = friend.following;
+			statement.parameters[":displayName"] = friend.player.displayName;
+			statement.parameters[":trophy"] = friend.player.trophy;
+			statement.parameters[":onlineProfile"] = friend.player.onlineProfile;
 			// If the friend has no avatar, the exception is swallowed and the row is still written
 			// without the avatar values set after the failure.
 			try {
-				statement.parameters[((object)":sex")] = ((object)((!friend.player.avatar.female) ? ("male") : ("female")));
-				statement.parameters[((object)":handed")] = ((object)((!friend.player.avatar.leftHanded) ? ("right") : ("left")));
-				statement.parameters[((object)":backhandHands")] = ((object)((!friend.player.avatar.twoHandedBackhand) ? ("1") : ("2")));
-				statement.parameters[((object)":hairStyle")] = ((object)friend.player.avatar.hairStyle);
-				statement.parameters[((object)":headGear")] = ((object)friend.player.avatar.headGear);
-				statement.parameters[((object)":skinColour")] = ((object)STCommon.RGBToHex(friend.player.avatar.skinColour).ToString());
-				statement.parameters[((object)":hairColour")] = ((object)STCommon.RGBToHex(friend.player.avatar.hairColour).ToString());
-				statement.parameters[((object)":hatColour")] = ((object)STCommon.RGBToHex(friend.player.avatar.hatColour).ToString());
-				statement.parameters[((object)":clothes")] = ((object)friend.player.avatar.clothes);
-				statement.parameters[((object)":racquet")] = ((object)friend.player.avatar.racquet);
-				statement.parameters[((object)":shoes")] = ((object)friend.player.avatar.shoes);
+				statement.parameters[":sex"] = ((!friend.player.avatar.female) ? ("male") : ("female"));
+				statement.parameters[":handed"] = ((!friend.player.avatar.leftHanded) ? ("right") : ("left"));
+				statement.parameters[":backhandHands"] = ((!friend.player.avatar.twoHandedBackhand) ? ("1") : ("2"));
+				statement.parameters[":hairStyle"] = friend.player.avatar.hairStyle;
+				statement.parameters[":headGear"] = friend.player.avatar.headGear;
+				statement.parameters[":skinColour"] = STCommon.RGBToHex(friend.player.avatar.skinColour).ToString();
+				statement.parameters[":hairColour"] = STCommon.RGBToHex(friend.player.avatar.hairColour).ToString();
+				statement.parameters[":hatColour"] = STCommon.RGBToHex(friend.player.avatar.hatColour).ToString();
+				statement.parameters[":clothes"] = friend.player.avatar.clothes;
+				statement.parameters[":racquet"] = friend.player.avatar.racquet;
+				statement.parameters[":shoes"] = friend.player.avatar.shoes;
 			} catch (Exception) { }
 			statement.execute();
 		} catch (SqliteException e) { UnityEngine.Debug.LogError(((object)(e))); }

@@ -317,8 +317,8 @@ public abstract class Server
 		System.Collections.Hashtable data;
 		json = new JsonRequest(success, failure, stFailure);
 		data = new System.Collections.Hashtable();
-		data[(object)"tokens"] = (object)tokens;
-		data[(object)"playerId"] = (object)App.Instance().storeManager.accountStore.isLoggedIn().playerId;
+		data["tokens"] = tokens;
+		data["playerId"] = App.Instance().storeManager.accountStore.isLoggedIn().playerId;
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSaveTokensResponse));
 		((SignalBase)json.jsonRequestFailed).add(new Callback2<string, Signal1>(parseSaveTokensError));
 		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSaveTokensStFailure));
@@ -331,8 +331,8 @@ public abstract class Server
 		System.Collections.Hashtable data;
 		json = new JsonRequest(success, failure, stFailure);
 		data = new System.Collections.Hashtable();
-		data[(object)"wildcards"] = (object)wildCards;
-		data[(object)"playerId"] = (object)App.Instance().storeManager.accountStore.isLoggedIn().playerId;
+		data["wildcards"] = wildCards;
+		data["playerId"] = App.Instance().storeManager.accountStore.isLoggedIn().playerId;
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSaveWildCardsResponse));
 		((SignalBase)json.jsonRequestFailed).add(new Callback2<string, Signal1>(parseSaveWildCardsError));
 		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSaveWildCardsStFailure));
@@ -350,7 +350,7 @@ public abstract class Server
 		isAnonymous = false;
 		System.Collections.Hashtable data;
 		data = jsonStickTennisAuthData(login, password, false);
-		if (!string.IsNullOrEmpty(playerId)) data.Add((object)"playerId", (object)playerId);
+		if (!string.IsNullOrEmpty(playerId)) data.Add("playerId", playerId);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseLoginResponse));
@@ -368,13 +368,13 @@ public abstract class Server
 		isGarteNoAccount = false;
 		isAnonymous = false;
 		object facebookIdValue;
-		facebookIdValue = data[(object)"facebookId"];
+		facebookIdValue = data["facebookId"];
 		// The id is coerced to a string through the Boo runtime when it arrives as another type. A
 		// missing key gives null.
 		if (!(facebookIdValue is string)) facebookIdValue = RuntimeServices.Coerce(facebookIdValue, typeof(string));
 		facebookId = (string)facebookIdValue;
-		data.Add((object)"method", (object)"facebook");
-		if (!string.IsNullOrEmpty(playerId)) data.Add((object)"playerId", (object)playerId);
+		data.Add("method", "facebook");
+		if (!string.IsNullOrEmpty(playerId)) data.Add("playerId", playerId);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseLoginResponse));
@@ -390,7 +390,7 @@ public abstract class Server
 		googlePlayId = googleId;
 		System.Collections.Hashtable data;
 		data = jsonGoogleAuthData(googleId, displayName, email);
-		if (!string.IsNullOrEmpty(playerId)) data.Add((object)"playerId", (object)playerId);
+		if (!string.IsNullOrEmpty(playerId)) data.Add("playerId", playerId);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseLoginResponse));
@@ -406,7 +406,7 @@ public abstract class Server
 		Server.gameCenterId = gameCenterId;
 		System.Collections.Hashtable data;
 		data = jsonGameCenterData(gameCenterId, displayName);
-		if (!string.IsNullOrEmpty(playerId)) data.Add((object)"playerId", (object)playerId);
+		if (!string.IsNullOrEmpty(playerId)) data.Add("playerId", playerId);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseLoginResponse));
@@ -443,7 +443,7 @@ public abstract class Server
 		data = jsonStickTennisAuthData(email, password, true);
 		isGarteNoAccount = true;
 		isAnonymous = false;
-		if (!string.IsNullOrEmpty(playerId)) data.Add((object)"playerId", (object)playerId);
+		if (!string.IsNullOrEmpty(playerId)) data.Add("playerId", playerId);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseLoginResponse));
@@ -456,7 +456,7 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data.Add((object)"login", (object)login);
+		data.Add("login", login);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseResetPasswordResponse));
@@ -471,20 +471,20 @@ public abstract class Server
 		data = new System.Collections.Hashtable();
 		// Booleans are sent as words or counts. For example, female gives "female", and
 		// twoHandedBackhand gives backhandHands 2 instead of 1.
-		data.Add((object)"sex", (object)(!avatar.female ? "male" : "female"));
-		data.Add((object)"handed", (object)(!avatar.leftHanded ? "right" : "left"));
-		data.Add((object)"backhandHands", (object)(!avatar.twoHandedBackhand ? 1 : 2));
-		data.Add((object)"hairStyle", (object)avatar.hairStyle);
-		data.Add((object)"headGear", (object)avatar.headGear);
+		data.Add("sex", (!avatar.female ? "male" : "female"));
+		data.Add("handed", (!avatar.leftHanded ? "right" : "left"));
+		data.Add("backhandHands", (!avatar.twoHandedBackhand ? 1 : 2));
+		data.Add("hairStyle", avatar.hairStyle);
+		data.Add("headGear", avatar.headGear);
 		// Colours are sent as hex text through STCommon.RGBToHex.
-		data.Add((object)"skinColour", (object)STCommon.RGBToHex(avatar.skinColour));
-		data.Add((object)"hairColour", (object)STCommon.RGBToHex(avatar.hairColour));
-		data.Add((object)"hatColour", (object)STCommon.RGBToHex(avatar.hatColour));
-		data.Add((object)"kitColour", (object)STCommon.RGBToHex(avatar.kitColour));
-		data.Add((object)"kitSecondaryColour", (object)STCommon.RGBToHex(avatar.kitSecondaryColour));
-		data.Add((object)"shoes", (object)avatar.shoes);
-		data.Add((object)"racquet", (object)avatar.racquet);
-		data.Add((object)"clothing", (object)avatar.clothes);
+		data.Add("skinColour", STCommon.RGBToHex(avatar.skinColour));
+		data.Add("hairColour", STCommon.RGBToHex(avatar.hairColour));
+		data.Add("hatColour", STCommon.RGBToHex(avatar.hatColour));
+		data.Add("kitColour", STCommon.RGBToHex(avatar.kitColour));
+		data.Add("kitSecondaryColour", STCommon.RGBToHex(avatar.kitSecondaryColour));
+		data.Add("shoes", avatar.shoes);
+		data.Add("racquet", avatar.racquet);
+		data.Add("clothing", avatar.clothes);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSaveAvatarResponse));
@@ -533,9 +533,9 @@ public abstract class Server
 		json = new JsonRequest(success, failure, stFailure);
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data[(object)"playerId"] = (object)playerId;
-		data[(object)"friendId"] = (object)friendId;
-		data[(object)"status"] = (object)status;
+		data["playerId"] = playerId;
+		data["friendId"] = friendId;
+		data["status"] = status;
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseFriendShipStatusResponse));
 		((SignalBase)json.jsonRequestFailed).add(new Callback2<string, Signal1>(parseFriendShipStatusError));
 		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseFriendShipStatusStFailure));
@@ -610,10 +610,10 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data[(object)"playerId"] = (object)playerId;
-		data[(object)"matchId"] = (object)result.matchId;
-		data.Add((object)"player", (object)result.playerScore.toHashtable());
-		data.Add((object)"opponent", (object)result.opponentScore.toHashtable());
+		data["playerId"] = playerId;
+		data["matchId"] = result.matchId;
+		data.Add("player", result.playerScore.toHashtable());
+		data.Add("opponent", result.opponentScore.toHashtable());
 		((SignalBase)request.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSubmitLiveEventScoreResponse));
 		((SignalBase)request.jsonRequestFailed).add(new Callback2<string, Signal1>(parseSubmitLiveEventScoreError));
 		((SignalBase)request.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSubmitLiveEventScoreStFailure));
@@ -624,8 +624,8 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data[(object)"playerId"] = (object)playerId;
-		data[(object)"matchId"] = (object)result.matchId;
+		data["playerId"] = playerId;
+		data["matchId"] = result.matchId;
 		((SignalBase)request.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseForfeitLiveEventResponse));
 		((SignalBase)request.jsonRequestFailed).add(new Callback2<string, Signal1>(parseForfeitLiveEventError));
 		((SignalBase)request.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseForfeitLiveEventStFailure));
@@ -650,8 +650,8 @@ public abstract class Server
 		json = new JsonRequest(success, failure, stFailure);
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data[(object)"playerId"] = (object)playerId;
-		data[(object)"voucher"] = (object)voucherId;
+		data["playerId"] = playerId;
+		data["voucher"] = voucherId;
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSubmitLiveEventVoucherResponse));
 		((SignalBase)json.jsonRequestFailed).add(new Callback2<string, Signal1>(parseSubmitLiveEventVoucherError));
 		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSubmitLiveEventVoucherStFailure));
@@ -675,10 +675,10 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data[(object)"playerId"] = (object)tournamentResults.playerId;
-		data[(object)"matchId"] = (object)tournamentResults.matchId;
-		data[(object)"season"] = (object)tournamentResults.seasonId;
-		data[(object)"tourId"] = (object)tournamentResults.tourId;
+		data["playerId"] = tournamentResults.playerId;
+		data["matchId"] = tournamentResults.matchId;
+		data["season"] = tournamentResults.seasonId;
+		data["tourId"] = tournamentResults.tourId;
 		UnityScript.Lang.Array results;
 		results = new UnityScript.Lang.Array();
 		int i;
@@ -691,15 +691,15 @@ public abstract class Server
 			item = tournamentResults.results[i];
 			if (!(item is TournamentResult)) item = RuntimeServices.Coerce(item, typeof(TournamentResult));
 			player = (TournamentResult)item;
-			result[(object)"player"] = (object)player.playerId;
-			result[(object)"rank"] = (object)player.rank;
-			result[(object)"seedId"] = (object)player.seedId;
-			result[(object)"round"] = (object)player.round;
-			result[(object)"total"] = (object)player.points;
-			result[(object)"cumulative"] = (object)player.cumlativePoints;
+			result["player"] = player.playerId;
+			result["rank"] = player.rank;
+			result["seedId"] = player.seedId;
+			result["round"] = player.round;
+			result["total"] = player.points;
+			result["cumulative"] = player.cumlativePoints;
 			results.Add((object)result);
 		}
-		data[(object)"results"] = (object)results;
+		data["results"] = results;
 		((SignalBase)request.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSubmitTournamentResultResponse));
 		((SignalBase)request.jsonRequestFailed).add(new Callback2<string, Signal1>(parseSubmitTournamentResultError));
 		((SignalBase)request.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSubmitTournamentResultStFailure));
@@ -764,8 +764,8 @@ public abstract class Server
 		((SignalBase)request.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseSelectPlayerTourStFailure));
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data[(object)"playerId"] = (object)playerId;
-		data[(object)"tourId"] = (object)(!isfemaleTour ? "mensTour" : "womensTour");
+		data["playerId"] = playerId;
+		data["tourId"] = (!isfemaleTour ? "mensTour" : "womensTour");
 		request.postRequest(selectTourUrl, data);
 	}
 	
@@ -793,9 +793,9 @@ public abstract class Server
 		json = new JsonRequest(success, failure, stFailure);
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data[(object)"playerId"] = (object)playerId;
-		data[(object)"service"] = (object)serviceId;
-		data[(object)"serviceIds"] = (object)serviceIds;
+		data["playerId"] = playerId;
+		data["service"] = serviceId;
+		data["serviceIds"] = serviceIds;
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONArray, Signal1>(parseFollowAPlayerResponse));
 		((SignalBase)json.jsonRequestFailed).add(new Callback2<string, Signal1>(parseFollowAPlayerError));
 		((SignalBase)json.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseFollowAPlayerStFailure));
@@ -810,13 +810,13 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data.Add((object)"method", (object)"garteno");
-		data.Add((object)"login", (object)login);
-		data.Add((object)"password", (object)password);
+		data.Add("method", "garteno");
+		data.Add("login", login);
+		data.Add("password", password);
 		if (isRegistration)
 		{
-			data.Add((object)"email", (object)login);
-			data.Add((object)"register", (object)true);
+			data.Add("email", login);
+			data.Add("register", true);
 		}
 		return data;
 	}
@@ -825,10 +825,10 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data.Add((object)"method", (object)"google");
-		data.Add((object)"googleId", (object)googleId);
-		data.Add((object)"displayName", (object)displayName);
-		data.Add((object)"email", (object)email);
+		data.Add("method", "google");
+		data.Add("googleId", googleId);
+		data.Add("displayName", displayName);
+		data.Add("email", email);
 		return data;
 	}
 	
@@ -836,9 +836,9 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data.Add((object)"method", (object)"gamecenter");
-		data.Add((object)"gameCenterId", (object)gameCenterId);
-		data.Add((object)"displayName", (object)displayName);
+		data.Add("method", "gamecenter");
+		data.Add("gameCenterId", gameCenterId);
+		data.Add("displayName", displayName);
 		return data;
 	}
 	
@@ -846,8 +846,8 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data.Add((object)"method", (object)"device");
-		data.Add((object)"deviceId", (object)deviceId);
+		data.Add("method", "device");
+		data.Add("deviceId", deviceId);
 		return data;
 	}
 	
@@ -911,7 +911,7 @@ public abstract class Server
 				model = (SimpleJSON.JSONClass)item;
 				friend = STFriend.parseJSON(model);
 				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)model);
-				retObj.Add((object)friend.player.playerId, (object)friend);
+				retObj.Add(friend.player.playerId, friend);
 			}
 			if (success != null) success.dispatch((object)retObj);
 		}
@@ -953,7 +953,7 @@ public abstract class Server
 				model = (SimpleJSON.JSONClass)item;
 				friend = STFriend.parseJSON(model);
 				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)model);
-				retObj.Add((object)friend.player.playerId, (object)friend);
+				retObj.Add(friend.player.playerId, friend);
 			}
 			if (success != null) success.dispatch((object)retObj);
 		}
@@ -1194,7 +1194,7 @@ public abstract class Server
 			model = (SimpleJSON.JSONClass)item;
 			friend = STFriend.parseJSON(model);
 			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)model);
-			retObj.Add((object)friend.player.playerId, (object)friend);
+			retObj.Add(friend.player.playerId, friend);
 		}
 		if (success != null) success.dispatch((object)retObj);
 	}
@@ -1570,8 +1570,8 @@ public abstract class Server
 	{
 		System.Collections.Hashtable data;
 		data = new System.Collections.Hashtable();
-		data.Add((object)"playerId", (object)playerId);
-		data.Add((object)"displayName", (object)updatedDisplayName);
+		data.Add("playerId", playerId);
+		data.Add("displayName", updatedDisplayName);
 		JsonRequest json;
 		json = new JsonRequest(success, failure, stFailure);
 		((SignalBase)json.jsonRequestComplete).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseUpdateDisplayNameResponse));
@@ -1790,11 +1790,11 @@ public abstract class Server
 		((SignalBase)request.jsonRequestSTFailed).add(new Callback2<SimpleJSON.JSONClass, Signal1>(parseRegisterPushNotificationStFailure));
 		System.Collections.Hashtable postParameters;
 		postParameters = new System.Collections.Hashtable();
-		postParameters[(object)"userId"] = (object)userId;
-		postParameters[(object)"pushId"] = (object)pushId;
-		postParameters[(object)"pushService"] = (object)pushService;
-		postParameters[(object)"appId"] = (object)appId;
-		postParameters[(object)"language"] = (object)language;
+		postParameters["userId"] = userId;
+		postParameters["pushId"] = pushId;
+		postParameters["pushService"] = pushService;
+		postParameters["appId"] = appId;
+		postParameters["language"] = language;
 		request.postRequest(registerPushNotificationUrl, postParameters);
 	}
 	
