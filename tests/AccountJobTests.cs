@@ -7,8 +7,8 @@ using Xunit;
 using static GameTest;
 
 /// <summary>
-/// The account jobs (J2 first run and tour change, J24 offline sync) and the account, request and
-/// purchase points of issues 6 and 7, through the game's own code on the stand-in engine.
+/// The account jobs (first run and tour change, offline sync) and the account store, the server requests and
+/// purchases they rest on, through the game's own code on the stand-in engine.
 /// </summary>
 [Collection("Engine")]
 public class AccountJobTests
@@ -28,7 +28,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void J2_FirstRunChoosesTheMensTourOnAnAnonymousDeviceAccountAndLaterChangesToTheWomensTour()
+	public void FirstRunChoosesTheMensTourOnAnAnonymousDeviceAccountAndLaterChangesToTheWomensTour()
 	{
 		GameTest.NewDataFolder();
 		GameTest.Online();
@@ -57,7 +57,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void J24_WhatWasMarkedForSyncOfflineIsSentWhenTheNetworkIsBack()
+	public void WhatWasMarkedForSyncOfflineIsSentWhenTheNetworkIsBack()
 	{
 		string data = GameTest.NewDataFolder();
 		Scene0.Create();
@@ -89,7 +89,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void J24_ANameChangedOfflineFailsTheSyncWithoutBlockingItAndIsSentOnline()
+	public void ANameChangedOfflineFailsTheSyncWithoutBlockingItAndIsSentOnline()
 	{
 		GameTest.Online();
 		PlayerData server;
@@ -121,7 +121,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void Issue6_JsonRequestParsesTheReplyAndSignalsAnErrorStatus()
+	public void JsonRequestParsesTheReplyAndSignalsAnErrorStatus()
 	{
 		GameTest.NewDataFolder();
 		GameTest.Online();
@@ -145,7 +145,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void Issue6_APurchaseRowIsStoredEncryptedAndReadBack()
+	public void APurchaseRowIsStoredEncryptedAndReadBack()
 	{
 		string data = GameTest.NewDataFolder();
 		App app = NewApp();
@@ -158,7 +158,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void Issue6_ThePlayerIdIsStoredEncryptedAndReadBackPlain()
+	public void ThePlayerIdIsStoredEncryptedAndReadBackPlain()
 	{
 		string data = GameTest.NewDataFolder();
 		STPlayer player = new STPlayer();
@@ -174,7 +174,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void Issue7_ADeviceLoginCreatesTheAccountFromTheServersReply()
+	public void ADeviceLoginCreatesTheAccountFromTheServersReply()
 	{
 		GameTest.NewDataFolder();
 		GameTest.Online();
@@ -191,7 +191,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void Issue7_AFailedPurchaseLeavesThePlayerUnpaid()
+	public void AFailedPurchaseLeavesThePlayerUnpaid()
 	{
 		GameTest.NewDataFolder();
 		GameTest.Online();
@@ -216,7 +216,7 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void Issue7_WithoutNetworkTheGameTakesItsOfflinePath()
+	public void WithoutNetworkTheGameTakesItsOfflinePath()
 	{
 		GameTest.NewDataFolder();
 		List<bool> reported = new List<bool>();

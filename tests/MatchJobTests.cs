@@ -6,7 +6,7 @@ using static GameTest;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The tutorial (J7) and match play (J21), driven from the start program the way the player's taps and swipes reach them
+/// The tutorial and match play, driven from the start program the way the player's taps and swipes reach them
 /// (GameTest.Swipe, PlayByTouch): the game's own systems toss, strike, run, return and judge.
 /// </summary>
 [Collection("Engine")]
