@@ -134,10 +134,17 @@ public class LoginJobTests
 		try
 		{
 			Environment.SetEnvironmentVariable(SocialUser, null);
-			launch(null, "TourSelectionMenu");
+			string data = launch(null, "TourSelectionMenu");
+			// With no identity the Facebook login fails, and the next start does not take the player as logged in to it.
+			Click("ExistingUserButton");
+			runUntilView("AnonymousLogin");
+			Click("FacebookButton");
+			runUntil(() => Text(App.Instance().messagePopup, "Message") == StringsStore.Get("loginFailedError"), "login failed message");
+			launch(data, "TourSelectionMenu");
 			Environment.SetEnvironmentVariable(SocialUser, "fb7:Fay Bee");
 			Click("ExistingUserButton");
 			runUntilView("AnonymousLogin");
+			Assert.False(App.Instance().storeManager.facebookService.isLoggedIn());
 			Click("FacebookButton");
 			runUntilView("TourSelectionMenu");
 			string fayId = player().playerId;
@@ -225,6 +232,14 @@ public class LoginJobTests
 		App.Instance().pushView("MainMenu");
 		MainMenu menu = Started<MainMenu>("MainMenu");
 		Assert.Equal(player().displayName.ToUpper(), menu.logoutHandler.playerName.text);
+		menu.logoutHandler.logoutButton.OnClick();
+		// A tap on the confirmation's background cancels it, once.
+		OkContinue confirmation = popup();
+		int backgroundTaps = 0;
+		confirmation.backgroundTouched.add(() => backgroundTaps++);
+		confirmation.transform.Find("blockingArea").GetComponent<tk2dUIItem>().OnClick();
+		Assert.Equal(1, backgroundTaps);
+		runUntil(() => confirmation.transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick == null, "confirmation hidden");
 		menu.logoutHandler.logoutButton.OnClick();
 		popup().transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick();
 		runUntilNewView("TourSelectionMenu");
