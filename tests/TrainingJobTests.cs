@@ -55,6 +55,26 @@ public class TrainingJobTests
 		Started<PracticeMenu>("PracticeMenu");
 		for (int i = 0; i < drills.Length - 1; i++)
 			playDrill(app, drills[i], drills[i + 1], i == 0 ? typeof(PracticeTiming) : typeof(PracticePlacement));
+
+		// The serve drill now open: a swipe as the tossed ball drops past the racquet misses it, a fault; two in a row
+		// are a double fault, after which the serve is a first serve again and its fault no second double fault.
+		clickTile(drills[2]);
+		Started<PracticeIntroductionView>("PracticeIntroduction");
+		All<PracticeIntroduction>().Single().continueButton.OnClick();
+		Started<PracticeGameView>("PracticeGameView");
+		Participants match = All<Participants>().Single();
+		for (int fault = 0; fault < 3; fault++)
+		{
+			Assert.True(RunUntil(() => GameObject.Find("player") && GameObject.Find("player").GetComponent<HitUser>().nextAction == 1, 600));
+			Assert.Equal(fault == 1, match.server.state.secondServe);
+			Assert.Equal(fault == 2 ? 1 : 0, match.server.scoreConfig.doubleFaults);
+			GameObject player = GameObject.Find("player");
+			Swipe(player, 0);
+			Assert.True(RunUntil(() => match.ball.state.velocity.z < 0 && match.ball.position.z < 7, 60));
+			Swipe(player, 120);
+		}
+		Assert.True(RunUntil(() => match.server.state.secondServe, 300));
+		Assert.Equal(1, match.server.scoreConfig.doubleFaults);
 		Assert.Empty(Host.Exceptions);
 	}
 
