@@ -82,11 +82,36 @@ public class ScreensTests1
 		liveEvent.venue.ambient = new string[0];
 		liveEvent.gameType = new GameType();
 		liveEvent.opponent = app.storeManager.tourStore.retrieveTours()[0].players[0] as PlayerConfig;
-		app.storeManager.liveStore.storeLiveEvents(new List<LiveEvent> { liveEvent });
+		// A daily event open until two seconds from now.
+		LiveEvent daily = new LiveEvent();
+		daily.matchId = "daily1";
+		daily.title = "Daily 1";
+		daily.eventType = "daily";
+		daily.description = string.Empty;
+		daily.splashImage = string.Empty;
+		daily.scoreDescription = string.Empty;
+		daily.startTime = (int)timestamp.now() - 60;
+		daily.endTime = (int)timestamp.now() + 2;
+		daily.venue = liveEvent.venue;
+		daily.gameType = new GameType();
+		daily.opponent = liveEvent.opponent;
+		app.storeManager.liveStore.storeLiveEvents(new List<LiveEvent> { liveEvent, daily });
 
 		LiveMenu liveMenu = show<LiveMenu>(app, "LiveMenu", null);
 
 		CenteredList menu = list(liveMenu);
+		// The daily's tile counts down (the menu's tiles rebuilt once its fetch answers); the app goes to the background
+		// as the countdown runs out and comes back: the ended event's countdown stays at zero, not wrapped round to 49710 days.
+		Host.Step(5);
+		LiveItemRenderer dailyTile = (LiveItemRenderer)menu.itemRenderers.Find(r => Equals(r.getData().id, "daily1"));
+		Assert.Equal(LiveTileData.State.Open, dailyTile.tileData.state);
+		Host.Pause(true);
+		System.Threading.Thread.Sleep(3500);
+		Host.Pause(false);
+		Host.Step(5);
+		Assert.Equal(LiveTileData.State.Closed, dailyTile.tileData.state);
+		Assert.Equal("0 Days 00h 00m 00s", dailyTile.counter.display.text);
+
 		LiveItemRenderer eventTile = null;
 		foreach (ItemRenderer renderer in menu.itemRenderers)
 			if (Equals(renderer.getData().id, "level1"))

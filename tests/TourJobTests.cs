@@ -200,6 +200,19 @@ public class TourJobTests
 		StandInServer.PlayerData player = ServerPlayer(app);
 		Until(() => player.trophies.Count == 1);
 
+		// The win shared on Facebook (as the player's Facebook user): the post hands the buttons back once, so Continue
+		// acts once.
+		Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "f-7:Winner");
+		try
+		{
+			Click("FacebookShareButton");
+			Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FacebookPostPopup>() != null));
+			UnityEngine.Object.FindObjectOfType<FacebookPostPopup>().postButton.OnClick();
+			Host.Step(5);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
+		Assert.Single(end.continueButton.OnClick.GetInvocationList());
+
 		// Continue: the tour menu shows the winner's trophy on the first tournament and opens the second.
 		end.continueButton.OnClick();
 		Started<TourMenu>("TourMenu");
