@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The account jobs from the start program's scene 0 against the server stand-in: the GarteNo e-mail
-/// account (J3), social sign-in and its conflicts (J4), sign out and forced logout (J5). Clicks are the
+/// account, social sign-in and its conflicts, sign out and forced logout. Clicks are the
 /// views' own tk2dUIItem handlers; the social stand-ins sign in the GAME_SOCIAL_USER identity.
 /// </summary>
 [Collection("Engine")]

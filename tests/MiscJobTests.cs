@@ -89,7 +89,7 @@ public class MiscJobTests
 		return shown;
 	}
 
-	// Issue 8: on a fresh data folder the stores open without an error and read the bundled data: the drills, tutorials and
+	// On a fresh data folder the stores open without an error and read the bundled data: the drills, tutorials and
 	// bosses with their opponents, the default gear, the strings, both tours, and the billing inventory.
 	[Fact]
 	public void StoresOpenWithoutErrorsAndReadTheBundledData()
@@ -154,7 +154,7 @@ public class MiscJobTests
 		Assert.NotNull(config.OnClick);
 	}
 
-	// J27: the strings come from the device language's database, English when the game has none for it.
+	// The strings come from the device language's database, English when the game has none for it.
 	[Theory]
 	[InlineData(SystemLanguage.Spanish, "Iguales")]
 	[InlineData(SystemLanguage.French, "\u00c9galit\u00e9")]
@@ -171,7 +171,7 @@ public class MiscJobTests
 		finally { Host.Language = SystemLanguage.English; }
 	}
 
-	// J26: with the shipped rating.json (on for this version), a tour win at level 5 brings up the rating prompt over the
+	// With the shipped rating.json (on for this version), a tour win at level 5 brings up the rating prompt over the
 	// menu; a loss does not; rating sets ratingComplete.
 	[Fact]
 	public void RatingPromptAfterATourWinAtLevelFive()
@@ -189,8 +189,8 @@ public class MiscJobTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// J30 (and J31's Flurry lines): the interstitial is prepared for the second match, never loads, and the match ends back on
-	// the menu without an ad.
+	// The interstitial is prepared for the second match, never loads, and the match ends back on
+	// the menu without an ad (and its Flurry lines are logged).
 	[Fact]
 	public void InterstitialNeverLoadsAndTheMatchEndsWithoutAnAd()
 	{
@@ -205,7 +205,7 @@ public class MiscJobTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// J28: a fresh install online fetches players.db, its language db, the tours and the min versions from the server
+	// A fresh install online fetches players.db, its language db, the tours and the min versions from the server
 	// stand-in's downloads; a mode whose min version is above the app's is gated.
 	[Fact]
 	public void ContentIsDownloadedAndModesAreGatedByMinVersion()
@@ -242,7 +242,7 @@ public class MiscJobTests
 		finally { unpublish("minVersions.json"); }
 	}
 
-	// J28: the rating config, players.db and the language db are fetched with If-Modified-Since: an unchanged file keeps
+	// The rating config, players.db and the language db are fetched with If-Modified-Since: an unchanged file keeps
 	// what was stored, a newer one replaces it.
 	[Fact]
 	public void DownloadsAskIfModifiedSinceTheLastOne()
@@ -281,7 +281,7 @@ public class MiscJobTests
 		finally { unpublish("rating.json"); }
 	}
 
-	// J25: with a device push token the account is registered on the server; a notification's deep link opens the live menu,
+	// With a device push token the account is registered on the server; a notification's deep link opens the live menu,
 	// or the main menu while live mode is below its min version.
 	[Fact]
 	public void PushRegistrationAndDeepLinks()
@@ -334,7 +334,7 @@ public class MiscJobTests
 		return Application.loadedLevelName;
 	}
 
-	// J29: a completed achievement goes to Google Play Games under its mapped id once the player is signed in there,
+	// A completed achievement goes to Google Play Games under its mapped id once the player is signed in there,
 	// and to nobody before.
 	[Fact]
 	public void AchievementsAreReportedToTheSignedInService()
@@ -355,7 +355,7 @@ public class MiscJobTests
 		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
 	}
 
-	// J32: the end views' share buttons post a screenshot with the brag message, to Twitter through Soomla and to Facebook
+	// The end views' share buttons post a screenshot with the brag message, to Twitter through Soomla and to Facebook
 	// through its bridge, and hand the result back.
 	[Fact]
 	public void ScreenshotsAreSharedOnTwitterAndFacebook()
@@ -396,7 +396,7 @@ public class MiscJobTests
 		finally { Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null); }
 	}
 
-	// J33: the developer views come up: mode selection leads to the configuration input (its player lists filled from
+	// The developer views come up: mode selection leads to the configuration input (its player lists filled from
 	// players.db), and the SDK test view goes back to mode selection.
 	[Fact]
 	public void DeveloperViewsComeUp()
@@ -419,7 +419,7 @@ public class MiscJobTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// J23: going to the background closes the account stores; coming back re-checks the language and the network, so a
+	// Going to the background closes the account stores; coming back re-checks the language and the network, so a
 	// device language or a network that came meanwhile is seen, and the tour choice then signs the device in on the
 	// server with the reopened stores.
 	[Fact]

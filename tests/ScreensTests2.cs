@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static GameTest;
 
-// The club, clothes and login views, each switched to through App on the stand-in engine (the appearance view: ClubJobTests, J20).
+// The club, clothes and login views, each switched to through App on the stand-in engine (the appearance view: ClubJobTests).
 [Collection("Engine")]
 public class ScreensTests2
 {
