@@ -75,6 +75,12 @@ public class TrainingJobTests
 		}
 		Assert.True(RunUntil(() => match.server.state.secondServe, 300));
 		Assert.Equal(1, match.server.scoreConfig.doubleFaults);
+
+		// The avatar's backhand is two-handed (a new avatar's; the appearance view has no control for it), and so is the
+		// near-side player's backhand clip.
+		Assert.True(app.storeManager.accountStore.retrievePlayerAvatar().twoHandedBackhand);
+		PlayerAnimation animation = GameObject.Find("player").GetComponent<PlayerAnimation>();
+		Assert.Equal((female ? "Female" : "Male") + "NearBackhand2", ((BitmapFrames)animation.animations["backhand"]).movieClip.getSymbolName());
 		Assert.Empty(Host.Exceptions);
 	}
 
