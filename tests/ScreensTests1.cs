@@ -83,18 +83,9 @@ public class ScreensTests1
 		liveEvent.gameType = new GameType();
 		liveEvent.opponent = app.storeManager.tourStore.retrieveTours()[0].players[0] as PlayerConfig;
 		// A daily event open until two seconds from now.
-		LiveEvent daily = new LiveEvent();
-		daily.matchId = "daily1";
-		daily.title = "Daily 1";
-		daily.eventType = "daily";
-		daily.description = string.Empty;
-		daily.splashImage = string.Empty;
-		daily.scoreDescription = string.Empty;
-		daily.startTime = (int)timestamp.now() - 60;
-		daily.endTime = (int)timestamp.now() + 2;
-		daily.venue = liveEvent.venue;
-		daily.gameType = new GameType();
-		daily.opponent = liveEvent.opponent;
+		LiveEvent daily = new LiveEvent { matchId = "daily1", title = "Daily 1", eventType = "daily", description = string.Empty,
+			splashImage = string.Empty, scoreDescription = string.Empty, startTime = (int)timestamp.now() - 60,
+			endTime = (int)timestamp.now() + 2, venue = liveEvent.venue, gameType = new GameType(), opponent = liveEvent.opponent };
 		app.storeManager.liveStore.storeLiveEvents(new List<LiveEvent> { liveEvent, daily });
 
 		LiveMenu liveMenu = show<LiveMenu>(app, "LiveMenu", null);
