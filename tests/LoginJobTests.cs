@@ -168,6 +168,8 @@ public class LoginJobTests
 			Click("FacebookButton");
 			OkContinue conflict = popup();
 			Assert.Equal(StringsStore.Get("signinConflictMessage"), Text(conflict, "Title"));
+			// The guest is told of the conflict in the guest's words.
+			Assert.Equal(StringsStore.Get("loginConflictAnonymous"), Text(conflict, "Message"));
 			Assert.Equal(guestId, player().playerId);
 			conflict.transform.Find("OkButton").GetComponent<tk2dUIItem>().OnClick();
 			runUntil(() => player().playerId == fayId, "signed in as the other player");

@@ -37,9 +37,9 @@ public class ConflictPopup
 		
 		// The anonymous flag picks between two strings; both replace #player1 and #player2 below.
 		if (app.storeManager.accountStore.retrievePlayer().isAnonymous)
-			messageOne = StringsStore.Get("loginConflict");
-		else
 			messageOne = StringsStore.Get("loginConflictAnonymous");
+		else
+			messageOne = StringsStore.Get("loginConflict");
 		
 		string message = messageOne.Replace("#player1", app.storeManager.accountStore.retrievePlayer().displayName);
 		
