@@ -164,9 +164,11 @@ public class TourJobTests
 		NoExceptions(output);
 	}
 
-	// The draw's Play, the pre-match Play and a won match, for each round of a tournament up to its final.
-	private void winTournament(App app)
+	// The draw's Play, the pre-match Play and a won match, for each round of a tournament up to its final; gives the
+	// rounds after which a promotion was offered.
+	private List<int> winTournament(App app)
 	{
+		List<int> offered = new List<int>();
 		for (int round = 0; round < 6; round++)
 		{
 			Started<DrawViewController>("DrawView");
@@ -176,8 +178,12 @@ public class TourJobTests
 			// The promotions offered after the first won round and the first tournament are closed.
 			Host.Step(5);
 			foreach (PromotionBundleBase offer in All<PromotionBundleBase>())
+			{
+				offered.Add(round);
 				offer.closeButton.OnClick();
+			}
 		}
+		return offered;
 	}
 
 	[Fact]
@@ -190,7 +196,8 @@ public class TourJobTests
 		first.buttonUIItem.OnClick();
 		Started<TourIntroductionView>("TourIntroductionView");
 		All<PlayTournamentWithToken>().Single().playButton.OnClick();
-		winTournament(app);
+		// One promotion after the first round and one after the first tournament's final: each sets its own flag.
+		Assert.Equal(new[] { 0, 5 }, winTournament(app));
 
 		// The won final, left by its finish message's continue, is reported as a win: the rating prompt a final won
 		// brings comes up over its end view. The result is stored and the trophy given on the server.

@@ -174,17 +174,17 @@ public class FinishTourSystem : FinishBaseSystem
 		double playedCount = App.Instance().storeManager.settingsStore.retrieve("tournamentPlayedCount");
 		double secondStarted = App.Instance().storeManager.settingsStore.retrieve("secondTournamentStartedor10thChallengeCompleted");
 		PromotionBundleBase promotionBundleBase = null;
-		// Dominator goes with the first tournament played. Any other case that reaches here shows
-		// Beacher and sets the other flag.
+		// Dominator goes with the first tournament played and sets its flag. Any other case that
+		// reaches here is the round-1 one: it shows Beacher and sets the round-1 flag.
 		if (1.0 == playedCount && secondStarted == 0.0)
 		{
 			promotionBundleBase = PromotionBundleBase.create(PromotionBundleBase.PromotionName.Dominator, "tour");
-			App.Instance().storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
+			App.Instance().storeManager.settingsStore.store("secondTournamentStartedor10thChallengeCompleted", 1.0);
 		}
 		else
 		{
 			promotionBundleBase = PromotionBundleBase.create(PromotionBundleBase.PromotionName.Beacher, "tour");
-			App.Instance().storeManager.settingsStore.store("secondTournamentStartedor10thChallengeCompleted", 1.0);
+			App.Instance().storeManager.settingsStore.store("challengeLevel5orTournamentRound1Completed", 1.0);
 		}
 		// The exit runs only after the promotion is closed. A null bundle leaves no exit
 		// scheduled.
