@@ -20,8 +20,7 @@ public class BonusAndBalls {
 	/// cast throws.
 	/// </summary>
 	public BonusAndBalls rowToEntity( System.Data.DataRow row ) {
-		// showBonus is read from the "matchId" column, not a column of its own name.
-		showBonus	= (bool)row["matchId"];
+		showBonus	= (bool)row["showBonus"];
 		numBalls	= (int)row["numBalls"];
 
 		return this;

@@ -36,7 +36,6 @@ public class EngineDecoder
 	public virtual void decodeEngine(object encodedData, Engine engine)
 	{
 		string text = encodedData as string;
-		text = text.Replace("\\\"", "\"");
 		encodedJson = JsonMapper.ToObject(text);
 		JsonData entities = encodedJson["entities"];
 		for (int i = 0; i < entities.Count; i++)
@@ -81,14 +80,13 @@ public class EngineDecoder
 	/// <summary>
 	/// Overlays JSON onto existing entities and never creates any. The data must be a string
 	/// holding an "entities" array whose items each have a "name". Items whose name matches no
-	/// child are skipped. Escaped quotes are unescaped first, so a doubly escaped payload still
-	/// parses.
+	/// child are skipped. The text is parsed as the encoder wrote it, so quotes escaped in names and
+	/// string fields stay escaped.
 	/// </summary>
 	public virtual void decodeOverEngine(object encodedData, Engine engine)
 	{
 		EngineDecoder engineDecoder = this;
 		string text = encodedData as string;
-		text = text.Replace("\\\"", "\"");
 		encodedJson = JsonMapper.ToObject(text);
 		JsonData obj = encodedJson["entities"];
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(obj);

@@ -76,9 +76,9 @@ public class EntityWrapperObjectCodec : IObjectCodec
 
         public void Invoke(Engine engine)
         {
-            // A name not found in the engine makes entityByName null, and the next line throws.
+            // A name not found in the engine leaves the wrapper as it is, as the decoder skips such entities.
             Transform entityByName = engine.getEntityByName(state.entityName);
-            state.wrapper.entity = entityByName.gameObject;
+            if (entityByName) state.wrapper.entity = entityByName.gameObject;
         }
     }
 }

@@ -164,6 +164,8 @@ public class PlayersStore
 		string destFileName = STCommon.connectionString + "temp." + "players.db";
 		string outputFileName = STCommon.connectionString+"players.db";
 		
+		// The open connection is closed before its file is replaced; the next query opens the new one.
+		dispose();
 		try {
 			System.IO.File.Copy(destFileName, outputFileName, true);	
 			System.IO.File.Delete (destFileName);

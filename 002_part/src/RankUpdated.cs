@@ -69,19 +69,19 @@ public class RankUpdated : UnityEngine.MonoBehaviour
 	public static RankUpdated create(App app, string title, int rank, int points, int trophies, PlayerConfig playerConfig)
 	{
 		RankUpdated rankUpdated = (RankUpdated)STUtils.createObject("Components/RankUpdated", typeof(RankUpdated));
-		if (playerConfig != null)
-		{
-			// Subscribed before createAsync so a model that is created at once is not missed.
-			CharacterModel.modelCreated.add(new CharacterLoadedCallable(rankUpdated.characterLoaded));
-			CharacterModel.createAsync((CommonPlayerConfig)playerConfig, CharacterModel.model4);
-		}
-		// Fields are set after createAsync but before any load can complete, so characterLoaded
+		// Fields are set before createAsync, which may create the model at once, so characterLoaded
 		// reads filled values.
 		rankUpdated.title = title;
 		rankUpdated.rank = rank;
 		rankUpdated.points = points;
 		rankUpdated.trophies = trophies;
 		rankUpdated.app = app;
+		if (playerConfig != null)
+		{
+			// Subscribed before createAsync so a model that is created at once is not missed.
+			CharacterModel.modelCreated.add(new CharacterLoadedCallable(rankUpdated.characterLoaded));
+			CharacterModel.createAsync((CommonPlayerConfig)playerConfig, CharacterModel.model4);
+		}
 		if (playerConfig == null)
 		{
 			rankUpdated.setText();

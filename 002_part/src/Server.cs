@@ -1057,9 +1057,8 @@ public abstract class Server
 			catch (Exception)
 			{
 			}
-			// In this branch success is dispatched without a null check. A login that reaches this
-			// path with no success signal throws here.
-			success.dispatch((object)player);
+			// onLogin's credentials sign-in passes no success signal.
+			if (success != null) success.dispatch((object)player);
 		}
 		else if (!RuntimeServices.EqualityOperator((object)success, (object)null))
 		{
@@ -1115,9 +1114,7 @@ public abstract class Server
 	
 	public static void parseFriendShipStatusResponse(SimpleJSON.JSONClass json, Signal1 success)
 	{
-		// Compares ToString of the node with "success". Whether quotes are included depends on
-		// SimpleJSON's node formatting, unlike the string cast used in other handlers.
-		if (success != null) success.dispatch((object)(json["status"].ToString() == "success"));
+		if (success != null) success.dispatch((object)((string)json["status"] == "success"));
 	}
 	
 	public static void parseFriendShipStatusError(string error, Signal1 failure)
@@ -1533,7 +1530,7 @@ public abstract class Server
 	
 	public static void parseSavePlayerInGameProgressResponse(SimpleJSON.JSONClass json, Signal1 success)
 	{
-		if (!RuntimeServices.EqualityOperator((object)success, (object)null)) success.dispatch((object)(json["status"].ToString() == "success"));
+		if (!RuntimeServices.EqualityOperator((object)success, (object)null)) success.dispatch((object)((string)json["status"] == "success"));
 	}
 	
 	public static void parseSavePlayerInGameProgressError(string error, Signal1 failure)
@@ -1626,14 +1623,14 @@ public abstract class Server
 	}
 	
 	/// <summary>
-	/// Assumes the error body carries a "conflict" object. It always tries to parse one and
-	/// dispatches the found player, not a message.
+	/// Dispatches the player of the error body's "conflict" object, not a message; a body without
+	/// one gives an empty player, so the failure is still dispatched.
 	/// </summary>
 	public static void parseOfflineLoginStFailure(SimpleJSON.JSONClass error, Signal1 failure)
 	{
 		isAnonymous = false;
 		STPlayer foundPlayer;
-		foundPlayer = STPlayer.parseJSON((SimpleJSON.JSONClass)(object)error["conflict"]);
+		foundPlayer = STPlayer.parseJSON(error["conflict"] as SimpleJSON.JSONClass);
 		foundPlayer.str = error.ToString();
 		if (!RuntimeServices.EqualityOperator((object)failure, (object)null)) failure.dispatch((object)foundPlayer);
 	}

@@ -301,9 +301,9 @@ public class Sound : MonoBehaviour
 			case "ParkAmbient":
 				return ParkAmbient;
 			case "TrainingAmbient2":
-				return TrainingAmbient1;
-			case "TrainingAmbient1":
 				return TrainingAmbient2;
+			case "TrainingAmbient1":
+				return TrainingAmbient1;
 			default:
 				return null;
 		}
