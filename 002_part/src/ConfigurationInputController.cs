@@ -92,7 +92,7 @@ public class ConfigurationInputController : ViewContainer{
 		app.popView();
 	}
 	
-	public override void Start(){}
+	public virtual void Start(){}
 	//===========================================================
 	//  private methods
 	//===========================================================
@@ -159,7 +159,7 @@ public class ConfigurationInputController : ViewContainer{
 		return selectedLabel;
 	}
 	
-	public override void OnGUI(){
+	public virtual void OnGUI(){
 		OnGUIStats.Display("Platform", tk2dSystem.CurrentPlatform, 0);
 		OnGUIStats.Display("TargetResolution", root.TargetResolution.ToString(), 1);
 	}

@@ -59,7 +59,7 @@ public class FinishLiveSystem : FinishBaseSystem
 		});
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// The component stays disabled until characterLoaded runs, so the sequence cannot start
 		// before the character model exists.

@@ -59,7 +59,7 @@ public class FinishTourSystem : FinishBaseSystem
 		});
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// The system stays disabled until characterLoaded runs, so the timeline waits for the
 		// character model.

@@ -16,7 +16,7 @@ public class FinishTrainingSystem : FinishBaseSystem
 
 	private CharacterModel character;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// The system stays disabled until the character model loads and characterLoaded enables
 		// it.

@@ -247,8 +247,8 @@ public class LiveItemRenderer : ItemRenderer {
             // The seconds left are endTime minus now, cast to uint. If endTime has already passed,
             // the difference is negative and wraps to a very large count.
             counter.reset((uint)((long)tileData.@event.endTime - (int)timestamp.now()), 0, 1);
-            // The handler is added again on every prepareTile for this state, and timeup itself
-            // calls prepareTile, so timeup can be added more than once.
+            // prepareTile runs again for this state (timeup itself calls it); the signal ignores
+            // timeup when it is already added.
             counter.onCountComplete += this.timeup;
 			
             counter.resume();
@@ -424,7 +424,7 @@ public class LiveItemRenderer : ItemRenderer {
 			get { return this.box.size.y; }
 		}
 		
-		public override void OnDestroy(){
+		public virtual void OnDestroy(){
 			if(liveService != null)
 			{
 				liveService.onResultSubmit -= this.resultSubmit;

@@ -42,7 +42,7 @@ public class MainMenuItemRenderer : ItemRenderer {
 			}	
 		}
 		
-		public override void Awake() {}
+		public virtual void Awake() {}
 		
 		public override float length {
 	        // The height is fixed instead of being measured from a collider.
@@ -95,7 +95,7 @@ public class MainMenuItemRenderer : ItemRenderer {
 				this.notificationArrow.SetSprite("00_wt_down");
         }
 		
-		public override void OnDestroy(){
+		public virtual void OnDestroy(){
 			this.tileData = null;
 			this.message = null;
 			this.uiItem = null;

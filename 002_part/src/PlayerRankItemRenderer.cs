@@ -23,7 +23,7 @@ public class PlayerRankItemRenderer : ItemRenderer {
 		
 		public static Component create(TileData data){return (Component)STUtils.createObject("Tiles/PlayerRankTile", typeof(PlayerRankItemRenderer));}
 		
-		public override void Awake() {
+		public virtual void Awake() {
 			// The child names must match the PlayerRankTile prefab. If one is missing, FindChild
 			// returns null and this line throws.
 			this.displayName = this.gameObject.transform.FindChild("DisplayName").GetComponent<tk2dTextMesh>();

@@ -54,7 +54,7 @@ public class PracticeItemRenderer : ItemRenderer
 	
 	#region component 
 	
-    public override void Awake()
+    public virtual void Awake()
     {
         // Every child path must exist in the PracticeTile prefab, because a missing child makes
         // FindChild return null and GetComponent then throws.

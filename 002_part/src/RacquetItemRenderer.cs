@@ -30,7 +30,7 @@ public class RacquetItemRenderer : ItemRenderer
 
     #region component
 
-    public override void Awake()
+    public virtual void Awake()
     {
     }
 
@@ -82,7 +82,7 @@ public class RacquetItemRenderer : ItemRenderer
         return tileData;
     }
 
-    public override void OnDestroy()
+    public virtual void OnDestroy()
     {
         tileData = null;
     }

@@ -28,7 +28,7 @@ public class RankItemRenderer : ItemRenderer
 
     #region component
 
-    public override void Awake()
+    public virtual void Awake()
     {
     }
 

@@ -30,7 +30,7 @@ public class RateGame : PopUp {
 		this.intensity = 3;
 	}
 		
-	public override void Start() {
+	public virtual void Start() {
 		cancel.OnClick += cancelRating;
 		rate.OnClick += createRating;
 		// Each Start counts one showing, so the count persists across sessions.

@@ -7,7 +7,7 @@ public class ReactionSystem : MonoBehaviour
 
     private ReactionNode node;
     
-    public override void Start ()
+    public virtual void Start ()
     {
         // The node is built from this object's own components, not from the entity tree, so this
         // system serves a single player.
@@ -18,7 +18,7 @@ public class ReactionSystem : MonoBehaviour
         node.pause = gameObject.GetComponent<Pause> ();
     }
  
-    public override void Update ()
+    public virtual void Update ()
     {
         // Scaled so the countdown runs in the same units as the frame-rate-based timings.
         float time = Time.deltaTime * STCommon.frameRateMulitipler;

@@ -43,7 +43,7 @@ public class RenderSystem : MonoBehaviour
     /// Only STDisplay objects with a Position are drawn; others are skipped for good, since the
     /// list is built once.
     /// </summary>
-    public override void Start ()
+    public virtual void Start ()
     {
 
         pixelsPerMeter = ScreenSize.ppm;
@@ -58,7 +58,7 @@ public class RenderSystem : MonoBehaviour
         }
     }
  
-    public override void Update ()
+    public virtual void Update ()
     {
         time = Time.deltaTime * STCommon.frameRateMulitipler;
          

@@ -37,7 +37,7 @@ public class RunningSystem : MonoBehaviour
         this.engine = engine;
     }
  
-    public override void Start ()
+    public virtual void Start ()
     {
         foreach (Running nodeGameObject in engine.entityParent.GetComponentsInChildren<Running>())
         {
@@ -54,7 +54,7 @@ public class RunningSystem : MonoBehaviour
         }
     }
      
-    public override void Update ()
+    public virtual void Update ()
     {
         for (int i = 0; i < nodeList.Count; i++)
         {

@@ -28,7 +28,7 @@ public class ShoeItemRenderer : ItemRenderer
 
     #region component
 
-    public override void Awake()
+    public virtual void Awake()
     {
     }
 
@@ -65,7 +65,7 @@ public class ShoeItemRenderer : ItemRenderer
         return tileData;
     }
 
-    public override void OnDestroy()
+    public virtual void OnDestroy()
     {
         tileData = null;
     }

@@ -325,7 +325,7 @@ public class TourItemRenderer : ItemRenderer
         get { return this.gameObject.GetComponent<BoxCollider>().size.y; }
     }
 
-    public override void OnDestroy()
+    public virtual void OnDestroy()
     {
         // The listeners are detached here so a destroyed tile is not called back by a pending
         // submission.

@@ -32,7 +32,7 @@ public class TrophyItemRenderer : ItemRenderer
 
     #region component
 
-    public override void Awake()
+    public virtual void Awake()
     {
         uiItem = this.gameObject.GetComponent<tk2dUIItem>();
         // The handler is subscribed once, in Awake, so it is not repeated on each setData.
@@ -73,7 +73,7 @@ public class TrophyItemRenderer : ItemRenderer
         selected.dispatch(tileData);
     }
 
-    public override void OnDestroy()
+    public virtual void OnDestroy()
     {
         tileData = null;
         uiItem = null;
