@@ -14,9 +14,9 @@ using UnityScript.Lang;
 [Serializable]
 public class FinishLiveSystem : FinishBaseSystem
 {
-	private List<SequenceState> endStatesBragg;
+	private System.Collections.Generic.List<SequenceState> endStatesBragg;
 
-	private List<SequenceState> endStatesNoBragg;
+	private System.Collections.Generic.List<SequenceState> endStatesNoBragg;
 
 	private AlphaChannel person;
 
@@ -32,7 +32,7 @@ public class FinishLiveSystem : FinishBaseSystem
 	{
 		// Each entry starts at its time and runs until the next entry's time. The 10005.8 gap
 		// keeps the message on screen until the player skips ahead.
-		endStatesBragg = new List<SequenceState>(new SequenceState[9]
+		endStatesBragg = new System.Collections.Generic.List<SequenceState>(new SequenceState[9]
 		{
 			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
 			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),
@@ -46,7 +46,7 @@ public class FinishLiveSystem : FinishBaseSystem
 		});
 		// This is the same sequence without the bragging step, so waitAtEnd starts at 10006.2
 		// instead of 10006.7.
-		endStatesNoBragg = new List<SequenceState>(new SequenceState[8]
+		endStatesNoBragg = new System.Collections.Generic.List<SequenceState>(new SequenceState[8]
 		{
 			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
 			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),

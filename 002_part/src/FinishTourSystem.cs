@@ -15,9 +15,9 @@ using RoundResult = TourProgress.Round;
 [Serializable]
 public class FinishTourSystem : FinishBaseSystem
 {
-	private List<SequenceState> endStatesBragg;
+	private System.Collections.Generic.List<SequenceState> endStatesBragg;
 
-	private List<SequenceState> endStatesNoBragg;
+	private System.Collections.Generic.List<SequenceState> endStatesNoBragg;
 
 	private AlphaChannel person;
 
@@ -33,7 +33,7 @@ public class FinishTourSystem : FinishBaseSystem
 	{
 		// Each entry runs from its time until the next entry's time. The 10005.8 gap holds the
 		// message until the player skips ahead.
-		endStatesBragg = new List<SequenceState>(new SequenceState[9]
+		endStatesBragg = new System.Collections.Generic.List<SequenceState>(new SequenceState[9]
 		{
 			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
 			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),
@@ -46,7 +46,7 @@ public class FinishTourSystem : FinishBaseSystem
 			new SequenceState(10006.7f, new CallableDelegate(waitAtEnd), continuous: false)
 		});
 		// This is the variant without bragging. It is the one Awake selects.
-		endStatesNoBragg = new List<SequenceState>(new SequenceState[8]
+		endStatesNoBragg = new System.Collections.Generic.List<SequenceState>(new SequenceState[8]
 		{
 			new SequenceState(1.9f, new CallableDelegate(blurCourt), continuous: false),
 			new SequenceState(2f, new CallableDelegate(showMessage1), continuous: true),

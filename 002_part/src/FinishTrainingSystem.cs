@@ -43,7 +43,7 @@ public class FinishTrainingSystem : FinishBaseSystem
 	{
 		// The timeline is rebuilt on each init. A forfeit moves it 0.2 s earlier, so blurCourt
 		// starts at 0.
-		endStates = new List<SequenceState>(new SequenceState[3]
+		endStates = new System.Collections.Generic.List<SequenceState>(new SequenceState[3]
 		{
 			new SequenceState(0.2f - ((!node.finish.forfeit) ? 0f : 0.2f), new CallableDelegate(blurCourt), continuous: false),
 			new SequenceState(0.4f - ((!node.finish.forfeit) ? 0f : 0.2f), new CallableDelegate(showPracticeResult), continuous: true),

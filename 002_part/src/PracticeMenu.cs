@@ -89,11 +89,11 @@ public class PracticeMenu : ViewContainer
         STPlayer player = app.storeManager.accountStore.retrievePlayer();
         bool female = player.avatar.female;
 
-        List<MatchConfig> list = app.storeManager.playersStore.retrieveModePlayer("practice", (!female ? "youMale" : "youFemale"));
+        System.Collections.Generic.List<MatchConfig> list = app.storeManager.playersStore.retrieveModePlayer("practice", (!female ? "youMale" : "youFemale"));
         Hashtable record = app.storeManager.progressStore.retrieveAllPractice();
         // Starts at -1 so that the always-unlocked tutorial tile at index -1 brings it to 0.
         int unlocked = - 1;
-        List<PracticeTileData> playersLocked = new List<PracticeTileData>();
+        System.Collections.Generic.List<PracticeTileData> playersLocked = new System.Collections.Generic.List<PracticeTileData>();
         bool isNextToCompleted = true;
         // The loop starts at -1 to add a tutorial tile (null match) before the drills. That tile
         // counts as completed, so the first drill is unlocked.

@@ -304,7 +304,7 @@ public class PurchaseManager
 		{
 			// The keys are copied first because the success callback removes entries from
 			// slientVerReceipts while the loop is still running.
-			List<string> keysToBe = new List<string>();
+			System.Collections.Generic.List<string> keysToBe = new System.Collections.Generic.List<string>();
 			foreach(string key in slientVerReceipts.Keys)
 			{
 				keysToBe.Add(key);
